@@ -1,0 +1,241 @@
+using PririTia.App;
+using PririTia.Core;
+using PririTia.MobileUI.Pages;
+using PririTia.PlatformServices;
+using Microsoft.Maui.Controls;
+using Microsoft.Maui.Controls.Shapes;
+using Microsoft.Maui.Graphics;
+using Microsoft.Maui.Layouts;
+using Microsoft.Maui.Storage;
+using System;
+using System.Collections.Concurrent;
+using System.IO.Compression;
+using System.Net.Http;
+using System.Net.Http.Headers;
+using System.Net.Mail;
+using System.Net.NetworkInformation;
+using System.Net.Security;
+using System.Net.Sockets;
+using System.Net.WebSockets;
+using System.Reflection;
+using System.Runtime.CompilerServices;
+using System.Security.Cryptography;
+using System.Security.Principal;
+using System.Text.Json;
+using System.Threading;
+using System.Threading.Tasks;
+using System.Timers;
+using static PririTia.AeF1t7HaoQ5CLeLyTH;
+using static PririTia.Ae4k1jXK.Ae2xXw9k;
+using ReflectionFieldInfo = System.Reflection.FieldInfo;
+using ReflectionMethodInfo = System.Reflection.MethodInfo;
+using VisualState = Microsoft.Maui.Controls.VisualState;
+
+namespace PririTia
+{
+	public partial class Ae4k1jXK
+	{
+		public enum Ae2xXw9k
+		{
+			None,
+			Interactive,
+			Query,
+			Macro
+		}
+
+		public enum Ae5gj1k
+		{
+			AeVQBK,
+			AeKxQy,
+			AeK1g8zG,
+			AevQvY,
+			Aek2g3jz,
+			Ae9xGW3b,
+			AeK5b2xX,
+			AexgG3b,
+			Ae3k2gjK
+		}
+
+		public enum Ae7xyGJ
+		{
+			AeVQBK,
+			Aev6xGQ,
+			AeVq5yq,
+			Ae0kX6qZ,
+			Ae8kGq3z,
+			AeKxJK,
+			Ae1vqyX
+		}
+
+		public enum Ae9j2jYY
+		{
+			AeVQBK,
+			Ae0x3yzV,
+			AexQq1b,
+			AexY4zk,
+			Aexqqk,
+			AeJ8bgz,
+			AeXQqx,
+			Ae7xBgV,
+			Aex9qz7v,
+			AeXbG3k
+		}
+
+		public enum AeJ0jgy
+		{
+			AeVQBK,
+			Ae7kB8jY,
+			Ae8xXwv,
+			AeJ0w6bW,
+			AeQQV0x,
+			AexY5zZ,
+			AeQb5qb
+		}
+
+		public enum AeJ3bgB
+		{
+			AeVQBK,
+			Ae7kB8jY,
+			Ae8xXwv,
+			Ae4k5bjV,
+			AeKgzV,
+			Ae1jQZG,
+			Aejjwx,
+			Ae8jKg8z,
+			AeK1xQQ
+		}
+
+		public enum AeJKkB
+		{
+			AeVQBK,
+			Ae9v7x9gZ,
+			Aek7g1z2w,
+			Ae5j3bW7k,
+			AeJWB9y,
+			AevQV2w,
+			Ae9jwbG,
+			Aex1qZw,
+			AeKX9q0j,
+			Ae4xggY,
+			Aevxg2g,
+			Aek2xzg,
+			AekGzb,
+			Aejbwx,
+			Ae0x5q2zk,
+			Aekb1x9j,
+			Ae9vX3gB,
+			AevxgY,
+			AekX6qb,
+			Aek0xQv,
+			Ae5xgWK,
+			AeKbj2g
+		}
+
+		public enum AeJj0g9w
+		{
+			AeVQBK,
+			Ae7kB8jY,
+			Aexq3zx,
+			AexbgY,
+			AeXG4wx,
+			AeXg4wV,
+			Ae4xQz6b,
+			AeJqQ8z,
+			AeJKW3w,
+			Aej5bwJ,
+			Ae2jb1wv,
+			AeJ8kW5g,
+			AeqbQv,
+			Ae8xXwv,
+			AejJWV,
+			Ae5jb9w6g,
+			AeJWyq,
+			Ae6j1w1y8j,
+			Ae5j9jwb,
+			Ae5qk5kX,
+			Ae1qYWW,
+			Ae6qgvz,
+			Aeq0gvQ,
+			Ae9j5bwy,
+			Ae4q4gvj,
+			AeQ0ywY,
+			AeqQV2k,
+			Ae8qYWg,
+			Ae4q2zJb
+		}
+
+		public enum AejZQ5x
+		{
+			AeVQBK,
+			Ae6kGQ9g,
+			AeXy6qk,
+			AeXG7gg,
+			AeXq9qy,
+			AexYZB,
+			Ae0x7qq4w,
+			Ae6kZzz,
+			Aexgwy,
+			Aex2q3zy,
+			Ae8x7bgG,
+			AeXqzG,
+			AeXgwW
+		}
+
+		public enum Aek2xWY
+		{
+			AeVQBK,
+			AeV0xwg,
+			Aex4ggw,
+			AeXQqV,
+			AeX2ggJ,
+			AeK0bjb,
+			AexbG7b,
+			Ae4kbjW,
+			AeXbgW,
+			Aek2xzg,
+			AekGzb,
+			AekX6qb,
+			Aek0xQv,
+			Aevxg2g
+		}
+
+		/// <summary>
+		/// Runs one command. Returns null only when cancellation was already requested on entry,
+		/// before any state is touched; otherwise returns an error text, a notice or the result.
+		/// </summary>
+		public async Task<string> AeKZB8j(string commandText, CancellationTokenSource cts)
+		{
+			if (cts.IsCancellationRequested)
+			{
+				return null;
+			}
+			// Waits for the engine only when it is not already ready, so repeated calls skip the
+			// await.
+			if (!aeCore.AeXQv4g)
+			{
+				await aeCore.Ae1xvgw;
+			}
+			// Clearing before parsing keeps the parse below from mixing with state left by an
+			// earlier command.
+			Clear();
+			AeQ3q7wJ(commandText);
+			// An empty parse result means nothing runnable was found; the input is appended to the
+			// error text and nothing is reported.
+			if (Ae0jBQ1z.Count == 0)
+			{
+				return aeCore.g[402] + commandText;
+			}
+			string text = await AeYQG(cts);
+			// A cancelled run with no output is replaced by a notice, but output produced before
+			// cancellation is kept.
+			if (cts.IsCancellationRequested && string.IsNullOrEmpty(text))
+			{
+				text = aeCore.g[47];
+			}
+			// The reported text falls back to a notice when the result is null, while the caller
+			// still receives the null.
+			Ae8qj3z7x(text ?? aeCore.g[276]);
+			return text;
+		}
+	}
+}

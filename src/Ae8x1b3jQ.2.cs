@@ -1,0 +1,6 @@
+namespace PririTia
+{
+    internal partial class Ae8x1b3jQ
+    {
+    }
+}

@@ -1,0 +1,40 @@
+using PririTia.Components.Pages;
+using CommunityToolkit.Maui.Core;
+using CommunityToolkit.Maui.Views;
+using Microsoft.AspNetCore.Components;
+using Microsoft.AspNetCore.Components.Web;
+using Microsoft.AspNetCore.Components.WebView.Maui;
+using BlazorDownloadFileFastSample.Services.FileSaver;
+using CommunityToolkit.Maui.Alerts;
+
+namespace PririTia
+{
+    public partial class AppPage : ContentPage
+    {
+        public AppPage()
+        {
+            InitializeComponent();
+            // The root component starts on the home view instead of the router's default path.
+            rootComponent.Parameters = new Dictionary<string, object?>{{ "url", "/mainpage" }};
+            Loaded += OnLoaded;
+        }
+
+        private void OnLoaded(object? sender, EventArgs e)
+        {
+            // Any stale helper window is closed and cleared before this page is used.
+            if (aeCore.AekvXk != null)
+            {
+                aeCore.AekvXk.Initialize();
+                if (aeCore.AekvXk.Aex9w8w0y?.AeJkqJ != null) { aeCore.AekvXk.Aex9w8w0y.AeJkqJ.AeYbg(); aeCore.AekvXk.Aex9w8w0y.AeJkqJ = null; }
+                if (aeCore.AekvXk.Aex9w8w0y != null) { aeCore.AekvXk.Aex9w8w0y = null; }
+            }
+
+            // The handler and platform view exist only after Loaded, so this cannot run in the
+            // constructor.
+            var webView = blazorWebView1;
+            var platformView = (WebKit.WKWebView)webView.Handler!.PlatformView!;
+            // Makes the WKWebView inspectable with Safari's Web Inspector.
+            platformView.SetValueForKey(Foundation.NSObject.FromObject(true), new Foundation.NSString("inspectable"));
+        }
+    }
+}
