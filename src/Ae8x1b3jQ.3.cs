@@ -175,7 +175,7 @@ namespace PririTia
                     {
                         endColumn = startColumn + columnSpan - 1;
                         endRow = startRow + rowSpan - 1;
-                        IRange oldRange = sheet.Range[startRow, startColumn, endRow, endColumn];
+                        Syncfusion.XlsIO.IRange oldRange = sheet.Range[startRow, startColumn, endRow, endColumn];
                         oldRange.Clear(ExcelClearOptions.ClearContent);
                         oldRange = null;
                     }

@@ -49,7 +49,7 @@ namespace PririTia
         /// loaded, or an error text from the creation call. It returns null on cancellation, on a
         /// caught exception or when no branch applies.
         /// </summary>
-        async Task<string> AeJqkYg(string sheetName, bool create, CancellationTokenSource cts)
+        async Task<string> AeJq7x6w(string sheetName, bool create, CancellationTokenSource cts)
         {
             if (!aeCore.AeXQv4g) await aeCore.Ae1xvgw;
             string? err = null;

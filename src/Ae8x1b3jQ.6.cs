@@ -32,7 +32,7 @@ namespace PririTia
                     // Clearing starts at row 2 so the header row survives. If the used range is
                     // only the header row, LastRow is 1 and the range runs from row 2 back up to
                     // row 1.
-                    IRange zRange = xCheckSheet.Range[2, 1, zLastRow, zLastColumn];
+                    Syncfusion.XlsIO.IRange zRange = xCheckSheet.Range[2, 1, zLastRow, zLastColumn];
                     zRange.Clear();
                 }
                 else

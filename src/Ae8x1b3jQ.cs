@@ -15,7 +15,7 @@ namespace PririTia
         /// <summary>
         /// Workbook handle the macro sheet is read from and written to.
         /// </summary>
-        private Ae4k1jXK Ae4x0g6zJ = new Ae4k1jXK();
+        private Ae4k1jXK Ae4x0g6zJ = null;
         internal Syncfusion.XlsIO.IWorkbook Ae5jb4z2y = null;
         private Syncfusion.XlsIO.ExcelEngine AeXzjk = null;
         private AeqqQv Ae7gW8z = new AeqqQv();

@@ -343,7 +343,7 @@ namespace PririTia
         /// Adds a worksheet and registers it. Returns null on success or when skipped, otherwise a
         /// message; an existing name or a cancelled token returns null without doing anything.
         /// </summary>
-        internal async Task<string> AeJq7x6w(string AeK1qVZ, bool AexZk0k, CancellationTokenSource cts)
+        internal async Task<string> Ae1j3zYx(string AeK1qVZ, CancellationTokenSource cts)
         {
             if (cts.IsCancellationRequested) return null;
             if (Ae6jwQk.Contains(AeK1qVZ)) return null;
