@@ -31,7 +31,7 @@ namespace PririTia
                         li.Add(pa);
                     }
                 }
-                string aek = await AeJq7x6w("ᴁ PririTia Macros", true, cts);
+                string aek = await Ae1j3zYx("ᴁ PririTia Macros", cts);
                 if (!aeCore.AeXQv4g) await aeCore.Ae1xvgw;
                 var worksheet = Ae5jb4z2y.Worksheets["ᴁ PririTia Macros"];
                 var lastCol = worksheet.UsedRange.LastColumn + 1;
