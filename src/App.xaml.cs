@@ -536,7 +536,7 @@ namespace PririTia
 
                 for (int AeKV0y1 = 1; AeKV0y1 <= AeaJ1; ++AeKV0y1)
                 {
-                    string AetwV = aeCore.AejVkW(AeKV0y1);
+                    string AetwV = AeKV0y1.ToString();
                     for (int AezXkf1 = 1; AezXkf1 <= AeaR1; ++AezXkf1)
                     {
                         // Column letters take a zero-based index, hence the - 1 on the one-based
