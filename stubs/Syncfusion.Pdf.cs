@@ -79,7 +79,7 @@ namespace Syncfusion.Pdf
                 Write(string.Format(System.Globalization.CultureInfo.InvariantCulture, "1 0 0 1 {0:0.##} {1:0.##} Tm ({2}) Tj\n", x, y, escaped));
             }
             Write("ET\n");
-            page.Contents.CreateSingleContent().CreateStream(content.ToArray());
+            page.Contents.AppendContent().CreateStream(content.ToArray());
             return page;
         }
     }

@@ -210,12 +210,12 @@ namespace Syncfusion.XlsIO
             }
         }
 
-        // Stored (non-formula) values. A number shown through a date format counts as a date, not a number.
+        // Stored (non-formula) values. A number shown through a date or time format counts as a date, not a number.
         private XLCellValue Stored => Cell.HasFormula ? Blank.Value : Cell.Value;
 
         public bool HasNumber => Stored.IsNumber && !XlsFormats.IsDate(Cell);
 
-        public bool HasDateTime => Stored.IsDateTime || (Stored.IsNumber && XlsFormats.IsDate(Cell));
+        public bool HasDateTime => Stored.IsDateTime || Stored.IsTimeSpan || (Stored.IsNumber && XlsFormats.IsDate(Cell));
 
         public bool HasString => Stored.IsText;
 
@@ -258,7 +258,7 @@ namespace Syncfusion.XlsIO
             get
             {
                 XLCellValue result = Result;
-                return result.IsDateTime || (result.IsNumber && XlsFormats.IsDate(Cell));
+                return result.IsDateTime || result.IsTimeSpan || (result.IsNumber && XlsFormats.IsDate(Cell));
             }
         }
 
@@ -278,6 +278,7 @@ namespace Syncfusion.XlsIO
         {
             if (value.IsDateTime) return value.GetDateTime();
             if (value.IsNumber) return DateTime.FromOADate(value.GetNumber());
+            if (value.IsTimeSpan) return DateTime.FromOADate(value.GetTimeSpan().TotalDays);
             return DateTime.MinValue;
         }
 

@@ -55,7 +55,7 @@ namespace Syncfusion.XlsIORenderer
                 if (!string.IsNullOrEmpty(properties.Keywords)) document.Document.Info.Keywords = properties.Keywords;
             }
 
-            IRange used = worksheet.UsedRange;
+            Syncfusion.XlsIO.IRange used = worksheet.UsedRange;
             List<string[]> lines = new List<string[]>();
             for (int row = used.Row; row > 0 && row <= used.LastRow; row++)
             {
