@@ -55,7 +55,14 @@ namespace Syncfusion.XlsIO
             }
         }
 
-        public void SaveAs(Stream stream) => Book.SaveAs(stream);
+        // ClosedXML reads back from the stream it saves to, so a write-only stream gets a copy made in memory.
+        public void SaveAs(Stream stream)
+        {
+            using MemoryStream memory = new MemoryStream();
+            Book.SaveAs(memory);
+            memory.Position = 0;
+            memory.CopyTo(stream);
+        }
 
         public void SaveAs(string fileName, bool flag) => Book.SaveAs(fileName);
 
@@ -147,10 +154,15 @@ namespace Syncfusion.XlsIO
 
         public void CopyTo(IWorksheet destination)
         {
-            IXLRange used = Used;
-            if (used == null) return;
             IXLWorksheet target = ((XlsWorksheet)destination).Sheet;
-            used.CopyTo(target.Cell(used.FirstRow().RowNumber(), used.FirstColumn().ColumnNumber()));
+            XLWorkbook book = (XLWorkbook)target.Workbook;
+            if (target.RangeUsed(XLCellsUsedOptions.All) == null)
+            {
+                int position = target.Position;
+                target.Delete();
+                Sheet.CopyTo(book, Sheet.Name, position);
+            }
+            else Sheet.CopyTo(book, Sheet.Name);
         }
     }
 

@@ -87,7 +87,10 @@ namespace Syncfusion.XlsIO
 
         void Remove();
 
-        /// <summary>Copies the used cells (values, formulas, formats) to the same addresses of the destination sheet.</summary>
+        /// <summary>
+        /// Copies this sheet (name, cells, formats) into the destination sheet's workbook: in the destination's place
+        /// while that sheet is still empty, else as its last sheet.
+        /// </summary>
         void CopyTo(IWorksheet destination);
     }
 
