@@ -298,7 +298,7 @@ namespace PririTia
             try
             {
                 List<string> zSheetIdsOrdered = new List<string>();
-                foreach (string xSheet in Ae6jwQk)
+                foreach (string xSheet in Ae1qb5kq())
                 {
                     // Internal 'ᴁ' sheets are never printed. Sheets whose download returns no name
                     // are also left out.
