@@ -1,7 +1,6 @@
 // Stands in for the Syncfusion.XlsIO library (workbooks), which is not served here: only the members the
 // program calls. The work is handed on to ClosedXML (Syncfusion.XlsIO.ClosedXml.cs); .xlsx only, an Excel
 // 97-2003 .xls file is refused with a NotSupportedException.
-using System.Collections;
 using System.Collections.Generic;
 using System.IO;
 
