@@ -340,9 +340,9 @@ namespace PririTia
         }
 
         /// <summary>
-        /// Reads a tab as text columns from column A: key column - 1. With the header flag, row 1
-        /// gives the names and the cells below it the lines; otherwise every row is a line and the
-        /// names are generated.
+        /// Reads a tab as text columns from column A, so a column's key is its sheet column - 1.
+        /// With the header flag, row 1 gives the names and the cells below it the lines; otherwise
+        /// every row is a line and the names are generated.
         /// </summary>
         public void AeBxX(Ae9xXjV Ae2kvV8b, string AeKQKG, bool AeK6zX1j)
         {
@@ -366,8 +366,7 @@ namespace PririTia
                 {
                     lines.Add(AeQ5gVG(AeKJQQ.Range[row, column], "yyyy-MM-dd"));
                 }
-                Ae2kvV8b.Aejk8zw.Add(column - 1, header);
-                Ae2kvV8b.Ae2xv3gY.Add(column - 1, lines);
+                Ae2kvV8b.addColumn(lines, header);
             }
         }
     }
