@@ -100,3 +100,11 @@ namespace Syncfusion.Pdf.Parsing
     {
     }
 }
+
+namespace Syncfusion.Pdf.Barcode
+{
+    // Imported by the program; none of its types is used.
+    internal static class NamespacePlaceholder
+    {
+    }
+}
