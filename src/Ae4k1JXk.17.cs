@@ -1,7 +1,3 @@
-using PririTia.App;
-using PririTia.Core;
-using PririTia.MobileUI.Pages;
-using PririTia.PlatformServices;
 using Microsoft.Maui.Controls;
 using Microsoft.Maui.Controls.Shapes;
 using Microsoft.Maui.Graphics;
@@ -25,7 +21,6 @@ using System.Text.Json;
 using System.Threading;
 using System.Threading.Tasks;
 using System.Timers;
-using static PririTia.AeF1t7HaoQ5CLeLyTH;
 using static PririTia.Ae4k1jXK.Ae2xXw9k;
 using ReflectionFieldInfo = System.Reflection.FieldInfo;
 using ReflectionMethodInfo = System.Reflection.MethodInfo;

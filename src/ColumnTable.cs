@@ -7,7 +7,6 @@ using System.Text;
 using System.IO.Compression;
 using System.Xml.XPath;
 using System.Globalization;
-using Syncfusion.XlsIO;
 
     /// <summary>
     /// Column-oriented table: every column is keyed by its position 0..n-1 in columnNames,

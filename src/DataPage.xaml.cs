@@ -93,7 +93,7 @@ namespace PririTia
             // With a date grouping and both bounds given, every period in the range gets a column
             // up front, even periods with no data. After that, no other category may add a column,
             // except the empty one.
-            if (dateGrouping != Ae4k1jXK.Ae5gj1k.AekGV2 && dateFrom != null && dateTo != null)
+            if (dateGrouping != Ae4k1jXK.Ae5gj1k.AeVQBK && dateFrom != null && dateTo != null)
             {
                 List<string> dateCategories = AeQQb5b(dateFormat, dateGrouping, dateFrom.Value, dateTo.Value);
                 foreach (string dateCategory in dateCategories)

@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using Ae4k1jXK = PririTia.aeCalculation;
 namespace PririTia
 {
     public partial class aeTable

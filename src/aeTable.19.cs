@@ -312,7 +312,7 @@ namespace PririTia
             if (cts.IsCancellationRequested)
                 return null;
             // An empty lex result leaves the table as it was.
-            List<List<string>> nTable = await aeCore.lex(aeFileNameI, aeDividerI, aeDateTimeFormatI, aeExcludeHeaderCommentI,
+            List<List<string>> nTable = await aeCore.ReadDelimitedAsync(aeFileNameI, aeDividerI, aeDateTimeFormatI, aeExcludeHeaderCommentI,
                 aeProcessInnerI, cts);
             if (nTable.Count > 0)
             {
@@ -329,7 +329,7 @@ namespace PririTia
         {
             if (cts.IsCancellationRequested)
                 return null;
-            List<List<string>> nTable = await aeCore.lexFile(aeFileNameI, cts);
+            List<List<string>> nTable = await aeCore.ReadTextAsync(aeFileNameI, cts);
             if (nTable.Count > 0)
             {
                 Dictionary<int, string> nDTs = new Dictionary<int, string>();
@@ -347,7 +347,7 @@ namespace PririTia
         {
             if (cts.IsCancellationRequested)
                 return null;
-            List<List<string>> nTable = await aeCore.loadAEJsonFile(aeFileNameI, aeSheetsI, aeDateTimeFormatI,
+            List<List<string>> nTable = await aeCore.ReadFixedWidthAsync(aeFileNameI, aeSheetsI, aeDateTimeFormatI,
                 aeExcludeHeaderCommentI, aeProcessInnerI, cts);
             if (nTable.Count > 0)
             {
@@ -375,7 +375,7 @@ namespace PririTia
                 }
                 else if (aeFileNameI.StartsWith(aeCore.g[220]))
                 {
-                    transcript = await aeCore.aeSend("GET", aeFileNameI,
+                    transcript = await aeCore.SendRequestAsync("GET", aeFileNameI,
                         null, null, null, null, false, 100, cts).ConfigureAwait(false);
                     // Cancellation during the fetch returns a message instead of decoding a
                     // partial transcript.
@@ -389,7 +389,7 @@ namespace PririTia
                 }
             }
             catch { }
-            object[,] items = aeCore.JD.JsonDecode(transcript, aeDateTimeFormatI);
+            object[,] items = aeCore.AeKV0xv.JsonDecode(transcript, aeDateTimeFormatI);
             if (items != null && items.GetLength(0) > 0)
             {
                 // Only a decode with at least one row replaces the contents.

@@ -1,9 +1,7 @@
 using System.Dynamic;
 using System.Text;
 using static System.Net.WebRequestMethods;
-using Syncfusion.XlsIO;
 using System.Text.Json;
-using CommunityToolkit.Maui.Storage;
 using MimeKit;
 using System.Net;
 using System.Net.Mail;
@@ -14,7 +12,6 @@ using Color = Microsoft.Maui.Graphics.Color;
 using Point = Microsoft.Maui.Graphics.Point;
 
 namespace PririTia;
-using aeStr = aeString;
 
 public partial class aeTable
 {
