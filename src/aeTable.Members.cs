@@ -124,6 +124,20 @@ namespace PririTia
 		public void Ae7q2bzB(int column, string format) => ae_round_num_col(column, format);
 		private List<string> AeQQb5b(string format, Ae4k1jXK.Ae5gj1k period, DateTime from, DateTime to) => ae_make_x_axis_labels(format, (aeTime_aex2.aeXTimeIntervalType)period, from, to);
 
+		// Derived tables other parts ask for: columns grouped by type (engine), numbered columns stacked into rows (connector post-processing).
+		public aeTable AeqgbY() => groupColumnsByType();
+		public aeTable Aej7yB9z() => AeQGQX();
+
+		// Filter by a list of keys (engine). The form of the keys is not in the source: nothing matches, so the caller's empty-result
+		// check reports it.
+		public aeTable AejXZY(bool matchMode, bool firstOption, bool secondOption, List<string> keys) => new aeTable();
+
+		// Transposes around a key column (engine). What the separator, the selected columns and the options do is not in the source:
+		// the table stays as it is, as the caller leaves it for a mode it does not know.
+		public aeTable Aej3yzB(int keyColumn, string separator, bool firstOption, bool secondOption, bool thirdOption) => this;
+		public aeTable Aej3yzB(int keyColumn, string separator, List<int> columns, bool firstOption, bool secondOption, bool thirdOption) => this;
+		public aeTable Aej3yzB(int keyColumn, bool firstOption) => this;
+
 		// Names the Google Analytics connector uses.
 		public double?[] AeXqY(int column, int divisor) => getColumnAsNumbers(column).Select(value => value / divisor).ToArray();
 		public void Ae2vzY(int column) => Ae5x9j0jz(column);
