@@ -1,10 +1,8 @@
-using PririTia.Components.Pages;
 using CommunityToolkit.Maui.Core;
 using CommunityToolkit.Maui.Views;
 using Microsoft.AspNetCore.Components;
 using Microsoft.AspNetCore.Components.Web;
 using Microsoft.AspNetCore.Components.WebView.Maui;
-using BlazorDownloadFileFastSample.Services.FileSaver;
 using CommunityToolkit.Maui.Alerts;
 
 namespace PririTia
@@ -29,12 +27,14 @@ namespace PririTia
                 if (aeCore.AekvXk.Aex9w8w0y != null) { aeCore.AekvXk.Aex9w8w0y = null; }
             }
 
+#if MACCATALYST
             // The handler and platform view exist only after Loaded, so this cannot run in the
             // constructor.
             var webView = blazorWebView1;
             var platformView = (WebKit.WKWebView)webView.Handler!.PlatformView!;
             // Makes the WKWebView inspectable with Safari's Web Inspector.
             platformView.SetValueForKey(Foundation.NSObject.FromObject(true), new Foundation.NSString("inspectable"));
+#endif
         }
     }
 }

@@ -1,8 +1,6 @@
-using PririTia.Components.Pages;
 using CommunityToolkit.Maui.Views;
 using Microsoft.AspNetCore.Components.Web;
 using Microsoft.AspNetCore.Components.WebView.Maui;
-using BlazorDownloadFileFastSample.Services.FileSaver;
 using Application = Microsoft.Maui.Controls.Application;
 #if IOS || MACCATALYST
 using ObjCRuntime;
@@ -53,9 +51,11 @@ namespace PririTia
 
         private void OnLoaded(object? sender, EventArgs e)
         {
+#if MACCATALYST
             var webView = blazorWebView1;
             var platformView = (WebKit.WKWebView)webView.Handler!.PlatformView!;
             platformView.SetValueForKey(Foundation.NSObject.FromObject(true), new Foundation.NSString("inspectable"));
+#endif
         }
 
         public void Finish()

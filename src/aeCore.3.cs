@@ -478,7 +478,7 @@ namespace PririTia
 			aeCore.AeQK2z2v = null;
 			AejzXW = aeCore.AeKVxG;
 
-			if (string.IsNullOrEmpty(aeCore.Aej8kQB))
+			if (string.IsNullOrEmpty(Aej8kQB))
 			{
 				try
 				{

@@ -1,3 +1,4 @@
+using System.Net.Http;
 using System.Runtime.CompilerServices;
 
 namespace PririTia
@@ -55,9 +56,47 @@ namespace PririTia
 					g = table;
 				}
 				Directory.CreateDirectory(RootFolder);
+				AeqJ5jx = RootFolder;
+				AeqJ5j = Path.Combine(RootFolder, "Files");
+				Aeqb9gv = Path.Combine(RootFolder, "Settings");
+				AeqBvg = Aeqb9gv;
+				AeQ2zQ4w = Path.Combine(RootFolder, "Config");
+				Ae4j3z5jy = Path.Combine(RootFolder, "Debug");
+				AeQwK3v = Path.Combine(RootFolder, "Cache");
+				foreach (string folder in new[] { AeqJ5j, Aeqb9gv, AeQ2zQ4w, Ae4j3z5jy, AeQwK3v })
+				{
+					Directory.CreateDirectory(folder);
+				}
+				AeXj6gZ ??= new HttpClient(new HttpRequestExtensions.TimeoutHandler(new SocketsHttpHandler())) { Timeout = Timeout.InfiniteTimeSpan };
+				Ae3xv3wQ = new CancellationTokenSource();
+				AexvYw = new CancellationTokenSource();
+				AeKVx3y = new CancellationTokenSource();
+				Ae7jKZ5g.Clear();
+				Ae7jKZ5g.AddRange(new[] { "aeConnectorGoogleAnalytics", "aeConnectorGoogleBigQuery", "aeConnectorGoogleBusinessProfile", "aeConnectorWebmasterTools", "aeConnectorBingWebmaster", "aeConnectorLinkedInAds" });
+				Ae8kVk8q.Clear();
+				AeJWzV.Clear();
+				LoadLicence();
+				BuildConnectorsMenu();
 				initialized = true;
 			}
 			startUp.TrySetResult();
+		}
+
+		// The account key, licence and expiry the sign-in stored in the config file.
+		void LoadLicence()
+		{
+			foreach (string line in Ae9jj0w2g(Ae2jKgy(AeQ2zQ4w, g[169])))
+			{
+				int at = line.IndexOf('=');
+				if (at < 1) continue;
+				string key = line.Substring(0, at);
+				string value = line.Substring(at + 1);
+				if (key == AeXYBz) Ae5xjgJ = value;
+				else if (key == AekB5wG) Ae2kJ6jq = value;
+				else if (key == Ae0kG1j6x) AeKVxG = value;
+				else if (key == AeKvQ1y) AeXgzZ = value;
+			}
+			AeJ2qyY();
 		}
 
 		// The main page calls this when it initialises: its renderer's context is the UI thread from then on.
