@@ -197,15 +197,17 @@ namespace PririTia
 			}
 		}
 
-		// Error results: a one-cell table whose text starts with '!'.
-		internal static Ae9xXjV Ae6q2w9zZ(string message)
+		// Error results: a one-cell table (column g[496]) whose text starts with '!', as the engine reads them.
+		static string ErrorText(string message) => message != null && message.StartsWith('!') ? message : "!" + message;
+		internal static Ae9xXjV Ae6q2w9zZ(string message) => new Ae9xXjV(new object[,] { { g[496] }, { ErrorText(message) } }, true);
+		internal static aeTable AeJ8vqk(string message)
 		{
-			string text = message != null && message.StartsWith('!') ? message : "!" + message;
-			return new Ae9xXjV(new object[,] { { g[496] }, { text } }, true);
+			aeTable table = new aeTable();
+			table.addColumn(new[] { ErrorText(message) }, g[496]);
+			return table;
 		}
-		internal static object AeJ8vqk(string message) => Ae6q2w9zZ(message).objects();
-		internal static object Error(string message) => AeJ8vqk(message);
-		internal static object aeErrorObject(string message) => AeJ8vqk(message);
+		internal static aeTable Error(string message) => AeJ8vqk(message);
+		internal static aeTable aeErrorObject(string message) => AeJ8vqk(message);
 		internal static void LogError(string source, string error) => Aeqk8y3q(source, error);
 
 		internal static List<T> Clone<T>(List<T> list) => list == null ? null : new List<T>(list);
