@@ -139,7 +139,7 @@ namespace PririTia
 		public aeTable Aej3yzB(int keyColumn, bool firstOption) => this;
 
 		// Names the Google Analytics connector uses.
-		public double?[] AeXqY(int column, int divisor) => getColumnAsNumbers(column).Select(value => value / divisor).ToArray();
+		public double?[] AeXqY(int column, int divisor) => getColumnAsNumbersInvariant(column).Select(value => value / divisor).ToArray();
 		public void Ae2vzY(int column) => Ae5x9j0jz(column);
 	}
 }
