@@ -1,3 +1,4 @@
+using SeriesData = PririTia.Ae9xXjV;
 namespace PririTia.aeConnectorGoogleAnalytics
 {
     using System;

@@ -10,8 +10,9 @@ using System.Linq;
 using System.Threading;
 using System.Threading.Tasks;
 
-using aeCore = PririTia.Core;
+using aeCore = PririTia.aeCore;
 
+using ResultTable = PririTia.Ae9xXjV;
 namespace PririTia.aeConnectorGoogleAnalytics
 {
     internal partial class Connector

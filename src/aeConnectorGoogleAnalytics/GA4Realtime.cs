@@ -1,4 +1,3 @@
-using PririTia.Application.AnalyticsWindow;
 using Microsoft.AspNetCore.Components;
 using Microsoft.AspNetCore.Components.Forms;
 using Syncfusion.Blazor.DropDowns;

@@ -13,6 +13,8 @@ using System.Threading;
 using System.Threading.Tasks;
 using static PririTia.aeConnectorWebmasterTools.Core;
 
+using AeSEVectorClass = PririTia.Ae9xXjV;
+using JsonQuery = PririTia.Aekw3vx;
 namespace PririTia.aeConnectorWebmasterTools
 {
 	internal partial class Connector

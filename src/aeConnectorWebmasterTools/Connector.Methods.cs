@@ -13,6 +13,7 @@ using System.Web;
 using System.Security.Cryptography;
 using Microsoft.Maui.ApplicationModel;
 
+using aeObject = PririTia.Ae9xXjV;
 namespace PririTia.aeConnectorWebmasterTools
 {
     internal partial class Connector

@@ -1,6 +1,6 @@
 using System.Linq;
 
-namespace PririTia.elvaVo {
+namespace PririTia.aeConnectorLinkedInAds {
     /// <summary>
     /// Connector for the advertising analytics API. Lookup results are kept in static dictionaries,
     /// so they are shared by every instance for the life of the process. Campaign rows are keyed by
@@ -1319,7 +1319,7 @@ namespace PririTia.elvaVo {
             // See if details are cached first and if so return success
             if (CachedDetails.ContainsKey(authFile)) {
                 AejKZX = CachedDetails[authFile];
-                return null;
+                return keys;
             }
             AejKZX = new System.Collections.Generic.List<Aex8j8b9g>();
 
