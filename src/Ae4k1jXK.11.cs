@@ -279,19 +279,24 @@ namespace PririTia
         }
 
         /// <summary>
+        /// Map views by url, apart from the popup window registry aeCore.AeJWzV.
+        /// </summary>
+        private static readonly Dictionary<string, aeMap> AeJWzW = new Dictionary<string, aeMap>();
+
+        /// <summary>
         /// Returns null when no map view exists or its handler is not yet attached. One map object
         /// is cached per url and reused on later calls.
         /// </summary>
-        public async Task<List<string>> Ae5qVyv(string url, List<string> Ae1kXVz, double AevXjW, double AejV0b7b, CancellationTokenSource cts)
+        public async Task<List<string>> Ae5qV7m(string url, List<string> Ae1kXVz, double AevXjW, double AejV0b7b, CancellationTokenSource cts)
         {
             if(aeCore.MapRenderer == null) return null;
             if(aeCore.MapRenderer.Handler == null) return null;
 
-            if(!aeCore.AeJWzV.ContainsKey(url))
+            if(!AeJWzW.ContainsKey(url))
             {
-                aeCore.AeJWzV.Add(url,new aeMap(url, aeCore.MapRenderer));
+                AeJWzW.Add(url,new aeMap(url, aeCore.MapRenderer));
             }
-            aeMap map = aeCore.AeJWzV[url];
+            aeMap map = AeJWzW[url];
 
             // Setting minimum and maximum to the same value pins the view to exactly the requested
             // size; for example 400 by 300 fixes both dimensions before the map is resized.

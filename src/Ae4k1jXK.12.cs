@@ -360,11 +360,11 @@ public async Task<string> Ae3BjQ0oxs(bool Aev2j7jq, string Aej2jYQ, Cancellation
                                 // a message and returned. Any other table returns null.
                                 if ((table.Aejk8zw.Count == 1) && (table.Aej5wg1b(0) == 1) && ((table.Aexyjg(0) == aeCore.g[496]) || (table.Aexyjg(0) == aeCore.g[104])))
                                 {
-                                    string[][] cells = table.Aex1xZK[0];
+                                    string[] cells = table.Aex1xZK[0];
                                     if (cells.Length == 1)
                                     {
-                                        if ((cells[0][0] != null) && (cells[0][0].StartsWith('!')))
-                                            result = cells[0][0];
+                                        if ((cells[0] != null) && (cells[0].StartsWith('!')))
+                                            result = cells[0];
                                     }
                                     cells = null;
                                 }
@@ -379,11 +379,11 @@ public async Task<string> Ae3BjQ0oxs(bool Aev2j7jq, string Aej2jYQ, Cancellation
 
                                 if ((table.Aejk8zw.Count == 1) && (table.Aej5wg1b(0) == 1) && ((table.Aexyjg(0) == aeCore.g[496]) || (table.Aexyjg(0) == aeCore.g[104])))
                                 {
-                                    string[][] cells = table.Aex1xZK[0];
+                                    string[] cells = table.Aex1xZK[0];
                                     if (cells.Length == 1)
                                     {
-                                        if ((cells[0][0] != null) && (cells[0][0].StartsWith('!')))
-                                            result = cells[0][0];
+                                        if ((cells[0] != null) && (cells[0].StartsWith('!')))
+                                            result = cells[0];
                                     }
                                     cells = null;
                                 }

@@ -13,7 +13,7 @@ namespace PririTia
         /// null. Only the prompt branches further down return text, and that text has already been
         /// shown and logged by the time it is returned.
         /// </summary>
-        public async Task<string> context(string prompt, CancellationToken cts)
+        public async Task<string> context(string prompt, CancellationTokenSource cts)
         {
             // A token that is already cancelled returns null before any mode, sheet or dialog
             // state is touched.

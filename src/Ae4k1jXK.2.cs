@@ -637,157 +637,157 @@ namespace PririTia {
                 string AeQrj6 = null;
                 if (Aev2j7jq && AeKVbg.Equals(aeCore.g[100], System.StringComparison.OrdinalIgnoreCase)) { 
                     AeQrj6 = aeCore.g[457] + Ae3w4 + "?";
-                    err = await Ae5qVyv(AeQrj6, null, 700d, 800d,  cts);
+                    err = await Ae5qVyx(AeQrj6, null, 700d, 800d,  cts);
                     if (cts.IsCancellationRequested && string.IsNullOrEmpty(err)) err = aeCore.g[47];
                 } else if (Aev2j7jq && AeKVbg.Equals(aeCore.g[101], System.StringComparison.OrdinalIgnoreCase)) {
                     AeQrj6 = aeCore.g[458] + Ae3w4 + "?";
-                    err = await Ae5qVyv(AeQrj6, null, 700d, 800d,  cts);
+                    err = await Ae5qVyx(AeQrj6, null, 700d, 800d,  cts);
                     if (cts.IsCancellationRequested && string.IsNullOrEmpty(err)) err = aeCore.g[47];
                 } else if (Aev2j7jq && AeKVbg.Equals(aeCore.g[24], System.StringComparison.OrdinalIgnoreCase)) {
                     AeQrj6 = aeCore.g[462] + Ae3w4 + "?";
-                    err = await Ae5qVyv(AeQrj6, AeKVbg, 700d, 800d,  cts);
+                    err = await Ae5qVyx(AeQrj6, AeKVbg, 700d, 800d,  cts);
                     if (cts.IsCancellationRequested && string.IsNullOrEmpty(err)) err = aeCore.g[47];
                 } else if (Aev2j7jq && AeKVbg.Equals(aeCore.g[25], System.StringComparison.OrdinalIgnoreCase)) {
                     AeQrj6 = aeCore.g[463] + Ae3w4 + "?";
-                    err = await Ae5qVyv(AeQrj6, null, 700d, 800d,  cts);
+                    err = await Ae5qVyx(AeQrj6, null, 700d, 800d,  cts);
                     if (cts.IsCancellationRequested && string.IsNullOrEmpty(err)) err = aeCore.g[47];
                 } else if (Aev2j7jq && AeKVbg.Equals(aeCore.g[26], System.StringComparison.OrdinalIgnoreCase)) {
                     AeQrj6 = aeCore.g[464] + Ae3w4 + "?";
-                    err = await Ae5qVyv(AeQrj6, null, 700d, 800d,  cts);
+                    err = await Ae5qVyx(AeQrj6, null, 700d, 800d,  cts);
                     if (cts.IsCancellationRequested && string.IsNullOrEmpty(err)) err = aeCore.g[47];
                 } else if (Aev2j7jq && AeKVbg.Equals(aeCore.g[27], System.StringComparison.OrdinalIgnoreCase)) {
                     AeQrj6 = aeCore.g[465] + Ae3w4 + "?";
-                    err = await Ae5qVyv(AeQrj6, null, 700d, 800d,  cts);
+                    err = await Ae5qVyx(AeQrj6, null, 700d, 800d,  cts);
                     if (cts.IsCancellationRequested && string.IsNullOrEmpty(err)) err = aeCore.g[47];
                 } else if (Aev2j7jq && AeKVbg.Equals(aeCore.g[28], System.StringComparison.OrdinalIgnoreCase)) {
                     AeQrj6 = aeCore.g[466] + Ae3w4 + "?";
-                    err = await Ae5qVyv(AeQrj6, null, 700d, 800d,  cts);
+                    err = await Ae5qVyx(AeQrj6, null, 700d, 800d,  cts);
                     if (cts.IsCancellationRequested && string.IsNullOrEmpty(err)) err = aeCore.g[47];
                 } else if (Aev2j7jq && AeKVbg.Equals(aeCore.g[29], System.StringComparison.OrdinalIgnoreCase)) {
                     AeQrj6 = aeCore.g[467] + Ae3w4 + "?";
-                    err = await Ae5qVyv(AeQrj6, null, 700d, 800d,  cts);
+                    err = await Ae5qVyx(AeQrj6, null, 700d, 800d,  cts);
                     if (cts.IsCancellationRequested && string.IsNullOrEmpty(err)) err = aeCore.g[47];
                 } else if (Aev2j7jq && AeKVbg.Equals(aeCore.g[30], System.StringComparison.OrdinalIgnoreCase)) {
                     AeQrj6 = aeCore.g[468] + Ae3w4 + "?";
-                    err = await Ae5qVyv(AeQrj6, null, 700d, 800d,  cts);
+                    err = await Ae5qVyx(AeQrj6, null, 700d, 800d,  cts);
                     if (cts.IsCancellationRequested && string.IsNullOrEmpty(err)) err = aeCore.g[47];
                 } else if (Aev2j7jq && AeKVbg.Equals(aeCore.g[31], System.StringComparison.OrdinalIgnoreCase)) {
                     AeQrj6 = aeCore.g[469] + Ae3w4 + "?";
-                    err = await Ae5qVyv(AeQrj6, null, 700d, 800d,  cts);
+                    err = await Ae5qVyx(AeQrj6, null, 700d, 800d,  cts);
                     if (cts.IsCancellationRequested && string.IsNullOrEmpty(err)) err = aeCore.g[47];
                 } else if (Aev2j7jq && AeKVbg.Equals(aeCore.g[32], System.StringComparison.OrdinalIgnoreCase)) {
                     AeQrj6 = aeCore.g[470] + Ae3w4 + "?";
-                    err = await Ae5qVyv(AeQrj6, null, 700d, 800d,  cts);
+                    err = await Ae5qVyx(AeQrj6, null, 700d, 800d,  cts);
                     if (cts.IsCancellationRequested && string.IsNullOrEmpty(err)) err = aeCore.g[47];
                 } else if (Aev2j7jq && AeKVbg.Equals(aeCore.g[33], System.StringComparison.OrdinalIgnoreCase)) {
                     AeQrj6 = aeCore.g[471] + Ae3w4 + "?";
-                    err = await Ae5qVyv(AeQrj6, null, 700d, 800d,  cts);
+                    err = await Ae5qVyx(AeQrj6, null, 700d, 800d,  cts);
                     if (cts.IsCancellationRequested && string.IsNullOrEmpty(err)) err = aeCore.g[47];
                 } else if (Aev2j7jq && AeKVbg.Equals(aeCore.g[38], System.StringComparison.OrdinalIgnoreCase)) {
                     AeQrj6 = aeCore.g[472] + Ae3w4 + "?";
-                    err = await Ae5qVyv(AeQrj6, AeKVbg, 700d, 800d,  cts);
+                    err = await Ae5qVyx(AeQrj6, AeKVbg, 700d, 800d,  cts);
                     if (cts.IsCancellationRequested && string.IsNullOrEmpty(err)) err = aeCore.g[47];
                 } else if (Aev2j7jq && AeKVbg.Equals(aeCore.g[39], System.StringComparison.OrdinalIgnoreCase)) {
                     AeQrj6 = aeCore.g[473] + Ae3w4 + "?";
-                    err = await Ae5qVyv(AeQrj6, AeKVbg, 700d, 800d,  cts);
+                    err = await Ae5qVyx(AeQrj6, AeKVbg, 700d, 800d,  cts);
                     if (cts.IsCancellationRequested && string.IsNullOrEmpty(err)) err = aeCore.g[47];
                 } else if (Aev2j7jq && AeKVbg.Equals(aeCore.g[41], System.StringComparison.OrdinalIgnoreCase)) {
                     AeQrj6 = aeCore.g[474] + Ae3w4 + "?";
-                    err = await Ae5qVyv(AeQrj6, AeKVbg, 700d, 800d,  cts);
+                    err = await Ae5qVyx(AeQrj6, AeKVbg, 700d, 800d,  cts);
                     if (cts.IsCancellationRequested && string.IsNullOrEmpty(err)) err = aeCore.g[47];
                 } else if (Aev2j7jq && AeKVbg.Equals(aeCore.g[42], System.StringComparison.OrdinalIgnoreCase)) {
                     AeQrj6 = aeCore.g[475] + Ae3w4 + "?";
-                    err = await Ae5qVyv(AeQrj6, AeKVbg, 700d, 800d,  cts);
+                    err = await Ae5qVyx(AeQrj6, AeKVbg, 700d, 800d,  cts);
                     if (cts.IsCancellationRequested && string.IsNullOrEmpty(err)) err = aeCore.g[47];
                 } else if (Aev2j7jq && AeKVbg.Equals(aeCore.g[46], System.StringComparison.OrdinalIgnoreCase)) {
 
                     AeQrj6 = aeCore.g[476] + Ae3w4 + "?";
-                    err = await Ae5qVyv(AeQrj6, AeKVbg, 700d, 800d,  cts);
+                    err = await Ae5qVyx(AeQrj6, AeKVbg, 700d, 800d,  cts);
                     if (cts.IsCancellationRequested && string.IsNullOrEmpty(err)) err = aeCore.g[47];
                 } else if (Aev2j7jq && AeKVbg.Equals(aeCore.g[47], System.StringComparison.OrdinalIgnoreCase)) {
 
                     AeQrj6 = aeCore.g[477] + Ae3w4 + "?";
-                    err = await Ae5qVyv(AeQrj6, AeKVbg, 700d, 800d,  cts);
+                    err = await Ae5qVyx(AeQrj6, AeKVbg, 700d, 800d,  cts);
                     if (cts.IsCancellationRequested && string.IsNullOrEmpty(err)) err = aeCore.g[47];
                 } else if (Aev2j7jq && AeKVbg.Equals(aeCore.g[48], System.StringComparison.OrdinalIgnoreCase)) {
                     AeQrj6 = aeCore.g[476] + Ae3w4 + "?";
-                    err = await Ae5qVyv(AeQrj6, AeKVbg, 700d, 800d,  cts);
+                    err = await Ae5qVyx(AeQrj6, AeKVbg, 700d, 800d,  cts);
                     if (cts.IsCancellationRequested && string.IsNullOrEmpty(err)) err = aeCore.g[47];
                 } else if (Aev2j7jq && AeKVbg.Equals(aeCore.g[49], System.StringComparison.OrdinalIgnoreCase)) {
                     AeQrj6 = aeCore.g[478] + Ae3w4 + "?";
-                    err = await Ae5qVyv(AeQrj6, AeKVbg, 700d, 800d,  cts);
+                    err = await Ae5qVyx(AeQrj6, AeKVbg, 700d, 800d,  cts);
                     if (cts.IsCancellationRequested && string.IsNullOrEmpty(err)) err = aeCore.g[47];
                 } else if (Aev2j7jq && AeKVbg.Equals(aeCore.g[50], System.StringComparison.OrdinalIgnoreCase)) {
                     AeQrj6 = aeCore.g[476] + Ae3w4 + "?";
-                    err = await Ae5qVyv(AeQrj6, AeKVbg, 700d, 800d,  cts);
+                    err = await Ae5qVyx(AeQrj6, AeKVbg, 700d, 800d,  cts);
                     if (cts.IsCancellationRequested && string.IsNullOrEmpty(err)) err = aeCore.g[47];
                 } else if (Aev2j7jq && AeKVbg.Equals(aeCore.g[51], System.StringComparison.OrdinalIgnoreCase)) {
                     AeQrj6 = aeCore.g[478] + Ae3w4 + "?";
-                    err = await Ae5qVyv(AeQrj6, AeKVbg, 700d, 800d,  cts);
+                    err = await Ae5qVyx(AeQrj6, AeKVbg, 700d, 800d,  cts);
                     if (cts.IsCancellationRequested && string.IsNullOrEmpty(err)) err = aeCore.g[47];
                 } else if (Aev2j7jq && AeKVbg.Equals(aeCore.g[52], System.StringComparison.OrdinalIgnoreCase)) {
                     AeQrj6 = aeCore.g[477] + Ae3w4 + "?";
-                    err = await Ae5qVyv(AeQrj6, AeKVbg, 700d, 800d,  cts);
+                    err = await Ae5qVyx(AeQrj6, AeKVbg, 700d, 800d,  cts);
                     if (cts.IsCancellationRequested && string.IsNullOrEmpty(err)) err = aeCore.g[47];
                 } else if (Aev2j7jq && AeKVbg.Equals(aeCore.g[53], System.StringComparison.OrdinalIgnoreCase)) {
                     AeQrj6 = aeCore.g[476] + Ae3w4 + "?";
-                    err = await Ae5qVyv(AeQrj6, AeKVbg, 700d, 800d,  cts);
+                    err = await Ae5qVyx(AeQrj6, AeKVbg, 700d, 800d,  cts);
                     if (cts.IsCancellationRequested && string.IsNullOrEmpty(err)) err = aeCore.g[47];
                 } else if (Aev2j7jq && AeKVbg.Equals(aeCore.g[55], System.StringComparison.OrdinalIgnoreCase)) {
                     AeQrj6 = aeCore.g[479] + Ae3w4 + "?";
-                    err = await Ae5qVyv(AeQrj6, AeKVbg, 700d, 800d,  cts);
+                    err = await Ae5qVyx(AeQrj6, AeKVbg, 700d, 800d,  cts);
                     if (cts.IsCancellationRequested && string.IsNullOrEmpty(err)) err = aeCore.g[47];
                 } else if (Aev2j7jq && AeKVbg.Equals(aeCore.g[56], System.StringComparison.OrdinalIgnoreCase)) {
                     AeQrj6 = aeCore.g[480] + Ae3w4 + "?";
-                    err = await Ae5qVyv(AeQrj6, AeKVbg, 700d, 800d,  cts);
+                    err = await Ae5qVyx(AeQrj6, AeKVbg, 700d, 800d,  cts);
                     if (cts.IsCancellationRequested && string.IsNullOrEmpty(err)) err = aeCore.g[47];
                 } else if (Aev2j7jq && AeKVbg.Equals(aeCore.g[57], System.StringComparison.OrdinalIgnoreCase)) {
                     AeQrj6 = aeCore.g[481] + Ae3w4 + "?";
-                    err = await Ae5qVyv(AeQrj6, AeKVbg, 1200d, 800d,  cts);
+                    err = await Ae5qVyx(AeQrj6, AeKVbg, 1200d, 800d,  cts);
                     if (cts.IsCancellationRequested && string.IsNullOrEmpty(err)) err = aeCore.g[47];
                 } else if (Aev2j7jq && AeKVbg.Equals(aeCore.g[60], System.StringComparison.OrdinalIgnoreCase)) {
                     AeQrj6 = aeCore.g[482] + Ae3w4 + "?";
-                    err = await Ae5qVyv(AeQrj6, AeKVbg, 700d, 800d,  cts);
+                    err = await Ae5qVyx(AeQrj6, AeKVbg, 700d, 800d,  cts);
                     if (cts.IsCancellationRequested && string.IsNullOrEmpty(err)) err = aeCore.g[47];
                 } else if (Aev2j7jq && AeKVbg.Equals(aeCore.g[61], System.StringComparison.OrdinalIgnoreCase)) {
                     AeQrj6 = aeCore.g[483] + Ae3w4 + "?";
-                    err = await Ae5qVyv(AeQrj6, AeKVbg, 700d, 800d,  cts);
+                    err = await Ae5qVyx(AeQrj6, AeKVbg, 700d, 800d,  cts);
                     if (cts.IsCancellationRequested && string.IsNullOrEmpty(err)) err = aeCore.g[47];
                 } else if (Aev2j7jq && AeKVbg.Equals(aeCore.g[63], System.StringComparison.OrdinalIgnoreCase)) {
                     AeQrj6 = aeCore.g[484] + Ae3w4 + "?";
-                    err = await Ae5qVyv(AeQrj6, AeKVbg, 700d, 800d,  cts);
+                    err = await Ae5qVyx(AeQrj6, AeKVbg, 700d, 800d,  cts);
                     if (cts.IsCancellationRequested && string.IsNullOrEmpty(err)) err = aeCore.g[47];
                 } else if (Aev2j7jq && AeKVbg.Equals(aeCore.g[64], System.StringComparison.OrdinalIgnoreCase)) {
                     AeQrj6 = aeCore.g[485] + Ae3w4 + "?";
-                    err = await Ae5qVyv(AeQrj6, AeKVbg, 700d, 800d,  cts);
+                    err = await Ae5qVyx(AeQrj6, AeKVbg, 700d, 800d,  cts);
                     if (cts.IsCancellationRequested && string.IsNullOrEmpty(err)) err = aeCore.g[47];
                 } else if (Aev2j7jq && AeKVbg.Equals(aeCore.g[77], System.StringComparison.OrdinalIgnoreCase)) {
                     AeQrj6 = aeCore.g[486] + Ae3w4 + "?";
-                    err = await Ae5qVyv(AeQrj6, AeKVbg, 800d, 800d,  cts);
+                    err = await Ae5qVyx(AeQrj6, AeKVbg, 800d, 800d,  cts);
                     if (cts.IsCancellationRequested && string.IsNullOrEmpty(err)) err = aeCore.g[47];
                 } else if (Aev2j7jq && AeKVbg.Equals(aeCore.g[79], System.StringComparison.OrdinalIgnoreCase)) {
                     AeQrj6 = aeCore.g[487] + Ae3w4 + "?";
-                    err = await Ae5qVyv(AeQrj6, AeKVbg, 800d, 800d,  cts);
+                    err = await Ae5qVyx(AeQrj6, AeKVbg, 800d, 800d,  cts);
                     if (cts.IsCancellationRequested && string.IsNullOrEmpty(err)) err = aeCore.g[47];
                 } else if (Aev2j7jq && AeKVbg.Equals(aeCore.g[93], System.StringComparison.OrdinalIgnoreCase)) {
                     AeQrj6 = aeCore.g[488] + Ae3w4 + "?";
-                    err = await Ae5qVyv(AeQrj6, AeKVbg, 700d, 800d,  cts);
+                    err = await Ae5qVyx(AeQrj6, AeKVbg, 700d, 800d,  cts);
                     if (cts.IsCancellationRequested && string.IsNullOrEmpty(err)) err = aeCore.g[47];
                 } else if (Aev2j7jq && AeKVbg.Equals(aeCore.g[94], System.StringComparison.OrdinalIgnoreCase)) {
                     AeQrj6 = aeCore.g[489] + Ae3w4 + "?";
-                    err = await Ae5qVyv(AeQrj6, AeKVbg, 1200d, 700d,  cts);
+                    err = await Ae5qVyx(AeQrj6, AeKVbg, 1200d, 700d,  cts);
                     if (cts.IsCancellationRequested && string.IsNullOrEmpty(err)) err = aeCore.g[47];
                 } else if (Aev2j7jq && AeKVbg.Equals(aeCore.g[182], System.StringComparison.OrdinalIgnoreCase)) {
                     AeQrj6 = aeCore.g[490] + Ae3w4 + "?";
-                    err = await Ae5qVyv(AeQrj6, AeKVbg, 1200d, 700d,  cts);
+                    err = await Ae5qVyx(AeQrj6, AeKVbg, 1200d, 700d,  cts);
                     if (cts.IsCancellationRequested && string.IsNullOrEmpty(err)) err = aeCore.g[47];
                 } else if (Aev2j7jq && AeKVbg.Equals(aeCore.g[183], System.StringComparison.OrdinalIgnoreCase)) {
                     AeQrj6 = aeCore.g[491] + Ae3w4 + "?";
-                    err = await Ae5qVyv(AeQrj6, AeKVbg, 700d, 800d,  cts);
+                    err = await Ae5qVyx(AeQrj6, AeKVbg, 700d, 800d,  cts);
                     if (cts.IsCancellationRequested && string.IsNullOrEmpty(err)) err = aeCore.g[47];
                 } else if (Aev2j7jq && AeKVbg.Equals(aeCore.g[184], System.StringComparison.OrdinalIgnoreCase)) {
                     AeQrj6 = aeCore.g[492] + Ae3w4 + "?";
-                    err = await Ae5qVyv(AeQrj6, AeKVbg, 700d, 800d,  cts);
+                    err = await Ae5qVyx(AeQrj6, AeKVbg, 700d, 800d,  cts);
                     if (cts.IsCancellationRequested && string.IsNullOrEmpty(err)) err = aeCore.g[47];
                 }
             } else {

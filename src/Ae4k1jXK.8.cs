@@ -640,7 +640,7 @@ namespace PririTia
                         // exists. Otherwise it is appended at the end.
                         if (newPos == aeCore.g[766] && valN > 0)
                         {
-                            int c1 = valI[0]; tbl.Aex6qvy(c1, aggV, aName);
+                            int c1 = valI[0]; tbl.insertColumn(c1, aggV, aName);
                         }
                         else
                         {

@@ -138,7 +138,7 @@ namespace PririTia
 				}
 				else
 				{
-					resultTable = aeCore.AeJ8vqk(response);
+					resultTable = new aeTable(aeCore.AeJ8vqk(response));
 				}
 			}
 			else if (!string.IsNullOrEmpty(delimiter))
@@ -155,7 +155,7 @@ namespace PririTia
 					}
 				}
 			}
-			else resultTable = aeCore.AeJ8vqk(response);
+			else resultTable = new aeTable(aeCore.AeJ8vqk(response));
 			Ae7xW7w0w["ᴁ Current Table"] = resultTable;
 			return null;
 		}

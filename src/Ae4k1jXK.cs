@@ -122,7 +122,7 @@ namespace PririTia {
 					}
 					// Build errors are reported through Aevqy9z on the result, not through an
 					// exception.
-					program = await this.AeVK1k(programName, program, AeJV0yx: null, cts);
+					program = await this.AeVK1k(programName, program, AekQ4z1y: null, cts);
 					if (!string.IsNullOrEmpty(program.Aevqy9z)) {
 						err = program.Aevqy9z;
 					}
