@@ -96,7 +96,7 @@ namespace PririTia.aeConnectorGoogleAnalytics
         /// <summary>Time of the last throttled request.</summary>
         internal static DateTime AeX7vWb = DateTime.MinValue;
 
-        internal static Aekw3vx AeKV0xv = new Aekw3vx();
+        internal static Aekw3vx AeKV0xv => aeCore.AeKV0xv;
 
         /// <summary>Account summaries: accounts with their properties.</summary>
         internal List<AeXzv7q> Aeq8w4wZ = new List<AeXzv7q>();
@@ -296,15 +296,27 @@ namespace PririTia.aeConnectorGoogleAnalytics
             }
         }
 
-        /// <summary>The core-report form of AeQk6zk.</summary>
+        /// <summary>
+        /// Writes the body of a core-report request for one view and date range: metrics,
+        /// dimensions (with the segment dimension g[3069] in front while a segment is set, which
+        /// the caller removes again), filter, segment, sort order and page size.
+        /// </summary>
         private void BuildRequest(string property, string range, string metrics, string dimensions, string segment, List<string> sortList, string filter, int limit, bool option1, bool option2, ref StringBuilder body, ref StringBuilder info)
         {
             List<string> metricList = string.IsNullOrEmpty(metrics) ? new List<string>() : metrics.Split(',', StringSplitOptions.RemoveEmptyEntries).ToList();
             List<string> dimensionList = string.IsNullOrEmpty(dimensions) ? new List<string>() : dimensions.Split(',', StringSplitOptions.RemoveEmptyEntries).ToList();
-            string filterJson = string.IsNullOrEmpty(filter) ? null : "\"filtersExpression\":\"" + filter.Replace("\\", "\\\\").Replace("\"", "\\\"") + "\"";
-            if (!string.IsNullOrEmpty(segment)) filterJson = (filterJson == null ? string.Empty : filterJson + ",") + "\"segments\":[{\"segmentId\":\"" + segment + "\"}]";
-            WriteReportBody(dimensionList, metricList, range, limit, filterJson, sortList, body);
-            info.Append(property);
+            if (!string.IsNullOrEmpty(segment)) dimensionList.Insert(0, aeCore.g[3069]);
+
+            body.Append("{\"reportRequests\":[{\"viewId\":\"").Append(property).Append('"');
+            body.Append(",\"dateRanges\":[{").Append(range).Append("}]");
+            body.Append(",\"metrics\":[").Append(string.Join(",", metricList.Select(m => "{\"expression\":\"" + m + "\"}"))).Append(']');
+            if (dimensionList.Count > 0) body.Append(",\"dimensions\":[").Append(string.Join(",", dimensionList.Select(d => "{\"name\":\"" + d + "\"}"))).Append(']');
+            if (!string.IsNullOrEmpty(filter)) body.Append(",\"filtersExpression\":\"").Append(filter.Replace("\\", "\\\\").Replace("\"", "\\\"")).Append('"');
+            if (!string.IsNullOrEmpty(segment)) body.Append(",\"segments\":[{\"segmentId\":\"").Append(segment).Append("\"}]");
+            if (sortList != null && sortList.Count > 0)
+                body.Append(",\"orderBys\":[").Append(string.Join(",", sortList.Select(f => "{\"fieldName\":\"" + f.TrimStart('-') + "\",\"sortOrder\":\"" + (f.StartsWith('-') ? "DESCENDING" : "ASCENDING") + "\"}"))).Append(']');
+            if (limit > 0) body.Append(",\"pageSize\":").Append(limit.ToString(CultureInfo.InvariantCulture));
+            body.Append("}]}");
         }
 
         /// <summary>The core-report form of AeYgq.</summary>
