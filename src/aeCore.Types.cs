@@ -37,12 +37,10 @@ namespace PririTia
 		}
 	}
 
-	// One entry of the ribbon's connectors menu; ParentId null is a top entry.
-	public class CustomMenuItem
+	// One entry of the ribbon's connectors menu (a menu item with its parent's id; null is a top entry).
+	public class CustomMenuItem : Syncfusion.Blazor.Navigations.MenuItemModel
 	{
 		public string ParentId { get; set; }
-		public string Id { get; set; }
-		public string Text { get; set; }
 	}
 
 	// A map view prepared for one url: it sizes the shared map renderer.
