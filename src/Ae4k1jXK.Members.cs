@@ -96,6 +96,46 @@ namespace PririTia
             return null;
         }
 
+        /// <summary>
+        /// Brings columns of another table (named, or read from a sheet as Ae3jbY6k reads it) into
+        /// the working table by the first key column, with the three aggregation choices the merge
+        /// reads (text, number, date). The column list is the one AeJB7yV reads under g[577].
+        /// </summary>
+        private async Task<string> Ae1xQZq(string p, CancellationTokenSource cts)
+        {
+            if (cts.IsCancellationRequested) return null;
+
+            if (!Ae7xW7w0w.ContainsKey("ᴁ Current Table")) Ae7xW7w0w.Add("ᴁ Current Table", new aeTable(this));    // Ensure table exists
+            string tableName = Ae2x1kQv(aeCore.g[499]);
+            if (Ae1qZK0x(aeCore.g[500])) tableName = await Ae5vx0b(tableName, cts);
+
+            string source = Ae2x1kQv(aeCore.g[501]);
+            if (Ae1qZK0x(aeCore.g[502])) source = await Ae5vx0b(source, cts);
+
+            aeTable other = null;
+            if (!string.IsNullOrEmpty(source)) other = await AeJkqJ.AeG3xj(source, cts);
+            else if (!string.IsNullOrEmpty(tableName))
+            {
+                if (!Ae7xW7w0w.ContainsKey(tableName)) return aeCore.g[568];
+                other = Ae7xW7w0w[tableName];
+            }
+
+            if (other == null) return aeCore.g[569];
+
+            aeTable current = Ae7xW7w0w["ᴁ Current Table"];
+            List<string> keys = Aeq7k3bZ(aeCore.g[539]);
+            int currentKey = -1, otherKey = -1;
+            if (keys.Count > 0)
+            {
+                foreach (int i in current.Aejk8zw.Keys) if (current.Aejk8zw[i] == keys[0]) { currentKey = i; break; }
+                foreach (int i in other.Aejk8zw.Keys) if (other.Aejk8zw[i] == keys[0]) { otherKey = i; break; }
+            }
+            if (currentKey < 0 || otherKey < 0) return aeCore.g[540];
+
+            return current.CreateColFromLinkedTables(other, currentKey, otherKey, Aeq7k3bZ(aeCore.g[577]), Ae1qZK0x("ignorecase"), Ae1qZK0x(aeCore.g[572]),
+                Aeq4gVW(Ae2x1kQv(aeCore.g[573])), Aeq4gVW(Ae2x1kQv(aeCore.g[574])), Aeq4gVW(Ae2x1kQv(aeCore.g[575])));
+        }
+
         // The commands below are named by the dispatchers only; what they do is not in the source
         // (their command words and parameter names are in the hidden string table), so each answers
         // as the dispatcher does for a command it does not carry out.
@@ -107,7 +147,6 @@ namespace PririTia
         private string Ae1xG1wZ(string p) => aeCore.g[491];
         private string AeQ4jV(string p, string text) => aeCore.g[491];
         private Task<string> AeGV9xZ(string p, CancellationTokenSource cts) => Task.FromResult(aeCore.g[491]);
-        private Task<string> Ae1xQZq(string p, CancellationTokenSource cts) => Task.FromResult(aeCore.g[491]);
         private Task<string> Aeqx1zV(string p, CancellationTokenSource cts) => Task.FromResult(aeCore.g[491]);
         private Task<string> Ae7qY9wX(string p, CancellationTokenSource cts) => Task.FromResult(aeCore.g[491]);
         private Task<string> AeQBq3x(string p, CancellationTokenSource cts) => Task.FromResult(aeCore.g[491]);
