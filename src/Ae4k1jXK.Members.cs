@@ -136,11 +136,24 @@ namespace PririTia
                 Aeq4gVW(Ae2x1kQv(aeCore.g[573])), Aeq4gVW(Ae2x1kQv(aeCore.g[574])), Aeq4gVW(Ae2x1kQv(aeCore.g[575])));
         }
 
+        /// <summary>
+        /// Finds and replaces text in the listed text columns of the working table. Its parameters
+        /// are read in the order the table operation takes them, from the keys that follow the
+        /// filter's (g[600] to g[606]).
+        /// </summary>
+        private string Aexgyw(string p)
+        {
+            if (!Ae7xW7w0w.ContainsKey("ᴁ Current Table")) Ae7xW7w0w.Add("ᴁ Current Table", new aeTable(this));    // Ensure table exists
+            aeTable table = Ae7xW7w0w["ᴁ Current Table"];
+            Ae7xW7w0w["ᴁ Current Table"] = table.Ae8jX7qX(AeQGb6g(aeCore.g[600]), Ae1qZK0x(aeCore.g[601]), Ae1qZK0x(aeCore.g[602]), Ae1qZK0x(aeCore.g[603]), Ae1qZK0x(aeCore.g[604]),
+                Ae2x1kQv(aeCore.g[605]), Ae2x1kQv(aeCore.g[606]));
+            return null;
+        }
+
         // The commands below are named by the dispatchers only; what they do is not in the source
         // (their command words and parameter names are in the hidden string table), so each answers
         // as the dispatcher does for a command it does not carry out.
         private string Ae8kBJ6z(string p, bool withOptions) => aeCore.g[491];
-        private string Aexgyw(string p) => aeCore.g[491];
         private string Aekb7qg(string p) => aeCore.g[491];
         private string AeKgZ2z(string p) => aeCore.g[491];
         private string AexgyG(string p) => aeCore.g[491];
