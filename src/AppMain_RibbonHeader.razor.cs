@@ -126,9 +126,9 @@ namespace PririTia
                 // Click to edit, no buttons, Enter submits; an empty value shows as blank text
                 // rather than placeholder text.
                 builder.OpenComponent<SfInPlaceEditor<string>>(39);
-                builder.AddComponentParameter(40, "Mode", RenderMode.Inline);
+                builder.AddComponentParameter(40, "Mode", Syncfusion.Blazor.InPlaceEditor.RenderMode.Inline);
                 builder.AddComponentParameter(41, "EditableOn", EditableType.Click);
-                builder.AddComponentParameter(42, "Type", InputType.Text);
+                builder.AddComponentParameter(42, "Type", Syncfusion.Blazor.InPlaceEditor.InputType.Text);
                 builder.AddComponentParameter(43, "ShowButtons", false);
                 builder.AddComponentParameter(44, "SubmitOnEnter", true);
                 builder.AddComponentParameter(45, "EmptyText", "");

@@ -15,8 +15,6 @@ using System.Text;
 using System.Threading;
 using System.Threading.Tasks;
 using Syncfusion.Blazor.DropDowns;
-using static PririTia.aeEnums;
-using static PririTia.Ae8r3r.Ae9q7r;
 using System.Web;
 using PririTia;
 using Microsoft.Maui.Controls;
@@ -875,9 +873,9 @@ namespace PririTia
         {
             if (tag.ToString() == aeCore.g[968])  // Shared Workspace
             {
-                if (aeCore.AekvXk.Aex9w8w0y.Aexyz7x == Ae7ne866.Aen8vv.Aevd6me8.Aeb87fvd)
+                if (aeCore.AekvXk.Aex9w8w0y.Aexyz7x == Ae4k1jXK.Ae2xXw9k.Macro)
                 {
-                    await Ae5q2gkg(Ae4k1jXK.Ae2xXw9k.AeJYr4o);
+                    await Ae5q2gkg(Ae4k1jXK.Ae2xXw9k.Query);
                 }
                 else
                 {
@@ -892,9 +890,9 @@ namespace PririTia
             }
             else if (tag.ToString() == aeCore.g[125]) // Workspace
             {
-                if (aeCore.AekvXk.Aex9w8w0y.Aexyz7x == Ae7ne866.Aen8vv.Aevd6me8.Aeb87fvd)
+                if (aeCore.AekvXk.Aex9w8w0y.Aexyz7x == Ae4k1jXK.Ae2xXw9k.Macro)
                 {
-                    await Ae5q2gkg(Ae4k1jXK.Ae2xXw9k.AeJYr4o);
+                    await Ae5q2gkg(Ae4k1jXK.Ae2xXw9k.Query);
                 }
                 else
                 {
@@ -907,9 +905,9 @@ namespace PririTia
             }
             else if (tag.ToString() == aeCore.g[949])  // Installation
             {
-                if (aeCore.AekvXk.Aex9w8w0y.Aexyz7x == Ae7ne866.Aen8vv.Aevd6me8.Aeb87fvd)
+                if (aeCore.AekvXk.Aex9w8w0y.Aexyz7x == Ae4k1jXK.Ae2xXw9k.Macro)
                 {
-                    await Ae5q2gkg(Ae4k1jXK.Ae2xXw9k.AeJYr4o);
+                    await Ae5q2gkg(Ae4k1jXK.Ae2xXw9k.Query);
                 }
                 else
                 {
@@ -922,9 +920,9 @@ namespace PririTia
             }
             else if (tag.ToString() == aeCore.g[958])  // My Files
             {
-                if (aeCore.AekvXk.Aex9w8w0y.Aexyz7x == Ae7ne866.Aen8vv.Aevd6me8.Aeb87fvd)
+                if (aeCore.AekvXk.Aex9w8w0y.Aexyz7x == Ae4k1jXK.Ae2xXw9k.Macro)
                 {
-                    await Ae5q2gkg(Ae4k1jXK.Ae2xXw9k.AeJYr4o);
+                    await Ae5q2gkg(Ae4k1jXK.Ae2xXw9k.Query);
                 }
                 else
                 {
