@@ -51,10 +51,37 @@ namespace PririTia
         private string AexgyB(string p) => AeJbY7j(p, false, new CancellationTokenSource()).GetAwaiter().GetResult();
 
         /// <summary>
+        /// Loads a file into the working table: the reading side of AeJq5zW, with the same keys for
+        /// the folder, file, delimiter, date format and the two flags; the format g[778] reads JSON.
+        /// </summary>
+        private async Task<string> Aej2w6b7k(string p, CancellationTokenSource cts)
+        {
+            if (cts.IsCancellationRequested) return null;
+            string workingFolder = Ae2x1kQv(aeCore.g[712]);
+            string filePath = Ae2x1kQv(aeCore.g[670]);
+            if (!string.IsNullOrEmpty(workingFolder)) filePath = System.IO.Path.Combine(workingFolder, filePath);
+            string delimiter = Ae2x1kQv(aeCore.g[609]);
+            if (delimiter.Equals(aeCore.g[610], StringComparison.OrdinalIgnoreCase)) delimiter = Ae2x1kQv(aeCore.g[679]);
+            if (delimiter.Equals(aeCore.g[613], StringComparison.OrdinalIgnoreCase)) delimiter = char.ToString(' ');
+            else if (delimiter.Equals(aeCore.g[614], StringComparison.OrdinalIgnoreCase)) delimiter = char.ToString(',');
+            else if (delimiter.Equals(aeCore.g[615], StringComparison.OrdinalIgnoreCase)) delimiter = "\t";
+            else if (delimiter.Equals(aeCore.g[616], StringComparison.OrdinalIgnoreCase)) delimiter = aeCore.g[617];
+            else if (delimiter.Equals(aeCore.g[618], StringComparison.OrdinalIgnoreCase)) delimiter = Environment.NewLine;
+            string dateFormat = Ae2x1kQv(aeCore.g[671]);
+            if (string.IsNullOrEmpty(dateFormat)) dateFormat = "yyyy-MM-dd";
+            aeTable table = new aeTable(this);
+            string err;
+            if (Ae2x1kQv(aeCore.g[676]) == aeCore.g[778]) err = await table.loadAEJsonFile(filePath, dateFormat, cts);
+            else err = await table.loadUserFile(filePath, delimiter, dateFormat, Ae1qZK0x(aeCore.g[672]), Ae1qZK0x(aeCore.g[673]), false, new Dictionary<int, string>(), '.'.ToString(), ','.ToString(), cts);
+            Ae7xW7w0w["ᴁ Current Table"] = table;
+            return err;
+        }
+
+        /// <summary>
         /// Keeps the rows of the working table whose keys are found (or, in the other mode, not
         /// found) in another table: a named table or a sheet, read as Ae3jbY6k reads it.
         /// </summary>
-        private async Task<string> Aej2w6b7k(string p, CancellationTokenSource cts)
+        private async Task<string> Aeqx1zV(string p, CancellationTokenSource cts)
         {
             if (cts.IsCancellationRequested) return null;
 
@@ -160,7 +187,6 @@ namespace PririTia
         private string Ae1xG1wZ(string p) => aeCore.g[491];
         private string AeQ4jV(string p, string text) => aeCore.g[491];
         private Task<string> AeGV9xZ(string p, CancellationTokenSource cts) => Task.FromResult(aeCore.g[491]);
-        private Task<string> Aeqx1zV(string p, CancellationTokenSource cts) => Task.FromResult(aeCore.g[491]);
         private Task<string> Ae7qY9wX(string p, CancellationTokenSource cts) => Task.FromResult(aeCore.g[491]);
         private Task<string> AeQBq3x(string p, CancellationTokenSource cts) => Task.FromResult(aeCore.g[491]);
         private Task<string> AeQ4qVQ(string p, CancellationTokenSource cts) => Task.FromResult(aeCore.g[491]);
