@@ -1,4 +1,5 @@
 // Stands in for the platform web view of a BlazorWebView (see BlazorWebViewRoot.razor).
+using Microsoft.AspNetCore.Components.Routing;
 using Microsoft.Extensions.DependencyInjection;
 using Microsoft.JSInterop;
 using Microsoft.Maui.Controls;
@@ -18,6 +19,11 @@ namespace Microsoft.AspNetCore.Components.WebView.Maui
 		[Inject]
 		IServiceProvider Services { get; set; }
 
+		[Inject]
+		INavigationInterception NavigationInterception { get; set; }
+
+		// Set once the browser window routes its own navigation, as a web view does; the root components render from then on.
+		bool started;
 		Window window;
 		BlazorWebView webView;
 		BlazorWebViewHost.HostWindow hostWindow;
@@ -39,12 +45,21 @@ namespace Microsoft.AspNetCore.Components.WebView.Maui
 				hostWindow.Root = this;
 			}
 			webView = BlazorWebViewHost.FindWebView(window?.Page);
-			if (webView != null) BlazorWebViewHost.SendLoaded(window.Page, true);
+			if (webView != null)
+			{
+				// The page is attached to this browser window now: detached from an earlier one, then loaded.
+				BlazorWebViewHost.SendLoaded(window.Page, false);
+				BlazorWebViewHost.SendLoaded(window.Page, true);
+			}
 		}
 
 		protected override async Task OnAfterRenderAsync(bool firstRender)
 		{
-			if (!firstRender || !IsMain || BlazorWebViewHost.MainRoot != this) return;
+			if (!firstRender) return;
+			await NavigationInterception.EnableNavigationInterceptionAsync();
+			started = true;
+			StateHasChanged();
+			if (!IsMain || BlazorWebViewHost.MainRoot != this) return;
 			reference = DotNetObjectReference.Create(this);
 			double[] display = await JS.InvokeAsync<double[]>("blazorWebViewHost.start", reference);
 			BrowserDeviceDisplay.Instance.Set(display[0], display[1], display[2]);
@@ -106,17 +121,21 @@ namespace Microsoft.AspNetCore.Components.WebView.Maui
 
 		public void Dispose()
 		{
-			if (IsMain) BlazorWebViewHost.RemoveMainRoot(this);
 			reference?.Dispose();
 			lock (prompts)
 			{
 				foreach (TaskCompletionSource<string> prompt in prompts) prompt.TrySetResult(null);
 			}
-			if (webView != null) BlazorWebViewHost.SendLoaded(window.Page, false);
+			if (IsMain && BlazorWebViewHost.MainRoot == this)
+			{
+				BlazorWebViewHost.RemoveMainRoot(this);
+				if (webView != null) BlazorWebViewHost.SendLoaded(window.Page, false);
+			}
 			if (hostWindow != null && hostWindow.Root == this)
 			{
 				// A closed browser window ends its circuit; a reloaded one starts a new circuit at once.
 				hostWindow.Root = null;
+				BlazorWebViewHost.SendLoaded(window.Page, false);
 				string id = WindowId;
 				BlazorWebViewHost.HostWindow entry = hostWindow;
 				Task.Delay(TimeSpan.FromSeconds(5)).ContinueWith(_ =>

@@ -28,14 +28,17 @@ namespace Syncfusion.Blazor.InPlaceEditor
 		public TValue PreviousValue { get; set; }
 	}
 
-	// The part of SfInPlaceEditor that takes its template.
+	// The part of SfInPlaceEditor that its template asks whether to show.
 	public abstract class SfInPlaceEditorBase : ComponentBase
 	{
-		internal RenderFragment Template;
+		internal bool HasTemplate;
 
-		internal void SetTemplate(RenderFragment template)
+		internal bool Editing;
+
+		internal void AddTemplate()
 		{
-			Template = template;
+			if (HasTemplate) return;
+			HasTemplate = true;
 			InvokeAsync(StateHasChanged);
 		}
 	}
@@ -49,7 +52,12 @@ namespace Syncfusion.Blazor.InPlaceEditor
 		[Parameter]
 		public RenderFragment ChildContent { get; set; }
 
-		protected override void OnParametersSet() => Editor?.SetTemplate(ChildContent);
+		protected override void OnInitialized() => Editor?.AddTemplate();
+
+		protected override void BuildRenderTree(Microsoft.AspNetCore.Components.Rendering.RenderTreeBuilder builder)
+		{
+			if (Editor != null && Editor.Editing) builder.AddContent(0, ChildContent);
+		}
 	}
 
 	public class InPlaceEditorEvents<TValue> : ComponentBase

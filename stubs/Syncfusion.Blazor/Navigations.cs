@@ -89,9 +89,18 @@ namespace Syncfusion.Blazor.Navigations
 
 		internal SfMenuBase Menu => Owner as SfMenuBase ?? (Owner as MenuItem)?.Menu;
 
+		string shownId;
+		string shownText;
+
 		protected override void OnInitialized() => Owner?.AddItem(this);
 
-		protected override void OnParametersSet() => Menu?.Refresh();
+		protected override void OnParametersSet()
+		{
+			if (shownId == Id && shownText == Text) return;
+			shownId = Id;
+			shownText = Text;
+			Menu?.Refresh();
+		}
 
 		protected override void BuildRenderTree(Microsoft.AspNetCore.Components.Rendering.RenderTreeBuilder builder)
 		{
@@ -167,6 +176,8 @@ namespace Syncfusion.Blazor.Navigations
 	{
 		internal readonly List<TabItem> TabItemList = new List<TabItem>();
 
+		internal abstract bool IsSelected(TabItem item);
+
 		internal void Refresh() => InvokeAsync(StateHasChanged);
 	}
 
@@ -181,7 +192,7 @@ namespace Syncfusion.Blazor.Navigations
 		}
 	}
 
-	// A tab: its header (Header, or a <TabHeader> in its ChildContent) and its ContentTemplate.
+	// A tab: its header (Header, or a <TabHeader> in its ChildContent) and its ContentTemplate, shown while it is selected.
 	public class TabItem : ComponentBase, IDisposable
 	{
 		[CascadingParameter]
@@ -200,13 +211,27 @@ namespace Syncfusion.Blazor.Navigations
 
 		internal string Text => HeaderText ?? Header?.Text;
 
-		protected override void OnInitialized() => Tab?.TabItemList.Add(this);
+		string shownText;
 
-		protected override void OnParametersSet() => Tab?.Refresh();
+		protected override void OnInitialized()
+		{
+			Tab?.TabItemList.Add(this);
+			Tab?.Refresh();
+		}
+
+		protected override void OnParametersSet() => ShowText();
 
 		internal void SetHeader(string text)
 		{
 			HeaderText = text;
+			ShowText();
+		}
+
+		// The tab bar is drawn again only when a header text changed.
+		void ShowText()
+		{
+			if (shownText == Text) return;
+			shownText = Text;
 			Tab?.Refresh();
 		}
 
@@ -217,6 +242,13 @@ namespace Syncfusion.Blazor.Navigations
 			builder.AddComponentParameter(2, "IsFixed", true);
 			builder.AddComponentParameter(3, "ChildContent", ChildContent);
 			builder.CloseComponent();
+			if (Tab != null && Tab.IsSelected(this))
+			{
+				builder.OpenElement(4, "div");
+				builder.AddAttribute(5, "class", "e-content");
+				builder.AddContent(6, ContentTemplate);
+				builder.CloseElement();
+			}
 		}
 
 		public void Dispose()
