@@ -553,8 +553,8 @@ namespace PririTia
         
         /// <summary>
         /// Heap sort over a copy of positions; values are reordered in step with the indices. With
-        /// descending false, a smaller child rises, so the root holds the smallest value and each
-        /// pass parks it at the end.
+        /// descending true, a smaller child rises, so the root holds the smallest value and each
+        /// pass parks it at the end, leaving the largest first; with descending false the reverse.
         /// </summary>
         private List<int> Aek9x3vB<T>(ref T[] values, bool descending)//indirect sorting, returns the original indices in sorted order
         {
@@ -623,7 +623,7 @@ namespace PririTia
             else
             {
                 int comparison = Comparer<T>.Default.Compare(first, second);
-                if (descending) //sort descending
+                if (!descending) //sort ascending: the larger value rises to the root and is parked last
                 {
                     if (comparison > 0) return true;
                     else return false;
