@@ -34,10 +34,10 @@ public partial class AppMainRazor
 	private int AeqxWv;
 	private string Ae5k5ww = string.Empty;
 	private string Aekb;
-	private string[] Ae7q5zw;
+	private string[] Ae7q5zw = Array.Empty<string>();
 	private string Ae6k2wG;
 	private string[] Ae9k4y;
-	private string[] Aeq2yV;
+	private string[] Aeq2yV = Array.Empty<string>();
 	private bool Ae3jZ0vX;
 	private string Ae5k7gw;
 	private string Ae4kgY;
