@@ -190,11 +190,12 @@ namespace Microsoft.AspNetCore.Components.WebView.Maui
 			}
 		}
 
-		// Asks the person at the main window for a path (file and folder pickers); null when nobody can be asked or the answer is empty.
+		// Asks the person at the main window for a path (file and folder pickers) through the page's prompt; null when
+		// nobody can be asked or the answer is empty.
 		internal static async Task<string> AskForPathAsync(string content, string title)
 		{
 			BlazorWebViewRoot main = MainRoot;
-			string answer = main == null ? null : await main.PromptAsync(content, title);
+			string answer = await (main != null ? main.PromptAsync(content, title) : Syncfusion.Blazor.Popups.SfDialogProvider.PromptShownAsync(content, title));
 			return string.IsNullOrWhiteSpace(answer) ? null : answer.Trim();
 		}
 
