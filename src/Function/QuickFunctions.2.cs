@@ -1,4 +1,3 @@
-using PririTia.Controls.Home;
 using System.Threading.Tasks;
 using Syncfusion.Blazor.DropDowns;
 using Syncfusion.Blazor.Popups;

@@ -1,22 +1,19 @@
 #nullable enable
-using PririTia.Data.Core.DBs;
-using PririTia.Notification;
 using Microsoft.AspNetCore.Components;
 using Syncfusion.Blazor.DropDowns;
 using Syncfusion.Blazor.Popups;
 
 namespace PririTia.Function
 {
-    [Microsoft.AspNetCore.Components.Route("/function/quickfunctions")]
     public partial class QuickFunctions : ComponentBase
     {
         /// <summary>
         /// These references are nullable and may be null until set, so check them before use.
         /// </summary>
-        private PopupWindow? FunctionPopup { get; set; }
-        private aeTable? ResultTable { get; set; }
+        private PopupWindow? FunctionPopup { get => AeK3wxJ; set => AeK3wxJ = value; }
+        private aeTable? ResultTable { get => AeX0zXX; set => AeX0zXX = value; }
 
-        private string? SelectedValue { get; set; }
+        private string? SelectedValue { get => AeX1vWW; set => AeX1vWW = value; }
 
         protected bool IsBusy { get; set; }
 
