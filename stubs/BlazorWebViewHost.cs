@@ -102,17 +102,24 @@ namespace Microsoft.AspNetCore.Components.WebView.Maui
 			return builder;
 		}
 
-		// Creates the Application and its main window, then maps the browser windows' document and the static files.
-		public static WebApplication MapBlazorWebViewHost(this WebApplication app)
+		// Creates the Application with the application-handler stand-in, and its main window, as the platform does at launch.
+		public static Window StartApplication(MauiApp mauiApp)
 		{
-			environment = app.Environment;
-			MauiApp mauiApp = app.Services.GetRequiredService<MauiApp>();
 			MauiContext context = new MauiContext(mauiApp.Services);
 			Application = (Microsoft.Maui.Controls.Application)mauiApp.Services.GetRequiredService<IApplication>();
 			Application.Handler = new BlazorWebViewApplicationHandler(context);
 			MainWindow = (Window)((IApplication)Application).CreateWindow(new ActivationState(context));
 			((IWindow)MainWindow).Created();
 			((IWindow)MainWindow).Activated();
+			return MainWindow;
+		}
+
+		// Starts the Application, then maps the browser windows' document and the static files; the main window goes
+		// when the server stops.
+		public static WebApplication MapBlazorWebViewHost(this WebApplication app)
+		{
+			environment = app.Environment;
+			StartApplication(app.Services.GetRequiredService<MauiApp>());
 			app.Lifetime.ApplicationStopping.Register(() => ((IWindow)MainWindow).Destroying());
 
 			app.UseStaticFiles();
