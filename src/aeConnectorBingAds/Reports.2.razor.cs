@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Threading.Tasks;
 using Microsoft.AspNetCore.Components;
-using PririTia.aeConnector;
 
 namespace PririTia.aeConnectorBingAds
 {

@@ -26,7 +26,6 @@ namespace PririTia.aeConnectorBingAds
 	using Syncfusion.XlsIO;
 	using System.Text.Json;
 
-	[Route("/bingads/reports")]
 	public partial class Reports : ComponentBase
 	{
 		private async Task Ae4VE15

@@ -10,7 +10,6 @@ using System.Threading.Tasks;
 
 namespace PririTia.aeConnectorBingAds
 {
-	[Route("/bingads/reports")]
 	public partial class Reports : ComponentBase
 	{
 		/// <summary>

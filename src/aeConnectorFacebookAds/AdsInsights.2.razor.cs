@@ -1,4 +1,3 @@
-using WF.Log;
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -13,6 +12,7 @@ using System.Timers;
 
 namespace PririTia.aeConnectorFacebookAds
 {
+    [Route("/facebookads/adsinsights")]
     public partial class AdsInsights
     {
 		/* Connection action selected by the tag */

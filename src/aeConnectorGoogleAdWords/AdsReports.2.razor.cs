@@ -1,8 +1,4 @@
 #pragma warning disable CA1416
-using PririTia.Connector;
-using PririTia.Database;
-using PririTia.Models;
-using PririTia.Pages;
 using Microsoft.AspNetCore.Components;
 using Syncfusion.Blazor.Navigations;
 using Microsoft.AspNetCore.Components.WebView;

@@ -3,14 +3,12 @@ using System.Net.NetworkInformation;
 using Microsoft.AspNetCore.Components;
 using Syncfusion.Blazor;
 using Syncfusion.Blazor.DropDowns;
-using PririTia.CustomComponents;
 using Syncfusion.Blazor.Grids;
 using System.Threading;
 using System;
 using System.Linq;
 using Microsoft.AspNetCore.Components.Web;
 using Microsoft.JSInterop;
-using NorraVio.Services.Inbox.EmailEventInformer;
 using System.Threading.Tasks;
 using System.Collections.Concurrent;
 

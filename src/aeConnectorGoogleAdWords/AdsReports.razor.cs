@@ -1,5 +1,3 @@
-using PririTia.aePopup;
-using PririTia.WebApp.Components.Layout;
 using Microsoft.AspNetCore.Components;
 using Microsoft.JSInterop;
 using Syncfusion.Blazor.DropDowns;

@@ -1,0 +1,117 @@
+using System;
+using System.Collections.Generic;
+using System.Collections.Specialized;
+using System.Threading;
+using System.Threading.Tasks;
+
+namespace PririTia
+{
+	/// <summary>
+	/// The account store of an ads connector: the connector's account store (AeConnectorAccounts) with the sign-in
+	/// steps its report page calls. A sign-in result is kept under the account name plus each result key, so the
+	/// token the service hands back under g[20] is the account's token.
+	/// </summary>
+	internal class AeAdsAccounts<T> : AeConnectorAccounts<T>
+	{
+		static string StoreName => typeof(T).Name;
+
+		/// <summary>Stores a sign-in result for the account.</summary>
+		internal static void Ae6jjqK(string account, Dictionary<string, string> values)
+		{
+			Dictionary<string, string> settings = aeCore.ReadSettings(StoreName);
+			foreach (KeyValuePair<string, string> value in values) settings[account + value.Key] = value.Value;
+			aeCore.SaveSettings(StoreName, settings);
+		}
+
+		/// <summary>Forgets the account and everything stored for it.</summary>
+		internal static void AeQ0wYj(string account)
+		{
+			if (string.IsNullOrEmpty(account)) return;
+			Dictionary<string, string> settings = aeCore.ReadSettings(StoreName);
+			foreach (string key in new List<string>(settings.Keys)) if (key.StartsWith(account)) settings.Remove(key);
+			aeCore.SaveSettings(StoreName, settings);
+		}
+
+		// Not recoverable from the source: the service's sign-in exchange (its addresses and reply fields). The
+		// sign-in answers with an error entry, the name asked for is none, and the token poll ends with an error.
+		internal static Task<Dictionary<string, string>> AeJbz(Dictionary<string, string> parameters, CancellationTokenSource cts) => Task.FromResult(new Dictionary<string, string> { { aeCore.g[46], aeCore.g[4592] } });
+		internal static Task<string> Ae8gjx(Dictionary<string, string> values, CancellationTokenSource cts) => Task.FromResult<string>(null);
+		internal static Task<Dictionary<string, string>> AeQ7wjw(string code, CancellationTokenSource cts) => Task.FromResult(new Dictionary<string, string> { { aeCore.g[46], aeCore.g[4592] } });
+	}
+}
+
+namespace PririTia.aeConnectorBingAds
+{
+	/// <summary>Bing Ads accounts (a token per account).</summary>
+	internal class Aex6b6z2j : AeAdsAccounts<Aex6b6z2j> { }
+
+	/// <summary>The Bing Ads plug-in: the members the host calls and those its report page reads.</summary>
+	internal class Connector
+	{
+		public Connector() { }
+
+		public Connector(Ae4k1jXK host)
+		{
+			Ae3vqz8x = this;
+			AeXJ9wj = host;
+		}
+
+		internal static Connector Ae3vqz8x;
+
+		public static Ae4k1jXK AeXJ9wj { get; set; } = null;
+
+		/// <summary>The lines the report page was opened with (a saved query).</summary>
+		internal static List<string> AeQwWX { get; set; } = new List<string>();
+
+		public static string Aeq9x8yJ { get; } = "Bing Ads";
+
+		public static string AeJB0zv => typeof(Connector).Namespace.Replace(aeCore.g[294], string.Empty);
+
+		/// <summary>Menu categories: the accounts entry every connector has.</summary>
+		public static NameValueCollection AeQYZ2v
+		{
+			get
+			{
+				NameValueCollection options = new NameValueCollection();
+				options.Add(aeCore.g[1287], aeCore.g[1287]);
+				return options;
+			}
+		}
+
+		/// <summary>The token of the default account, for the report page's service sessions.</summary>
+		internal static string Credentials => Aex6b6z2j.AeQJqV(Aex6b6z2j.Aeq3jQk() + aeCore.g[20]);
+
+		public string AeJW3k8g() { return AeJB0zv; }
+		public string AeQB2z9x() { return Aeq9x8yJ; }
+		public NameValueCollection Ae2qg4jj() { return AeQYZ2v; }
+
+		/// <summary>Opens the report page (its route) with the given lines and hands back the lines it builds.</summary>
+		public async Task<List<string>> AeQQGW(string action, List<string> values, CancellationTokenSource cts)
+		{
+			if (cts.IsCancellationRequested) return values;
+			if (!aeCore.AeXQv4g) await aeCore.Ae1xvgw;
+			AeQwWX = values ?? new List<string>();
+			return await AeXJ9wj.Ae5qVyv("/bingads/reports", AeQwWX, 700, 800, cts);
+		}
+
+		/// <summary>
+		/// Runs a report job. An account that is not signed in gets the connectors' not-authorised message; the
+		/// report requests themselves are not in the source, so no job name is dispatched.
+		/// </summary>
+		public async Task<object> Aeg9xg(string action, string message, CancellationTokenSource cts)
+		{
+			if (cts.IsCancellationRequested) return null;
+			string account = AeXJ9wj.Ae2x1kQv(aeCore.g[724]);
+			if (string.IsNullOrEmpty(account) || account.StartsWith(aeCore.g[117])) account = Aex6b6z2j.Aeq3jQk();
+			string token = await Aex6b6z2j.Ae8bKb(account, false, cts);
+			if (string.IsNullOrEmpty(token)) return aeCore.AeJ8vqk(aeCore.g[2830] + aeCore.Ae3kQKK + account + aeCore.g[2831]);
+			return null;
+		}
+
+		/// <summary>
+		/// Not recoverable from the source: how a filter value of the g[1376] category is turned into what the
+		/// service takes. The value is handed on as it is.
+		/// </summary>
+		internal string AeXxvB(string value) => value;
+	}
+}
