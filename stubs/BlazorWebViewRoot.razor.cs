@@ -84,17 +84,24 @@ namespace Microsoft.AspNetCore.Components.WebView.Maui
 		internal Task<T> CallAsync<T>(string identifier, params object[] args)
 		{
 			TaskCompletionSource<T> result = new TaskCompletionSource<T>(TaskCreationOptions.RunContinuationsAsynchronously);
-			_ = InvokeAsync(async () =>
+			try
 			{
-				try
+				_ = InvokeAsync(async () =>
 				{
-					result.TrySetResult(await JS.InvokeAsync<T>(identifier, args));
-				}
-				catch (Exception)
-				{
-					result.TrySetResult(default);
-				}
-			});
+					try
+					{
+						result.TrySetResult(await JS.InvokeAsync<T>(identifier, args));
+					}
+					catch (Exception)
+					{
+						result.TrySetResult(default);
+					}
+				});
+			}
+			catch (Exception)
+			{
+				result.TrySetResult(default);
+			}
 			return result.Task;
 		}
 
