@@ -72,7 +72,7 @@ namespace PririTia
 				AexvYw = new CancellationTokenSource();
 				AeKVx3y = new CancellationTokenSource();
 				Ae7jKZ5g.Clear();
-				Ae7jKZ5g.AddRange(new[] { "aeConnectorGoogleAnalytics", "aeConnectorGoogleBigQuery", "aeConnectorGoogleBusinessProfile", "aeConnectorWebmasterTools", "aeConnectorBingWebmaster", "aeConnectorLinkedInAds" });
+				Ae7jKZ5g.AddRange(new[] { "aeConnectorGoogleAnalytics", "aeConnectorGoogleBigQuery", "aeConnectorGoogleBusinessProfile", "aeConnectorWebmasterTools", "aeConnectorBingWebmaster", "aeConnectorLinkedInAds", "aeConnectorBingAds", "aeConnectorFacebookAds", "aeConnectorGoogleAdWords" });
 				Ae8kVk8q.Clear();
 				AeJWzV.Clear();
 				LoadLicence();
@@ -105,8 +105,9 @@ namespace PririTia
 			uiSynchronizationContext = SynchronizationContext.Current;
 		}
 
-		// True when the current thread is the UI thread.
-		public static bool AeXQv4g => uiSynchronizationContext != null && SynchronizationContext.Current == uiSynchronizationContext;
+		// True when the current thread is the UI thread: the main page's, or that of another page's renderer (a popup's).
+		public static bool AeXQv4g => uiSynchronizationContext != null && SynchronizationContext.Current != null
+			&& (SynchronizationContext.Current == uiSynchronizationContext || SynchronizationContext.Current.GetType().Name == "RendererSynchronizationContext");
 
 		// Awaitable: waits for start-up, then resumes on the UI thread (at once when already there).
 		public static UiThreadAwaitable Ae1xvgw => new UiThreadAwaitable();
