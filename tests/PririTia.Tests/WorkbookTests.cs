@@ -1,0 +1,200 @@
+using ClosedXML.Excel;
+using PririTia;
+using Xunit;
+
+namespace PririTia.Tests;
+
+// The workbook jobs of Ae8x1b3jQ on .xlsx files written into a temporary folder.
+[Collection("core")]
+public class WorkbookTests : IDisposable
+{
+	readonly string folder;
+	readonly string file;
+	readonly CancellationTokenSource cts = new CancellationTokenSource();
+
+	public WorkbookTests()
+	{
+		folder = Path.Combine(Path.GetTempPath(), "PririTia.Workbook." + Guid.NewGuid().ToString("N"));
+		Directory.CreateDirectory(folder);
+		file = Path.Combine(folder, "book.xlsx");
+		using (XLWorkbook book = new XLWorkbook())
+		{
+			IXLWorksheet data = book.AddWorksheet("Data");
+			data.Cell(1, 1).Value = "Name";
+			data.Cell(1, 2).Value = "Amount";
+			data.Cell(1, 3).Value = "When";
+			data.Cell(1, 4).Value = "Twice";
+			string[] names = { "a", "b", "c" };
+			for (int row = 2; row <= 4; row++)
+			{
+				data.Cell(row, 1).Value = names[row - 2];
+				if (row != 3) data.Cell(row, 2).Value = row * 1.5;
+				data.Cell(row, 3).Value = new DateTime(2024, row, 1);
+				data.Cell(row, 4).FormulaA1 = "B" + row + "*2";
+			}
+			book.AddWorksheet("Labels").Cell(1, 1).Value = "Total";
+			IXLWorksheet old = book.AddWorksheet("Old");
+			old.Cell(1, 1).Value = "Hidden text";
+			old.Visibility = XLWorksheetVisibility.Hidden;
+			book.SaveAs(file);
+		}
+	}
+
+	public void Dispose()
+	{
+		aeCore.AekvXk.Aex9w8w0y?.AeJkqJ?.AeYbg();
+		try { Directory.Delete(folder, true); } catch { }
+	}
+
+	async Task<Ae8x1b3jQ> Open()
+	{
+		string err = await aeCore.AekvXk.Aej6q1vg(Ae8x1b3jQ.AexJ0yy.ExcelFile, null, file, cts);
+		Assert.Null(err);
+		return aeCore.AekvXk.Aex9w8w0y.AeJkqJ;
+	}
+
+	[Fact]
+	public async Task Open_ListsSheetsAndKeepsHiddenOnesOutOfTheVisibleList()
+	{
+		Ae8x1b3jQ book = await Open();
+		Assert.Equal("book", book.AekvKk);
+		Assert.Equal(new[] { "Data", "Labels", "Old" }, book.Ae6jwQk);
+		Assert.Equal(new[] { "Data", "Labels" }, book.Ae1qb5kq());
+	}
+
+	[Fact]
+	public async Task Open_MissingFile_ReturnsMessage()
+	{
+		string err = await aeCore.AekvXk.Aej6q1vg(Ae8x1b3jQ.AexJ0yy.ExcelFile, null, Path.Combine(folder, "none.xlsx"), cts);
+		Assert.StartsWith(aeCore.g[1164], err);
+	}
+
+	[Fact]
+	public async Task ReadRange_DetectsTypes_KeepsBlanks_ReadsFormulaValues()
+	{
+		Ae8x1b3jQ book = await Open();
+		aeTable table = await book.AeLFPC5b("Data", "A1", null, false, false, cts);
+		Assert.Equal(3, table.Ae2xw3gb);
+		Assert.Equal(new[] { "Name", "Amount", "When", "Twice" }, new[] { table.Aexyjg(0), table.Aexyjg(1), table.Aexyjg(2), table.Aexyjg(3) });
+		Assert.Equal(new[] { 1, 2, 3, 2 }, new[] { table.Aej5wg1b(0), table.Aej5wg1b(1), table.Aej5wg1b(2), table.Aej5wg1b(3) });
+		Assert.Equal(new[] { "a", "b", "c" }, table.Aex1xZK[0]);
+		Assert.Equal(new double?[] { 3, null, 6 }, table.AeJ6bzg[1]);
+		Assert.Equal(new DateTime(2024, 3, 1), table.Ae6xj8wV[2][1]);
+		Assert.Equal(new double?[] { 6, 0, 12 }, table.AeJ6bzg[3]);
+	}
+
+	[Fact]
+	public async Task ReadWholeTab_ResolvesTheNameIgnoringCase()
+	{
+		Ae8x1b3jQ book = await Open();
+		aeTable table = await book.AeG3xj("data", cts);
+		Assert.Equal(3, table.Ae2xw3gb);
+		Assert.Equal(4, table.Aejk8zw.Count);
+	}
+
+	[Fact]
+	public async Task WriteTable_AtCell_AndTransposed_ReadsBackTheSame()
+	{
+		Ae8x1b3jQ book = await Open();
+		aeTable table = await book.AeLFPC5b("Data", "A1", null, false, false, cts);
+		Assert.Null(await book.AeQvX7hv("Out", "B2", false, false, false, false, table, false, false, cts));
+		Assert.Null(await book.AeQvX7hv("Turned", "C3", false, false, false, false, table, false, true, cts));
+		aeTable normal = await book.AeLFPC5b("Out", "B2", null, false, false, cts);
+		aeTable turned = await book.AeLFPC5b("Turned", "C3", null, false, true, cts);
+		Assert.Equal("Amount", book.AeQ5gVG("Out", "C2", "yyyy-MM-dd"));
+		Assert.Equal("Amount", book.AeQ5gVG("Turned", "C4", "yyyy-MM-dd"));
+		// A transposed read keys its series by sheet row - 1: from C3 the keys start at 2.
+		foreach ((aeTable read, int key) in new[] { (normal, 0), (turned, 2) })
+		{
+			Assert.Equal(table.Aex1xZK[0], read.Aex1xZK[key]);
+			Assert.Equal(table.AeJ6bzg[1], read.AeJ6bzg[key + 1]);
+			Assert.Equal(table.Ae6xj8wV[2], read.Ae6xj8wV[key + 2]);
+		}
+		Assert.Contains("Out", book.AeJJ2xg);
+	}
+
+	[Fact]
+	public async Task AppendTable_AddsRowsBelowTheExistingOnes()
+	{
+		Ae8x1b3jQ book = await Open();
+		aeTable table = await book.AeLFPC5b("Data", "A1", null, false, false, cts);
+		Assert.Null(await book.AeqjYk(false, "Data", "A1", false, false, table, cts));
+		aeTable read = await book.AeLFPC5b("Data", "A1", null, false, false, cts);
+		Assert.Equal(6, read.Ae2xw3gb);
+		Assert.Equal(new[] { "a", "b", "c", "a", "b", "c" }, read.Aex1xZK[0]);
+	}
+
+	[Fact]
+	public async Task EditCell_ChangesOnlyADifferentValue()
+	{
+		Ae8x1b3jQ book = await Open();
+		Assert.True(await book.AeLmf0w("data", "B3", "7", cts));
+		Assert.Equal("7", book.AeQ5gVG("Data", "B3", "yyyy-MM-dd"));
+		Assert.False(await book.AeLmf0w("Data", "B3", "7", cts));
+		Assert.True(await book.AeLmf0w("Data", "B3", "", cts));
+		Assert.Null(book.AeQ5gVG("Data", "B3", "yyyy-MM-dd"));
+	}
+
+	[Fact]
+	public async Task Sheets_CreateHideDelete_AndSurviveSaveAndReopen()
+	{
+		Ae8x1b3jQ book = await Open();
+		Assert.Null(await book.Ae1j3zYx("New", cts));
+		Assert.Null(await book.Ae1j3zYx("ᴁ PririTia Queries", cts));
+		Assert.Null(await book.DeleteWorksheet("Labels", cts));
+		Assert.Equal(new[] { "Data", "New" }, book.Ae1qb5kq());
+		Assert.True(await book.AeLmf0w("New", "A1", "kept", cts));
+		Assert.Null(await book.AezV(cts));
+		Assert.Empty(book.AeJJ2xg);
+		book = await Open();
+		Assert.Equal(new[] { "Data", "Old", "New", "ᴁ PririTia Queries" }, book.Ae6jwQk);
+		Assert.Equal(new[] { "Data", "New" }, book.Ae1qb5kq());
+		Assert.Equal("kept", book.AeQ5gVG("New", "A1", "yyyy-MM-dd"));
+	}
+
+	[Fact]
+	public async Task Pdf_OfTheVisibleSheets_IsWritten()
+	{
+		Ae8x1b3jQ book = await Open();
+		string pdf = Path.Combine(folder, "book.pdf");
+		Assert.Null(await book.AejyYX(pdf, false, false, cts));
+		string text = System.Text.Encoding.Latin1.GetString(File.ReadAllBytes(pdf));
+		Assert.StartsWith("%PDF", text);
+		// The page contents are deflated streams: inflate each to read the shown texts.
+		System.Text.StringBuilder shown = new System.Text.StringBuilder();
+		for (int start = text.IndexOf("stream\n"); start >= 0; start = text.IndexOf("stream\n", start + 1))
+		{
+			int end = text.IndexOf("endstream", start);
+			if (end < 0 || text[start - 1] == 'd') continue;
+			byte[] packed = System.Text.Encoding.Latin1.GetBytes(text.Substring(start + 7, end - start - 7));
+			try
+			{
+				using (var inflate = new System.IO.Compression.ZLibStream(new MemoryStream(packed), System.IO.Compression.CompressionMode.Decompress))
+				using (var reader = new StreamReader(inflate, System.Text.Encoding.Latin1))
+					shown.Append(reader.ReadToEnd());
+			}
+			catch (InvalidDataException) { }
+		}
+		Assert.Contains("Amount", shown.ToString());
+		Assert.Contains("Total", shown.ToString());
+		Assert.DoesNotContain("Hidden text", shown.ToString());
+	}
+
+	[Fact]
+	public async Task MacroAndQueryStores_RoundTripThroughTheirHiddenSheets()
+	{
+		Ae8x1b3jQ book = await Open();
+		List<List<string>> blocks = new List<List<string>> { new List<string> { "set worksheet=Data", "set topleftcell=B2" } };
+		Assert.Null(await book.AeqQq8y("Data!B2", blocks, cts));
+		AekvVV query = new AekvVV();
+		query.Function.Add("line one");
+		Assert.Null(await book.AeGx1z("Data!C3", query, cts));
+		Assert.Null(await book.AezV(cts));
+		book = await Open();
+		Assert.Equal(new[] { "Data!B2" }, book.AeQ7zV0x());
+		Assert.Equal(blocks[0], book.Ae0q0zvj("Data!B2")[0]);
+		Assert.Equal(new[] { "line one" }, book.Aeqw1xy("Data!C3").Function);
+		Assert.Contains("ᴁ PririTia Macros", book.AejKxQ);
+		Assert.Contains("ᴁ PririTia Queries", book.AejKxQ);
+	}
+}
