@@ -68,8 +68,8 @@ namespace PririTia
 
 namespace PririTia.aeConnectorGoogleAnalytics
 {
-    /// <summary>Google Analytics accounts.</summary>
-    internal class AeX3bzB : AeConnectorAccounts<AeX3bzB> { }
+    /// <summary>Google Analytics accounts, with the sign-in steps its report pages call.</summary>
+    internal class AeX3bzB : AeAdsAccounts<AeX3bzB> { }
 
     /// <summary>
     /// Decodes a JSON text into a tree: objects as Hashtable, arrays as ArrayList, strings,
