@@ -42,6 +42,26 @@ namespace PririTia
             internal static Task<SelectedSheetInfoCall> AeZ4xKt(List<List<string>> requests, Ae4k1jXK engine, bool wait) => Task.FromResult(new SelectedSheetInfoCall());
         }
 
+        /// <summary>
+        /// The other table of a two-table command, read as Ae3jbY6k reads it: a sheet (g[501])
+        /// before a named table (g[499]), each resolved first when asked. Gives the table, or null
+        /// and the error text. Makes sure the working table exists.
+        /// </summary>
+        private async Task<(aeTable, string)> AeJ0zb6q(CancellationTokenSource cts)
+        {
+            if (!Ae7xW7w0w.ContainsKey("ᴁ Current Table")) Ae7xW7w0w.Add("ᴁ Current Table", new aeTable(this));    // Ensure table exists
+            string tableName = Ae2x1kQv(aeCore.g[499]);
+            if (Ae1qZK0x(aeCore.g[500])) tableName = await Ae5vx0b(tableName, cts);
+
+            string source = Ae2x1kQv(aeCore.g[501]);
+            if (Ae1qZK0x(aeCore.g[502])) source = await Ae5vx0b(source, cts);
+
+            if (!string.IsNullOrEmpty(source)) return (await AeJkqJ.AeG3xj(source, cts), aeCore.g[569]);
+            if (string.IsNullOrEmpty(tableName)) return (null, aeCore.g[569]);
+            if (!Ae7xW7w0w.ContainsKey(tableName)) return (null, aeCore.g[568]);
+            return (Ae7xW7w0w[tableName], null);
+        }
+
         // Command handlers named by the dispatchers (Aeq0b1jQ, Ae0g9xW, Ae4qbjj).
 
         /// <summary>The same command slot as Ae8kBJ6z in Ae0g9xW.</summary>
@@ -85,22 +105,8 @@ namespace PririTia
         {
             if (cts.IsCancellationRequested) return null;
 
-            if (!Ae7xW7w0w.ContainsKey("ᴁ Current Table")) Ae7xW7w0w.Add("ᴁ Current Table", new aeTable(this));    // Ensure table exists
-            string tableName = Ae2x1kQv(aeCore.g[499]);
-            if (Ae1qZK0x(aeCore.g[500])) tableName = await Ae5vx0b(tableName, cts);
-
-            string source = Ae2x1kQv(aeCore.g[501]);
-            if (Ae1qZK0x(aeCore.g[502])) source = await Ae5vx0b(source, cts);
-
-            aeTable other = null;
-            if (!string.IsNullOrEmpty(source)) other = await AeJkqJ.AeG3xj(source, cts);
-            else if (!string.IsNullOrEmpty(tableName))
-            {
-                if (!Ae7xW7w0w.ContainsKey(tableName)) return aeCore.g[568];
-                other = Ae7xW7w0w[tableName];
-            }
-
-            if (other == null) return aeCore.g[569];
+            (aeTable other, string otherErr) = await AeJ0zb6q(cts);
+            if (other == null) return otherErr;
 
             aeTable current = Ae7xW7w0w["ᴁ Current Table"];
             aeTable result = new aeTable(this);
@@ -132,22 +138,8 @@ namespace PririTia
         {
             if (cts.IsCancellationRequested) return null;
 
-            if (!Ae7xW7w0w.ContainsKey("ᴁ Current Table")) Ae7xW7w0w.Add("ᴁ Current Table", new aeTable(this));    // Ensure table exists
-            string tableName = Ae2x1kQv(aeCore.g[499]);
-            if (Ae1qZK0x(aeCore.g[500])) tableName = await Ae5vx0b(tableName, cts);
-
-            string source = Ae2x1kQv(aeCore.g[501]);
-            if (Ae1qZK0x(aeCore.g[502])) source = await Ae5vx0b(source, cts);
-
-            aeTable other = null;
-            if (!string.IsNullOrEmpty(source)) other = await AeJkqJ.AeG3xj(source, cts);
-            else if (!string.IsNullOrEmpty(tableName))
-            {
-                if (!Ae7xW7w0w.ContainsKey(tableName)) return aeCore.g[568];
-                other = Ae7xW7w0w[tableName];
-            }
-
-            if (other == null) return aeCore.g[569];
+            (aeTable other, string otherErr) = await AeJ0zb6q(cts);
+            if (other == null) return otherErr;
 
             aeTable current = Ae7xW7w0w["ᴁ Current Table"];
             List<string> keys = Aeq7k3bZ(aeCore.g[539]);
