@@ -40,9 +40,18 @@ namespace Syncfusion.Blazor.DropDowns
 		{
 			if (!ReferenceEquals(DataSource, shownSource))
 			{
+				if (shownSource is System.Collections.Specialized.INotifyCollectionChanged oldSource) oldSource.CollectionChanged -= OnSourceChanged;
 				shownSource = DataSource;
 				changedList = null;
+				if (shownSource is System.Collections.Specialized.INotifyCollectionChanged newSource) newSource.CollectionChanged += OnSourceChanged;
 			}
+		}
+
+		// A source the page refills in place is shown anew, as the list follows its collection's changes.
+		void OnSourceChanged(object sender, System.Collections.Specialized.NotifyCollectionChangedEventArgs e)
+		{
+			changedList = null;
+			InvokeAsync(StateHasChanged);
 		}
 
 		public IEnumerable<TItem> GetDataList() => Items.ToList();
