@@ -18,7 +18,7 @@ namespace PririTia.aeConnectorFacebookAds
 		/// <summary>An action is running.</summary>
 		bool IsBusy;
 		/// <summary>The message line; an error is written into it only while it is not null.</summary>
-		string AeJX7g1z;
+		string AeJX7g1z = AexxYQ;
 		/// <summary>The message line's text while an action starts.</summary>
 		static readonly string AexxYQ = string.Empty;
 		/// <summary>The popup window showing this page.</summary>

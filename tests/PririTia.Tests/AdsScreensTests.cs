@@ -1,0 +1,137 @@
+using Bunit;
+using Microsoft.AspNetCore.Components;
+using Microsoft.AspNetCore.Components.Web;
+using Microsoft.AspNetCore.Components.WebView.Maui;
+using Microsoft.Extensions.DependencyInjection;
+using PririTia;
+using PririTia.aeConnectorBingAds;
+using PririTia.aeConnectorFacebookAds;
+using PririTia.aeConnectorGoogleAdWords;
+using Syncfusion.Blazor;
+using Xunit;
+
+namespace PririTia.Tests;
+
+[Collection("core")]
+public class AdsScreensTests
+{
+	// An engine with a working table, one of the ads pages opened by it as its popup.
+	sealed class Dialog<TPage> : IDisposable where TPage : IComponent
+	{
+		internal readonly BunitContext Context = new BunitContext();
+		internal readonly Ae4k1jXK Engine;
+		internal readonly PopupWindow Popup;
+		internal readonly Task<List<string>> Caller;
+		internal readonly IRenderedComponent<TPage> Page;
+
+		internal Dialog(string url)
+		{
+			BlazorWebViewHost.UseStandIns();
+			Context.Services.AddSyncfusionBlazor();
+			Context.JSInterop.Mode = JSRuntimeMode.Loose;
+			Context.Render<AppMainRazor>();
+			Engine = new Ae4k1jXK(aeCore.AekvXk, Ae8x1b3jQ.AexJ0yy.ExcelFile, null, null);
+			Engine.Ae7xW7w0w["ᴁ Current Table"] = new aeTable(new object[,] { { "Region", "Sales" }, { "North", 10.0 } }, true);
+			Caller = Engine.Ae5qVyv(url, null, 700, 800, new CancellationTokenSource());
+			SpinWait.SpinUntil(() => aeCore.Ae8kVk8q.ContainsKey(url), 5000);
+			Popup = aeCore.Ae8kVk8q[url];
+			Context.Services.GetRequiredService<NavigationManager>().NavigateTo(url);
+			Page = Context.Render<TPage>();
+		}
+
+		internal Task Click(string label, int index = 0) => Page.FindAll("button").Where(button => button.TextContent == label).ElementAt(index).ClickAsync(new MouseEventArgs());
+
+		internal string Status => Page.Find("div.ae-status").TextContent.Trim();
+
+		internal IEnumerable<string> Options(string select, int index) => Page.FindAll(select)[index].QuerySelectorAll("option").Select(option => option.TextContent);
+
+		public void Dispose() => Context.Dispose();
+	}
+
+	// The stored account is listed on first render; the report type fills the pickers; a picked attribute is added and
+	// removed again; a filter is added; OK hands the caller the built lines.
+	[Fact]
+	public async Task BingReportsLoadsTheStoredAccountAndOkHandsBackTheLines()
+	{
+		Aex6b6z2j.Ae6jjqK("acct", new Dictionary<string, string> { { aeCore.g[20], "token" } });
+		try
+		{
+			using Dialog<Reports> dialog = new Dialog<Reports>("/bingads/reports");
+			dialog.Page.WaitForAssertion(() => Assert.Contains("acct", dialog.Options("select.e-dropdownlist", 0)));
+
+			dialog.Page.FindAll("select.e-dropdownlist")[1].Change(aeCore.g[1409]);
+			dialog.Page.WaitForAssertion(() => Assert.Contains(aeCore.g[4694], dialog.Options("select.e-dropdownlist", 2)));
+			dialog.Page.WaitForAssertion(() => Assert.Contains(aeCore.g[4695], dialog.Options("select.e-dropdownlist", 3)));
+
+			dialog.Page.FindAll("select.e-dropdownlist")[2].Change(aeCore.g[4694]);
+			dialog.Page.WaitForAssertion(() => Assert.Equal(new[] { aeCore.g[4694] }, dialog.Options("select.e-listbox", 0)));
+			dialog.Page.FindAll("select.e-listbox")[0].Change(new[] { aeCore.g[4694] });
+			await dialog.Click("Remove", 0);
+			Assert.Empty(dialog.Options("select.e-listbox", 0));
+
+			dialog.Page.Find("input[placeholder=Field]").Change("Campaign");
+			dialog.Page.Find("input[placeholder=Value]").Change("Spring");
+			dialog.Page.FindAll("input[type=checkbox]")[1].Change(true);
+			dialog.Page.FindAll("input[type=checkbox]")[2].Change(true);
+			await dialog.Click("Add", 0);
+			Assert.Equal(new[] { "Campaign" + aeCore.Ae3kQKK + "Spring" }, dialog.Options("select.e-listbox", 2));
+
+			await dialog.Click("OK");
+			List<string> lines = await dialog.Caller.WaitAsync(TimeSpan.FromSeconds(10));
+			Assert.Equal(new[] { aeCore.g[4622], aeCore.g[4613] + "acct", aeCore.g[4623], aeCore.g[4624], aeCore.g[4626] + aeCore.g[1409], aeCore.g[4628], aeCore.g[4647] + "Campaign Spring", aeCore.g[4649] }, lines);
+		}
+		finally
+		{
+			Aex6b6z2j.AeQ0wYj("acct");
+		}
+	}
+
+	// Without an account OK keeps the dialog open with the page's message; a sign-in gives no account and says so
+	// through the page's own message, without any outside call; Cancel hands back the cancelled answer.
+	[Fact]
+	public async Task BingReportsRefusesWithoutAnAccountAndCancelLeavesTheCancelledResult()
+	{
+		using Dialog<Reports> dialog = new Dialog<Reports>("/bingads/reports");
+
+		await dialog.Click("OK");
+		Assert.Equal(aeCore.g[4595], dialog.Status);
+		await dialog.Click("New");
+		Assert.Equal(aeCore.g[4592], dialog.Status);
+		Assert.False(dialog.Caller.IsCompleted);
+
+		await dialog.Click("Cancel");
+		await dialog.Caller.WaitAsync(TimeSpan.FromSeconds(10));
+		Assert.Equal(new List<string> { "!Cancelled" }, dialog.Popup.Ae5j0zK4q);
+	}
+
+	[Fact]
+	public async Task GoogleAdsReportsRefusesWithoutAnAccountAndCancelLeavesTheCancelledResult()
+	{
+		using Dialog<AdsReports> dialog = new Dialog<AdsReports>("/googleadwords/adsreports");
+
+		await dialog.Click("OK");
+		Assert.Equal(aeCore.g[4595], dialog.Status);
+		await dialog.Click("New");
+		Assert.Equal(aeCore.g[4592], dialog.Status);
+		Assert.False(dialog.Caller.IsCompleted);
+
+		await dialog.Click("Cancel");
+		await dialog.Caller.WaitAsync(TimeSpan.FromSeconds(10));
+		Assert.Equal(new List<string> { "!Cancelled" }, dialog.Popup.Ae5j0zK4q);
+	}
+
+	// The sign-in polls for the token; the poll ends with an error, shown through the page's message.
+	[Fact]
+	public async Task FacebookAdsInsightsSignInEndsWithThePageMessageAndCancelLeavesTheCancelledResult()
+	{
+		using Dialog<AdsInsights> dialog = new Dialog<AdsInsights>("/facebookads/adsinsights");
+
+		await dialog.Click("All");
+		dialog.Page.WaitForAssertion(() => Assert.Equal(aeCore.g[451] + aeCore.g[4592], dialog.Status), TimeSpan.FromSeconds(15));
+		Assert.False(dialog.Caller.IsCompleted);
+
+		await dialog.Click("Cancel");
+		await dialog.Caller.WaitAsync(TimeSpan.FromSeconds(10));
+		Assert.Equal(new List<string> { "!Cancelled" }, dialog.Popup.Ae5j0zK4q);
+	}
+}
