@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Collections.ObjectModel;
 using System.Linq;
 using System.Threading;
 using System.Threading.Tasks;
@@ -59,7 +60,8 @@ namespace PririTia.aeConnectorBingAds
 		string AeVZGg;
 
 		// The lists: metrics (AeG2by, picked with AeVb2y), attributes (AeB5bk, picked with the attribute drop-down),
-		// filters (AeKg4z) and sort lines (AeW3vg), each with its backing list and its selection.
+		// filters (AeKg4z) and sort lines (AeW3vg), each with its backing list and its selection. The filter and sort
+		// lists are refilled or cleared in place, so the list boxes follow their changes.
 		SfListBox<string[], Item> AeG2by;
 		SfDropDownList<string, Item> AeVb2y;
 		List<Item> Aeq9q9yW = new List<Item>();
@@ -70,10 +72,10 @@ namespace PririTia.aeConnectorBingAds
 		string[] Ae9jzz;
 		Item Ae4k8k;
 		SfListBox<string[], string> AeKg4z;
-		List<string> Ae4bJq = new List<string>();
+		ObservableCollection<string> Ae4bJq = new ObservableCollection<string>();
 		string[] Ae5q3jz;
 		SfListBox<string[], string> AeW3vg;
-		List<string> Ae6qzvz = new List<string>();
+		ObservableCollection<string> Ae6qzvz = new ObservableCollection<string>();
 		string[] Ae5x7jV;
 
 		// A filter being added: its category, whether it takes one value, the value(s), and a typed value.
@@ -136,13 +138,13 @@ namespace PririTia.aeConnectorBingAds
 		// Not recoverable from the source: the code panel this page shares with another view is not in this program.
 		void HomeBottomViewPage_UpdateInputScript() { }
 
-		// The sort-line toolbar (Reports.3) under its readable names.
+		// The sort-line toolbar (Reports.3) under its readable names; its report definitions are the account's columns.
 		string StatusMessage { get => AeJX7g1z; set => AeJX7g1z = value; }
 		static string BusyText => AexxYQ;
 		SfListBox<string[], string> ReportList => AeW3vg;
-		List<string> Selection => Ae6qzvz;
+		ObservableCollection<string> Selection => Ae6qzvz;
 		string[] SelectedReports => Ae5x7jV;
-		List<ReportDefinition> ReportDefinitions = new List<ReportDefinition>();
+		IEnumerable<ReportDefinition> ReportDefinitions => AeX8wGk.Select(column => new ReportDefinition { Key = column.AeVK1bZ, DisplayName = column.AeVK1bZ });
 		string SelectedReportKey;
 		string AggregationMode;
 

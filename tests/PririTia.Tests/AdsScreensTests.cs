@@ -59,11 +59,11 @@ public class AdsScreensTests
 			using Dialog<Reports> dialog = new Dialog<Reports>("/bingads/reports");
 			dialog.Page.WaitForAssertion(() => Assert.Contains("acct", dialog.Options("select.e-dropdownlist", 0)));
 
-			dialog.Page.FindAll("select.e-dropdownlist")[1].Change(aeCore.g[1409]);
-			dialog.Page.WaitForAssertion(() => Assert.Contains(aeCore.g[4694], dialog.Options("select.e-dropdownlist", 2)));
-			dialog.Page.WaitForAssertion(() => Assert.Contains(aeCore.g[4695], dialog.Options("select.e-dropdownlist", 3)));
+			dialog.Page.Find("input[placeholder=Report]").Change(aeCore.g[1409]);
+			dialog.Page.WaitForAssertion(() => Assert.Contains(aeCore.g[4694], dialog.Options("select.e-dropdownlist", 1)));
+			dialog.Page.WaitForAssertion(() => Assert.Contains(aeCore.g[4695], dialog.Options("select.e-dropdownlist", 2)));
 
-			dialog.Page.FindAll("select.e-dropdownlist")[2].Change(aeCore.g[4694]);
+			dialog.Page.FindAll("select.e-dropdownlist")[1].Change(aeCore.g[4694]);
 			dialog.Page.WaitForAssertion(() => Assert.Equal(new[] { aeCore.g[4694] }, dialog.Options("select.e-listbox", 0)));
 			dialog.Page.FindAll("select.e-listbox")[0].Change(new[] { aeCore.g[4694] });
 			await dialog.Click("Remove", 0);
