@@ -110,6 +110,12 @@ namespace PririTia
 		internal static string AexXv0P;
 		internal static bool Aex3ez;
 		internal static Random Ae5xaA9O = new Random();
+		// Google Analytics sign-in and notice texts: not shown by the source.
+		internal static string aeli;
+		internal static string aews;
+		internal static string aewj;
+		internal static string ae9q2YwN5;
+		internal static string aewD;
 		// The JSON decoder: a fresh one for each use (a decoder holds its state while it runs).
 		internal static Aekw3vx AeKV0xv => new Aekw3vx();
 		internal static View MapRenderer;
@@ -162,8 +168,13 @@ namespace PririTia
 		internal static string Aes3(string command) => command;
 		internal static string CleanText(string text) => text;
 		internal static string AegX1j(string path) => path;
-		// A save-path dialog cannot answer synchronously here: no file is chosen.
-		internal static string Ae3kQ2x(string extension) => null;
+		// Save-path dialog: the path of the file to write (a missing extension is added); null when none is given.
+		internal static async Task<string> Ae3kQ2x(string extension)
+		{
+			FileResult file = await FilePicker.Default.PickAsync(new PickOptions { PickerTitle = "Save as" });
+			if (file == null) return null;
+			return file.FullPath.EndsWith(extension, StringComparison.OrdinalIgnoreCase) ? file.FullPath : file.FullPath + extension;
+		}
 		internal static Task<string> AeVxW(Ae4k1jXK engine, aeTable table, string first, string second, string dateFormat, CancellationTokenSource cts) => Task.FromResult(g[492]);
 
 		// A query run: begin and end mark it running; stop cancels it.
@@ -250,5 +261,7 @@ namespace PririTia
 		internal static Task<NameValueCollection> AebQb(CancellationTokenSource cts) => WaitForCallbackAsync(cts);
 		internal static void AeqGy5q() => AbortCallbackListener();
 		internal static Task AeQJW1g(string text, CancellationTokenSource cts) => SetClipboardTextAsync(text, cts);
+		// A GET with the bearer token; the reply text.
+		internal static Task<string> aeib(string url, string token, CancellationTokenSource cts) => Ae8kzxX(GET, url, token, null, null, null, false, 100, cts);
 	}
 }
