@@ -43,10 +43,7 @@ namespace PririTia.aeConnectorGoogleAnalytics
         /// <summary>The lines the page hands back to the engine.</summary>
         List<string> Ae3xWgj = new List<string>();
 
-        /// <summary>Whether the page holds what it hands back: a property and at least one line.</summary>
-        Task<bool> Aeq1g9q0k()
-        {
-            return Task.FromResult(!string.IsNullOrEmpty(AeJWZ9z) && Ae3xWgj != null && Ae3xWgj.Count > 0);
-        }
+        /// <summary>The page's lines, built by InitConfig.</summary>
+        Task<bool> Aeq1g9q0k() => InitConfig();
     }
 }
