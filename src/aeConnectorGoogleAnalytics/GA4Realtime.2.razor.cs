@@ -1,6 +1,5 @@
 using System.Text;
 using System.Text.Json;
-using PririTia.Shared;
 using Microsoft.AspNetCore.Components;
 
 #pragma warning disable 1591;

@@ -1,8 +1,6 @@
 using Microsoft.AspNetCore.Components;
 using Syncfusion.Blazor.Buttons;
-using static aeCore;
 using Microsoft.JSInterop;
-using PririTia.aeSegment;
 using Syncfusion.Blazor.DropDowns;
 using Syncfusion.Blazor.Grids;
 using Syncfusion.Blazor.Notifications;
@@ -14,7 +12,6 @@ using Syncfusion.Blazor.Charts;
 using System.Threading.Tasks;
 using Syncfusion.Blazor.Data;
 using Microsoft.Maui.Controls;
-using PririTia.aeCoreFunctions;
 using Obsolete = System.ObsoleteAttribute;
 using Directory = System.IO.Directory;
 using Path = System.IO.Path;

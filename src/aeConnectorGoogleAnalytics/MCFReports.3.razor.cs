@@ -18,7 +18,6 @@ using Syncfusion.XlsIORenderer;
 using System.IO.Compression;
 using System.Text.Json;
 using Microsoft.Maui.ApplicationModel;
-using PririTia.aeDataSource;
 
 namespace PririTia.aeConnectorGoogleAnalytics
 {

@@ -1,5 +1,4 @@
 using PririTia;
-using Connector;
 using Syncfusion.Blazor.Data;
 using Syncfusion.Blazor.DropDowns;
 using Microsoft.AspNetCore.Components;

@@ -1,10 +1,7 @@
 using PririTia;
-using PririTia.Models;
-using ConnectorsEdge;
 using Microsoft.AspNetCore.Components;
 using Syncfusion.Blazor.DropDowns;
-using static AEBusinessRules.BusinessCommon;
-using static aeCore;
+using static PririTia.aeCore;
 
 namespace PririTia.aeConnectorGoogleAnalytics
 {

@@ -1,0 +1,150 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Threading;
+using System.Threading.Tasks;
+using Microsoft.AspNetCore.Components;
+using Syncfusion.Blazor.DropDowns;
+
+namespace PririTia.aeConnectorGoogleAnalytics
+{
+	/// <summary>The state of the realtime page that its handlers in GA4Realtime.razor.cs and .2-.4 read and set.</summary>
+	public partial class GA4Realtime
+	{
+		[Inject]
+		NavigationManager Navigation { get; set; }
+
+		// Sign-in: the wait for Continue, the label asked for, and the texts and states of the sign-in address and the
+		// two buttons.
+		SemaphoreSlim Ae1yvX = new SemaphoreSlim(0, 1);
+		string Ae0xvg;
+		string AejZBB;
+		string Ae1bX = aeCore.g[1237];
+		string AeB6k = aeCore.g[4603];
+		bool Ae2jgJ;
+		bool AeJgx = true;
+
+		// The account: the current one, the stored one, the stored accounts, a pasted token, the query identifier of a
+		// reload.
+		string AeKj6qW;
+		string Ae1qx5g8b;
+		List<string> AeJ5bQY = new List<string>();
+		string Ae7j4wQv;
+		int[] AeJX3y5z;
+
+		// The account summaries and the properties of the picked one, with the pickers' values.
+		List<Item> AejvZB = new List<Item>();
+		List<Item> AejxZ3q = new List<Item>();
+		string Ae0xZ7j5w;
+		string Aeqx5qQ;
+		string AeQqBJ;
+		// Properties found by the redirect sign-in (GetRealtimeDataTimed): per account its properties, and their titles.
+		Dictionary<string, Dictionary<string, string>> ga4PropertyBounIds = new Dictionary<string, Dictionary<string, string>>();
+		Dictionary<string, string> ga4PropertyIdCopyright = new Dictionary<string, string>();
+
+		// The lists: metrics (AeG2by, picked with AeVb2y), dimensions (AeB5bk), dimension filters (AeJWG) and metric
+		// filters (Aej5ww), each with its backing list and selection; the fields the pickers offer.
+		SfListBox<string[], Item> AeG2by;
+		SfDropDownList<string, Item> AeVb2y;
+		List<Item> Aeq9q9yW = new List<Item>();
+		string[] AeXwY;
+		Item Ae3q2zB;
+		SfListBox<string[], Item> AeB5bk;
+		List<Item> Ae5wzx = new List<Item>();
+		string[] Ae9jzz;
+		SfListBox<string[], string> AeJWG;
+		List<string> Aex1wg = new List<string>();
+		string[] AeVk;
+		string[] Aev9x;
+		List<Item> AeV4q = new List<Item>();
+
+		// A filter being added: its field, its operator and its value; the metric fields (their filters go to Aej5ww);
+		// the operators of dimension filters (GA4 string match types) and of metric filters (GA4 numeric operations).
+		string Ae5x0y8v;
+		string Aexzw;
+		string Ae9qBwY;
+		List<Item> Ae4kx3y = new List<Item>();
+		Dictionary<string, string> AeJyxz = new[] { "EXACT", "BEGINS_WITH", "ENDS_WITH", "CONTAINS", "FULL_REGEXP", "PARTIAL_REGEXP" }.ToDictionary(word => word);
+		Dictionary<string, string> AejQ2zB = new[] { "EQUAL", "LESS_THAN", "LESS_THAN_OR_EQUAL", "GREATER_THAN", "GREATER_THAN_OR_EQUAL" }.ToDictionary(word => word);
+
+		// A typed selection replacing the filters, and the row limit.
+		string Ae8q0jz5w;
+		string Aeqv3z8g;
+
+		// The list readers under the names the handlers call them by.
+		Task<List<Item>> AexW8v() => AeKJC();
+		Task<List<string>> AexQw() => AeJ7qBW();
+		Task<List<string>> AeV5q() => AeZJ2();
+		Task<List<string>> Aev6j() => getDBListNames();
+
+		async Task<List<Item>> Ae9qGY()
+		{
+			if (!aeCore.AeXQv4g) await aeCore.Ae1xvgw;
+			if (AeB5bk == null) return Ae5wzx.ToList();
+			return AeB5bk.GetDataList()?.ToList() ?? new List<Item>();
+		}
+
+		/// <summary>A text the person gives (a token, a client secret, a selection), through the popup.</summary>
+		Task<string> AejG6bG(CancellationTokenSource cts) => AeK3wxJ.AeJ2xKx(cts);
+
+		/// <summary>Reads the stored accounts again; the first one (or null) is the current one.</summary>
+		string AeQWj5g()
+		{
+			string account = AeX3bzB.Aeq3jQk();
+			AeJ5bQY = string.IsNullOrEmpty(account) ? new List<string>() : new List<string> { account };
+			return AeJ5bQY.FirstOrDefault();
+		}
+
+		/// <summary>Loads the current account's summaries and lists its accounts; a refusal is the page's message.</summary>
+		async Task Aewj1q(CancellationTokenSource cts)
+		{
+			string error = await Connector.Ae3vqz8x.Ae0qz3xY(AeKj6qW, cts);
+			if (!string.IsNullOrEmpty(error)) AeJX7g1z = error;
+			AejvZB = Connector.Ae3vqz8x.Aeq8w4wZ.Select(summary => new Item(summary.Ae3k0vK5b, summary.AeXxyv)).ToList();
+		}
+
+		/// <summary>Lists the properties of the picked account (Ae0xZ7j5w).</summary>
+		void Ae8q3zBJ()
+		{
+			AeXzv7q summary = Connector.Ae3vqz8x.Aeq8w4wZ.FirstOrDefault(entry => entry.Ae3k0vK5b == Ae0xZ7j5w);
+			AejxZ3q = summary == null ? new List<Item>() : summary.Ae4j1qyk.Select(property => new Item(property.AekK6kq, property.AeXxyv)).ToList();
+		}
+
+		/// <summary>
+		/// The fields the pickers offer: the current property's fields. Which of them are dimensions and which metrics is
+		/// not in the source; every field is offered, and none counts as a metric field for the filters.
+		/// </summary>
+		void AeBXk()
+		{
+			AeV4q = Connector.Ae3vqz8x.AeXZ7jY.Select(field => new Item(field.Key, string.IsNullOrEmpty(field.Value?.AeVZw7z) ? field.Key : field.Value.AeVZw7z)).ToList();
+		}
+
+		// Not recoverable from the source: the sign-in address and the narrowing of the fields to those that go together
+		// come from the service, whose requests are not in the source; restoring a saved query's lines is not in the
+		// source either. The sign-in answers with no account (the page's own message follows); the others leave the
+		// lists as they are.
+		Task<Dictionary<string, string>> Aeq7jB8b(string account, string key, CancellationTokenSource cts) => Task.FromResult(new Dictionary<string, string>());
+		void AejqYz() { }
+		Task AeQBVz(List<string> lines, CancellationTokenSource cts) => Task.CompletedTask;
+		Task AeQGZv(string token, CancellationTokenSource cts) => Task.CompletedTask;
+
+		protected override void OnInitialized()
+		{
+			string path = Navigation.ToBaseRelativePath(Navigation.Uri).Split('?')[0];
+			AeK3wxJ = aeCore.Ae8kVk8q.FirstOrDefault(popup => popup.Key.TrimStart('/') == path).Value;
+		}
+
+		protected override Task OnAfterRenderAsync(bool firstRender) => MainFunc(firstRender);
+	}
+
+	/// <summary>
+	/// The redirect sign-in of GetRealtimeDataTimed: exchanges the redirect's query values for a token. Not recoverable
+	/// from the source: the exchange (its address and reply fields); it answers with no token, so the caller's lookup
+	/// fails into the page's message.
+	/// </summary>
+	internal class authentication
+	{
+		internal Task<Dictionary<string, string>> AenvWjc(string clientId, string tokenAddress, string clientSecret, string scope, string address, string grant, Dictionary<string, string> query, CancellationTokenSource scopeCts, CancellationTokenSource cts)
+			=> Task.FromResult(new Dictionary<string, string>());
+	}
+}
