@@ -38,23 +38,26 @@ public class EngineTests
 		engine.Ae7xW7w0w["ᴁ Current Table"] = new aeTable(new object[,] {
 			{ "Region", "Sales" }, { "North", 10.0 }, { "South", 7.5 }, { "North", 4.0 }, { "East", 1.0 } }, true);
 		engine.Ae7xW7w0w["rates"] = new aeTable(new object[,] { { "Region", "Rate" }, { "North", 1.5 }, { "West", 2.0 } }, true);
+		engine.Ae7xW7w0w["targets"] = new aeTable(new object[,] { { "Region", "Target" }, { "South", 8.0 }, { "North", 12.0 } }, true);
 		string sep = aeCore.Ae3kQKK;
 
 		string err = await Run(engine,
 			"FUNCTION by region",
 			Set(539, "Region"), Set(585, g[107]), Set(587, g[107]), Set(590, g[371]), Command(468),    // group by Region, sum Sales
 			Set(499, "rates"), Set(539, "Region"), Set(571, g[107]), Command(488),                      // fill Rate from the rates table
+			Set(499, "targets"), Set(539, "Region"), Set(571, g[107]), Set(574, g[371]), Command(464),  // merge in Target
 			Set(742, "Sales" + sep + sep + g[811]), Command(458),                                       // sort rows by Sales, descending
 			Set(756, g[107]), Set(757, g[107]), Set(758, "2"), Command(459),                             // keep the first two rows
 			Set(759, g[763]), Set(565, g[371]), Set(762, g[107]), Command(485),                          // append the total row
-			Set(506, g[107]), Set(507, "Region"), Set(507, "Sales"), Set(507, "Rate"), Command(456));   // pick the columns
+			Set(506, g[107]), Set(507, "Region"), Set(507, "Sales"), Set(507, "Rate"), Set(507, "Target"), Command(456));   // pick the columns
 
 		Assert.Null(err);
 		aeTable table = Current(engine);
-		Assert.Equal(new[] { "Region", "Sales", "Rate" }, table.Aejk8zw.Values);
+		Assert.Equal(new[] { "Region", "Sales", "Rate", "Target" }, table.Aejk8zw.Values);
 		Assert.Equal(new[] { "North", "South", "" }, table.Aex1xZK[0]);
 		Assert.Equal(new double?[] { 14, 7.5, 21.5 }, table.AeJ6bzg[1]);
 		Assert.Equal(new double?[] { 1.5, null, 1.5 }, table.AeJ6bzg[2]);
+		Assert.Equal(new double?[] { 12, 8, 20 }, table.AeJ6bzg[3]);
 	}
 
 	[Fact]
