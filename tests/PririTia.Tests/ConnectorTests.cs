@@ -1,0 +1,79 @@
+using PririTia;
+using PririTia.aeConnectorGoogleAnalytics;
+using Xunit;
+using LinkedIn = PririTia.aeConnectorLinkedInAds.Connector;
+
+namespace PririTia.Tests;
+
+[Collection("core")]
+public class ConnectorTests
+{
+	static readonly string[] Names = { "aeConnectorGoogleAnalytics", "aeConnectorGoogleBigQuery", "aeConnectorGoogleBusinessProfile", "aeConnectorWebmasterTools", "aeConnectorBingWebmaster", "aeConnectorLinkedInAds" };
+
+	[Fact]
+	public void MenuListsEachConnectorWithItsCategories()
+	{
+		List<CustomMenuItem> menu = aeCore.AekvXk.Aeq8gJq;
+		foreach (string name in Names)
+		{
+			CustomMenuItem entry = Assert.Single(menu, m => m.ParentId == "Connectors" && m.Id.EndsWith(name));
+			Assert.False(string.IsNullOrEmpty(entry.Text));
+			Assert.Contains(menu, m => m.ParentId == entry.Id);
+		}
+		Assert.Contains(menu, m => m.ParentId == "Connectors" && m.Text == "LinkedIn Ads");
+	}
+
+	[Fact]
+	public async Task EngineRefusesConnectorWithoutLicence()
+	{
+		Ae4k1jXK engine = new Ae4k1jXK(aeCore.AekvXk, Ae8x1b3jQ.AexJ0yy.ExcelFile, string.Empty, Path.Combine(Path.GetTempPath(), "book.xlsx"));
+		string result = await engine.Ae3BjQ0oxs(false, "GoogleBigQuery.query", new CancellationTokenSource());
+		Assert.Equal(aeCore.g[291] + "GoogleBigQuery", result);
+		List<string> listed = await engine.Ae7q6qXA("LinkedInAds.pick", new List<string>(), new CancellationTokenSource());
+		Assert.Equal(new[] { aeCore.g[291] + "LinkedInAds" }, listed);
+	}
+
+	[Fact]
+	public void FlattensJsonRowsUnderANode()
+	{
+		string json = "{\"kind\":\"x\",\"rows\":[{\"keys\":[\"a\",\"b\"],\"clicks\":3,\"ok\":true},{\"keys\":[\"c\",\"d\"],\"clicks\":1.5,\"ok\":null}],\"nextPageToken\":\"t2\"}";
+		object[,] rows = new Aekw3vx().JsonDecode(json, "rows");
+		Assert.Equal(3, rows.GetLength(0));
+		Assert.Equal(new object[] { "keys", "keys_1", "clicks", "ok" }, Enumerable.Range(0, rows.GetLength(1)).Select(c => rows[0, c]));
+		Assert.Equal(new object[] { "c", "d", 1.5, "" }, Enumerable.Range(0, rows.GetLength(1)).Select(c => rows[2, c]));
+		object[,] clicks = new Aekw3vx().JsonDecode(json, "rows", "clicks");
+		Assert.Equal(1, clicks.GetLength(1));
+		Assert.Equal("t2", aeCore.GetJsonValue("nextPageToken", json));
+	}
+
+	[Fact]
+	public void BuildsReportFilterJson()
+	{
+		// A rule is field, match type and value; the second opens an OR group and is case-sensitive.
+		string sep = aeCore.g[1369];
+		string json = Connector.AeYZg(new List<string> { "country" + sep + "EXACT" + sep + "Chile", aeCore.g[2845] + "city" + sep + "CONTAINS" + aeCore.g[2847] + sep + "San" }, new List<string>());
+		Assert.StartsWith("\"dimensionFilter\":{\"orGroup\":{\"expressions\":[{\"filter\":{\"fieldName\":\"country\",\"stringFilter\":{\"matchType\":\"", json);
+		Assert.Matches("\"caseSensitive\":false.*\\{\"filter\":\\{\"fieldName\":\"city\".*\"caseSensitive\":true", json);
+		Assert.Null(Connector.AeYZg(new List<string>(), new List<string>()));
+	}
+
+	[Fact]
+	public void LinkedInNamesConvertBothWays()
+	{
+		Assert.Equal("Campaign/Cost In Usd", LinkedIn.ToHeaderName("campaign.costInUsd"));
+		Assert.Equal("campaign.costInUsd", LinkedIn.HeaderToFieldName("Campaign/Cost In Usd"));
+		Assert.Equal("MEMBER_COMPANY", LinkedIn.ToPivotName("memberCompany"));
+		Assert.Equal("memberCompany", LinkedIn.PivotToFieldPrefix("MEMBER_COMPANY"));
+		Assert.Equal("Ab Cd", LinkedIn.ToTitleWords("AB_CD"));
+		Assert.Equal("X", LinkedIn.ToTitleWords("x"));
+	}
+
+	[Fact]
+	public async Task CachedCampaignsComeBackAsAnEmptyList()
+	{
+		LinkedIn.CachedDetails["acct"] = new List<PririTia.aeConnectorLinkedInAds.Aex8j8b9g>();
+		List<string> keys = await new LinkedIn().GetCampaignsAsync("acct", new CancellationTokenSource());
+		Assert.NotNull(keys);
+		Assert.Empty(keys);
+	}
+}
