@@ -435,6 +435,8 @@ namespace PririTia.aeConnectorGoogleAnalytics
 				DownloadApps();
 
 			var columns = aeCore.Aeg0x( appsPath, aeCore.g[ 150 ], aeCore.g[ 1786 ], false, false );
+			if( columns.Count == 0 )
+				return new AexZ5v4j[ 0 ];
 
 			// Row 0 is the header, so the list holds rowCount - 1 entries, each filled column by
 			// column.

@@ -69,7 +69,16 @@ namespace PririTia.aeConnectorGoogleAnalytics
         {
             if (cts.IsCancellationRequested) return values;
             if (!aeCore.AeXQv4g) await aeCore.Ae1xvgw;
-            AeQwWX = values;
+            AeQwWX = values ?? new List<string>();
+
+            // The report jobs' pages, each opened with the current selections.
+            string page = null;
+            if (action == aeCore.g[293] + nameof(Ae3w7x6z)) page = "/googleanalytics/ga4reports";
+            else if (action == aeCore.g[293] + nameof(AeYxz)) page = "/googleanalytics/ga4realtime";
+            else if (action == aeCore.g[293] + nameof(Run)) page = "/googleanalytics/corereports";
+            else if (action == aeCore.g[293] + nameof(Aew9xQ)) page = "/googleanalytics/mcfreports";
+            if (page != null) return await AeXJ9wj.Ae5qVyv(page, AeQwWX, 700, 800, cts);
+
             return values;
         }
 
