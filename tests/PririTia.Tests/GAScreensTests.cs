@@ -1,0 +1,197 @@
+using Bunit;
+using Microsoft.AspNetCore.Components;
+using Microsoft.AspNetCore.Components.Web;
+using Microsoft.AspNetCore.Components.WebView.Maui;
+using Microsoft.Extensions.DependencyInjection;
+using PririTia;
+using PririTia.aeConnectorGoogleAnalytics;
+using Syncfusion.Blazor;
+using Xunit;
+
+namespace PririTia.Tests;
+
+[Collection("core")]
+public class GAScreensTests
+{
+	// An engine with a working table, one of the Google Analytics pages opened by it as its popup; a stored account
+	// "acct" with one account summary (a1, its property properties/1) and the given cached column file (its lines end
+	// with a column whose name is not a placeholder: the reader looks past a line's end at a trailing '~').
+	sealed class Dialog<TPage> : IDisposable where TPage : IComponent
+	{
+		internal readonly BunitContext Context = new BunitContext();
+		internal readonly Ae4k1jXK Engine;
+		internal readonly PopupWindow Popup;
+		internal readonly Task<List<string>> Caller;
+		internal readonly IRenderedComponent<TPage> Page;
+		readonly string cache;
+
+		internal Dialog(string url, bool account = true, string cacheName = null, params string[][] cacheRows)
+		{
+			BlazorWebViewHost.UseStandIns();
+			Context.Services.AddSyncfusionBlazor();
+			Context.JSInterop.Mode = JSRuntimeMode.Loose;
+			Context.Render<AppMainRazor>();
+			if (account) AeX3bzB.Ae6jjqK("acct", new Dictionary<string, string> { { aeCore.g[20], "token" } });
+			Connector.Ae3vqz8x = new Connector();
+			Connector.AeQwWX = new List<string>();
+			Connector.Ae3vqz8x.Aeq8w4wZ.Add(new AeXzv7q { Ae3k0vK5b = "a1", AeXxyv = "Acc", Ae4j1qyk = { new AeJWJK { AekK6kq = "properties/1", AeXxyv = "Prop" } } });
+			Connector.Ae3vqz8x.AeXZ7jY["sessions"] = new AeJWj4j { AeVZw7z = "Sessions" };
+			if (cacheName != null)
+			{
+				cache = aeCore.Ae2jKgy(aeCore.Aeqb9gv, cacheName);
+				File.WriteAllLines(cache, cacheRows.Select(row => string.Join(aeCore.g[150], row)));
+			}
+			Engine = new Ae4k1jXK(aeCore.AekvXk, Ae8x1b3jQ.AexJ0yy.ExcelFile, null, null);
+			Engine.Ae7xW7w0w["ᴁ Current Table"] = new aeTable(new object[,] { { "Region", "Sales" }, { "North", 10.0 } }, true);
+			Caller = Engine.Ae5qVyv(url, null, 700, 800, new CancellationTokenSource());
+			SpinWait.SpinUntil(() => aeCore.Ae8kVk8q.ContainsKey(url), 5000);
+			Popup = aeCore.Ae8kVk8q[url];
+			Context.Services.GetRequiredService<NavigationManager>().NavigateTo(url);
+			Page = Context.Render<TPage>();
+		}
+
+		internal Task Click(string label, int index = 0) => Page.FindAll("button").Where(button => button.TextContent == label).ElementAt(index).ClickAsync(new MouseEventArgs());
+
+		internal void Pick(int select, string value) => Page.FindAll("select.e-dropdownlist")[select].Change(value);
+
+		internal string Status => Page.Find("div.ae-status").TextContent.Trim();
+
+		internal IEnumerable<string> Options(string select, int index) => Page.FindAll(select)[index].QuerySelectorAll("option").Select(option => option.TextContent);
+
+		internal async Task<List<string>> Answer() => await Caller.WaitAsync(TimeSpan.FromSeconds(10));
+
+		public void Dispose()
+		{
+			AeX3bzB.AeQ0wYj("acct");
+			if (cache != null) File.Delete(cache);
+			Context.Dispose();
+		}
+	}
+
+	static readonly string S = aeCore.g[150];
+
+	// The stored account, its first property and the property's fields are loaded on first render; a picked field is
+	// listed; the property list goes to the clipboard as separated text; OK hands the caller the built lines.
+	[Fact]
+	public async Task GA4ReportsLoadsPicksExportsAndOkHandsBackTheLines()
+	{
+		using Dialog<GA4Reports> dialog = new Dialog<GA4Reports>("/googleanalytics/ga4reports");
+		dialog.Page.WaitForAssertion(() => Assert.Contains("Sessions", dialog.Options("select.e-dropdownlist", 2)));
+		Assert.Contains("Prop", dialog.Options("select.e-dropdownlist", 1));
+
+		dialog.Pick(2, "sessions");
+		dialog.Page.WaitForAssertion(() => Assert.Equal(new[] { "Sessions" }, dialog.Options("select.e-listbox", 0)));
+
+		await dialog.Click("Export");
+		string nl = Environment.NewLine;
+		Assert.Equal(aeCore.g[5734] + S + aeCore.g[5327] + S + aeCore.g[2896] + S + aeCore.g[2897] + nl + "a1" + S + "Acc" + S + "properties/1" + S + "Prop" + nl, await Clipboard.Default.GetTextAsync());
+
+		await dialog.Click("OK");
+		Assert.Equal(new[] { aeCore.g[5613], aeCore.g[4613] + "acct", aeCore.g[5615] + "properties/1", aeCore.g[5525] + "Sessions" + S + "sessions", aeCore.g[5292] + "sessions", aeCore.g[5619] }, await dialog.Answer());
+	}
+
+	// Without an account OK keeps the dialog open with the page's message; a sign-in gives no account and says so
+	// through the page's own message, without any outside call; Cancel hands back the cancelled answer.
+	[Fact]
+	public async Task GA4ReportsRefusesWithoutAnAccountAndCancelLeavesTheCancelledResult()
+	{
+		using Dialog<GA4Reports> dialog = new Dialog<GA4Reports>("/googleanalytics/ga4reports", account: false);
+
+		await dialog.Click("OK");
+		Assert.Equal(aeCore.g[4595], dialog.Status);
+		await dialog.Click("New");
+		Assert.Equal(aeCore.g[4592], dialog.Status);
+		Assert.False(dialog.Caller.IsCompleted);
+
+		await dialog.Click("Cancel");
+		await dialog.Answer();
+		Assert.Equal(new List<string> { "!Cancelled" }, dialog.Popup.Ae5j0zK4q);
+	}
+
+	// A picked metric and a dimension filter go into the realtime lines (InitConfig, the OK builder).
+	[Fact]
+	public async Task GA4RealtimePicksAMetricAndAFilterAndOkHandsBackTheLines()
+	{
+		using Dialog<GA4Realtime> dialog = new Dialog<GA4Realtime>("/googleanalytics/ga4realtime");
+		dialog.Page.WaitForAssertion(() => Assert.Contains("Sessions", dialog.Options("select.e-dropdownlist", 2)));
+
+		dialog.Pick(2, "sessions");
+		dialog.Page.WaitForAssertion(() => Assert.Equal(new[] { "Sessions" }, dialog.Options("select.e-listbox", 0)));
+		IReadOnlyList<AngleSharp.Dom.IElement> selects = dialog.Page.FindAll("select:not([class])");
+		selects[0].Change("sessions");
+		dialog.Page.FindAll("select:not([class])")[1].Change("EXACT");
+		dialog.Page.Find("input[placeholder=Value]").Change("x");
+		await dialog.Click("And");
+		string filter = aeCore.g[958] + "sessions EXACT x";
+		Assert.Equal(new[] { filter }, dialog.Options("select.e-listbox", 2));
+
+		await dialog.Click("OK");
+		Assert.Equal(new[] { aeCore.g[5613], aeCore.g[4613] + "acct", aeCore.g[5615] + "properties/1", aeCore.g[5525] + "Sessions" + S + "sessions", aeCore.g[5292] + "sessions", aeCore.g[5617] + filter, aeCore.g[5619] }, await dialog.Answer());
+	}
+
+	[Fact]
+	public async Task GA4RealtimeCancelLeavesTheCancelledResult()
+	{
+		using Dialog<GA4Realtime> dialog = new Dialog<GA4Realtime>("/googleanalytics/ga4realtime", account: false);
+		await dialog.Click("New");
+		Assert.Equal(aeCore.g[4592], dialog.Status);
+		await dialog.Click("Cancel");
+		await dialog.Answer();
+		Assert.Equal(new List<string> { "!Cancelled" }, dialog.Popup.Ae5j0zK4q);
+	}
+
+	// The service's columns come from the cached apps list; account, property and a metric are picked; OK hands back the
+	// lines; Cancel the cancelled answer.
+	[Fact]
+	public async Task MCFReportsLoadsTheColumnsPicksAndOkHandsBackTheLines()
+	{
+		using Dialog<MCFReports> dialog = new Dialog<MCFReports>("/googleanalytics/mcfreports", true, aeCore.g[2829],
+			new[] { aeCore.g[1085], "x" + aeCore.g[2805], "z" }, new[] { "mcf:source", "Source", "z" });
+		dialog.Page.WaitForAssertion(() => Assert.Contains("Source", dialog.Options("select.e-dropdownlist", 3)));
+
+		dialog.Pick(0, "a1");
+		dialog.Page.WaitForAssertion(() => Assert.Contains("Prop", dialog.Options("select.e-dropdownlist", 1)));
+		dialog.Pick(1, "properties/1");
+		dialog.Pick(3, "mcf:source");
+		dialog.Page.WaitForAssertion(() => Assert.Equal(new[] { "Source" }, dialog.Options("select.e-listbox", 0)));
+
+		await dialog.Click("OK");
+		Assert.Equal(new[] { aeCore.g[5613], aeCore.g[4613] + "acct", aeCore.g[5615] + "properties/1", aeCore.g[5525] + "Source" + S + "mcf:source", aeCore.g[5292] + "mcf:source", aeCore.g[5619] }, await dialog.Answer());
+	}
+
+	[Fact]
+	public async Task MCFReportsSignInSaysSoAndCancelLeavesTheCancelledResult()
+	{
+		using Dialog<MCFReports> dialog = new Dialog<MCFReports>("/googleanalytics/mcfreports", false, aeCore.g[2829],
+			new[] { aeCore.g[1085], "x" + aeCore.g[2805], "z" }, new[] { "mcf:source", "Source", "z" });
+		await dialog.Click("New");
+		Assert.Equal(aeCore.g[4592], dialog.Status);
+		await dialog.Click("Cancel");
+		await dialog.Answer();
+		Assert.Equal(new List<string> { "!Cancelled" }, dialog.Popup.Ae5j0zK4q);
+	}
+
+	// The columns come from the cached profile list (ten columns and more); a picked field goes into the lines.
+	[Fact]
+	public async Task CoreReportsLoadsTheColumnsPicksAndOkHandsBackTheLines()
+	{
+		string[] header = new[] { 1085, 165, 2691, 2804, 2808, 2809, 2269, 2547, 2806, 2807, 2805 }.Select(i => i == 1085 ? aeCore.g[i] : "x" + aeCore.g[i]).Append("z").ToArray();
+		using Dialog<CoreReports> dialog = new Dialog<CoreReports>("/googleanalytics/corereports", true, aeCore.g[2802],
+			header, new[] { "ga:sessions", "t", "t", "t", "", "", "t", "t", "t", "t", "Sessions", "z" });
+		dialog.Page.WaitForAssertion(() => Assert.Contains("Sessions", dialog.Options("select.e-dropdownlist", 2)));
+
+		dialog.Pick(0, "a1");
+		dialog.Page.WaitForAssertion(() => Assert.Contains("Prop", dialog.Options("select.e-dropdownlist", 1)));
+		dialog.Pick(1, "properties/1");
+		dialog.Pick(2, "ga:sessions");
+		dialog.Page.WaitForAssertion(() => Assert.Equal(new[] { "Sessions" }, dialog.Options("select.e-listbox", 0)));
+
+		await dialog.Click("OK");
+		Assert.Equal(new[] { aeCore.g[5613], aeCore.g[4613] + "acct", aeCore.g[5615] + "properties/1", aeCore.g[5525] + "Sessions" + S + "ga:sessions", aeCore.g[5292] + "ga:sessions", aeCore.g[5619] }, await dialog.Answer());
+
+		using Dialog<CoreReports> again = new Dialog<CoreReports>("/googleanalytics/corereports");
+		await again.Click("Cancel");
+		await again.Answer();
+		Assert.Equal(new List<string> { "!Cancelled" }, again.Popup.Ae5j0zK4q);
+	}
+}
