@@ -125,8 +125,43 @@ namespace PririTia.aeConnectorGoogleAnalytics
 		// lists as they are.
 		Task<Dictionary<string, string>> Aeq7jB8b(string account, string key, CancellationTokenSource cts) => Task.FromResult(new Dictionary<string, string>());
 		void AejqYz() { }
-		Task AeQBVz(List<string> lines, CancellationTokenSource cts) => Task.CompletedTask;
 		Task AeQGZv(string token, CancellationTokenSource cts) => Task.CompletedTask;
+
+		/// <summary>
+		/// Fills the page from the lines it handed back before (a saved query), read the way InitConfig writes them: the
+		/// account or token, the property or client secret, the fields with their names (dimensions and metrics by their
+		/// key lines), the selection, the filters, the sort lines and the limit.
+		/// </summary>
+		Task AeQBVz(List<string> lines, CancellationTokenSource cts)
+		{
+			Dictionary<string, string> names = new Dictionary<string, string>();
+			List<string> dimensions = new List<string>(), metrics = new List<string>();
+			bool token = false, secret = false;
+			foreach (string line in lines)
+			{
+				if (line == aeCore.g[4612]) token = true;
+				else if (line == aeCore.g[5614]) secret = true;
+				else if (line.StartsWith(aeCore.g[4613])) { if (token) Ae7j4wQv = line.Substring(aeCore.g[4613].Length); else AeKj6qW = line.Substring(aeCore.g[4613].Length); }
+				else if (line.StartsWith(aeCore.g[5615])) { if (secret) AeJvZW = line.Substring(aeCore.g[5615].Length); else AeJWZ9z = line.Substring(aeCore.g[5615].Length); }
+				else if (line.StartsWith(aeCore.g[5525]) && line.Contains(aeCore.g[150]))
+				{
+					string field = line.Substring(aeCore.g[5525].Length);
+					int at = field.LastIndexOf(aeCore.g[150]);
+					names[field.Substring(at + aeCore.g[150].Length)] = field.Substring(0, at);
+				}
+				else if (line.StartsWith(aeCore.g[5526])) dimensions = line.Substring(aeCore.g[5526].Length).Split(aeCore.g[150]).ToList();
+				else if (line.StartsWith(aeCore.g[5292])) metrics = line.Substring(aeCore.g[5292].Length).Split(aeCore.g[150]).ToList();
+				else if (line.StartsWith(aeCore.g[5421])) Ae8q0jz5w = line.Substring(aeCore.g[5421].Length);
+				else if (line.StartsWith(aeCore.g[5617])) Aex1wg.Add(line.Substring(aeCore.g[5617].Length));
+				else if (line.StartsWith(aeCore.g[5618])) Aex2w1w = Aex2w1w.Append(line.Substring(aeCore.g[5618].Length)).ToArray();
+				else if (line.StartsWith(aeCore.g[5529])) Ae6qzvz.Add(line.Substring(aeCore.g[5529].Length));
+				else if (line.StartsWith(aeCore.g[5530])) Aeqv3z8g = line.Substring(aeCore.g[5530].Length);
+			}
+			Ae5wzx = dimensions.Select(key => new Item(key, names.GetValueOrDefault(key, key))).ToList();
+			Aeq9q9yW = metrics.Select(key => new Item(key, names.GetValueOrDefault(key, key))).ToList();
+			Ae1qx5g8b = AeKj6qW;
+			return Task.CompletedTask;
+		}
 
 		protected override void OnInitialized()
 		{

@@ -25,7 +25,7 @@ public class GAScreensTests
 		internal readonly IRenderedComponent<TPage> Page;
 		readonly string cache;
 
-		internal Dialog(string url, bool account = true, string cacheName = null, params string[][] cacheRows)
+		internal Dialog(string url, bool account = true, List<string> saved = null, string cacheName = null, params string[][] cacheRows)
 		{
 			BlazorWebViewHost.UseStandIns();
 			Context.Services.AddSyncfusionBlazor();
@@ -33,7 +33,7 @@ public class GAScreensTests
 			Context.Render<AppMainRazor>();
 			if (account) AeX3bzB.Ae6jjqK("acct", new Dictionary<string, string> { { aeCore.g[20], "token" } });
 			Connector.Ae3vqz8x = new Connector();
-			Connector.AeQwWX = new List<string>();
+			Connector.AeQwWX = saved ?? new List<string>();
 			Connector.Ae3vqz8x.Aeq8w4wZ.Add(new AeXzv7q { Ae3k0vK5b = "a1", AeXxyv = "Acc", Ae4j1qyk = { new AeJWJK { AekK6kq = "properties/1", AeXxyv = "Prop" } } });
 			Connector.Ae3vqz8x.AeXZ7jY["sessions"] = new AeJWj4j { AeVZw7z = "Sessions" };
 			if (cacheName != null)
@@ -129,6 +129,19 @@ public class GAScreensTests
 		Assert.Equal(new[] { aeCore.g[5613], aeCore.g[4613] + "acct", aeCore.g[5615] + "properties/1", aeCore.g[5525] + "Sessions" + S + "sessions", aeCore.g[5292] + "sessions", aeCore.g[5617] + filter, aeCore.g[5619] }, await dialog.Answer());
 	}
 
+	// A saved query (the lines of an earlier OK) fills the page on first render; OK hands the same lines back.
+	[Fact]
+	public async Task GA4RealtimeRestoresASavedQuery()
+	{
+		List<string> saved = new List<string> { aeCore.g[5613], aeCore.g[4613] + "acct", aeCore.g[5615] + "properties/1", aeCore.g[5525] + "Sessions" + S + "sessions", aeCore.g[5292] + "sessions", aeCore.g[5617] + "f", aeCore.g[5529] + "s", aeCore.g[5619] };
+		using Dialog<GA4Realtime> dialog = new Dialog<GA4Realtime>("/googleanalytics/ga4realtime", true, saved);
+		dialog.Page.WaitForAssertion(() => Assert.Equal(new[] { "Sessions" }, dialog.Options("select.e-listbox", 0)));
+		Assert.Equal(new[] { "f" }, dialog.Options("select.e-listbox", 2));
+
+		await dialog.Click("OK");
+		Assert.Equal(saved, await dialog.Answer());
+	}
+
 	[Fact]
 	public async Task GA4RealtimeCancelLeavesTheCancelledResult()
 	{
@@ -145,7 +158,7 @@ public class GAScreensTests
 	[Fact]
 	public async Task MCFReportsLoadsTheColumnsPicksAndOkHandsBackTheLines()
 	{
-		using Dialog<MCFReports> dialog = new Dialog<MCFReports>("/googleanalytics/mcfreports", true, aeCore.g[2829],
+		using Dialog<MCFReports> dialog = new Dialog<MCFReports>("/googleanalytics/mcfreports", true, null, aeCore.g[2829],
 			new[] { aeCore.g[1085], "x" + aeCore.g[2805], "z" }, new[] { "mcf:source", "Source", "z" });
 		dialog.Page.WaitForAssertion(() => Assert.Contains("Source", dialog.Options("select.e-dropdownlist", 3)));
 
@@ -162,7 +175,7 @@ public class GAScreensTests
 	[Fact]
 	public async Task MCFReportsSignInSaysSoAndCancelLeavesTheCancelledResult()
 	{
-		using Dialog<MCFReports> dialog = new Dialog<MCFReports>("/googleanalytics/mcfreports", false, aeCore.g[2829],
+		using Dialog<MCFReports> dialog = new Dialog<MCFReports>("/googleanalytics/mcfreports", false, null, aeCore.g[2829],
 			new[] { aeCore.g[1085], "x" + aeCore.g[2805], "z" }, new[] { "mcf:source", "Source", "z" });
 		await dialog.Click("New");
 		Assert.Equal(aeCore.g[4592], dialog.Status);
@@ -176,7 +189,7 @@ public class GAScreensTests
 	public async Task CoreReportsLoadsTheColumnsPicksAndOkHandsBackTheLines()
 	{
 		string[] header = new[] { 1085, 165, 2691, 2804, 2808, 2809, 2269, 2547, 2806, 2807, 2805 }.Select(i => i == 1085 ? aeCore.g[i] : "x" + aeCore.g[i]).Append("z").ToArray();
-		using Dialog<CoreReports> dialog = new Dialog<CoreReports>("/googleanalytics/corereports", true, aeCore.g[2802],
+		using Dialog<CoreReports> dialog = new Dialog<CoreReports>("/googleanalytics/corereports", true, null, aeCore.g[2802],
 			header, new[] { "ga:sessions", "t", "t", "t", "", "", "t", "t", "t", "t", "Sessions", "z" });
 		dialog.Page.WaitForAssertion(() => Assert.Contains("Sessions", dialog.Options("select.e-dropdownlist", 2)));
 
