@@ -232,7 +232,7 @@ namespace PririTia
         internal static async Task<string> Ae8jqqK()
         {
             if (!aeCore.AeXQv4g) await aeCore.Ae1xvgw;
-            string path = aeCore.Ae3kQ2x(".xlsx");
+            string path = await aeCore.Ae3kQ2x(".xlsx");
             if (string.IsNullOrEmpty(path)) return null;
             using (Syncfusion.XlsIO.ExcelEngine engine = new Syncfusion.XlsIO.ExcelEngine())
             {

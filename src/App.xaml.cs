@@ -633,7 +633,7 @@ namespace PririTia
                     AeyVkaa.Visibility = Syncfusion.XlsIO.WorksheetVisibility.Visible;
                     AeyVkaa.CopyTo(AeRX1u.workbook.Worksheets[AeRX1u.workbook.ActiveSheetIndex]);
                 }
-                AeVk0xZ = aeCore.Ae3kQ2x(".xlsx");
+                AeVk0xZ = await aeCore.Ae3kQ2x(".xlsx");
                 // A null path means no file was chosen; a message is returned instead of saving.
                 if (AeVk0xZ != null)
                 {

@@ -425,7 +425,7 @@ namespace PririTia
 									inQuotes = !inQuotes;
 								}
 								int matched = 0;
-								while (!inQuotes && matched < separatorLength && chars[i + matched] == separatorChars[matched])
+								while (!inQuotes && matched < separatorLength && i + matched < length && chars[i + matched] == separatorChars[matched])
 								{
 									matched++;
 									if (matched != separatorLength)
@@ -631,7 +631,7 @@ namespace PririTia
 							inQuotes = !inQuotes;
 						}
 						int matched = 0;
-						while (!inQuotes && matched < separatorLength && chars[i + matched] == separatorChars[matched])
+						while (!inQuotes && matched < separatorLength && i + matched < length && chars[i + matched] == separatorChars[matched])
 						{
 							matched++;
 							if (matched != separatorLength)
@@ -784,7 +784,7 @@ namespace PririTia
 							inQuotes = !inQuotes;
 						}
 						int matched = 0;
-						while (!inQuotes && matched < separatorLength && chars[i + matched] == separatorChars[matched])
+						while (!inQuotes && matched < separatorLength && i + matched < length && chars[i + matched] == separatorChars[matched])
 						{
 							matched++;
 							if (matched != separatorLength)

@@ -149,4 +149,16 @@ public class StartTests
 
 		Assert.Equal("Timed Out - 1 seconds", reply);
 	}
+
+	[Fact]
+	public void ADelimitedLineEndingInTheSeparatorsFirstCharacterIsReadWhole()
+	{
+		string path = Path.Combine(aeCore.AeQwK3v, "separator-end.txt");
+		File.WriteAllLines(path, new[] { "a~|b~", "c~|d" });
+
+		List<List<string>> columns = aeCore.ReadDelimitedFile(path, "~|", "yyyy-MM-dd", false, false);
+
+		Assert.Equal(new[] { "a", "c" }, columns[0]);
+		Assert.Equal(new[] { "b~", "d" }, columns[1]);
+	}
 }
