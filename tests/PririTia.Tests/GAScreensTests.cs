@@ -14,8 +14,7 @@ namespace PririTia.Tests;
 public class GAScreensTests
 {
 	// An engine with a working table, one of the Google Analytics pages opened by it as its popup; a stored account
-	// "acct" with one account summary (a1, its property properties/1) and the given cached column file (its lines end
-	// with a column whose name is not a placeholder: the reader looks past a line's end at a trailing '~').
+	// "acct" with one account summary (a1, its property properties/1) and the given cached column file.
 	sealed class Dialog<TPage> : IDisposable where TPage : IComponent
 	{
 		internal readonly BunitContext Context = new BunitContext();
@@ -159,7 +158,7 @@ public class GAScreensTests
 	public async Task MCFReportsLoadsTheColumnsPicksAndOkHandsBackTheLines()
 	{
 		using Dialog<MCFReports> dialog = new Dialog<MCFReports>("/googleanalytics/mcfreports", true, null, aeCore.g[2829],
-			new[] { aeCore.g[1085], "x" + aeCore.g[2805], "z" }, new[] { "mcf:source", "Source", "z" });
+			new[] { aeCore.g[1085], "x" + aeCore.g[2805] }, new[] { "mcf:source", "Source" });
 		dialog.Page.WaitForAssertion(() => Assert.Contains("Source", dialog.Options("select.e-dropdownlist", 3)));
 
 		dialog.Pick(0, "a1");
@@ -176,7 +175,7 @@ public class GAScreensTests
 	public async Task MCFReportsSignInSaysSoAndCancelLeavesTheCancelledResult()
 	{
 		using Dialog<MCFReports> dialog = new Dialog<MCFReports>("/googleanalytics/mcfreports", false, null, aeCore.g[2829],
-			new[] { aeCore.g[1085], "x" + aeCore.g[2805], "z" }, new[] { "mcf:source", "Source", "z" });
+			new[] { aeCore.g[1085], "x" + aeCore.g[2805] }, new[] { "mcf:source", "Source" });
 		await dialog.Click("New");
 		Assert.Equal(aeCore.g[4592], dialog.Status);
 		await dialog.Click("Cancel");
@@ -188,9 +187,9 @@ public class GAScreensTests
 	[Fact]
 	public async Task CoreReportsLoadsTheColumnsPicksAndOkHandsBackTheLines()
 	{
-		string[] header = new[] { 1085, 165, 2691, 2804, 2808, 2809, 2269, 2547, 2806, 2807, 2805 }.Select(i => i == 1085 ? aeCore.g[i] : "x" + aeCore.g[i]).Append("z").ToArray();
+		string[] header = new[] { 1085, 165, 2691, 2804, 2808, 2809, 2269, 2547, 2806, 2807, 2805 }.Select(i => i == 1085 ? aeCore.g[i] : "x" + aeCore.g[i]).ToArray();
 		using Dialog<CoreReports> dialog = new Dialog<CoreReports>("/googleanalytics/corereports", true, null, aeCore.g[2802],
-			header, new[] { "ga:sessions", "t", "t", "t", "", "", "t", "t", "t", "t", "Sessions", "z" });
+			header, new[] { "ga:sessions", "t", "t", "t", "", "", "t", "t", "t", "t", "Sessions" });
 		dialog.Page.WaitForAssertion(() => Assert.Contains("Sessions", dialog.Options("select.e-dropdownlist", 2)));
 
 		dialog.Pick(0, "a1");
