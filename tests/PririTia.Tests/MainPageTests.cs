@@ -138,6 +138,23 @@ public class MainPageTests : IDisposable
 	}
 
 	[Fact]
+	public void CellPickWaitsForTheHeaderOk()
+	{
+		string path = Book("pickcell");
+		var page = Page();
+		page.Find("select[size='12']").Change(Path.GetFileName(path));
+		Button(page, "Open");
+		page.WaitForAssertion(() => Assert.Equal(path, aeCore.AekvXk.Aex9w8w0y?.AeJkqJ?.AevqZK), TimeSpan.FromSeconds(10));
+		page.WaitForAssertion(() => Assert.False(page.Instance.Aej8xy4b));
+		aeCore.AekvXk.Aex9w8w0y.AeJkqJ.AeQGz8x = "One!B2:C3";
+		Task<string> pick = page.InvokeAsync(() => page.Instance.Aeg1kJ(false, new CancellationTokenSource()));
+		page.WaitForElement("div.ae-green button").Click();
+		page.WaitForAssertion(() => Assert.True(pick.IsCompleted));
+		Assert.Equal("One!B2", pick.Result);
+		Assert.Equal(AppMainRazor.HeaderModes.None, page.Instance.HeaderMode);
+	}
+
+	[Fact]
 	public void StatusMessageShows()
 	{
 		var page = Page();
