@@ -7,8 +7,9 @@ namespace PririTia
 	// The aeCore helpers the table engine calls. The cell conversions and column letters are the "(aeCore)" helpers ColumnTable carries.
 	public partial class aeCore
 	{
-		// Separator between the fields of a rule, a list entry or a label and its id.
-		public const string Ae3kQKK = "ᴁ";
+		// Separator between the fields of a rule, a list entry or a label and its id: three characters, as the
+		// callers that skip past it (Ae4k1jXK.5, AdsInsights.2) count.
+		public const string Ae3kQKK = " ᴁ ";
 
 		// Column letters: 0-based index, 1-based number, letters to 0-based index.
 		internal static string IndexToLetters(int index) => ColumnTable.IndexToLetters(index);
