@@ -148,8 +148,9 @@ public class MainPageTests : IDisposable
 		page.WaitForAssertion(() => Assert.False(page.Instance.Aej8xy4b));
 		aeCore.AekvXk.Aex9w8w0y.AeJkqJ.AeQGz8x = "One!B2:C3";
 		Task<string> pick = page.InvokeAsync(() => page.Instance.Aeg1kJ(false, new CancellationTokenSource()));
-		page.WaitForElement("div.ae-green button").Click();
-		page.WaitForAssertion(() => Assert.True(pick.IsCompleted));
+		Assert.True(SpinWait.SpinUntil(() => page.Instance.AeQ8v0vQ != null, TimeSpan.FromSeconds(5)));
+		page.Find("div.ae-green button").Click();
+		Assert.True(pick.Wait(TimeSpan.FromSeconds(5)));
 		Assert.Equal("One!B2", pick.Result);
 		Assert.Equal(AppMainRazor.HeaderModes.None, page.Instance.HeaderMode);
 	}
