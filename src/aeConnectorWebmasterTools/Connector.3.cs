@@ -779,9 +779,10 @@ namespace PririTia.aeConnectorWebmasterTools
             if (first == null) return true; else if (second == null) return false;
             {
                 int cmp = Comparer<T>.Default.Compare(first, second);
-                // descending flips the test to cmp > 0. Equal values never precede each other.
-                if (descending) if (cmp > 0) return true; else return false;
-                else if (cmp < 0) return true; else return false;
+                // The value ranked first is parked last, so ascending ranks the larger value first
+                // and descending flips the test to cmp < 0. Equal values never precede each other.
+                if (descending) if (cmp < 0) return true; else return false;
+                else if (cmp > 0) return true; else return false;
             }
         }
 

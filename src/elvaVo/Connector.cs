@@ -1041,13 +1041,13 @@ namespace PririTia.aeConnectorLinkedInAds {
 
             if (descending) {
                 // descending order
-                if (comparison > 0)
+                if (comparison < 0)
                     return true;
                 else
                     return false;
             } else {
                 // ascending order
-                if (comparison < 0)
+                if (comparison > 0)
                     return true;
                 else
                     return false;

@@ -76,4 +76,19 @@ public class ConnectorTests
 		Assert.NotNull(keys);
 		Assert.Empty(keys);
 	}
+
+	[Fact]
+	public void OrdersRowsByEachSortColumnInTurn()
+	{
+		// Search Console's row order: Region ascending, then Sales descending within a region.
+		Ae9xXjV t = new Ae9xXjV(new object[,] { { "Region", "Sales" }, { "N", 10.0 }, { "S", 7.5 }, { "N", 4.0 }, { "N", 5.0 } }, true);
+		var orderRows = typeof(PririTia.aeConnectorWebmasterTools.Connector).GetMethod("OrderRows", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static);
+		object[] args = { null, t, new List<int>(), 0, new List<int> { 0, 1 }, new Dictionary<int, bool> { { 1, true } } };
+		Assert.Null(orderRows.Invoke(null, args));
+		Assert.Equal(new[] { 0, 3, 2, 1 }, (List<int>)args[2]);
+		// LinkedIn Ads' single-column order, Sales descending.
+		object[] single = { t, new List<int>(), 1, true };
+		typeof(LinkedIn).GetMethod("SortRowIndexes", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).Invoke(null, single);
+		Assert.Equal(new[] { 0, 1, 3, 2 }, (List<int>)single[1]);
+	}
 }
