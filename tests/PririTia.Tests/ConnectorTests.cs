@@ -58,6 +58,23 @@ public class ConnectorTests
 	}
 
 	[Fact]
+	public void ReadsCachedFieldListAndExpandsNumberedFields()
+	{
+		string sep = aeCore.g[150];
+		File.WriteAllLines(Path.Combine(aeCore.Aeqb9gv, aeCore.g[2829]), new[] {
+			string.Join(sep, aeCore.g[1085], "x" + aeCore.g[2805], "x" + aeCore.g[2547], "x" + aeCore.g[2808]),
+			string.Join(sep, "users", "Users", "u", ""),
+			string.Join(sep, "goal" + aeCore.g[2815], "Goal " + aeCore.g[2816], "g" + aeCore.g[2815], "2") });
+		AexZ5v4j[] fields = new Connector().AeJYzV();
+		string one = aeCore.g[518] + "1", two = aeCore.g[518] + "2";
+		Assert.Equal(new[] { "users", "goal" + one, "goal" + two }, fields.Select(f => f.Ae0v6qwX));
+		Assert.Equal(new[] { "Users", "Goal " + one, "Goal " + two }, fields.Select(f => f.AeK9zxZ));
+		Assert.Equal("g" + two, fields[2].AejyZ7x);
+		File.Delete(Path.Combine(aeCore.Aeqb9gv, aeCore.g[2829]));
+		Assert.Empty(new Connector().AeJYzV());
+	}
+
+	[Fact]
 	public void LinkedInNamesConvertBothWays()
 	{
 		Assert.Equal("Campaign/Cost In Usd", LinkedIn.ToHeaderName("campaign.costInUsd"));
