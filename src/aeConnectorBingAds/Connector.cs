@@ -37,6 +37,19 @@ namespace PririTia
 		internal static Task<Dictionary<string, string>> AeJbz(Dictionary<string, string> parameters, CancellationTokenSource cts) => Task.FromResult(new Dictionary<string, string> { { aeCore.g[46], aeCore.g[4592] } });
 		internal static Task<string> Ae8gjx(Dictionary<string, string> values, CancellationTokenSource cts) => Task.FromResult<string>(null);
 		internal static Task<Dictionary<string, string>> AeQ7wjw(string code, CancellationTokenSource cts) => Task.FromResult(new Dictionary<string, string> { { aeCore.g[46], aeCore.g[4592] } });
+
+		/// <summary>
+		/// The connectors' not-authorised message when the job's account (the host's g[724] option, else the default
+		/// account) is not signed in; null when it is.
+		/// </summary>
+		internal static async Task<object> AeNotSignedIn(Ae4k1jXK host, CancellationTokenSource cts)
+		{
+			string account = host.Ae2x1kQv(aeCore.g[724]);
+			if (string.IsNullOrEmpty(account) || account.StartsWith(aeCore.g[117])) account = Aeq3jQk();
+			string token = await Ae8bKb(account, false, cts);
+			if (string.IsNullOrEmpty(token)) return aeCore.AeJ8vqk(aeCore.g[2830] + aeCore.Ae3kQKK + account + aeCore.g[2831]);
+			return null;
+		}
 	}
 }
 
@@ -101,11 +114,7 @@ namespace PririTia.aeConnectorBingAds
 		public async Task<object> Aeg9xg(string action, string message, CancellationTokenSource cts)
 		{
 			if (cts.IsCancellationRequested) return null;
-			string account = AeXJ9wj.Ae2x1kQv(aeCore.g[724]);
-			if (string.IsNullOrEmpty(account) || account.StartsWith(aeCore.g[117])) account = Aex6b6z2j.Aeq3jQk();
-			string token = await Aex6b6z2j.Ae8bKb(account, false, cts);
-			if (string.IsNullOrEmpty(token)) return aeCore.AeJ8vqk(aeCore.g[2830] + aeCore.Ae3kQKK + account + aeCore.g[2831]);
-			return null;
+			return await Aex6b6z2j.AeNotSignedIn(AeXJ9wj, cts);
 		}
 
 		/// <summary>

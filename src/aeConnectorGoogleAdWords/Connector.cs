@@ -68,11 +68,7 @@ namespace PririTia.aeConnectorGoogleAdWords
 		public async Task<object> Aeg9xg(string action, string message, CancellationTokenSource cts)
 		{
 			if (cts.IsCancellationRequested) return null;
-			string account = AeXJ9wj.Ae2x1kQv(aeCore.g[724]);
-			if (string.IsNullOrEmpty(account) || account.StartsWith(aeCore.g[117])) account = AeX7bZq.Aeq3jQk();
-			string token = await AeX7bZq.Ae8bKb(account, false, cts);
-			if (string.IsNullOrEmpty(token)) return aeCore.AeJ8vqk(aeCore.g[2830] + aeCore.Ae3kQKK + account + aeCore.g[2831]);
-			return null;
+			return await AeX7bZq.AeNotSignedIn(AeXJ9wj, cts);
 		}
 
 		/// <summary>
