@@ -163,8 +163,7 @@ namespace PririTia.aeConnectorBingAds
 		/// <summary>Reads the stored accounts again; the first one (or null) is the current one.</summary>
 		string AeQWj5g()
 		{
-			string account = Aex6b6z2j.Aeq3jQk();
-			AeJ5bQY = string.IsNullOrEmpty(account) ? new List<string>() : new List<string> { account };
+			AeJ5bQY = ConnectorPages.AccountList(Aex6b6z2j.Aeq3jQk());
 			return AeJ5bQY.FirstOrDefault();
 		}
 
@@ -183,8 +182,7 @@ namespace PririTia.aeConnectorBingAds
 
 		protected override void OnInitialized()
 		{
-			string path = Navigation.ToBaseRelativePath(Navigation.Uri).Split('?')[0];
-			AeK3wxJ = aeCore.Ae8kVk8q.FirstOrDefault(popup => popup.Key.TrimStart('/') == path).Value;
+			AeK3wxJ = ConnectorPages.PopupOf(Navigation);
 		}
 
 		protected override Task OnAfterRenderAsync(bool firstRender) => LoadConnectionAsync(firstRender);

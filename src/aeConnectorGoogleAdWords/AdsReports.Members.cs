@@ -170,8 +170,7 @@ namespace PririTia.aeConnectorGoogleAdWords
 
 		protected override void OnInitialized()
 		{
-			string path = Navigation.ToBaseRelativePath(Navigation.Uri).Split('?')[0];
-			AeK3wxJ = aeCore.Ae8kVk8q.FirstOrDefault(popup => popup.Key.TrimStart('/') == path).Value;
+			AeK3wxJ = ConnectorPages.PopupOf(Navigation);
 		}
 	}
 }

@@ -107,8 +107,7 @@ namespace PririTia.aeConnectorGoogleAnalytics
 		/// <summary>Reads the stored accounts again; the first one (or null) is the current one.</summary>
 		string AeQWj5g()
 		{
-			string account = AeX3bzB.Aeq3jQk();
-			AeJ5bQY = string.IsNullOrEmpty(account) ? new List<string>() : new List<string> { account };
+			AeJ5bQY = ConnectorPages.AccountList(AeX3bzB.Aeq3jQk());
 			return AeJ5bQY.FirstOrDefault();
 		}
 
@@ -117,14 +116,13 @@ namespace PririTia.aeConnectorGoogleAnalytics
 		{
 			string error = await Connector.Ae3vqz8x.Ae0qz3xY(AeKj6qW, cts);
 			if (!string.IsNullOrEmpty(error)) AeJX7g1z = error;
-			AejvZB = Connector.Ae3vqz8x.Aeq8w4wZ.Select(summary => new Item(summary.Ae3k0vK5b, summary.AeXxyv)).ToList();
+			AejvZB = GAPages.Accounts();
 		}
 
 		/// <summary>Lists the properties of the picked account (Ae0xZ7j5w).</summary>
 		void Ae8q3zBJ()
 		{
-			AeXzv7q summary = Connector.Ae3vqz8x.Aeq8w4wZ.FirstOrDefault(entry => entry.Ae3k0vK5b == Ae0xZ7j5w);
-			AejxZ3q = summary == null ? new List<Item>() : summary.Ae4j1qyk.Select(property => new Item(property.AekK6kq, property.AeXxyv)).ToList();
+			AejxZ3q = GAPages.Properties(Ae0xZ7j5w);
 		}
 
 		/// <summary>
@@ -133,7 +131,7 @@ namespace PririTia.aeConnectorGoogleAnalytics
 		/// </summary>
 		void AeBXk()
 		{
-			AeV4q = (AeX8wGk ?? new AexZ5v4j[0]).Select(column => new Item(column.Ae0v6qwX, string.IsNullOrEmpty(column.AeK9zxZ) ? column.Ae0v6qwX : column.AeK9zxZ)).ToList();
+			AeV4q = GAPages.Columns(AeX8wGk);
 		}
 
 		/// <summary>The column ids the filter and sort pickers offer.</summary>
@@ -183,8 +181,7 @@ namespace PririTia.aeConnectorGoogleAnalytics
 
 		protected override void OnInitialized()
 		{
-			string path = Navigation.ToBaseRelativePath(Navigation.Uri).Split('?')[0];
-			AeK3wxJ = aeCore.Ae8kVk8q.FirstOrDefault(popup => popup.Key.TrimStart('/') == path).Value;
+			AeK3wxJ = ConnectorPages.PopupOf(Navigation);
 		}
 
 		protected override Task OnAfterRenderAsync(bool firstRender) => UpdateAvailableMetricsAndControls(firstRender);

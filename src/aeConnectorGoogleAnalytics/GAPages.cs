@@ -1,0 +1,25 @@
+using System.Collections.Generic;
+using System.Linq;
+
+namespace PririTia.aeConnectorGoogleAnalytics
+{
+	/// <summary>The pickers' lists the Google Analytics report pages share, read from the connector's loaded state.</summary>
+	internal static class GAPages
+	{
+		/// <summary>The accounts of the loaded account summaries.</summary>
+		internal static List<Item> Accounts() => Connector.Ae3vqz8x.Aeq8w4wZ.Select(summary => new Item(summary.Ae3k0vK5b, summary.AeXxyv)).ToList();
+
+		/// <summary>The properties of an account of the loaded summaries.</summary>
+		internal static List<Item> Properties(string account)
+		{
+			AeXzv7q summary = Connector.Ae3vqz8x.Aeq8w4wZ.FirstOrDefault(entry => entry.Ae3k0vK5b == account);
+			return summary == null ? new List<Item>() : summary.Ae4j1qyk.Select(property => new Item(property.AekK6kq, property.AeXxyv)).ToList();
+		}
+
+		/// <summary>The current property's fields (key, display name).</summary>
+		internal static List<Item> Fields() => Connector.Ae3vqz8x.AeXZ7jY.Select(field => new Item(field.Key, string.IsNullOrEmpty(field.Value?.AeVZw7z) ? field.Key : field.Value.AeVZw7z)).ToList();
+
+		/// <summary>The service's columns (id, display name).</summary>
+		internal static List<Item> Columns(AexZ5v4j[] columns) => (columns ?? new AexZ5v4j[0]).Select(column => new Item(column.Ae0v6qwX, string.IsNullOrEmpty(column.AeK9zxZ) ? column.Ae0v6qwX : column.AeK9zxZ)).ToList();
+	}
+}
