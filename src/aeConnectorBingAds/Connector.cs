@@ -37,48 +37,30 @@ namespace PririTia
 		internal static Task<Dictionary<string, string>> AeJbz(Dictionary<string, string> parameters, CancellationTokenSource cts) => Task.FromResult(new Dictionary<string, string> { { aeCore.g[46], aeCore.g[4592] } });
 		internal static Task<string> Ae8gjx(Dictionary<string, string> values, CancellationTokenSource cts) => Task.FromResult<string>(null);
 		internal static Task<Dictionary<string, string>> AeQ7wjw(string code, CancellationTokenSource cts) => Task.FromResult(new Dictionary<string, string> { { aeCore.g[46], aeCore.g[4592] } });
-
-		/// <summary>
-		/// The connectors' not-authorised message when the job's account (the host's g[724] option, else the default
-		/// account) is not signed in; null when it is.
-		/// </summary>
-		internal static async Task<object> AeNotSignedIn(Ae4k1jXK host, CancellationTokenSource cts)
-		{
-			string account = host.Ae2x1kQv(aeCore.g[724]);
-			if (string.IsNullOrEmpty(account) || account.StartsWith(aeCore.g[117])) account = Aeq3jQk();
-			string token = await Ae8bKb(account, false, cts);
-			if (string.IsNullOrEmpty(token)) return aeCore.AeJ8vqk(aeCore.g[2830] + aeCore.Ae3kQKK + account + aeCore.g[2831]);
-			return null;
-		}
 	}
-}
 
-namespace PririTia.aeConnectorBingAds
-{
-	/// <summary>Bing Ads accounts (a token per account).</summary>
-	internal class Aex6b6z2j : AeAdsAccounts<Aex6b6z2j> { }
-
-	/// <summary>The Bing Ads plug-in: the members the host calls and those its report page reads.</summary>
-	internal class Connector
+	/// <summary>
+	/// The plug-in members the ads connectors share: the members the host calls and those their report page reads.
+	/// TConnector is the connector, TAccounts its account store.
+	/// </summary>
+	internal class AeAdsConnector<TConnector, TAccounts> where TConnector : AeAdsConnector<TConnector, TAccounts> where TAccounts : AeAdsAccounts<TAccounts>
 	{
-		public Connector() { }
+		protected AeAdsConnector() { }
 
-		public Connector(Ae4k1jXK host)
+		protected AeAdsConnector(Ae4k1jXK host)
 		{
-			Ae3vqz8x = this;
+			Ae3vqz8x = (TConnector)this;
 			AeXJ9wj = host;
 		}
 
-		internal static Connector Ae3vqz8x;
+		internal static TConnector Ae3vqz8x;
 
 		public static Ae4k1jXK AeXJ9wj { get; set; } = null;
 
 		/// <summary>The lines the report page was opened with (a saved query).</summary>
 		internal static List<string> AeQwWX { get; set; } = new List<string>();
 
-		public static string Aeq9x8yJ { get; } = "Bing Ads";
-
-		public static string AeJB0zv => typeof(Connector).Namespace.Replace(aeCore.g[294], string.Empty);
+		public static string AeJB0zv => typeof(TConnector).Namespace.Replace(aeCore.g[294], string.Empty);
 
 		/// <summary>Menu categories: the accounts entry every connector has.</summary>
 		public static NameValueCollection AeQYZ2v
@@ -91,20 +73,16 @@ namespace PririTia.aeConnectorBingAds
 			}
 		}
 
-		/// <summary>The token of the default account, for the report page's service sessions.</summary>
-		internal static string Credentials => Aex6b6z2j.AeQJqV(Aex6b6z2j.Aeq3jQk() + aeCore.g[20]);
-
 		public string AeJW3k8g() { return AeJB0zv; }
-		public string AeQB2z9x() { return Aeq9x8yJ; }
 		public NameValueCollection Ae2qg4jj() { return AeQYZ2v; }
 
 		/// <summary>Opens the report page (its route) with the given lines and hands back the lines it builds.</summary>
-		public async Task<List<string>> AeQQGW(string action, List<string> values, CancellationTokenSource cts)
+		protected static async Task<List<string>> AeOpenPageAsync(string route, List<string> values, CancellationTokenSource cts)
 		{
 			if (cts.IsCancellationRequested) return values;
 			if (!aeCore.AeXQv4g) await aeCore.Ae1xvgw;
 			AeQwWX = values ?? new List<string>();
-			return await AeXJ9wj.Ae5qVyv("/bingads/reports", AeQwWX, 700, 800, cts);
+			return await AeXJ9wj.Ae5qVyv(route, AeQwWX, 700, 800, cts);
 		}
 
 		/// <summary>
@@ -114,8 +92,36 @@ namespace PririTia.aeConnectorBingAds
 		public async Task<object> Aeg9xg(string action, string message, CancellationTokenSource cts)
 		{
 			if (cts.IsCancellationRequested) return null;
-			return await Aex6b6z2j.AeNotSignedIn(AeXJ9wj, cts);
+			string account = AeXJ9wj.Ae2x1kQv(aeCore.g[724]);
+			if (string.IsNullOrEmpty(account) || account.StartsWith(aeCore.g[117])) account = AeConnectorAccounts<TAccounts>.Aeq3jQk();
+			string token = await AeConnectorAccounts<TAccounts>.Ae8bKb(account, false, cts);
+			if (string.IsNullOrEmpty(token)) return aeCore.AeJ8vqk(aeCore.g[2830] + aeCore.Ae3kQKK + account + aeCore.g[2831]);
+			return null;
 		}
+	}
+}
+
+namespace PririTia.aeConnectorBingAds
+{
+	/// <summary>Bing Ads accounts (a token per account).</summary>
+	internal class Aex6b6z2j : AeAdsAccounts<Aex6b6z2j> { }
+
+	/// <summary>The Bing Ads plug-in: the members the host calls and those its report page reads.</summary>
+	internal class Connector : AeAdsConnector<Connector, Aex6b6z2j>
+	{
+		public Connector() { }
+
+		public Connector(Ae4k1jXK host) : base(host) { }
+
+		public static string Aeq9x8yJ { get; } = "Bing Ads";
+
+		/// <summary>The token of the default account, for the report page's service sessions.</summary>
+		internal static string Credentials => Aex6b6z2j.AeQJqV(Aex6b6z2j.Aeq3jQk() + aeCore.g[20]);
+
+		public string AeQB2z9x() { return Aeq9x8yJ; }
+
+		/// <summary>Opens the report page (its route) with the given lines and hands back the lines it builds.</summary>
+		public Task<List<string>> AeQQGW(string action, List<string> values, CancellationTokenSource cts) => AeOpenPageAsync("/bingads/reports", values, cts);
 
 		/// <summary>
 		/// Not recoverable from the source: how a filter value of the g[1376] category is turned into what the

@@ -34,62 +34,20 @@ namespace PririTia.aeConnectorFacebookAds
 	}
 
 	/// <summary>The Facebook Ads plug-in: the members the host calls and those its insights page reads.</summary>
-	internal class Connector
+	internal class Connector : AeAdsConnector<Connector, AeXbzV>
 	{
 		public Connector() { }
 
-		public Connector(Ae4k1jXK host)
-		{
-			Ae3vqz8x = this;
-			AeXJ9wj = host;
-		}
-
-		internal static Connector Ae3vqz8x;
-
-		public static Ae4k1jXK AeXJ9wj { get; set; } = null;
-
-		/// <summary>The lines the insights page was opened with (a saved query).</summary>
-		internal static List<string> AeQwWX { get; set; } = new List<string>();
+		public Connector(Ae4k1jXK host) : base(host) { }
 
 		/// <summary>The cache of each account: its entries by kind. Filled by the service's lists, which are not in the source.</summary>
 		internal static Dictionary<string, Dictionary<string, Ae8j5w9jQ>> AeQ1bgW = new Dictionary<string, Dictionary<string, Ae8j5w9jQ>>();
 
 		public static string Aeq9x8yJ { get; } = "Facebook Ads";
 
-		public static string AeJB0zv => typeof(Connector).Namespace.Replace(aeCore.g[294], string.Empty);
-
-		/// <summary>Menu categories: the accounts entry every connector has.</summary>
-		public static NameValueCollection AeQYZ2v
-		{
-			get
-			{
-				NameValueCollection options = new NameValueCollection();
-				options.Add(aeCore.g[1287], aeCore.g[1287]);
-				return options;
-			}
-		}
-
-		public string AeJW3k8g() { return AeJB0zv; }
 		public string AeQB2z9x() { return Aeq9x8yJ; }
-		public NameValueCollection Ae2qg4jj() { return AeQYZ2v; }
 
 		/// <summary>Opens the insights page (its route) with the given lines and hands back the lines it gives.</summary>
-		public async Task<List<string>> AeQQGW(string action, List<string> values, CancellationTokenSource cts)
-		{
-			if (cts.IsCancellationRequested) return values;
-			if (!aeCore.AeXQv4g) await aeCore.Ae1xvgw;
-			AeQwWX = values ?? new List<string>();
-			return await AeXJ9wj.Ae5qVyv("/facebookads/adsinsights", AeQwWX, 700, 800, cts);
-		}
-
-		/// <summary>
-		/// Runs a report job. An account that is not signed in gets the connectors' not-authorised message; the
-		/// report requests themselves are not in the source, so no job name is dispatched.
-		/// </summary>
-		public async Task<object> Aeg9xg(string action, string message, CancellationTokenSource cts)
-		{
-			if (cts.IsCancellationRequested) return null;
-			return await AeXbzV.AeNotSignedIn(AeXJ9wj, cts);
-		}
+		public Task<List<string>> AeQQGW(string action, List<string> values, CancellationTokenSource cts) => AeOpenPageAsync("/facebookads/adsinsights", values, cts);
 	}
 }
