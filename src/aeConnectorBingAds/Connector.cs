@@ -43,24 +43,16 @@ namespace PririTia
 	/// The plug-in members the ads connectors share: the members the host calls and those their report page reads.
 	/// TConnector is the connector, TAccounts its account store.
 	/// </summary>
-	internal class AeAdsConnector<TConnector, TAccounts> where TConnector : AeAdsConnector<TConnector, TAccounts> where TAccounts : AeAdsAccounts<TAccounts>
+	internal class AeAdsConnector<TConnector, TAccounts> : AeConnectorPlugin<TConnector> where TConnector : AeAdsConnector<TConnector, TAccounts> where TAccounts : AeAdsAccounts<TAccounts>
 	{
 		protected AeAdsConnector() { }
 
-		protected AeAdsConnector(Ae4k1jXK host)
+		protected AeAdsConnector(Ae4k1jXK host) : base(host)
 		{
 			Ae3vqz8x = (TConnector)this;
-			AeXJ9wj = host;
 		}
 
 		internal static TConnector Ae3vqz8x;
-
-		public static Ae4k1jXK AeXJ9wj { get; set; } = null;
-
-		/// <summary>The lines the report page was opened with (a saved query).</summary>
-		internal static List<string> AeQwWX { get; set; } = new List<string>();
-
-		public static string AeJB0zv => typeof(TConnector).Namespace.Replace(aeCore.g[294], string.Empty);
 
 		/// <summary>Menu categories: the accounts entry every connector has.</summary>
 		public static NameValueCollection AeQYZ2v
@@ -73,7 +65,6 @@ namespace PririTia
 			}
 		}
 
-		public string AeJW3k8g() { return AeJB0zv; }
 		public NameValueCollection Ae2qg4jj() { return AeQYZ2v; }
 
 		/// <summary>Opens the report page (its route) with the given lines and hands back the lines it builds.</summary>

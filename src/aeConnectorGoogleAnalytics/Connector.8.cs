@@ -14,34 +14,19 @@ namespace PririTia.aeConnectorGoogleAnalytics
     /// The plug-in members the host calls (menu, pickers, data jobs), the shared state of the
     /// report parts, and the names the parts use for each other's members.
     /// </summary>
-    internal partial class Connector
+    internal partial class Connector : AeConnectorPlugin<Connector>
     {
         public Connector() { }
 
-        public Connector(Ae4k1jXK host)
+        public Connector(Ae4k1jXK host) : base(host)
         {
             Ae3vqz8x = this;
             Instance = this;
-            AeXJ9wj = host;
         }
 
         internal static Connector Ae3vqz8x { get => Instance; set => Instance = value; }
 
-        public static Ae4k1jXK AeXJ9wj { get; set; } = null;
-
-        internal static List<string> AeQwWX { get; set; } = new List<string>();
-
         public static string Aeq9x8yJ { get; } = "Google Analytics";
-
-        public static string AeJB0zv
-        {
-            get
-            {
-                Type type = typeof(Connector);
-                string ns = type.Namespace;
-                return ns.Replace(aeCore.g[294], string.Empty);
-            }
-        }
 
         /// <summary>
         /// Menu categories: the accounts entry every connector has, then one entry per report job;
@@ -61,7 +46,6 @@ namespace PririTia.aeConnectorGoogleAnalytics
             }
         }
 
-        public string AeJW3k8g() { return AeJB0zv; }
         public string AeQB2z9x() { return Aeq9x8yJ; }
         public NameValueCollection Ae2qg4jj() { return AeQYZ2v; }
 

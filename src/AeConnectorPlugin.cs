@@ -1,0 +1,27 @@
+using System.Collections.Generic;
+
+namespace PririTia
+{
+	/// <summary>
+	/// The plug-in members every connector added here shares: the host it was created by, the lines its page was
+	/// opened with, and its name (its namespace without the common prefix). TConnector is the connector.
+	/// </summary>
+	internal class AeConnectorPlugin<TConnector>
+	{
+		protected AeConnectorPlugin() { }
+
+		protected AeConnectorPlugin(Ae4k1jXK host)
+		{
+			AeXJ9wj = host;
+		}
+
+		public static Ae4k1jXK AeXJ9wj { get; set; } = null;
+
+		/// <summary>The lines the page was opened with (a saved query).</summary>
+		internal static List<string> AeQwWX { get; set; } = new List<string>();
+
+		public static string AeJB0zv => typeof(TConnector).Namespace.Replace(aeCore.g[294], string.Empty);
+
+		public string AeJW3k8g() { return AeJB0zv; }
+	}
+}
