@@ -15,37 +15,10 @@ namespace PririTia.Tests;
 [Collection("core")]
 public class AdsScreensTests
 {
-	// An engine with a working table, one of the ads pages opened by it as its popup.
-	sealed class Dialog<TPage> : IDisposable where TPage : IComponent
+	// One of the ads pages opened by the engine as its popup.
+	sealed class Dialog<TPage> : PageDialog<TPage> where TPage : IComponent
 	{
-		internal readonly BunitContext Context = new BunitContext();
-		internal readonly Ae4k1jXK Engine;
-		internal readonly PopupWindow Popup;
-		internal readonly Task<List<string>> Caller;
-		internal readonly IRenderedComponent<TPage> Page;
-
-		internal Dialog(string url)
-		{
-			BlazorWebViewHost.UseStandIns();
-			Context.Services.AddSyncfusionBlazor();
-			Context.JSInterop.Mode = JSRuntimeMode.Loose;
-			Context.Render<AppMainRazor>();
-			Engine = new Ae4k1jXK(aeCore.AekvXk, Ae8x1b3jQ.AexJ0yy.ExcelFile, null, null);
-			Engine.Ae7xW7w0w["ᴁ Current Table"] = new aeTable(new object[,] { { "Region", "Sales" }, { "North", 10.0 } }, true);
-			Caller = Engine.Ae5qVyv(url, null, 700, 800, new CancellationTokenSource());
-			SpinWait.SpinUntil(() => aeCore.Ae8kVk8q.ContainsKey(url), 5000);
-			Popup = aeCore.Ae8kVk8q[url];
-			Context.Services.GetRequiredService<NavigationManager>().NavigateTo(url);
-			Page = Context.Render<TPage>();
-		}
-
-		internal Task Click(string label, int index = 0) => Page.FindAll("button").Where(button => button.TextContent == label).ElementAt(index).ClickAsync(new MouseEventArgs());
-
-		internal string Status => Page.Find("div.ae-status").TextContent.Trim();
-
-		internal IEnumerable<string> Options(string select, int index) => Page.FindAll(select)[index].QuerySelectorAll("option").Select(option => option.TextContent);
-
-		public void Dispose() => Context.Dispose();
+		internal Dialog(string url) : base(url) { }
 	}
 
 	// The stored account is listed on first render; the report type fills the pickers; a picked attribute is added and

@@ -13,57 +13,33 @@ namespace PririTia.Tests;
 [Collection("core")]
 public class GAScreensTests
 {
-	// An engine with a working table, one of the Google Analytics pages opened by it as its popup; a stored account
-	// "acct" with one account summary (a1, its property properties/1) and the given cached column file.
-	sealed class Dialog<TPage> : IDisposable where TPage : IComponent
+	// One of the Google Analytics pages opened by the engine as its popup; a stored account "acct" with one account
+	// summary (a1, its property properties/1) and the given cached column file.
+	sealed class Dialog<TPage> : PageDialog<TPage> where TPage : IComponent
 	{
-		internal readonly BunitContext Context = new BunitContext();
-		internal readonly Ae4k1jXK Engine;
-		internal readonly PopupWindow Popup;
-		internal readonly Task<List<string>> Caller;
-		internal readonly IRenderedComponent<TPage> Page;
 		readonly string cache;
 
 		internal Dialog(string url, bool account = true, List<string> saved = null, string cacheName = null, params string[][] cacheRows)
+			: base(url, () => Arrange(account, saved, cacheName, cacheRows))
 		{
-			BlazorWebViewHost.UseStandIns();
-			Context.Services.AddSyncfusionBlazor();
-			Context.JSInterop.Mode = JSRuntimeMode.Loose;
-			Context.Render<AppMainRazor>();
+			if (cacheName != null) cache = aeCore.Ae2jKgy(aeCore.Aeqb9gv, cacheName);
+		}
+
+		static void Arrange(bool account, List<string> saved, string cacheName, string[][] cacheRows)
+		{
 			if (account) AeX3bzB.Ae6jjqK("acct", new Dictionary<string, string> { { aeCore.g[20], "token" } });
 			Connector.Ae3vqz8x = new Connector();
 			Connector.AeQwWX = saved ?? new List<string>();
 			Connector.Ae3vqz8x.Aeq8w4wZ.Add(new AeXzv7q { Ae3k0vK5b = "a1", AeXxyv = "Acc", Ae4j1qyk = { new AeJWJK { AekK6kq = "properties/1", AeXxyv = "Prop" } } });
 			Connector.Ae3vqz8x.AeXZ7jY["sessions"] = new AeJWj4j { AeVZw7z = "Sessions" };
-			if (cacheName != null)
-			{
-				cache = aeCore.Ae2jKgy(aeCore.Aeqb9gv, cacheName);
-				File.WriteAllLines(cache, cacheRows.Select(row => string.Join(aeCore.g[150], row)));
-			}
-			Engine = new Ae4k1jXK(aeCore.AekvXk, Ae8x1b3jQ.AexJ0yy.ExcelFile, null, null);
-			Engine.Ae7xW7w0w["ᴁ Current Table"] = new aeTable(new object[,] { { "Region", "Sales" }, { "North", 10.0 } }, true);
-			Caller = Engine.Ae5qVyv(url, null, 700, 800, new CancellationTokenSource());
-			SpinWait.SpinUntil(() => aeCore.Ae8kVk8q.ContainsKey(url), 5000);
-			Popup = aeCore.Ae8kVk8q[url];
-			Context.Services.GetRequiredService<NavigationManager>().NavigateTo(url);
-			Page = Context.Render<TPage>();
+			if (cacheName != null) File.WriteAllLines(aeCore.Ae2jKgy(aeCore.Aeqb9gv, cacheName), cacheRows.Select(row => string.Join(aeCore.g[150], row)));
 		}
 
-		internal Task Click(string label, int index = 0) => Page.FindAll("button").Where(button => button.TextContent == label).ElementAt(index).ClickAsync(new MouseEventArgs());
-
-		internal void Pick(int select, string value) => Page.FindAll("select.e-dropdownlist")[select].Change(value);
-
-		internal string Status => Page.Find("div.ae-status").TextContent.Trim();
-
-		internal IEnumerable<string> Options(string select, int index) => Page.FindAll(select)[index].QuerySelectorAll("option").Select(option => option.TextContent);
-
-		internal async Task<List<string>> Answer() => await Caller.WaitAsync(TimeSpan.FromSeconds(10));
-
-		public void Dispose()
+		public override void Dispose()
 		{
 			AeX3bzB.AeQ0wYj("acct");
 			if (cache != null) File.Delete(cache);
-			Context.Dispose();
+			base.Dispose();
 		}
 	}
 
