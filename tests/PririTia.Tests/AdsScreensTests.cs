@@ -66,15 +66,9 @@ public class AdsScreensTests
 	{
 		using Dialog<Reports> dialog = new Dialog<Reports>("/bingads/reports");
 
-		await dialog.Click("OK");
-		Assert.Equal(aeCore.g[4595], dialog.Status);
-		await dialog.Click("New");
-		Assert.Equal(aeCore.g[4592], dialog.Status);
-		Assert.False(dialog.Caller.IsCompleted);
+		await dialog.RefusesWithoutAnAccount();
 
-		await dialog.Click("Cancel");
-		await dialog.Caller.WaitAsync(TimeSpan.FromSeconds(10));
-		Assert.Equal(new List<string> { "!Cancelled" }, dialog.Popup.Ae5j0zK4q);
+		await dialog.CancelLeavesTheCancelledResult();
 	}
 
 	[Fact]
@@ -82,15 +76,9 @@ public class AdsScreensTests
 	{
 		using Dialog<AdsReports> dialog = new Dialog<AdsReports>("/googleadwords/adsreports");
 
-		await dialog.Click("OK");
-		Assert.Equal(aeCore.g[4595], dialog.Status);
-		await dialog.Click("New");
-		Assert.Equal(aeCore.g[4592], dialog.Status);
-		Assert.False(dialog.Caller.IsCompleted);
+		await dialog.RefusesWithoutAnAccount();
 
-		await dialog.Click("Cancel");
-		await dialog.Caller.WaitAsync(TimeSpan.FromSeconds(10));
-		Assert.Equal(new List<string> { "!Cancelled" }, dialog.Popup.Ae5j0zK4q);
+		await dialog.CancelLeavesTheCancelledResult();
 	}
 
 	// The sign-in polls for the token; the poll ends with an error, shown through the page's message.
@@ -103,8 +91,6 @@ public class AdsScreensTests
 		dialog.Page.WaitForAssertion(() => Assert.Equal(aeCore.g[451] + aeCore.g[4592], dialog.Status), TimeSpan.FromSeconds(15));
 		Assert.False(dialog.Caller.IsCompleted);
 
-		await dialog.Click("Cancel");
-		await dialog.Caller.WaitAsync(TimeSpan.FromSeconds(10));
-		Assert.Equal(new List<string> { "!Cancelled" }, dialog.Popup.Ae5j0zK4q);
+		await dialog.CancelLeavesTheCancelledResult();
 	}
 }

@@ -72,15 +72,9 @@ public class GAScreensTests
 	{
 		using Dialog<GA4Reports> dialog = new Dialog<GA4Reports>("/googleanalytics/ga4reports", account: false);
 
-		await dialog.Click("OK");
-		Assert.Equal(aeCore.g[4595], dialog.Status);
-		await dialog.Click("New");
-		Assert.Equal(aeCore.g[4592], dialog.Status);
-		Assert.False(dialog.Caller.IsCompleted);
+		await dialog.RefusesWithoutAnAccount();
 
-		await dialog.Click("Cancel");
-		await dialog.Answer();
-		Assert.Equal(new List<string> { "!Cancelled" }, dialog.Popup.Ae5j0zK4q);
+		await dialog.CancelLeavesTheCancelledResult();
 	}
 
 	// A picked metric and a dimension filter go into the realtime lines (InitConfig, the OK builder).
@@ -123,9 +117,7 @@ public class GAScreensTests
 		using Dialog<GA4Realtime> dialog = new Dialog<GA4Realtime>("/googleanalytics/ga4realtime", account: false);
 		await dialog.Click("New");
 		Assert.Equal(aeCore.g[4592], dialog.Status);
-		await dialog.Click("Cancel");
-		await dialog.Answer();
-		Assert.Equal(new List<string> { "!Cancelled" }, dialog.Popup.Ae5j0zK4q);
+		await dialog.CancelLeavesTheCancelledResult();
 	}
 
 	// The service's columns come from the cached apps list; account, property and a metric are picked; OK hands back the
@@ -154,9 +146,7 @@ public class GAScreensTests
 			new[] { aeCore.g[1085], "x" + aeCore.g[2805] }, new[] { "mcf:source", "Source" });
 		await dialog.Click("New");
 		Assert.Equal(aeCore.g[4592], dialog.Status);
-		await dialog.Click("Cancel");
-		await dialog.Answer();
-		Assert.Equal(new List<string> { "!Cancelled" }, dialog.Popup.Ae5j0zK4q);
+		await dialog.CancelLeavesTheCancelledResult();
 	}
 
 	// The columns come from the cached profile list (ten columns and more); a picked field goes into the lines.
@@ -178,8 +168,6 @@ public class GAScreensTests
 		Assert.Equal(new[] { aeCore.g[5613], aeCore.g[4613] + "acct", aeCore.g[5615] + "properties/1", aeCore.g[5525] + "Sessions" + S + "ga:sessions", aeCore.g[5292] + "ga:sessions", aeCore.g[5619] }, await dialog.Answer());
 
 		using Dialog<CoreReports> again = new Dialog<CoreReports>("/googleanalytics/corereports");
-		await again.Click("Cancel");
-		await again.Answer();
-		Assert.Equal(new List<string> { "!Cancelled" }, again.Popup.Ae5j0zK4q);
+		await again.CancelLeavesTheCancelledResult();
 	}
 }

@@ -5,6 +5,7 @@ using Microsoft.AspNetCore.Components.WebView.Maui;
 using Microsoft.Extensions.DependencyInjection;
 using PririTia;
 using Syncfusion.Blazor;
+using Xunit;
 
 namespace PririTia.Tests;
 
@@ -43,6 +44,25 @@ class PageDialog<TPage> : IDisposable where TPage : IComponent
 	internal IEnumerable<string> Options(string select, int index) => Page.FindAll(select)[index].QuerySelectorAll("option").Select(option => option.TextContent);
 
 	internal async Task<List<string>> Answer() => await Caller.WaitAsync(TimeSpan.FromSeconds(10));
+
+	// Without an account OK keeps the dialog open with the page's message; a sign-in gives no account and says so
+	// through the page's own message, without any outside call.
+	internal async Task RefusesWithoutAnAccount()
+	{
+		await Click("OK");
+		Assert.Equal(aeCore.g[4595], Status);
+		await Click("New");
+		Assert.Equal(aeCore.g[4592], Status);
+		Assert.False(Caller.IsCompleted);
+	}
+
+	// Cancel hands back the cancelled answer.
+	internal async Task CancelLeavesTheCancelledResult()
+	{
+		await Click("Cancel");
+		await Answer();
+		Assert.Equal(new List<string> { "!Cancelled" }, Popup.Ae5j0zK4q);
+	}
 
 	public virtual void Dispose() => Context.Dispose();
 }
