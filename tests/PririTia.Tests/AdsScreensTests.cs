@@ -1,13 +1,9 @@
 using Bunit;
 using Microsoft.AspNetCore.Components;
-using Microsoft.AspNetCore.Components.Web;
-using Microsoft.AspNetCore.Components.WebView.Maui;
-using Microsoft.Extensions.DependencyInjection;
 using PririTia;
 using PririTia.aeConnectorBingAds;
 using PririTia.aeConnectorFacebookAds;
 using PririTia.aeConnectorGoogleAdWords;
-using Syncfusion.Blazor;
 using Xunit;
 
 namespace PririTia.Tests;

@@ -1,11 +1,7 @@
 using Bunit;
 using Microsoft.AspNetCore.Components;
-using Microsoft.AspNetCore.Components.Web;
-using Microsoft.AspNetCore.Components.WebView.Maui;
-using Microsoft.Extensions.DependencyInjection;
 using PririTia;
 using PririTia.aeConnectorGoogleAnalytics;
-using Syncfusion.Blazor;
 using Xunit;
 
 namespace PririTia.Tests;
