@@ -83,33 +83,13 @@ namespace PririTia.aeConnectorGoogleAdWords
 		string Aeqv3z8g;
 
 		// The list readers: the live list when it is shown (a list with no data gives none), else the backing list.
-		async Task<List<Item>> Ae9qGY()
-		{
-			if (!aeCore.AeXQv4g) await aeCore.Ae1xvgw;
-			if (AeB5bk == null) return Ae5wzx.ToList();
-			return AeB5bk.GetDataList()?.ToList() ?? new List<Item>();
-		}
+		Task<List<Item>> Ae9qGY() => ConnectorPages.ListItems(() => AeB5bk, () => Ae5wzx);
 
-		async Task<List<Item>> AexW8v()
-		{
-			if (!aeCore.AeXQv4g) await aeCore.Ae1xvgw;
-			if (AeG2by == null) return Aeq9q9yW.ToList();
-			return AeG2by.GetDataList()?.ToList() ?? new List<Item>();
-		}
+		Task<List<Item>> AexW8v() => ConnectorPages.ListItems(() => AeG2by, () => Aeq9q9yW);
 
-		async Task<List<string>> Ae9qQ3w()
-		{
-			if (!aeCore.AeXQv4g) await aeCore.Ae1xvgw;
-			if (AeKg4z == null) return Ae4bJq.ToList();
-			return AeKg4z.GetDataList()?.ToList() ?? new List<string>();
-		}
+		Task<List<string>> Ae9qQ3w() => ConnectorPages.ListItems(() => AeKg4z, () => Ae4bJq);
 
-		async Task<List<string>> AexQw()
-		{
-			if (!aeCore.AeXQv4g) await aeCore.Ae1xvgw;
-			if (AeW3vg == null) return Ae6qzvz.ToList();
-			return AeW3vg.GetDataList()?.ToList() ?? new List<string>();
-		}
+		Task<List<string>> AexQw() => ConnectorPages.ListItems(() => AeW3vg, () => Ae6qzvz);
 
 		/// <summary>A text the person gives (a token, a customer id, a day count), through the popup.</summary>
 		Task<string> AejG6bG(CancellationTokenSource cts) => AeK3wxJ.AeJ2xKx(cts);

@@ -77,12 +77,7 @@ namespace PririTia.aeConnectorGoogleAnalytics
 		Task<List<string>> AeV5q() => AeZJ2();
 		Task<List<string>> Aev6j() => getDBListNames();
 
-		async Task<List<Item>> Ae9qGY()
-		{
-			if (!aeCore.AeXQv4g) await aeCore.Ae1xvgw;
-			if (AeB5bk == null) return Ae5wzx.ToList();
-			return AeB5bk.GetDataList()?.ToList() ?? new List<Item>();
-		}
+		Task<List<Item>> Ae9qGY() => ConnectorPages.ListItems(() => AeB5bk, () => Ae5wzx);
 
 		/// <summary>A text the person gives (a token, a client secret, a selection), through the popup.</summary>
 		Task<string> AejG6bG(CancellationTokenSource cts) => AeK3wxJ.AeJ2xKx(cts);
