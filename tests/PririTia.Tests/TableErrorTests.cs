@@ -10,14 +10,7 @@ public class TableErrorTests
 {
 	public TableErrorTests() => CultureInfo.CurrentCulture = CultureInfo.InvariantCulture;
 
-	static aeTable Table(params object[][] rows)
-	{
-		object[,] range = new object[rows.Length, rows[0].Length];
-		for (int r = 0; r < rows.Length; r++)
-			for (int c = 0; c < rows[0].Length; c++)
-				range[r, c] = rows[r][c];
-		return new aeTable(range, true);
-	}
+	static aeTable Table(params object[][] rows) => TableTests.Table(rows);
 
 	[Fact]
 	public void RebuildingTakesOnlyTableParts()

@@ -20,7 +20,7 @@ public class TableTests
 		{ "North", "Jan", 5.0, 3, new DateTime(2024, 2, 1) },
 		{ null, null, null, null, null } }, true);
 
-	static aeTable Table(params object[][] rows)
+	internal static aeTable Table(params object[][] rows)
 	{
 		object[,] range = new object[rows.Length, rows[0].Length];
 		for (int r = 0; r < rows.Length; r++)
