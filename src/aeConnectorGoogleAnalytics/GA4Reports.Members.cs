@@ -92,9 +92,7 @@ namespace PririTia.aeConnectorGoogleAnalytics
 		/// <summary>Loads the current account's summaries and lists its accounts; a refusal is the page's message.</summary>
 		async Task Aewj1q(CancellationTokenSource cts)
 		{
-			string error = await Connector.Ae3vqz8x.Ae0qz3xY(AeKj6qW, cts);
-			if (!string.IsNullOrEmpty(error)) AeJX7g1z = error;
-			AejvZB = GAPages.Accounts();
+			AejvZB = await GAPages.AccountsAsync(AeKj6qW, error => AeJX7g1z = error, cts);
 		}
 
 		/// <summary>Lists the properties of the picked account (Ae0xZ7j5w).</summary>

@@ -1,13 +1,21 @@
+using System;
 using System.Collections.Generic;
 using System.Linq;
+using System.Threading;
+using System.Threading.Tasks;
 
 namespace PririTia.aeConnectorGoogleAnalytics
 {
 	/// <summary>The pickers' lists the Google Analytics report pages share, read from the connector's loaded state.</summary>
 	internal static class GAPages
 	{
-		/// <summary>The accounts of the loaded account summaries.</summary>
-		internal static List<Item> Accounts() => Connector.Ae3vqz8x.Aeq8w4wZ.Select(summary => new Item(summary.Ae3k0vK5b, summary.AeXxyv)).ToList();
+		/// <summary>Loads the account's summaries (a refusal goes to refused) and gives their accounts.</summary>
+		internal static async Task<List<Item>> AccountsAsync(string account, Action<string> refused, CancellationTokenSource cts)
+		{
+			string error = await Connector.Ae3vqz8x.Ae0qz3xY(account, cts);
+			if (!string.IsNullOrEmpty(error)) refused(error);
+			return Connector.Ae3vqz8x.Aeq8w4wZ.Select(summary => new Item(summary.Ae3k0vK5b, summary.AeXxyv)).ToList();
+		}
 
 		/// <summary>The properties of an account of the loaded summaries.</summary>
 		internal static List<Item> Properties(string account)
