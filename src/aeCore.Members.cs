@@ -222,6 +222,8 @@ namespace PririTia
 		internal static void LogError(string source, string error) => Aeqk8y3q(source, error);
 
 		internal static List<T> Clone<T>(List<T> list) => list == null ? null : new List<T>(list);
+		// Macro blocks are copied block by block (the workbook's copy), so edits to the copy never reach the store.
+		internal static List<List<string>> Clone(List<List<string>> blocks) => blocks?.Clone();
 		// Days back to the last given weekday (0 when the date is one).
 		internal static int DaysSince(DateTime date, DayOfWeek day) => ((int)date.DayOfWeek - (int)day + 7) % 7;
 		internal static int Ae8jV0x9y(string letters) => ColumnTable.LettersToNumber(letters);
