@@ -128,15 +128,15 @@ namespace PririTia
 		public aeTable AeqgbY() => groupColumnsByType();
 		public aeTable Aej7yB9z() => AeQGQX();
 
-		// Filter by a list of keys (engine). The form of the keys is not in the source: nothing matches, so the caller's empty-result
-		// check reports it.
-		public aeTable AejXZY(bool matchMode, bool firstOption, bool secondOption, List<string> keys) => new aeTable();
+		// Filter by a list of keys (engine). The form of the keys is not in the source: the call fails, so the command reports
+		// the error and the working table stays as it was.
+		public aeTable AejXZY(bool matchMode, bool firstOption, bool secondOption, List<string> keys) => throw new NotSupportedException("filter by key list");
 
 		// Transposes around a key column (engine). What the separator, the selected columns and the options do is not in the source:
-		// the table stays as it is, as the caller leaves it for a mode it does not know.
-		public aeTable Aej3yzB(int keyColumn, string separator, bool firstOption, bool secondOption, bool thirdOption) => this;
-		public aeTable Aej3yzB(int keyColumn, string separator, List<int> columns, bool firstOption, bool secondOption, bool thirdOption) => this;
-		public aeTable Aej3yzB(int keyColumn, bool firstOption) => this;
+		// the call fails, so the command reports the error and the working table stays as it was.
+		public aeTable Aej3yzB(int keyColumn, string separator, bool firstOption, bool secondOption, bool thirdOption) => throw new NotSupportedException("transpose around a key");
+		public aeTable Aej3yzB(int keyColumn, string separator, List<int> columns, bool firstOption, bool secondOption, bool thirdOption) => throw new NotSupportedException("transpose around a key");
+		public aeTable Aej3yzB(int keyColumn, bool firstOption) => throw new NotSupportedException("transpose around a key");
 
 		// Names the Google Analytics connector uses.
 		public double?[] AeXqY(int column, int divisor) => getColumnAsNumbersInvariant(column).Select(value => value / divisor).ToArray();

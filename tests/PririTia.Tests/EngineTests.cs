@@ -73,6 +73,18 @@ public class EngineTests
 	}
 
 	[Fact]
+	public async Task KeyFilterReportsItsErrorAndKeepsTheWorkingTable()
+	{
+		Ae4k1jXK engine = Engine();
+
+		string err = await Run(engine, Set(597, "a"), Command(457));
+
+		Assert.StartsWith(g[451], err);
+		Assert.Equal(5, Current(engine).Ae2xw3gb);
+		Assert.Equal(new[] { "Name", "Amount" }, Current(engine).Aejk8zw.Values);
+	}
+
+	[Fact]
 	public async Task WritesTheWorkingTableToADelimitedFile()
 	{
 		Ae4k1jXK engine = Engine();
