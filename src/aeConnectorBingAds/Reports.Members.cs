@@ -172,13 +172,53 @@ namespace PririTia.aeConnectorBingAds
 		// loads leave the lists as they are.
 		Task<Dictionary<string, string>> Aeq7jB8b(string account, string key, CancellationTokenSource cts) => Task.FromResult(new Dictionary<string, string>());
 		Task Ae7g8jb(CancellationTokenSource cts) => Task.CompletedTask;
-		Task Ae2gq7w(List<string> lines, CancellationTokenSource cts) => Task.CompletedTask;
 		Task AewqW(CancellationTokenSource cts) => Task.CompletedTask;
 		Task AeQZv8g(CancellationTokenSource cts) => Task.CompletedTask;
 		Task AegJV(CancellationTokenSource cts) => Task.CompletedTask;
 		Task AeQGZv(string token, CancellationTokenSource cts) => Task.CompletedTask;
 		Task Aeq4yxk(string value, CancellationTokenSource cts) => Task.CompletedTask;
 		Task AeJ7zyK(string value, CancellationTokenSource cts) => Task.CompletedTask;
+
+		/// <summary>
+		/// Fills the page from the lines it handed back before (a saved query), read the way AejJ6 writes them: the token
+		/// or account, the customer ids, the report type and aggregation, the period (a preset, or from/to with their
+		/// kinds), the picked keys and the sort lines. The column line joins two lists into one and the filter lines lost
+		/// their separator, so neither is read back.
+		/// </summary>
+		Task Ae2gq7w(List<string> lines, CancellationTokenSource cts)
+		{
+			string[] presets = { aeCore.g[350], aeCore.g[351], aeCore.g[4144], aeCore.g[4619], aeCore.g[4620], aeCore.g[4147] };
+			bool token = false, customer = false, picked = false, preset = false;
+			foreach (string line in lines)
+			{
+				int presetLine = Array.IndexOf(new[] { aeCore.g[4629], aeCore.g[4630], aeCore.g[4631], aeCore.g[4632], aeCore.g[4633], aeCore.g[4634] }, line);
+				if (line == aeCore.g[4612]) token = true;
+				else if (line == aeCore.g[4625]) customer = true;
+				else if (line == aeCore.g[4646]) picked = true;
+				else if (presetLine >= 0) { preset = true; AekX0b = presets[presetLine]; }
+				else if (line.StartsWith(aeCore.g[4613])) { if (token) Ae7j4wQv = line.Substring(aeCore.g[4613].Length); else AeKj6qW = line.Substring(aeCore.g[4613].Length); }
+				else if (line.StartsWith(aeCore.g[4623])) { if (customer) Ae8j8w7vW = line.Substring(aeCore.g[4623].Length); else AeQkXw = line.Substring(aeCore.g[4623].Length); }
+				else if (line.StartsWith(aeCore.g[4624])) Aeqj4bY = line.Substring(aeCore.g[4624].Length);
+				else if (line.StartsWith(aeCore.g[4626])) AeKxW = line.Substring(aeCore.g[4626].Length);
+				else if (line.StartsWith(aeCore.g[4627])) { Ae5qK8zq = true; AebZZ = line.Substring(aeCore.g[4627].Length); }
+				else if (line.StartsWith(aeCore.g[4635])) { Ae2ybQ = true; Ae6jXVX = aeCore.g[789]; Ae7w8qy = DateTime.ParseExact(line.Substring(aeCore.g[4635].Length), "yyyy-MM-dd", null); }
+				else if (line.StartsWith(aeCore.g[4636])) { Ae2ybQ = true; Ae6jXVX = aeCore.g[790]; Aex7y2q = line.Substring(aeCore.g[4636].Length); }
+				else if (line.StartsWith(aeCore.g[4637])) { Ae2ybQ = true; Ae6jXVX = aeCore.g[791]; AeQbQ8z = line.Substring(aeCore.g[4637].Length); }
+				else if (line.StartsWith(aeCore.g[4638])) { AevzG = true; AebkJ = line.Substring(aeCore.g[4638].Length); }
+				else if (line.StartsWith(aeCore.g[4639])) Aex7zK = line.Substring(aeCore.g[4639].Length);
+				else if (line.StartsWith(aeCore.g[4640])) { Aeg7gv = true; Aejyv0k = aeCore.g[794]; AeqzV9w = DateTime.ParseExact(line.Substring(aeCore.g[4640].Length), "yyyy-MM-dd", null); }
+				else if (line.StartsWith(aeCore.g[4641])) { Aeg7gv = true; Aejyv0k = aeCore.g[795]; AeV1jZ = line.Substring(aeCore.g[4641].Length); }
+				else if (line.StartsWith(aeCore.g[4642])) { Aeg7gv = true; Aejyv0k = aeCore.g[796]; Ae5qG6kX = line.Substring(aeCore.g[4642].Length); }
+				else if (line.StartsWith(aeCore.g[4644])) { if (picked) AejW7xy = line.Substring(aeCore.g[4644].Length); else AeQKQ5x = line.Substring(aeCore.g[4644].Length); }
+				else if (line.StartsWith(aeCore.g[4645])) AeqVYx = line.Substring(aeCore.g[4645].Length);
+				else if (line.StartsWith(aeCore.g[4648])) Ae6qzvz.Add(line.Substring(aeCore.g[4648].Length));
+			}
+			// The period is a preset or from/to dates; AejJ6 tells them apart by Ae8qkgX.
+			AejK6wQ = preset || Ae2ybQ || AevzG || Aeg7gv;
+			Ae8qkgX = preset ? 0 : 1;
+			Ae1qx5g8b = AeKj6qW;
+			return Task.CompletedTask;
+		}
 
 		protected override void OnInitialized()
 		{

@@ -55,6 +55,38 @@ public class AdsScreensTests
 		}
 	}
 
+	// The lines of an earlier query put the picks back: OK writes them again. One query with a token, a customer id of
+	// its own, from/to dates of each kind and a picked key; one with an account, two customer ids, a preset and two keys.
+	[Fact]
+	public async Task BingReportsRestoresTheLinesOfASavedQuery()
+	{
+		List<string> g = aeCore.g;
+		List<string>[] queries =
+		{
+			new List<string> { g[4622], g[4612], g[4613] + "tok", g[4625], g[4623] + "77", g[4626] + g[1409], g[4627] + "Daily", g[4628], g[4635] + "2024-03-01",
+				g[4638] + "3", g[4639] + "4", g[4641] + "7", g[4646], g[4644] + "Campaign", g[4648] + "Clicks", g[4649] },
+			new List<string> { g[4622], g[4613] + "acct", g[4623] + "11", g[4624] + "22", g[4626] + g[1409], g[4628], g[4631], g[4644] + "Campaign",
+				g[4645] + "AdGroup", g[4648] + "Clicks", g[4648] + "Impressions", g[4649] },
+		};
+		try
+		{
+			foreach (List<string> saved in queries)
+			{
+				using PageDialog<Reports> dialog = new PageDialog<Reports>("/bingads/reports", () => PririTia.aeConnectorBingAds.Connector.AeQwWX = saved);
+				dialog.Page.WaitForAssertion(() => Assert.Equal(g[1409], dialog.Page.Find("input[placeholder=Report]").GetAttribute("value")));
+				Assert.Equal(saved.Where(line => line.StartsWith(g[4648])).Select(line => line.Substring(g[4648].Length)), dialog.Options("select.e-listbox", 3));
+
+				await dialog.Click("OK");
+
+				Assert.Equal(saved, await dialog.Answer());
+			}
+		}
+		finally
+		{
+			PririTia.aeConnectorBingAds.Connector.AeQwWX = new List<string>();
+		}
+	}
+
 	// Without an account OK keeps the dialog open with the page's message; a sign-in gives no account and says so
 	// through the page's own message, without any outside call; Cancel hands back the cancelled answer.
 	[Fact]
