@@ -188,10 +188,11 @@ namespace PririTia.aeConnectorBingAds
 		Task Ae2gq7w(List<string> lines, CancellationTokenSource cts)
 		{
 			string[] presets = { aeCore.g[350], aeCore.g[351], aeCore.g[4144], aeCore.g[4619], aeCore.g[4620], aeCore.g[4147] };
+			string[] presetLines = { aeCore.g[4629], aeCore.g[4630], aeCore.g[4631], aeCore.g[4632], aeCore.g[4633], aeCore.g[4634] };
 			bool token = false, customer = false, picked = false, preset = false;
 			foreach (string line in lines)
 			{
-				int presetLine = Array.IndexOf(new[] { aeCore.g[4629], aeCore.g[4630], aeCore.g[4631], aeCore.g[4632], aeCore.g[4633], aeCore.g[4634] }, line);
+				int presetLine = Array.IndexOf(presetLines, line);
 				if (line == aeCore.g[4612]) token = true;
 				else if (line == aeCore.g[4625]) customer = true;
 				else if (line == aeCore.g[4646]) picked = true;
