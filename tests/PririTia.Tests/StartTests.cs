@@ -41,6 +41,10 @@ public class StartTests
 			Task<List<string>> caller = Engine.Ae5qVyv(url, new List<string> { "input" }, 500, 400, new CancellationTokenSource());
 			Assert.True(SpinWait.SpinUntil(() => aeCore.AeJWzV.ContainsKey(url), 5000));
 			Window window = aeCore.AeJWzV[url];
+			// The engine lists the window before it asks the Application, on its own thread, to open it. The Application
+			// becomes the window's parent after adding it to its Windows, so from then on the checks read a list that
+			// no longer changes.
+			Assert.True(SpinWait.SpinUntil(() => window.Parent == Microsoft.Maui.Controls.Application.Current, 5000));
 			return (caller, window, (PopupWindow)window.Page);
 		}
 
