@@ -180,11 +180,12 @@ namespace PririTia
                     Exception errException = null;
                     SelectedSheetInfoCall ssiCall = null;
                     Ae4k1jXK AeV2g8qm = this;
+                    List<List<string>> AeVYx2 = null;
                     // Exceptions raised inside the main-thread delegate are captured and rethrown
                     // here, so they reach the catch blocks below on this thread.
                     await MainThread.InvokeOnMainThreadAsync(async () => {
                         try {
-                            await Ae2z7qR.AeZ4xKt(Ae0jBQ1z, AeV2g8qm, false);
+                            AeVYx2 = await Ae2z7qR.AeZ4xKt(Ae0jBQ1z, AeV2g8qm, false);
                         } catch(Exception ex) {
                             errException = ex;
                         }
@@ -192,9 +193,9 @@ namespace PririTia
                     if(errException != null) throw errException; 
                     Ae0jBQ1z.Clear();
                     AeRyvr = true;
-                    // The list was cleared just above, so this branch is taken only if the call
-                    // repopulated it; otherwise the method returns false.
-                    if(Ae0jBQ1z.Count > 0)
+                    // This branch is taken only if the call returned results; otherwise the
+                    // method returns false.
+                    if(AeVYx2 != null && AeVYx2.Count > 0)
                     {
                         if(aeCore.Ae3xvwg._jsResultContinuation != null)
                         {
