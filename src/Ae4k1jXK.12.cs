@@ -415,9 +415,9 @@ public async Task<string> Ae3BjQ0oxs(bool Aev2j7jq, string Aej2jYQ, Cancellation
 
                         catch (Exception ex)
                         {
-                            // An exception thrown by the connector leaves result as it was before
-                            // the call.
+                            // An exception thrown by the connector is returned as an error message.
                             string msg = ex.Message;
+                            result = aeCore.g[449] + msg;
                         }
 
                         connectorType = null;
