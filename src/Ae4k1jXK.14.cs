@@ -126,7 +126,7 @@ namespace PririTia
                         // worksheet=Data" and "set topleftcell=B2". Any other setting is copied
                         // unchanged, and the list keeps its order.
                         if (setting.Contains("set worksheet="))
-                            updatedSettings.Add("set worksheet=" + activeSelection.Substring(0, activeSelection.IndexOf(char.ToString('!'))));
+                            updatedSettings.Add("set worksheet=" + (activeSelection.IndexOf(char.ToString('!')) < 0 ? activeSelection : activeSelection.Substring(0, activeSelection.IndexOf(char.ToString('!')))));
                         else if (setting.Contains("set topleftcell="))
                             updatedSettings.Add("set topleftcell=" + activeSelection.Substring(activeSelection.IndexOf(char.ToString('!')) + 1));
                         else updatedSettings.Add(setting);
