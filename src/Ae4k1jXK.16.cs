@@ -140,9 +140,9 @@ namespace PririTia
                     AejBxX();
                 }
                 int lastLine = Ae0jBQ1z.Count;
-                // lastRequested is honoured only when it lies between the saved position and the
-                // last line; otherwise the whole remaining script runs.
-                if (lastRequested >= Ae8bb5y && lastRequested < lastLine) lastLine = lastRequested;
+                // lastRequested is honoured only when it lies between line 0 and the
+                // last line.
+                if (lastRequested >= 0 && lastRequested < lastLine) lastLine = lastRequested;
                 // When lastRequested was not usable, the end falls back to the saved position, so
                 // a single line runs.
                 if (!(lastLine < Ae0jBQ1z.Count)) lastLine = Ae8bb5y;
