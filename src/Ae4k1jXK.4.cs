@@ -778,6 +778,7 @@ namespace PririTia
                                             newTable.addColumn(values, newName);
                                         }
                                     }
+                                    else newTable.Aej1wqy(newName);
                                 }
                             }
                             if (columnTypes[index] == 3) newTable.addColumn(currentTable.AeJWGY(index), headers[index]);
