@@ -95,7 +95,7 @@ namespace PririTia
                             }
                         }
                     }
-                    if (extendToEnd)
+                    if (extendToEnd && columns.Count > 0)
                     {
                         // Sorting makes the last element the highest selected index, so the
                         // extension starts after the right-most chosen column. For example,
@@ -651,52 +651,61 @@ namespace PririTia
                     if (conversion == Ae4k1jXK.Ae9j2jYY.Ae0x3yzV)
                     {
                         // In these two branches, a column of kind 2 or 3 is first handled with an
-                        // empty argument. Since this call may change the kind, the kind 1 test
-                        // below is kept separate from the if/else.
+                        // empty argument. Since this call changes the kind, the kind is read
+                        // again before the kind 1 test.
                         if (kind == 2) table.AeQGxw(column, string.Empty);
                         else if (kind == 3) table.Ae5jjY9x(column, string.Empty);
+                        kind = table.Aej5wg1b(column);
                         if (kind == 1) table.AejJ9y6v(column, argument);
                     }
                     else if (conversion == Ae4k1jXK.Ae9j2jYY.AexQq1b)
                     {
                         if (kind == 3) table.Ae5jjY9x(column, string.Empty);
+                        kind = table.Aej5wg1b(column);
                         if (kind == 1) table.AeQGX6g(column, argument);
                     }
                     else if (conversion == Ae4k1jXK.Ae9j2jYY.AexY4zk)
                     {
                         if (kind == 2) table.AeQGxw(column, string.Empty);
+                        kind = table.Aej5wg1b(column);
                         if (kind == 1) table.AejjyK(column, argument);
                     }
                     else if (conversion == Ae4k1jXK.Ae9j2jYY.Aexqqk)
                     {
                         if (kind == 3) table.AeQgXB(column, string.Empty);
+                        kind = table.Aej5wg1b(column);
                         if (kind == 2) table.AeQGxw(column, argument);
                     }
                     else if (conversion == Ae4k1jXK.Ae9j2jYY.AeJ8bgz)
                     {
                         if (kind == 1) table.AeQGX6g(column, string.Empty);
                         else if (kind == 3) table.AeQgXB(column, string.Empty);
+                        kind = table.Aej5wg1b(column);
                         if (kind == 2) table.Ae7q2bzB(column, argument);
                     }
                     else if (conversion == Ae4k1jXK.Ae9j2jYY.AeXQqx)
                     {
                         if (kind == 1) table.AeQGX6g(column, string.Empty);
+                        kind = table.Aej5wg1b(column);
                         if (kind == 2) table.AeQGxY(column, argument);
                     }
                     else if (conversion == Ae4k1jXK.Ae9j2jYY.Ae7xBgV)
                     {
                         if (kind == 2) table.AeQGxY(column, string.Empty);
+                        kind = table.Aej5wg1b(column);
                         if (kind == 3) table.Ae5jjY9x(column, argument);
                     }
                     else if (conversion == Ae4k1jXK.Ae9j2jYY.Aex9qz7v)
                     {
                         if (kind == 1) table.AejjyK(column, string.Empty);
+                        kind = table.Aej5wg1b(column);
                         if (kind == 3) table.AeQgXB(column, argument);
                     }
                     else if (conversion == Ae4k1jXK.Ae9j2jYY.AeXbG3k)
                     {
                         if (kind == 1) table.AejjyK(column, string.Empty);
                         else if (kind == 2) table.AeQGxY(column, string.Empty);
+                        kind = table.Aej5wg1b(column);
                         if (kind == 3) table.AeJjYJ(column, argument);
                     }
                 }
