@@ -210,15 +210,15 @@ namespace PririTia
                                 v1 = data1[j]; if (v1 != default(Double?)) tmp1.Add((Double)v1);
                             }
                             tmp1.Sort();
-                            // This uses i2 = (3n + 2) / 4 - 1 with the same fraction as the lower
-                            // quartile. For 1, 2, 3, 4, 5 this gives i2 = 3 and fraction 0.75, so
-                            // the result is 4 + 0.75 * 1 = 4.75. With two values the larger is
+                            // This uses i2 = (3n + 2) / 4 - 1 with the fraction ((3n + 2) % 4) / 4.
+                            // For 1, 2, 3, 4, 5 this gives i2 = 3 and fraction 0.25, so
+                            // the result is 4 + 0.25 * 1 = 4.25. With two values the larger is
                             // used, and with one value that value is used.
                             if (tmp1.Count > 2)
                             {
                                 i2 = ((3 * tmp1.Count + 2) / 4) - 1;
                                 Double del1 = tmp1[i2 + 1] - tmp1[i2];
-                                Double del2 = Convert.ToDouble((tmp1.Count + 2) % 4) / 4;
+                                Double del2 = Convert.ToDouble((3 * tmp1.Count + 2) % 4) / 4;
                                 aggV[id1] = tmp1[i2] + del2 * del1;
                             }
                             else if (tmp1.Count > 1)
@@ -547,7 +547,7 @@ namespace PririTia
                             {
                                 i2 = ((3 * tmp1.Count + 2) / 4) - 1;
                                 Double del1 = tmp1[i2 + 1] - tmp1[i2];
-                                Double del2 = Convert.ToDouble((tmp1.Count + 2) % 4) / 4;
+                                Double del2 = Convert.ToDouble((3 * tmp1.Count + 2) % 4) / 4;
                                 aggV[k] = tmp1[i2] + del2 * del1;
                             }
                             else if (tmp1.Count > 1)
@@ -659,7 +659,7 @@ namespace PririTia
                         // relies on keys increasing along valI.
                         int n1 = tbl.Aejk8zw.Count; int n2 = tbl.Aejk8zw.Count;
                         if (iRV1 < valN) n1 = valI[iRV1];
-                        if (iRV2 < valN + 1) n2 = valI[iRV2 - 1];
+                        if (iRV2 < valN + 1) n2 = iRV2 > 0 ? valI[iRV2 - 1] : -1;
                         bool aAC = true;
                         foreach (int i in tbl.Ae3xzj4x.Keys)
                         {
