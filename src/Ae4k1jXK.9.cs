@@ -367,11 +367,11 @@ namespace PririTia
 								}
 							}
 						}
-						// The value is stored as literal text when nothing matched. Add throws if
-						// the name is already present here.
+						// The value is stored as literal text when nothing matched, replacing
+						// any value already stored under the name.
 						if (!found)
 						{
-							Ae6jbjG.Add(name, value);
+							Ae6jbjG.Remove(name); Ae6jbjG.Add(name, value);
 						}
 					}
 
