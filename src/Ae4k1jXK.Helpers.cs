@@ -106,6 +106,7 @@ namespace PririTia
             {
                 try
                 {
+                    AejkXJ = new List<string>();
                     Ae1xWvY = aeCore.g[1304];
                     aeCore.Ae3xvwg.Aej8xy4b = true;
                     AekvXk.AejkKZ(aeCore.g[1305] + url);
@@ -131,6 +132,7 @@ namespace PririTia
                         if (Application.Current != null)
                             Application.Current.CloseWindow(aeCore.AeJWzV[url]);
                         aeCore.Ae8kVk8q.TryRemove(url, out var removedPopup);
+                        aeCore.AeJWzV.TryRemove(url, out _);
                         removedPopup = null;
                     }
                     if (inputs == null) popup = new PopupWindow(this, url, new List<string>(), cts);
@@ -154,8 +156,8 @@ namespace PririTia
                     await popup.AeJ6b7qV.WaitAsync(cts.Token);
                     if (!aeCore.AeXQv4g) await aeCore.Ae1xvgw;
                     // The popup's answer is stored in the shared field that is returned at the
-                    // end, so a failed or cancelled wait returns whatever value that field already
-                    // held.
+                    // end; it is cleared when the popup opens, so a failed or cancelled wait
+                    // returns an empty list.
                     AejkXJ = popup.Ae5j0zK4q;
                 }
                 catch (Exception ex)
@@ -175,8 +177,8 @@ namespace PririTia
             finally
             {
                 if (!aeCore.AeXQv4g) await aeCore.Ae1xvgw;
-                // Close the Popup
-                if (popup != null)
+                // Close the Popup, unless a later call for the same address has already replaced it
+                if (popup != null && aeCore.Ae8kVk8q.TryGetValue(url, out var openPopup) && openPopup == popup)
                 {
                     try
                     {
