@@ -251,8 +251,10 @@ namespace PririTia {
 								}
 								// A position past the end appends, so Insert is never given an
 								// index out of range.
+								int runIndex = this.Ae8bb5y;
 								if (this.Ae8bb5y == -1 || this.Ae8bb5y >= this.Ae0jBQ1z.Count) {
 									this.Ae0jBQ1z.Add(code);
+									runIndex = this.Ae0jBQ1z.Count - 1;
 								} else {
 									this.Ae0jBQ1z.Insert(this.Ae8bb5y, code);
 								}
@@ -261,7 +263,7 @@ namespace PririTia {
 								await this.AeJkqJ.AeqQq8y(this.Ae7q8wgj, this.Ae0jBQ1z, cts);
 								await this.AeJkqJ.Ae6w8z8g(cts);
 								this.AeQ3q7wJ(this.Ae7q8wgj);
-								err = await this.Aej1zj(this.Ae8bb5y, cts);
+								err = await this.Aej1zj(runIndex, cts);
 								if (cts.IsCancellationRequested && string.IsNullOrEmpty(err)) err = aeCore.g[47];
 								// A null error is replaced by g[276] for this call only. The
 								// method still returns null on success.
