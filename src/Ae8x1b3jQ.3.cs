@@ -117,15 +117,17 @@ namespace PririTia
                 aeCore.AeQj5wk(Ae5xvbg, out startColumn, out startRow);
 
 
-                // The header takes one extra row unless Ae3kk5qV suppresses headers.
-                int rowSpan = rowCount;
-                if (!Ae3kk5qV)
+                // The header takes one extra row, or one extra column when transposed, unless
+                // Ae3kk5qV suppresses headers.
+                int rowSpan = AekQw8g ? columnCount : rowCount;
+                if (!Ae3kk5qV && !AekQw8g)
                 {
                     rowSpan++;
                 }
 
 
-                int columnSpan = columnCount;
+                int columnSpan = AekQw8g ? rowCount : columnCount;
+                if (!Ae3kk5qV && AekQw8g) columnSpan++;
 
                 int endColumn = startColumn + columnSpan - 1;
                 int endRow = startRow + rowSpan - 1;
@@ -498,8 +500,7 @@ namespace PririTia
                         int sheetNumber = Ae7gW8z.AeVZ5vq[sheetName].AekKy0z;
                         int sheetPosition = Ae7gW8z.AeVZ5vq[sheetName].AexXk9w;
                         string sheetKey = Ae7gW8z.AeVZ5vq[sheetName].Ae6k6y3y6k;
-                        // Google Sheets writes are pushed to the service here. The bounds passed
-                        // are those computed before any clear-area growth, and dates go as
+                        // Google Sheets writes are pushed to the service here, and dates go as
                         // year-month-day.
                         result = await AeJKk8g.AeQjJK(Ae6xV9gg, AevqZK, sheetName, sheetKey, startColumn, startRow, endColumn, endRow, sheetPosition, sheetNumber, Ae3kk5qV, Ae4kZWk, Ae5jyk1g, Ae9j7yg8b, Ae2kvV8b, AeXyXY, AekQw8g, "yyyy-MM-dd", cts);
                     }
@@ -613,10 +614,11 @@ namespace PririTia
             int endColumn = startColumn;
 
 
-            // Without an end cell, the extent is found by scanning. With headers, it follows the
-            // non-blank run along the header row and down the first column. Without headers, it
-            // follows one axis by its non-blank run and takes rows or columns on the other axis
-            // until a wholly blank one.
+            // Without an end cell, the extent is found by scanning. Without headers (Ae3kk5qV),
+            // it follows the non-blank run along the start row and down the first column. With
+            // headers, it follows the header line (the start row, or the first column when
+            // transposed) by its non-blank run and takes rows or columns on the other axis until
+            // a wholly blank one.
             if (String.IsNullOrEmpty(endCell))
             {
                 int nextRow = startRow + 1;
@@ -677,9 +679,8 @@ namespace PririTia
                         {
                             bool columnEmpty = true;
 
-                            // The upper bound excludes endRow, so the last row found above is not
-                            // checked for this column.
-                            for (int row = startRow; row < endRow; row++)
+                            // Every row found above, endRow included, is checked for this column.
+                            for (int row = startRow; row <= endRow; row++)
                             {
                                 cell.ResetRowColumn(row, column);
 
