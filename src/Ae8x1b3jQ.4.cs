@@ -44,8 +44,9 @@ internal partial class Ae8x1b3jQ {
                 // number.
                 if (AeKVKV == AexJ0yy.GoogleSheets && AeqQZY[sheetName].ContainsKey(address)) {
                     if (AeqQZY[sheetName][address] != val) {
-                        AeqQZY[sheetName][address] = val;
                         response = await AeJKk8g.Ae7jq9q(Ae6xV9gg, AevqZK, sheetName, address, val, cts);
+                        if (response != null && !response.StartsWith('!'))
+                            AeqQZY[sheetName][address] = val;
                     }
                     // A response starting with '!' is not decoded; the local cell then keeps its
                     // old value and the method reports no change.
