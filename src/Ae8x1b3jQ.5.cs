@@ -379,9 +379,10 @@ namespace PririTia
                 }
                 var listCount = columns.Count;
                 if (listCount == 0) return null;
-                // The row count comes from the first column only. Later columns are read up to
-                // that count.
-                var itemCount = columns[0].Count;
+                // The row count comes from the longest column. Shorter columns are read up to
+                // their own length.
+                var itemCount = 0;
+                foreach (var column in columns) itemCount = Math.Max(itemCount, column.Count);
                 // The limits are 16384 columns by 1048576 rows, or 256 by 65536 for the 97-2003
                 // format. Data beyond the limits is dropped and flagged as truncated.
                 var maxLists = 1 << 14;
@@ -411,7 +412,7 @@ namespace PririTia
                     for (var row = 0; row < listCount; row++)
                     {
                         var items = columns[row];
-                        for (var col = 0; col < itemCount; col++)
+                        for (var col = 0; col < itemCount && col < items.Count; col++)
                         {
                             // Row and column are swapped on purpose. The outer loop walks columns,
                             // so row is the column number and col is the row number.
@@ -454,6 +455,7 @@ namespace PririTia
                         body.Append(",\"values\":[");
                         for (var row = 0; row < listCount; row++)
                         {
+                            if (row > 0) body.Append(',');
                             var items = columns[row];
                             body.Append('[');
                             var first = true;
@@ -471,7 +473,7 @@ namespace PririTia
                                 // inside the text cannot break the body.
                                 body.Append(JsonSerializer.Serialize(item));
                             }
-                            body.Append(']').Append(',');
+                            body.Append(']');
                         }
                         body.Append(']').Append('}');
                         var sent = await AeJKk8g.Ae9byV(Ae6xV9gg, AevqZK, targetName, body, true, cts);
