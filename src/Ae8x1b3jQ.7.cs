@@ -76,7 +76,7 @@ namespace PririTia
                         string le2 = JsonSerializer.Serialize(pa);
                         sb.Append(le2);
                     }
-                    sb.Append(']').Append(',');
+                    sb.Append(']');
                     sb.Append(']').Append('}');
                     string he = await AeJKk8g.Ae9byV(Ae6xV9gg, AevqZK, rng, sb, true, cts);
                     string resp = he;
@@ -159,6 +159,7 @@ namespace PririTia
                     }
                     aeTable merged = new aeTable();
                     msg = existing.Ae9jqJ2b(Ae2kvV8b, merged, keys, true, true, false, false, modeA, modeB, modeC);
+                    if (!string.IsNullOrEmpty(msg)) return msg;
                     msg = await Ae7qV5qk(false, sheetName, Ae5xvbg, false, false, true, false, merged, false, false, false, null, false, cts);
                 }
                 else
