@@ -172,7 +172,7 @@ namespace PririTia
                     // Any later row with the same name flags the sheet as needing rewriting.
                     for (int next = index + 1; next < sheetData.Aejk8zw.Count; next++)
                     {
-                        if (value == sheetData.Aejk8zw[next])
+                        if (sheetData.Aejk8zw.ContainsKey(next) && value == sheetData.Aejk8zw[next])
                         {
                             _ret = true;
                             break;
@@ -300,7 +300,8 @@ namespace PririTia
         }
         /// <summary>
         /// Reloads the macros and builds a table with one column per non-empty macro name. The name
-        /// is in row 0, and the column height fits the longest macro. The table is written back to
+        /// is the column's header, so the sheet holds it in row 1, and the column height fits the
+        /// longest macro. The table is written back to
         /// the sheet only when the reload reported marked or duplicate rows, which consolidates
         /// them.
         /// </summary>
@@ -471,11 +472,11 @@ namespace PririTia
                         {
                             if (range.Contains(char.ToString(':')))
                             {
-                                address += range.Substring(0, range.IndexOf(char.ToString(':'))).ToUpper();
+                                address += range.Substring(0, range.IndexOf(char.ToString(':'))).Replace(aeCore.g[101], string.Empty).ToUpper();
                             }
                             else
                             {
-                                address += range.ToUpper();
+                                address += range.Replace(aeCore.g[101], string.Empty).ToUpper();
                             }
                         }
                         else
