@@ -531,8 +531,8 @@ namespace PririTia
                 }
                 // The whole used area is scanned cell by cell, so the time grows with rows times
                 // columns of every sheet.
-                Int32 AeaJ1 = AeyVkaa.Rows.Count();
-                Int32 AeaR1 = AeyVkaa.Columns.Count();
+                Int32 AeaJ1 = AeyVkaa.UsedRange.LastRow;
+                Int32 AeaR1 = AeyVkaa.UsedRange.LastColumn;
 
                 for (int AeKV0y1 = 1; AeKV0y1 <= AeaJ1; ++AeKV0y1)
                 {
@@ -631,7 +631,7 @@ namespace PririTia
                     // Visibility is set to visible before copying, which also makes the hidden
                     // system sheets visible in the output.
                     AeyVkaa.Visibility = Syncfusion.XlsIO.WorksheetVisibility.Visible;
-                    AeyVkaa.CopyTo(AeRX1u.workbook.Worksheets[AeRX1u.workbook.ActiveSheetIndex]);
+                    AeRX1u.workbook.Worksheets.AddCopy(AeyVkaa);
                 }
                 AeVk0xZ = await aeCore.Ae3kQ2x(".xlsx");
                 // A null path means no file was chosen; a message is returned instead of saving.

@@ -82,6 +82,8 @@ namespace Syncfusion.XlsIO
 
         public IWorksheet Create(string sheetName) => new XlsWorksheet(Book.AddWorksheet(sheetName));
 
+        public IWorksheet AddCopy(IWorksheet sourceSheet) => new XlsWorksheet(((XlsWorksheet)sourceSheet).Sheet.CopyTo(Book, sourceSheet.Name));
+
         public IEnumerator<IWorksheet> GetEnumerator() => Book.Worksheets.Select(w => (IWorksheet)new XlsWorksheet(w)).ToList().GetEnumerator();
 
         IEnumerator IEnumerable.GetEnumerator() => GetEnumerator();
@@ -151,19 +153,6 @@ namespace Syncfusion.XlsIO
         public void DeleteColumn(int index) => Sheet.Column(index).Delete();
 
         public void Remove() => Sheet.Delete();
-
-        public void CopyTo(IWorksheet destination)
-        {
-            IXLWorksheet target = ((XlsWorksheet)destination).Sheet;
-            XLWorkbook book = (XLWorkbook)target.Workbook;
-            if (target.RangeUsed(XLCellsUsedOptions.All) == null)
-            {
-                int position = target.Position;
-                target.Delete();
-                Sheet.CopyTo(book, Sheet.Name, position);
-            }
-            else Sheet.CopyTo(book, Sheet.Name);
-        }
     }
 
     /// <summary>A block of cells; single-cell members read and write its top-left cell.</summary>

@@ -56,6 +56,9 @@ namespace Syncfusion.XlsIO
         IWorksheet this[int index] { get; }
 
         IWorksheet Create(string sheetName);
+
+        /// <summary>Appends a copy of the sheet (name, cells, formats), from this or another workbook, as the last sheet.</summary>
+        IWorksheet AddCopy(IWorksheet sourceSheet);
     }
 
     public interface IWorksheet
@@ -85,12 +88,6 @@ namespace Syncfusion.XlsIO
         void DeleteColumn(int index);
 
         void Remove();
-
-        /// <summary>
-        /// Copies this sheet (name, cells, formats) into the destination sheet's workbook: in the destination's place
-        /// while that sheet is still empty, else as its last sheet.
-        /// </summary>
-        void CopyTo(IWorksheet destination);
     }
 
     public interface IRange
