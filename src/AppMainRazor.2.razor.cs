@@ -121,16 +121,17 @@ public partial class AppMainRazor : ComponentBase, INotifyPropertyChanged
 			// This runs whether or not the open succeeded; on failure the recent-file list is
 			// simply left unchanged.
 			aeCore.AeqbbJ(aeCore.g[1163]);
+			if (!string.IsNullOrEmpty(openError)) Ae8qj3z7x(openError);
 			openError = null;
 		}
-		catch 
+		catch (Exception ex)
 		{ 
-			// ignore errors 
+			Ae8qj3z7x(ex.Message);
 		}
 		finally
 		{
 			// The header message is cleared on every path, including when an exception is
-			// swallowed.
+			// caught.
 			HeaderMode = HeaderModes.None;
 		}
 	}
@@ -146,10 +147,10 @@ public partial class AppMainRazor : ComponentBase, INotifyPropertyChanged
 		// Ignore folder-header (chevron expand/collapse) clicks.
 		if (id.StartsWith("ᴁ")) return;
 
-		// The flag is cleared before the cancellation check, and that early return never sets it
-		// back to true.
-		Ae8j8xB2z = false;   // mark busy while we do the click work
+		// The flag is cleared only after the cancellation check, so that early return leaves it
+		// untouched.
 		if (aeCore.AekvXk.Ae3xv3wQ.IsCancellationRequested) return;
+		Ae8j8xB2z = false;   // mark busy while we do the click work
 		if (aeCore.AeXQv4g) await aeCore.Ae1xvgw;
 
 		Aej8xy4b = true; StateHasChanged();
