@@ -124,7 +124,7 @@ namespace PririTia
                     var repl_dict = await AejBx1y.AeQQb1v(eezId, context_mod.Ae7vxX5x);
                     AexzJb = repl_dict;
                     AeKKy = rfp1;
-                    AeXqb = AexzJb[Aeb1qq].FullName;
+                    AeXqb = AexzJb[AeKKy].FullName;
                     Ae8vXQ();
                     aeCore.AekvXk.AejkKZ(aeCore.g[1154]);
                   }
@@ -243,6 +243,7 @@ namespace PririTia
                     var msg = ex;
                     err_mess = aeCore.g[1164] + msg.Message;
                   }
+                  if (!string.IsNullOrEmpty(err_mess)) aeCore.AekvXk.AejkKZ(err_mess);
                   HeaderMode = HeaderModes.None;
                 }
                 else aeCore.AekvXk.AejkKZ(aeCore.g[1165] + res);
@@ -293,9 +294,9 @@ namespace PririTia
                 err_mess = aeCore.g[1164] + msg.Message;
               }
 
-              // Read after the load, on failure as well, so it needs AeJkqJ to have been set by
-              // the load call.
-              sheet_name = aeCore.AekvXk.Aex9w8w0y.AeJkqJ.AekvKk;
+              // Read after the load, on failure as well; the earlier name is kept when AeJkqJ was
+              // not set by the load call.
+              sheet_name = aeCore.AekvXk.Aex9w8w0y?.AeJkqJ?.AekvKk ?? sheet_name;
 
               // History changes only when the load gave no error; the final message and header
               // reset below run either way.
@@ -323,6 +324,7 @@ namespace PririTia
                 AejB1b();
               }
               aeCore.AeqbbJ(aeCore.g[1163]);
+              if (!string.IsNullOrEmpty(err_mess)) aeCore.AekvXk.AejkKZ(err_mess);
               HeaderMode=HeaderModes.None;
             }
             else if (message.Equals(aeCore.g[1169]))
