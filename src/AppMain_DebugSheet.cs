@@ -228,12 +228,12 @@ namespace PririTia;
                                     double number = (double)daText;
                                     string StrText = number.ToString();
                                     // Smaller values are cut to their first 7 characters with no
-                                    // rounding. For example 3.14159265 shows as "3.14159", and
-                                    // -0.000123 shows as "-0.0001". Exponent forms such as 1E-07
-                                    // lose their exponent part once the text is longer than 7
-                                    // characters. Values below 100000, including negatives, all
-                                    // take this path.
-                                    string ShowText = StrText.Substring(0, Math.Min(StrText.Length, 7));
+                                    // rounding, but the whole integer part is always kept. For
+                                    // example 3.14159265 shows as "3.14159", and -0.000123 shows
+                                    // as "-0.0001". Exponent forms such as 1E-07 are shown whole.
+                                    // Values below 100000, including negatives, all take this path.
+                                    int dot = StrText.IndexOf(System.Globalization.NumberFormatInfo.CurrentInfo.NumberDecimalSeparator);
+                                    string ShowText = StrText.Contains('E') ? StrText : StrText.Substring(0, Math.Min(StrText.Length, Math.Max(dot < 0 ? StrText.Length : dot, 7)));
                                     //begin td
                                     __builder.OpenElement(54, "td");
                                     __builder.AddAttribute(55, "class", "sheet1-cell");
