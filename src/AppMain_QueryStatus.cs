@@ -166,12 +166,12 @@ public class AppMain_QueryStatus : Microsoft.AspNetCore.Components.ComponentBase
 
     public async Task Ae0q7q0gZ(Microsoft.AspNetCore.Components.ChangeEventArgs args)
     {
-        // Ae3xv3wQ is dereferenced without a null check here, unlike in the getters above. A
+        // Ae3xv3wQ may be null here, as in the getters above. A
         // cancelled source skips the popup entirely.
-        if (aeCore.AekvXk.Ae3xv3wQ.IsCancellationRequested) return;
+        if (aeCore.AekvXk.Ae3xv3wQ?.IsCancellationRequested == true) return;
         // The linked source lets the popup end when Ae3xv3wQ is cancelled, and it is disposed in
         // the finally block even if the popup throws.
-        var cancellationTokenSource = CancellationTokenSource.CreateLinkedTokenSource(aeCore.AekvXk.Ae3xv3wQ.Token);
+        var cancellationTokenSource = CancellationTokenSource.CreateLinkedTokenSource(aeCore.AekvXk.Ae3xv3wQ?.Token ?? CancellationToken.None);
         try
         {
             string? popupText = null;
