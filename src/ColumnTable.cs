@@ -457,11 +457,11 @@ using System.Globalization;
                         }
                         else
                         {
-                            //Retry after removing all non-digits
+                            //Retry after keeping only digits, and a decimal point or leading minus sign next to a digit
                             int length = text.Length;
                             StringBuilder digits = new StringBuilder(length);
                             for (int i = 0; i < length; i++)
-                                if (Char.IsDigit(text, i))
+                                if (Char.IsDigit(text, i) || (i + 1 < length && Char.IsDigit(text, i + 1) && (text[i] == '.' ? digits.Length > 0 : text[i] == '-' && digits.Length == 0 && (i == 0 || !Char.IsLetterOrDigit(text, i - 1)))))
                                     digits.Append(text[i]);
 
                             text = digits.ToString();
@@ -583,11 +583,11 @@ using System.Globalization;
                         }
                         else
                         {
-                            //Retry after removing all non-digits
+                            //Retry after keeping only digits, and a decimal point or leading minus sign next to a digit
                             int length = text.Length;
                             StringBuilder digits = new StringBuilder(length);
                             for (int i = 0; i < length; i++)
-                                if (Char.IsDigit(text, i))
+                                if (Char.IsDigit(text, i) || (i + 1 < length && Char.IsDigit(text, i + 1) && (text[i] == '.' ? digits.Length > 0 : text[i] == '-' && digits.Length == 0 && (i == 0 || !Char.IsLetterOrDigit(text, i - 1)))))
                                     digits.Append(text[i]);
 
                             text = digits.ToString();
@@ -660,11 +660,11 @@ using System.Globalization;
                         }
                         else
                         {
-                            //Retry after removing all non-digits
+                            //Retry after keeping only digits, and a decimal point or leading minus sign next to a digit
                             int length = text.Length;
                             StringBuilder digits = new StringBuilder(length);
                             for (int i = 0; i < length; i++)
-                                if (Char.IsDigit(text, i))
+                                if (Char.IsDigit(text, i) || (i + 1 < length && Char.IsDigit(text, i + 1) && (text[i] == '.' ? digits.Length > 0 : text[i] == '-' && digits.Length == 0 && (i == 0 || !Char.IsLetterOrDigit(text, i - 1)))))
                                     digits.Append(text[i]);
 
                             text = digits.ToString();
@@ -1658,7 +1658,14 @@ using System.Globalization;
                         else
                         {
                             //Bail
-                            if (columnTypes[h0] > 0)
+                            if (type == 0)
+                            {
+                                //Nothing to copy, the padding below fills this column
+                                if (thisRows + otherRows > rowCount) rowCount = thisRows + otherRows;
+                                target = h0;
+                                break;
+                            }
+                            else if (columnTypes[h0] > 0)
                             {
                                 // On a type conflict both sides are turned into text, in this
                                 // table and in other. The string setColumn overload does this.
@@ -1684,13 +1691,13 @@ using System.Globalization;
                                 }
                                 else if (type == 2)
                                 {
-                                    setColumn(h0, new System.Collections.Generic.List<double?>(new double?[thisRows]), val);
+                                    replaceColumn(h0, new System.Collections.Generic.List<double?>(new double?[thisRows]));
                                     target = h0;
                                     break;
                                 }
                                 else if (type == 3)
                                 {
-                                    setColumn(h0, new System.Collections.Generic.List<System.DateTime?>(new System.DateTime?[thisRows]), val);
+                                    replaceColumn(h0, new System.Collections.Generic.List<System.DateTime?>(new System.DateTime?[thisRows]));
                                     target = h0;
                                     break;
                                 } //End If
@@ -1713,6 +1720,7 @@ using System.Globalization;
                             // a contiguous, gap-free key order.
                             values.Add(other.stringColumns[j][i]);
                         } // 
+                        if (values.Count > rowCount) rowCount = values.Count;
                         addColumn(values, val);
                     } //End If
                     else if (type == 2)
@@ -1722,6 +1730,7 @@ using System.Globalization;
                         {
                             values.Add(other.doubleColumns[j][i]);
                         } // 
+                        if (values.Count > rowCount) rowCount = values.Count;
                         addColumn(values, val);
                     } //End If
                     else if (type == 3)
@@ -1731,6 +1740,7 @@ using System.Globalization;
                         {
                             values.Add(other.dateColumns[j][i]);
                         } // 
+                        if (values.Count > rowCount) rowCount = values.Count;
                         addColumn(values, val);
                     } //End If
                     else
