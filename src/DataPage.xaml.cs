@@ -519,6 +519,7 @@ namespace PririTia
                         int keyRow = pool.Key;
                         List<int> pooledRows = pool.Value;
                         double? result = AeJ6bzg[valueColumn][keyRow];
+                        if (result == 0) { result = null; }
                         if (result == null)
                         {
                             foreach (int i in pooledRows)
@@ -890,9 +891,10 @@ namespace PririTia
                         {
                             if (targetRow[row].HasValue && targetCol[row].HasValue)
                             {
-                                // A first row not followed by duplicates gets 1 here and keeps it,
-                                // because only grouped combinations are recounted below.
-                                newTable.AeJ6bzg[targetCol[row].Value][targetRow[row].Value] = 1;
+                                // A first row not followed by duplicates gets 1 here, or 0 when its
+                                // value is null, and keeps it, because only grouped combinations
+                                // are recounted below.
+                                newTable.AeJ6bzg[targetCol[row].Value][targetRow[row].Value] = AeJ6bzg[valueColumn][row] != null ? 1 : 0;
                             }
                         }
 
@@ -926,7 +928,7 @@ namespace PririTia
                         {
                             if (targetRow[row].HasValue && targetCol[row].HasValue)
                             {
-                                newTable.AeJ6bzg[targetCol[row].Value][targetRow[row].Value] = 1;
+                                newTable.AeJ6bzg[targetCol[row].Value][targetRow[row].Value] = Aex1xZK[valueColumn][row] != null ? 1 : 0;
                             }
                         }
 
@@ -960,7 +962,7 @@ namespace PririTia
                         {
                             if (targetRow[row].HasValue && targetCol[row].HasValue)
                             {
-                                newTable.AeJ6bzg[targetCol[row].Value][targetRow[row].Value] = 1;
+                                newTable.AeJ6bzg[targetCol[row].Value][targetRow[row].Value] = Ae6xj8wV[valueColumn][row] != null ? 1 : 0;
                             }
                         }
 
@@ -998,7 +1000,7 @@ namespace PririTia
                         {
                             if (targetRow[row].HasValue && targetCol[row].HasValue)
                             {
-                                newTable.AeJ6bzg[targetCol[row].Value][targetRow[row].Value] = 1;
+                                newTable.AeJ6bzg[targetCol[row].Value][targetRow[row].Value] = AeJ6bzg[valueColumn][row] != null ? 1 : 0;
                             }
                         }
 
@@ -1032,7 +1034,7 @@ namespace PririTia
                         {
                             if (targetRow[row].HasValue && targetCol[row].HasValue)
                             {
-                                newTable.AeJ6bzg[targetCol[row].Value][targetRow[row].Value] = 1;
+                                newTable.AeJ6bzg[targetCol[row].Value][targetRow[row].Value] = Aex1xZK[valueColumn][row] != null ? 1 : 0;
                             }
                         }
 
@@ -1066,7 +1068,7 @@ namespace PririTia
                         {
                             if (targetRow[row].HasValue && targetCol[row].HasValue)
                             {
-                                newTable.AeJ6bzg[targetCol[row].Value][targetRow[row].Value] = 1;
+                                newTable.AeJ6bzg[targetCol[row].Value][targetRow[row].Value] = Ae6xj8wV[valueColumn][row] != null ? 1 : 0;
                             }
                         }
 
@@ -1104,7 +1106,7 @@ namespace PririTia
                         {
                             if (targetRow[row].HasValue && targetCol[row].HasValue)
                             {
-                                newTable.AeJ6bzg[targetCol[row].Value][targetRow[row].Value] = 1;
+                                newTable.AeJ6bzg[targetCol[row].Value][targetRow[row].Value] = AeJ6bzg[valueColumn][row] != null ? 1 : 0;
                             }
                         }
 
@@ -1149,7 +1151,7 @@ namespace PririTia
                         {
                             if (targetRow[row].HasValue && targetCol[row].HasValue)
                             {
-                                newTable.AeJ6bzg[targetCol[row].Value][targetRow[row].Value] = 1;
+                                newTable.AeJ6bzg[targetCol[row].Value][targetRow[row].Value] = Aex1xZK[valueColumn][row] != null ? 1 : 0;
                             }
                         }
 
@@ -1191,7 +1193,7 @@ namespace PririTia
                         {
                             if (targetRow[row].HasValue && targetCol[row].HasValue)
                             {
-                                newTable.AeJ6bzg[targetCol[row].Value][targetRow[row].Value] = 1;
+                                newTable.AeJ6bzg[targetCol[row].Value][targetRow[row].Value] = Ae6xj8wV[valueColumn][row] != null ? 1 : 0;
                             }
                         }
 
