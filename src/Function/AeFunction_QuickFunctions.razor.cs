@@ -149,12 +149,14 @@ namespace PririTia.Function
                 // Failures here, such as a missing table, are caught below and reported as false.
                 Ae0qy2zX = AeK3wxJ!.AeXzxJ!.Ae7xW7w0w!["ᴁ Current Table"].Aejk8zw;
                 string previous = AeVjy!;
+                AeVjy = null;
                 AeqJ4gg.Clear(); if(Ae7www)
                 {
                     for (int x = 0; x < Ae0qy2zX.Count; x++)
                     {
                         AeqJ4gg.Add(Ae0qy2zX[x]);
-                        if (Ae0qy2zX[x] == previous) AeVjy = Ae0qy2zX[x];
+                        string lettered = aeCore.IndexToLetters(x) + @" (" + Ae0qy2zX[x] + @")";
+                        if (Ae0qy2zX[x] == previous || lettered == previous) AeVjy = Ae0qy2zX[x];
                     }
                 }
                 else
@@ -162,8 +164,9 @@ namespace PririTia.Function
                     for (int x = 0; x < Ae0qy2zX.Count; x++)
                     {
                         // The letters come from the list position x, not from a column key.
-                        AeqJ4gg.Add(aeCore.IndexToLetters(x) + @" (" + Ae0qy2zX[x] + @")");
-                        if (Ae0qy2zX[x] == previous) AeVjy = Ae0qy2zX[x];
+                        string lettered = aeCore.IndexToLetters(x) + @" (" + Ae0qy2zX[x] + @")";
+                        AeqJ4gg.Add(lettered);
+                        if (Ae0qy2zX[x] == previous || lettered == previous) AeVjy = lettered;
                     }
                 }
 
