@@ -254,13 +254,13 @@ namespace PririTia.Function
                     // The chosen parameter may be either a bare column name or a label made from
                     // the column letters and the name, for example "B (Price)" for index 1. The
                     // first column matching either form is selected.
-                    var columnNames = THE_AEC.ColumnNames;
-                    var columnIndexes = THE_AEC.ColumnIndexes;
+                    var columnNames = THE_AEC?.ColumnNames;
+                    var columnIndexes = THE_AEC?.ColumnIndexes;
                     int index = 0;
 
                     // The loop is bounded by the count of ColumnIndexes but reads ColumnNames by
                     // the same index, so both lists are expected to be at least that long.
-                    while (index < columnIndexes.Count)
+                    while (columnIndexes != null && index < columnIndexes.Count)
                     {
                         string label = string.Concat(aeCore.IndexToLetters(index), " (", columnNames[index], ")");
                         if (SelectedParameter == columnNames[index] || SelectedParameter == label)
