@@ -357,7 +357,8 @@ namespace PririTia
                     aeCore.AeQj5wk(cell, out int column, out int row);
                     // Removes the highlight class from each previously selected cell; row and
                     // column are 1-based while the class array is 0-based.
-                    SelectedSheetClasses[row - 1, column - 1] = SelectedSheetClasses[row - 1, column - 1].Replace(aeCore.g[1182], aeCore.g[280]);
+                    if (row - 1 < SelectedSheetClasses.GetLength(0) && column - 1 < SelectedSheetClasses.GetLength(1))
+                        SelectedSheetClasses[row - 1, column - 1] = SelectedSheetClasses[row - 1, column - 1].Replace(aeCore.g[1182], aeCore.g[280]);
                 }
                 SelectedCells.Clear();
             }
@@ -712,7 +713,7 @@ namespace PririTia
                         {
                             html.Append(aeCore.g[1192]);
                             html.Append(aeCore.g[1193]).Append(cellName).Append(aeCore.g[1194]).Append(cssClass).Append(aeCore.g[1196]);
-                            html.Append(SelectedSheetValues[row, Col]);
+                            html.Append(HttpUtility.HtmlEncode(SelectedSheetValues[row, Col]));
                             html.Append(aeCore.g[1197]);
                             html.Append(aeCore.g[1188]);
                         }
@@ -783,7 +784,7 @@ namespace PririTia
 
                     // Cells past the header plus data rows, or past the data columns, keep only
                     // the style class and a null value, which renders as an empty cell.
-                    if (row + 1 > DataRows + 1 || col + 1 > DataColumns)
+                    if (row + 1 > tbl.Ae2xw3gb + 1 || col + 1 > DataColumns)
                     {
                         SelectedSheetClasses[row, col] = cssClass;
                         continue;
@@ -812,18 +813,19 @@ namespace PririTia
                             else
                             {
                                 double? number = tbl.AeJ6bzg[col][row - 1];
-                                // Numbers of 100000 or more are cast to int, dropping the
+                                // Numbers of magnitude 100000 or more are shown without the
                                 // fraction; smaller ones are cut to 7 characters of their default
-                                // text, e.g. 3.14159265 shows as "3.14159".
-                                if (number >= 100000)
+                                // text, e.g. 3.14159265 shows as "3.14159", and exponent forms
+                                // such as 1.2345E-05 are shown whole.
+                                if (Math.Abs(number.Value) >= 100000)
                                 {
-                                    SelectedSheetValues[row, col] = ((int)tbl.AeJ6bzg[col][row - 1]).ToString();
+                                    SelectedSheetValues[row, col] = Math.Truncate(number.Value).ToString("F0");
                                     SelectedSheetClasses[row, col] = cssClass + aeCore.g[1204];
                                 }
                                 else
                                 {
                                     string numberText = tbl.AeJ6bzg[col][row - 1].ToString();
-                                    SelectedSheetValues[row, col] = numberText.Substring(0, Math.Min(numberText.Length, 7));
+                                    SelectedSheetValues[row, col] = numberText.Contains('E') ? numberText : numberText.Substring(0, Math.Min(numberText.Length, 7));
                                     SelectedSheetClasses[row, col] = cssClass + aeCore.g[1204];
                                 }
                             }
