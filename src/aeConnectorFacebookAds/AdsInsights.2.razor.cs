@@ -233,7 +233,18 @@ namespace PririTia.aeConnectorFacebookAds
             AeXv6b0k = true;
 
             /* Get the new token from the server app */
-            Ae2gwq  = await AeXbzV.AeQ7wjw(code, AexvyY);
+            try
+            {
+                Ae2gwq  = await AeXbzV.AeQ7wjw(code, AexvyY);
+            }
+            catch (Exception aehx)
+            {
+                if(AeJX7g1z != null) AeJX7g1z = aeCore.g[1181] + aehx.Message;
+
+                /* Unlock the system for future interaction */
+                AeXv6b0k = false;
+                return;
+            }
 
             /* Inference related to Authentication */
             if (Ae2gwq.ContainsKey(aeCore.g[46])) {
