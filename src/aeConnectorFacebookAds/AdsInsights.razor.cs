@@ -131,8 +131,8 @@ namespace PririTia.aeConnectorFacebookAds
                 // The interval is in milliseconds, so AeV9vq2g counts seconds; a value of 5 gives
                 // a 5000 ms tick.
                 this.AeVZYq.Interval = this.AeV9vq2g * 1000;
-                // The handler is added again on every call and never removed here, so repeated
-                // pulls run AexvB3x once per added subscription on each tick.
+                // Any earlier subscription is removed before adding, so AexvB3x runs once per tick.
+                this.AeVZYq.Elapsed -= new System.Timers.ElapsedEventHandler(this.AexvB3x);
                 this.AeVZYq.Elapsed += new System.Timers.ElapsedEventHandler(this.AexvB3x);
                 this.AeVZYq.Start();
 
