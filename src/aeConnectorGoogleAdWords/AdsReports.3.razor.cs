@@ -254,7 +254,7 @@ namespace PririTia.aeConnectorGoogleAdWords
                     }
 
                     IsBusy = false;
-                    StateHasChanged();
+                    await InvokeAsync(StateHasChanged);
                     if (Ae1yvX != null)
                     {
                         // Cancelling the token throws here; the empty catch swallows it and
