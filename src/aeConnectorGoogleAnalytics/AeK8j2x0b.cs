@@ -201,7 +201,7 @@ namespace PririTia.aeConnectorGoogleAnalytics
                 // With no data node, the root itself must be an object (one row) or an array (one
                 // row per element). A root scalar sets success to false and yields no rows.
                 if (string.IsNullOrEmpty(dataNode))
-                    FlattenValue(charArray, ref index, dataNode, null);
+                    FlattenValue(charArray, ref index, string.Empty, null);
                 else
                     response = ParseValue(charArray, ref index, dataNode, null);
                 // Row 0 holds the column names and row i+1 holds record i. A field missing from a
@@ -252,7 +252,7 @@ namespace PririTia.aeConnectorGoogleAnalytics
                 int index = 0;
                 object response;
                 if (string.IsNullOrEmpty(dataNode))
-                    FlattenValue(charArray, ref index, dataNode, jsonMultiSplitColList);
+                    FlattenValue(charArray, ref index, string.Empty, jsonMultiSplitColList);
                 else
                     response = ParseValue(charArray, ref index, dataNode, jsonMultiSplitColList);
                 int rowCount = (rows.Count + 1);
