@@ -841,8 +841,11 @@ namespace PririTia.aeConnectorGoogleAnalytics
                 else if (endPeriod.Equals(aeCore.g[358], StringComparison.Ordinal)) // Last week (Monday - Sunday)
                 {
                     // Going back DayOfWeek days gives the most recent Sunday, which ends the
-                    // previous Monday-based week. On a Sunday this is today.
+                    // previous Monday-based week. On a Sunday this goes back a full week.
                     int offset = (int)today.DayOfWeek - 0;
+
+                    if (offset == 0)
+                        offset = 7;
 
                     return today.AddDays(-offset).ToString(dateFormat);
                 }
