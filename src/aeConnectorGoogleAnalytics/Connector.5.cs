@@ -210,7 +210,7 @@ namespace PririTia.aeConnectorGoogleAnalytics
                         exp.Append("\",\"stringFilter\":{\"matchType\":\"");
                         exp.Append(matchType);
                         exp.Append("\",\"value\":\"");
-                        exp.Append(value);
+                        exp.Append(value.Replace("\\", "\\\\").Replace("\"", "\\\""));
                         exp.Append("\",\"caseSensitive\":");
                         exp.Append(caseSensitive.ToString().ToLower());
                         exp.Append(aeCore.g[1120]);
