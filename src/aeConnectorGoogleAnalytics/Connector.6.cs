@@ -380,7 +380,7 @@ namespace PririTia.aeConnectorGoogleAnalytics
                 // they are only joined when the expression is still empty.
                 if (Options.HasValue(aeCore.Strings[3064]))
                 {
-                    string exp = await Options.EvaluateAsync(Options.GetText(aeCore.Strings[3064]), cts);
+                    string exp = await Options.EvaluateAsync(Options.GetText(aeCore.Strings[3064]), cts) ?? string.Empty;
                     if (exp.Contains(aeCore.Strings[849])) exp = aeCore.CleanText(exp);
                     expression.Append(exp);
                 }
@@ -446,12 +446,12 @@ namespace PririTia.aeConnectorGoogleAnalytics
                 string startText = GetStartDate(Options.Values, "yyyy-MM-dd");
                 if (startText.Contains(aeCore.Strings[56]))
                 {
-                    startText = await Options.EvaluateAsync(startText, "yyyy-MM-dd", cts);
+                    startText = await Options.EvaluateAsync(startText, "yyyy-MM-dd", cts) ?? string.Empty;
                 }
                 string endText = GetEndDate(Options.Values, "yyyy-MM-dd");
                 if (endText.Contains(aeCore.Strings[56]))
                 {
-                    endText = await Options.EvaluateAsync(endText, "yyyy-MM-dd", cts);
+                    endText = await Options.EvaluateAsync(endText, "yyyy-MM-dd", cts) ?? string.Empty;
                 }
                 string offsetFrom = Options.GetText(aeCore.Strings[650]);
                 string offsetTo = Options.GetText(aeCore.Strings[801]);
@@ -1016,7 +1016,7 @@ namespace PririTia.aeConnectorGoogleAnalytics
                                         else header.Append(aeCore.Strings[150]);
                                     }
                                     if (!tsv) header.Append("\"");
-                                    header.Append(table.Headers[c]);
+                                    header.Append(tsv ? table.Headers[c] : table.Headers[c]?.Replace("\"", "\"\""));
                                     if (!tsv) header.Append("\"");
                                 }
                                 header.AppendLine();
@@ -1063,15 +1063,15 @@ namespace PririTia.aeConnectorGoogleAnalytics
                                             }
                                             if (table.ColumnTypes[c] == 1)
                                             {
-                                                // In CSV, text cells are wrapped in quotes, with no
-                                                // escaping of quotes inside the text.
+                                                // In CSV, text cells are wrapped in quotes, and
+                                                // quotes inside the text are doubled.
                                                 rows.Append("\"");
-                                                rows.Append(table.TextColumns[c][r]);
+                                                rows.Append(table.TextColumns[c][r]?.Replace("\"", "\"\""));
                                                 rows.Append("\"");
                                             }
                                             else if (table.ColumnTypes[c] == 2)
                                             {
-                                                rows.Append(table.NumberColumns[c][r].ToString());
+                                                rows.Append(Convert.ToString(table.NumberColumns[c][r], CultureInfo.InvariantCulture));
                                             }
                                             else if (table.ColumnTypes[c] == 3)
                                             {
