@@ -90,9 +90,9 @@ namespace PririTia.aeConnectorGoogleAnalytics
                         expression.Append("\",\"stringFilter\":{\"matchType\":\"");
                         expression.Append(matchType);
                         expression.Append("\",\"value\":\"");
-                        // Field name and value are copied into the JSON without escaping, so a
-                        // quote or backslash in the rule ends up in the request as it stands.
-                        expression.Append(value);
+                        // The field name is copied into the JSON without escaping; the value is
+                        // escaped as JSON string text.
+                        expression.Append(JsonEncodedText.Encode(value).ToString());
                         expression.Append("\",\"caseSensitive\":");
                         expression.Append(caseSensitive.ToString().ToLower());
                         expression.Append(aeCore.g[1120]);
