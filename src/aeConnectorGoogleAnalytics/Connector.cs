@@ -466,8 +466,10 @@ namespace PririTia.aeConnectorGoogleAnalytics
                     else if (relativeEnd.Equals(aeCore.g[358], StringComparison.Ordinal))
                     {
                         // This steps back to the Sunday that ends the previous Monday-start week.
-                        // On a Sunday the offset is 0, so today is returned.
+                        // On a Sunday the offset becomes 7, so the Sunday a week ago is returned.
                         int offset = (int)today.DayOfWeek - 0;
+                        if (offset == 0)
+                            offset = 7;
                         return today.AddDays(-offset).ToString(dateFormat);
                     }
                     else if (relativeEnd.Equals(aeCore.g[359], StringComparison.Ordinal))
