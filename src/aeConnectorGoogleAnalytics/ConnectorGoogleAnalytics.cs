@@ -339,6 +339,8 @@ namespace PririTia.aeConnectorGoogleAnalytics
             {
                 url.Append(aeCore.g[3122]);
                 StringBuilder sb = new();
+                try
+                {
                 foreach (string s in filters)
                 {
                     // Each filter is expected to hold operator, field and value in that order,
@@ -355,6 +357,12 @@ namespace PririTia.aeConnectorGoogleAnalytics
                     sb.Append(ops);
                     sb.Append(aeCore.UrlEncode(fmly));
                     sb.Append(aeCore.UrlEncode(val));
+                }
+                }
+                catch (Exception e)
+                {
+                    aeCore.Aeqk8y3q(aeCore.g[3148], e.ToString());
+                    return aeCore.AeJ8vqk(aeCore.g[3106] + e.Message);
                 }
                 url.Append(sb);
             }
@@ -479,10 +487,10 @@ namespace PririTia.aeConnectorGoogleAnalytics
                                             ArrayList rowVals = (ArrayList)rows[r];
                                             for (int c = 0; c < n; c++)
                                             {
-                                                // Cell columns are read by header index c, not c +
-                                                // l. The conversion calls below use c + l to step
-                                                // past the two property columns.
-                                                string[] co1 = dt.Aex1xZK[c];
+                                                // Cell columns are read at c + l, like the
+                                                // conversion calls below, to step past the two
+                                                // property columns.
+                                                string[] co1 = dt.Aex1xZK[c + l];
                                                 // Rows shorter than the header count leave their
                                                 // remaining cells null.
                                                 if (rowVals.Count > c)
@@ -527,7 +535,7 @@ namespace PririTia.aeConnectorGoogleAnalytics
                                                         break;
                                                     }
                                                 }
-                                                dt.Aejk8zw[c] = name;
+                                                dt.Aejk8zw[c + l] = name;
                                                 string type = (string)hitem[aeCore.g[2691]];
                                                 string iName = (string)hitem[aeCore.g[563]];
                                                 // Columns whose type matches this value go through
