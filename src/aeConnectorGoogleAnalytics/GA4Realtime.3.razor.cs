@@ -291,7 +291,7 @@ namespace PririTia.aeConnectorGoogleAnalytics
                         await aeCore.Ae1xvgw;
 
                     IsBusy = false;
-                    StateHasChanged();
+                    await InvokeAsync(StateHasChanged);
 
                     if (this.Ae1yvX != null)
                     {
