@@ -296,7 +296,7 @@ namespace PririTia.aeConnectorGoogleAnalytics
 
                 IsBusy = false;
 
-                StateHasChanged();
+                await InvokeAsync(StateHasChanged);
 
                 if (Ae1yvX != null) await Ae1yvX.WaitAsync(cts.Token);
             }
