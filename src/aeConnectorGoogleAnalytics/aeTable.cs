@@ -222,8 +222,7 @@ namespace PririTia.aeConnectorGoogleAnalytics
       int columnIndex = 0;
       int firstRow = 0;
       // Row count is taken from the first list only. values is indexed [column][row], and shorter
-      // lists are read with ElementAtOrDefault while scanning. The copy loops below index them
-      // directly.
+      // lists are read with ElementAtOrDefault while scanning and copying.
       int lastRow = values[0].Count - 1;
       int firstColumn = 0;
       int lastColumn = values.Count - 1;
@@ -294,7 +293,7 @@ namespace PririTia.aeConnectorGoogleAnalytics
           string[] texts = new string[length];
           for (int m = dataStart; m <= lastRow; m++)
           {
-            texts[m - dataStart] = values[k][m];
+            texts[m - dataStart] = values[k].ElementAtOrDefault(m);
           }
           textColumns.Add(columnIndex, texts);
           textColumnCount = textColumns.Count;
@@ -305,7 +304,7 @@ namespace PririTia.aeConnectorGoogleAnalytics
           double?[] numbers = new double?[length];
           for (int m = dataStart; m <= lastRow; m++)
           {
-            string cell = values[k][m];
+            string cell = values[k].ElementAtOrDefault(m);
             numbers[m - dataStart] = ToDouble(cell, numberFormat); // parse with the configured separators
           }
           numericColumns.Add(columnIndex, numbers);
@@ -321,7 +320,7 @@ namespace PririTia.aeConnectorGoogleAnalytics
           if (forcedTypes != null && forcedTypes.ContainsKey(k) && forcedTypes[k].StartsWith(aeCore.g[856])) format = forcedTypes[k].Substring(5);
           for (int m = dataStart; m <= lastRow; m++)
           {
-            string cell = values[k][m];
+            string cell = values[k].ElementAtOrDefault(m);
             dates[m - dataStart] = ToDateTime(cell, format);
           }
           dateColumns.Add(columnIndex, dates);
@@ -330,7 +329,7 @@ namespace PririTia.aeConnectorGoogleAnalytics
         }
         // When hasHeaders is false, row 0 holds data, so the name falls back to a letter name from
         // the column index, for example index 0 gives A.
-        string header = values[k][0];
+        string header = values[k].ElementAtOrDefault(0);
         if (hasHeaders && header != null && !string.IsNullOrEmpty(header)) columnNames.Add(columnIndex, header.ToString().Trim());
         else columnNames.Add(columnIndex, aeCore.g[834] + IndexToLetters(k)); // headers as A, B, C.. for zero-based columns
         columnCount = columnNames.Count;
@@ -919,8 +918,8 @@ namespace PririTia.aeConnectorGoogleAnalytics
     }
     /// <summary>
     /// Text that fails to parse becomes null, and each parsed value is converted to local time with
-    /// ToLocalTime. A non-text column is replaced by an all-null date column. If its old array is
-    /// still stored, Add throws when the column is already a date column.
+    /// ToLocalTime. A numeric column is converted from serial dates, a null column becomes an
+    /// all-null date column, and a date column is left as it is.
     /// </summary>
     internal bool ConvertToDateTime(int column, string format)
     { // Convert a column to datetime using the current culture
@@ -950,9 +949,10 @@ namespace PririTia.aeConnectorGoogleAnalytics
         textColumns.Remove(column);
         columnTypes[column] = 3;
       }
-      else
+      else if (columnTypes[column] != 3)
       {
-        DateTime?[] dates = new DateTime?[rowCount];
+        DateTime?[] dates = GetDateTimeColumn(column);
+        numericColumns.Remove(column);
         dateColumns.Add(column, dates);
         columnTypes[column] = 3;
       }
@@ -1187,8 +1187,7 @@ namespace PririTia.aeConnectorGoogleAnalytics
       else return new double?[rowCount]; // Unknown column type
     }
     /// <summary>
-    /// Text columns return a new array. For a numeric column the stored array is divided in place,
-    /// so each call scales the table's own data again: 500 with divisor 100 becomes 5, then 0.05. A
+    /// Text and numeric columns return a new array, so the table's own data is not changed. A
     /// divisor of 0 gives infinity or NaN for non-zero values, not an exception.
     /// </summary>
     internal double?[] GetScaledNumericColumn(int column, int divisor)
@@ -1223,8 +1222,9 @@ namespace PririTia.aeConnectorGoogleAnalytics
         if (numericColumns.TryGetValue(column, out double?[] numbers))
         {
           int l = numbers.Length;
-          for (int k = 0; k < l; k++) numbers[k] = numbers[k] / (double)divisor;
-          return numbers;
+          double?[] scaled = new double?[l];
+          for (int k = 0; k < l; k++) scaled[k] = numbers[k] / (double)divisor;
+          return scaled;
         }
         else return new double?[rowCount];
       }
