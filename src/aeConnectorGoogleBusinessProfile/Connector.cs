@@ -567,7 +567,7 @@ namespace PririTia.aeConnectorGoogleBusinessProfile
                         nextPage = null;
                     }
                     else if (string.IsNullOrEmpty(response)) { nextPage = null; }
-                    else if (response.StartsWith(aeCore.g[56])) { err = response; nextPage = null; }
+                    else if (response.StartsWith(aeCore.g[56])) { err = response; return aeCore.AeJ8vqk(err); }
                     else
                     {
                         // After the first page this variable holds the display name. The lookup
@@ -869,7 +869,7 @@ namespace PririTia.aeConnectorGoogleBusinessProfile
                         nextPage = null;
                     }
                     else if (string.IsNullOrEmpty(response)) { nextPage = null; }
-                    else if (response.StartsWith(aeCore.g[56])) { err = response; nextPage = null; }
+                    else if (response.StartsWith(aeCore.g[56])) { err = response; return aeCore.AeJ8vqk(err); }
                     else
                     {
                         aeTable pageTable = new aeTable();
@@ -885,10 +885,10 @@ namespace PririTia.aeConnectorGoogleBusinessProfile
                             JsonElement pageTokenElement;
                             if (root.TryGetProperty(aeCore.g[1082], out pageTokenElement))
                             {
-                                // The stored token here already includes the g[1083] prefix,
-                                // unlike the other paging loops in this class, which add that
-                                // prefix when they build the next URL.
-                                nextPage = aeCore.g[1083] + pageTokenElement.GetString();
+                                // The stored token holds only the token text, as in the other
+                                // paging loops in this class; the g[1083] prefix is added when
+                                // the next URL is built.
+                                nextPage = pageTokenElement.GetString();
                             }
 
                             List<Nullable<DateTime>> dates = new List<Nullable<DateTime>>();
@@ -1024,6 +1024,8 @@ namespace PririTia.aeConnectorGoogleBusinessProfile
                                             }
                                             catch
                                             {
+                                                if (addDates)
+                                                    dates.Clear();
                                             }
                                         }
                                     }
@@ -1247,7 +1249,7 @@ namespace PririTia.aeConnectorGoogleBusinessProfile
                         nextPage = null;
                     }
                     else if (string.IsNullOrEmpty(response)) { nextPage = null; }
-                    else if (response.StartsWith(aeCore.g[56])) { err = response; nextPage = null; }
+                    else if (response.StartsWith(aeCore.g[56])) { err = response; return aeCore.AeJ8vqk(err); }
                     else
                     {
                         aeTable pageTable = new aeTable();
