@@ -323,6 +323,10 @@ namespace PririTia.aeConnectorWebmasterTools
                         // Last 6 months
                         baseStartDate = baseStartDate.AddMonths(-6);
                     }
+                    else
+                    {
+                        baseStartDate = baseEndDate;
+                    }
 
                     // The comparison period is added first and the current period second. The
                     // merge and the change columns depend on this order.
