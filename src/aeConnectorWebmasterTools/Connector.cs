@@ -386,10 +386,11 @@ namespace PririTia.aeConnectorWebmasterTools
                 }
                 if (endPeriod.Equals(aeCore.g[358], StringComparison.Ordinal))
                 {
-                    // The Sunday on or before today ends the previous Monday-based week. On a
-                    // Sunday that is today itself, which is also the last day of the current
+                    // The Sunday before today ends the previous Monday-based week. On a Sunday
+                    // that is seven days back, because today is the last day of the current
                     // Monday-based week.
                     int offset = (int)today.DayOfWeek - 0;
+                    if (offset == 0) offset = 7;
                     DateTime date = today.AddDays(-offset);
                     return date.ToString(dateFormat);
                 }
