@@ -45,10 +45,10 @@ namespace PririTia {
 				// target, so a failed or cancelled download never leaves a half-written target.
 				// The old file is removed only once the new content is fully written.
 				string lockFile = filePath + ".lo" + "ck";
-				string content = await Ae8kzxX(aeCore.GET, url, null,null,null,null,false,100,cts).ConfigureAwait(false);
-				if (cts.IsCancellationRequested)
+				Aejwjv reply = await AexQkB(aeCore.GET, url, null,null,null,null,false,100,cts).ConfigureAwait(false);
+				if (cts.IsCancellationRequested || !reply.IsSuccessStatusCode)
 					return;
-				Aejq0q9w(lockFile, new List<string>(){content});
+				Aejq0q9w(lockFile, new List<string>(){reply.Content});
 				if(AeX5y6qB(filePath))AexyQv(filePath);
 				Ae0kXXY(lockFile, filePath); 
 				
@@ -134,7 +134,7 @@ namespace PririTia {
 							// Gzip is detected from the Content-Encoding header and decompressed
 							// here, so the parsers always receive plain text whether or not the
 							// server compressed it.
-							rows = Ae9jv(sr, delimiter, Aej2gQj, false, false);
+							rows = Ae9jv(sr, delimiter, format, firstFlag, secondFlag);
 						}
 					}
 					else
@@ -142,7 +142,7 @@ namespace PririTia {
 						using (Stream x = await response.Content.ReadAsStreamAsync())
 						using (StreamReader sr = new StreamReader(x))
 						{
-							rows = Ae9jv(sr, delimiter, Aej2gQj, false, false);
+							rows = Ae9jv(sr, delimiter, format, firstFlag, secondFlag);
 						}
 					}
 				}
@@ -166,7 +166,7 @@ namespace PririTia {
 				try{
 					using (var sr = new StreamReader(path))
 					{
-						rows = Ae9jv(sr, delimiter, Aej2gQj, false, false);
+						rows = Ae9jv(sr, delimiter, format, firstFlag, secondFlag);
 					}
 				}
 				catch (Exception add)
@@ -361,6 +361,10 @@ namespace PririTia {
 					ae.IsSuccessStatusCode = response.IsSuccessStatusCode;
 					ae.StatusCode = (int)response.StatusCode;
 					ae.ReasonPhrase = response.ReasonPhrase;
+					if (!response.IsSuccessStatusCode)
+					{
+						return false;
+					}
 					if (response.Content.Headers.ContentEncoding.Any(x => x == "gz"+"ip"))
 					{
 						using Stream x = await response.Content.ReadAsStreamAsync();
@@ -393,7 +397,8 @@ namespace PririTia {
 				}
 				catch
 				{
-					//ignored
+					// A failure part way through leaves an incomplete file.
+					return false;
 				}
 				// Any result under 1000 bytes counts as a failure, including a short error page or
 				// a partly written file; the file may stay on disk even though false is returned.
