@@ -503,6 +503,10 @@ namespace PririTia
 									}
 								}
 							}
+							if (length == 0)
+							{
+								columns[column].Add(null);
+							}
 							while (column < columnCount - 1)
 							{
 								column++;
@@ -709,6 +713,10 @@ namespace PririTia
 							}
 						}
 					}
+					if (length == 0)
+					{
+						columns[column].Add(null);
+					}
 					while (column < columnCount - 1)
 					{
 						column++;
@@ -871,6 +879,10 @@ namespace PririTia
 								columns[column].Add(new string(chars, fieldStart, length - fieldStart));
 							}
 						}
+					}
+					if (length == 0)
+					{
+						columns[column].Add(null);
 					}
 					while (column < columnCount - 1)
 					{
