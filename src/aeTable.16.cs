@@ -470,8 +470,8 @@ namespace PririTia
             if (String.IsNullOrEmpty(func))
             {
             }
-            else if (func.Contains(aeCore.g[913])) { local = true; text = func.Substring(0, func.LastIndexOf(' ')); }
-            else if (func.Contains(aeCore.g[914])) { utc = true; text = func.Substring(0, func.LastIndexOf(' ')); }
+            else if (func.Contains(aeCore.g[913])) { local = true; text = func.Substring(0, Math.Max(0, func.LastIndexOf(' '))); }
+            else if (func.Contains(aeCore.g[914])) { utc = true; text = func.Substring(0, Math.Max(0, func.LastIndexOf(' '))); }
             string[] records = this.aeTable_s[col];
             DateTime?[] dataCol = new DateTime?[numberRecords];
             if ((text ?? string.Empty).StartsWith(aeCore.g[915], StringComparison.OrdinalIgnoreCase))
@@ -570,7 +570,6 @@ namespace PririTia
                             try
                             {
                                 DateTime d = DateTime.ParseExact(s, dateTimeFormat, culture);
-                                DateTime d1 = DateTime.ParseExact(s, dateTimeFormat, System.Globalization.CultureInfo.InvariantCulture);
                                 // Only the date part is kept, so any time of day in the parsed
                                 // value is dropped.
                                 dataCol[i] = new DateTime(d.Year, d.Month, d.Day);
