@@ -296,9 +296,10 @@ namespace PririTia
             else if (format.StartsWith("Date", StringComparison.OrdinalIgnoreCase)) // Date format
             {
                 System.DateTime baseDate = DateTime.Today;
-                // When TryParse fails it sets baseDate to DateTime.MinValue (0001-01-01), not to
-                // today. The Today assignment above is overwritten either way.
+                // When TryParse fails it sets baseDate to DateTime.MinValue (0001-01-01), so the
+                // base is set back to today afterwards.
                 Boolean parsed = DateTime.TryParse(format.Substring(format.IndexOf(':') + 1), out baseDate);
+                if (!parsed) baseDate = DateTime.Today;
 
                 double?[] numbers = AeJ6bzg[columnIndex];
                 DateTime?[] dates = new DateTime?[Ae2xw3gb];
@@ -364,13 +365,13 @@ namespace PririTia
                 {
                     toLocal = true;
                     // The suffix must follow the last space. Everything before it is kept as the
-                    // pattern spec. A format with no space makes Substring(0, -1) throw.
-                    formatSpec = format.Substring(0, format.LastIndexOf(' '));
+                    // pattern spec. A format with no space leaves an empty pattern spec.
+                    formatSpec = format.Substring(0, Math.Max(0, format.LastIndexOf(' ')));
                 }
                 else if (format.Contains("(UTC)"))
                 {
                     toUtc = true;
-                    formatSpec = format.Substring(0, format.LastIndexOf(' '));
+                    formatSpec = format.Substring(0, Math.Max(0, format.LastIndexOf(' ')));
                 }
 
 
