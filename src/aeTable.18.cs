@@ -311,15 +311,21 @@ namespace PririTia
                             }
                             else if (op == Ae4k1jXK.AeJj0g9w.AeJ8kW5g || op == Ae4k1jXK.AeJj0g9w.AeqbQv)
                             {
-                                // These operators stop at the first rule either way, matched or
-                                // not, so later rules are never tried for this cell.
-                                if (aeCore.AeXQ6bX(cell)) result = results[ruleIndex];
-                                break;
+                                // These operators stop at the first rule that matches; a rule
+                                // that does not match lets the later rules be tried.
+                                if (aeCore.AeXQ6bX(cell))
+                                {
+                                    result = results[ruleIndex];
+                                    break;
+                                }
                             }
                             else if (op == Ae4k1jXK.AeJj0g9w.Ae8qYWg || op == Ae4k1jXK.AeJj0g9w.Ae4q2zJb)
                             {
-                                if (!aeCore.AeXQ6bX(cell)) result = results[ruleIndex];
-                                break;
+                                if (!aeCore.AeXQ6bX(cell))
+                                {
+                                    result = results[ruleIndex];
+                                    break;
+                                }
                             }
                             else if (!String.IsNullOrEmpty(operand))
                             {
