@@ -127,6 +127,13 @@ namespace PririTia
                             Ae3xzj4x[i - 1] = 3;
                             Aejk8zw[i - 1] = Aejk8zw[i];
                         }
+                        else if (Ae3xzj4x[i] == 10)
+                        {
+                            AeJ5kqX.Add(i - 1, AeJ5kqX[i]);
+                            AeJ5kqX.Remove(i);
+                            Ae3xzj4x[i - 1] = 10;
+                            Aejk8zw[i - 1] = Aejk8zw[i];
+                        }
                         else
                         {
                             Ae3xzj4x[i - 1] = 0;
