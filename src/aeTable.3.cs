@@ -131,14 +131,23 @@ namespace PririTia
 
 
 				// Arrays are sized to the larger of this range's rows and the current row count,
-				// so every column shares one length. A longer range also raises the count for
-				// columns added later.
+				// so every column shares one length. A longer range also extends the existing
+				// columns and raises the count for columns added later.
 				int startRow = firstRow;
 				int rowCount = 1 + lastRow - startRow;
 				if (Ae2xw3gb > 0)
 				{
 					if (rowCount < Ae2xw3gb)
 						rowCount = Ae2xw3gb;
+					else if (rowCount > Ae2xw3gb && columnType > 0)
+					{
+						foreach (int k in Aex1xZK.Keys.ToList())
+						{ string[] resizedStrings = Aex1xZK[k]; Array.Resize(ref resizedStrings, rowCount); Aex1xZK[k] = resizedStrings; }
+						foreach (int k in AeJ6bzg.Keys.ToList())
+						{ double?[] resizedNumbers = AeJ6bzg[k]; Array.Resize(ref resizedNumbers, rowCount); AeJ6bzg[k] = resizedNumbers; }
+						foreach (int k in Ae6xj8wV.Keys.ToList())
+						{ DateTime?[] resizedDates = Ae6xj8wV[k]; Array.Resize(ref resizedDates, rowCount); Ae6xj8wV[k] = resizedDates; }
+					}
 				}
 
 				if (columnType == 1)
@@ -338,6 +347,15 @@ namespace PririTia
 				{
 					if (rowCount < Ae2xw3gb)
 						rowCount = Ae2xw3gb;
+					else if (rowCount > Ae2xw3gb && columnType > 0)
+					{
+						foreach (int k in Aex1xZK.Keys.ToList())
+						{ string[] resizedStrings = Aex1xZK[k]; Array.Resize(ref resizedStrings, rowCount); Aex1xZK[k] = resizedStrings; }
+						foreach (int k in AeJ6bzg.Keys.ToList())
+						{ double?[] resizedNumbers = AeJ6bzg[k]; Array.Resize(ref resizedNumbers, rowCount); AeJ6bzg[k] = resizedNumbers; }
+						foreach (int k in Ae6xj8wV.Keys.ToList())
+						{ DateTime?[] resizedDates = Ae6xj8wV[k]; Array.Resize(ref resizedDates, rowCount); Ae6xj8wV[k] = resizedDates; }
+					}
 				}
 
 				if (columnType == 1)
@@ -988,14 +1006,14 @@ namespace PririTia
 
 		/// <summary>
 		/// Rebuilds the table from delimited lines. Line 0 holds the headers. Fewer than 2 lines,
-		/// or a null first line, leaves the table cleared. Empty lines are removed from the
+		/// or a null or empty first line, leaves the table cleared. Empty lines are removed from the
 		/// caller's list in place.
 		/// </summary>
 		public void Ae6q6jB(List<string> Ae5vQJ6z, List<int> AeJKy0q)
 		{
 			Clear();
 
-			if (Ae5vQJ6z == null || Ae5vQJ6z.Count < 2 || Ae5vQJ6z[0] == null)
+			if (Ae5vQJ6z == null || Ae5vQJ6z.Count < 2 || string.IsNullOrEmpty(Ae5vQJ6z[0]))
 				return;
 
 			int line;
@@ -1258,7 +1276,7 @@ namespace PririTia
 									letters = reference.Substring(1);
 									int index = aeCore.Ae4j7y0j4j(letters)
 										+ columnOffset;
-									if (!(index < c))
+									if (!(index < c + columnOffset))
 										index++;
 									letters = aeCore.IndexToLetters(index);
 								}
