@@ -184,6 +184,7 @@ namespace PririTia
                 foreach (string key in keyColumns)
                 {
                     int lookupIndex = IndexOfColumnName(lookupNames, key);
+                    if (lookupIndex < 0) continue;
                     int resultIndex = IndexOfColumnName(resultNames, key);
                     int type = result.GetColumnType(resultIndex);
                     // Appended rows take their key from the first lookup row of each group.
