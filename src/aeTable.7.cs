@@ -209,7 +209,7 @@ namespace PririTia
                                 // counts as a date.
                                 cType = 3;
                             }
-                            else if (aeCore.AekqwW(val, numberFormat) != null && (val.Length > 1 || (val[0] == '0')))
+                            else if (aeCore.AekqwW(val, numberFormat) != null && (val.Length > 1 || char.IsDigit(val[0])))
                             {
                                 // Number
                                 cType = 2;
