@@ -138,9 +138,9 @@ namespace PririTia {
                                 answer[i] = minv;
                             else
                                 answer[i] = rhsarray[i];
-                        } else {
+                        } else if (isDateTime) {
                             // Unlike the numeric path, null dates are filled here with the parsed
-                            // date, or with DateTime.MinValue if the text did not parse.
+                            // date; they stay null if the text did not parse.
                             answer[i] = minv; // nulls are set to the given value
                         }
                     }
@@ -151,9 +151,11 @@ namespace PririTia {
 
                     var maxvalue = DateTime.MaxValue;
                     // If the parse fails, TryParse sets the value to DateTime.MinValue, not
-                    // MaxValue. Every present date then becomes MinValue, and null rows are filled
-                    // with it.
+                    // MaxValue, so it is reset to MaxValue. Present dates are then kept and null
+                    // rows stay null.
                     bool isDateTime = DateTime.TryParse(rhsText, out maxvalue);
+                    if (!isDateTime)
+                        maxvalue = DateTime.MaxValue;
 
                     for (int i = 0; i < Ae2xw3gb; i++) {
                         if (rhsarray[i] != null) {
