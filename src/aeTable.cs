@@ -582,11 +582,11 @@ namespace PririTia {
             } else if (columnTypes[index] == 2) {
                 bool found = numberColumns.TryGetValue(index, out double?[] column);
                 if (found) {
-                    // This divides the stored column in place and returns the same array, so every
-                    // later read of this column sees values in millions; calling it twice divides
-                    // by 1e12.
-                    for (int count = column.Length, row = 0; row < count; row++) column[row] = column[row] / 1e6;
-                    return column;
+                    // The scaled values go into a new array, so the stored column keeps its
+                    // original values.
+                    result = new double?[column.Length];
+                    for (int count = column.Length, row = 0; row < count; row++) result[row] = column[row] / 1e6;
+                    return result;
                 }
                 return new double?[rowCount];
             } else if (columnTypes[index] == 3) {
