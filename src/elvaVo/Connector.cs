@@ -578,10 +578,8 @@ namespace PririTia.aeConnectorLinkedInAds {
                                                 }
                                             }
                                         } else if (pivot == aeCore.g[3904]) {
-                                            // The group lookup fills CampaignGroupList, while
-                                            // values are read from CampaignDetails. A value
-                                            // therefore appears only if CampaignDetails already
-                                            // holds that key.
+                                            // The group lookup fills CampaignGroupList, and
+                                            // values are read from CampaignGroupList.
                                             System.Collections.Generic.List<string> err = await GetCampaignGroupsAsync(authFile, accountId, cts);
                                             if (err.Count == 1 && err[0].StartsWith("!")) {
                                                 result = aeCore.Ae6q2w9zZ(err[0]);
@@ -591,9 +589,9 @@ namespace PririTia.aeConnectorLinkedInAds {
                                             // get the data for the chosen field(s)
                                             foreach (string urn in urns) {
                                                 string id = urn.Substring(urn.LastIndexOf(':') + 1);
-                                                if (CampaignDetails.ContainsKey(accountId + "." + id)
-                                                        && CampaignDetails[accountId + "." + id].ContainsKey(fld)) {
-                                                    values.Add(CampaignDetails[accountId + "." + id][fld]?.ToString());
+                                                if (CampaignGroupList.ContainsKey(accountId + "." + id)
+                                                        && CampaignGroupList[accountId + "." + id].ContainsKey(fld)) {
+                                                    values.Add(CampaignGroupList[accountId + "." + id][fld]?.ToString());
                                                 } else {
                                                     values.Add(null);
                                                 }
@@ -2189,8 +2187,10 @@ namespace PririTia.aeConnectorLinkedInAds {
                                 if (urn.Contains(':'))
                                     id = urn.Substring(urn.LastIndexOf(':') + 1);
                                 // collect id's
-                                if (!campaignKeys.Contains(accountId + "." + id))
+                                if (!campaignKeys.Contains(accountId + "." + id)) {
                                     campaignKeys.Add(accountId + "." + id);
+                                    decodeField = null;
+                                }
 
                                 // collect the kind of data that needs decoding
                                 if (field.Contains(aeCore.g[4044]))
@@ -2243,7 +2243,7 @@ namespace PririTia.aeConnectorLinkedInAds {
                                         }
                                     } // end of null value check
 
-                                    if (decodeField != null) {
+                                    if (decodeField != null && CampaignDetails.ContainsKey(accountId + "." + id)) {
                                         if (CampaignDetails[accountId + "." + id].ContainsKey(aeCore.g[4063]))
                                             CampaignDetails[accountId + "." + id][aeCore.g[4063]] = decodeField;
                                         else
