@@ -281,14 +281,13 @@ namespace PririTia.aeConnectorGoogleAnalytics
                         string value = f2.Substring(f2.IndexOf(aeCore.g[1369]) + 1);
 
                         StringBuilder exp = new StringBuilder();
-                        // The value is inserted into the JSON text without escaping. A quote or
-                        // backslash in it changes the generated JSON.
+                        // The value is escaped as JSON string text.
                         exp.Append("{\"filter\":{\"fieldName\":\"");
                         exp.Append(fieldName);
                         exp.Append("\",\"stringFilter\":{\"matchType\":\"");
                         exp.Append(matchType);
                         exp.Append("\",\"value\":\"");
-                        exp.Append(value);
+                        exp.Append(JsonEncodedText.Encode(value).ToString());
                         exp.Append("\",\"caseSensitive\":");
                         exp.Append(caseSensitive.ToString().ToLower());
                         exp.Append(aeCore.g[1120]);
