@@ -208,7 +208,7 @@ namespace PririTia.aeConnectorGoogleAnalytics
                         await aeCore.Ae1xvgw;
 
                     IsBusy = false;
-                    StateHasChanged();
+                    await InvokeAsync(StateHasChanged);
 
                     if (Ae1yvX is not null)
                         await Ae1yvX.WaitAsync(cts.Token);
