@@ -470,12 +470,13 @@ namespace PririTia {
                         bool parsed = double.TryParse(s, out double number);
                         if (parsed) result[row] = number;
                         else {
-                            // When the culture-aware parse fails, every non-digit is dropped and
-                            // the rest is parsed, so "1.234,50 EUR" becomes 123450 and "-5" stays
-                            // -5 but "(5)" becomes 5; a string with no digits stays null.
-                            int length = s.Length; //keeps only digits
+                            // When the culture-aware parse fails, only the digits, a decimal
+                            // separator between digits and a leading minus sign are kept, so
+                            // "12.5 kg" becomes 12.5 and "(5)" becomes 5; a string with no digits
+                            // stays null.
+                            int length = s.Length; //keeps only digits, decimal separator and sign
                             StringBuilder digits = new StringBuilder(length);
-                            for (int pos = 0; pos < length; pos++) if (char.IsDigit(s, pos)) digits.Append(s[pos]);
+                            for (int pos = 0; pos < length; pos++) if (char.IsDigit(s, pos) || (pos + 1 < length && char.IsDigit(s, pos + 1) && (s[pos] == System.Globalization.CultureInfo.CurrentCulture.NumberFormat.NumberDecimalSeparator[0] ? digits.Length > 0 : s[pos] == '-' && digits.Length == 0 && (pos == 0 || !char.IsLetterOrDigit(s, pos - 1))))) digits.Append(s[pos]);
                             s = digits.ToString();
                             parsed = double.TryParse(s, out number);
                             if (parsed) result[row] = number;
@@ -520,11 +521,11 @@ namespace PririTia {
                             System.Globalization.CultureInfo.InvariantCulture, out double number);
                         if (parsed) result[row] = number;
                         else {
-                            // Same digit-only fallback as the culture-aware version: signs,
-                            // separators and decimal points are all lost, so "12.5kg" becomes 125.
-                            int length = s.Length; //keeps only digits
+                            // Same fallback as the culture-aware version, with the invariant
+                            // decimal point, so "12.5kg" becomes 12.5.
+                            int length = s.Length; //keeps only digits, decimal point and sign
                             StringBuilder digits = new StringBuilder(length);
-                            for (int pos = 0; pos < length; pos++) if (char.IsDigit(s, pos)) digits.Append(s[pos]);
+                            for (int pos = 0; pos < length; pos++) if (char.IsDigit(s, pos) || (pos + 1 < length && char.IsDigit(s, pos + 1) && (s[pos] == '.' ? digits.Length > 0 : s[pos] == '-' && digits.Length == 0 && (pos == 0 || !char.IsLetterOrDigit(s, pos - 1))))) digits.Append(s[pos]);
                             s = digits.ToString();
                             parsed = double.TryParse(s, System.Globalization.NumberStyles.Any,
                                 System.Globalization.CultureInfo.InvariantCulture, out number);
@@ -568,11 +569,10 @@ namespace PririTia {
                         // Values are divided by one million, so 2500000 becomes 2.5.
                         if (parsed) result[row] = number / 1e6;
                         else {
-                            // Digit-only fallback before scaling: "1,5 Mio" becomes 15 and then
-                            // 0.000015.
-                            int length = s.Length; //keeps only digits
+                            // The same fallback runs before scaling.
+                            int length = s.Length; //keeps only digits, decimal separator and sign
                             StringBuilder digits = new StringBuilder(length);
-                            for (int pos = 0; pos < length; pos++) if (char.IsDigit(s, pos)) digits.Append(s[pos]);
+                            for (int pos = 0; pos < length; pos++) if (char.IsDigit(s, pos) || (pos + 1 < length && char.IsDigit(s, pos + 1) && (s[pos] == System.Globalization.CultureInfo.CurrentCulture.NumberFormat.NumberDecimalSeparator[0] ? digits.Length > 0 : s[pos] == '-' && digits.Length == 0 && (pos == 0 || !char.IsLetterOrDigit(s, pos - 1))))) digits.Append(s[pos]);
                             s = digits.ToString();
                             parsed = double.TryParse(s, out number);
                             if (parsed) result[row] = number / 1e6;

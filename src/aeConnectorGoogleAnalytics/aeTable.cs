@@ -1105,13 +1105,13 @@ namespace PririTia.aeConnectorGoogleAnalytics
               numbers[i] = number;
             else
             {
-              // For a value that is not a number, all the digits are joined: "12.5 kg" fails the
-              // first parse only if it has extra text, and "1,234 units" becomes 1234. The decimal
-              // point is dropped too, so "v1.2" becomes 12. Text with no digits stays null.
+              // For a value that is not a number, the digits are joined with a decimal point between
+              // digits and a leading minus sign: "12.5 kg" becomes 12.5, "1,234 units" becomes
+              // 1234 and "v1.2" becomes 1.2. Text with no digits stays null.
               int l = text.Length;
               StringBuilder sb = new StringBuilder(l);
               for (int k = 0; k < l; k++)
-                if (char.IsDigit(text, k))
+                if (char.IsDigit(text, k) || (k + 1 < l && char.IsDigit(text, k + 1) && (text[k] == '.' ? sb.Length > 0 : text[k] == '-' && sb.Length == 0 && (k == 0 || !char.IsLetterOrDigit(text, k - 1)))))
                   sb.Append(text[k]);
               text = sb.ToString();
               if (double.TryParse(text, NumberStyles.Any, CultureInfo.InvariantCulture, out number))
@@ -1158,7 +1158,7 @@ namespace PririTia.aeConnectorGoogleAnalytics
               int l = text.Length;
               StringBuilder sb = new StringBuilder(l);
               for (int k = 0; k < l; k++)
-                if (char.IsDigit(text, k))
+                if (char.IsDigit(text, k) || (k + 1 < l && char.IsDigit(text, k + 1) && (text[k] == '.' ? sb.Length > 0 : text[k] == '-' && sb.Length == 0 && (k == 0 || !char.IsLetterOrDigit(text, k - 1)))))
                   sb.Append(text[k]);
               text = sb.ToString();
               if (double.TryParse(text, NumberStyles.Any, CultureInfo.InvariantCulture, out number))
@@ -1208,7 +1208,7 @@ namespace PririTia.aeConnectorGoogleAnalytics
               int l = text.Length;
               StringBuilder sb = new StringBuilder(l);
               for (int k = 0; k < l; k++)
-                if (char.IsDigit(text, k))
+                if (char.IsDigit(text, k) || (k + 1 < l && char.IsDigit(text, k + 1) && (text[k] == '.' ? sb.Length > 0 : text[k] == '-' && sb.Length == 0 && (k == 0 || !char.IsLetterOrDigit(text, k - 1)))))
                   sb.Append(text[k]);
               text = sb.ToString();
               if (double.TryParse(text, NumberStyles.Any, CultureInfo.InvariantCulture, out number))
