@@ -1391,17 +1391,17 @@ public partial class aeTable
                             }
                         }
                         vals2.Sort();
-                        // ind is (3n + 2) / 4 - 1 in integer division, and per uses the same ((n +
-                        // 2) % 4) / 4 as the lower quartile. For {10, 20, 30, 40, 50}, ind = 3 and
-                        // per = 0.75, giving 40 + 0.75 * 10 = 47.5. For {10, 20, 30}, ind = 1 and
-                        // per = 0.25, giving 22.5. For four values, ind = 2 and per = 0.5.
+                        // ind is (3n + 2) / 4 - 1 in integer division, and per is ((3n + 2) % 4) / 4.
+                        // For {10, 20, 30, 40, 50}, ind = 3 and per = 0.25, giving 40 + 0.25 * 10 =
+                        // 42.5. For {10, 20, 30}, ind = 1 and per = 0.75, giving 27.5. For four
+                        // values, ind = 2 and per = 0.5.
                         if(vals2.Count() > 2)
                         {
                             // For n >= 3, ind + 1 = (3n + 2) / 4 is at most n - 1, so the read
                             // stays in range.
                             int ind = (int)( ( (3 * vals2.Count()) + 2) / 4) - 1;
                             Double diff = vals2[ind + 1] - vals2[ind];
-                            Double per = Convert.ToDouble( ( vals2.Count() + 2 ) % 4 ) / 4.0;
+                            Double per = Convert.ToDouble( ( (3 * vals2.Count()) + 2 ) % 4 ) / 4.0;
                             dbl1[x1] = vals2[ind] + (per * diff);
                         }
                         else if (vals2.Count() > 1)
