@@ -112,9 +112,10 @@ namespace PririTia
                 }
                 else if (endDateFunction.Equals(aeCore.g[358], StringComparison.Ordinal))//Current week beginning
                 {
-                    // Going back DayOfWeek days gives this week's Sunday, or today when today is
-                    // Sunday.
+                    // Going back DayOfWeek days gives this week's Sunday, which ends the previous
+                    // Monday-based week; on a Sunday it goes back a full week.
                     int dayShift = (int)today.DayOfWeek - ((int)(DayOfWeek.Sunday));
+                    if (dayShift == 0) dayShift = 7;
                     DateTime result = today.AddDays(-dayShift);
                     return result.ToString(dateFormat);
                 }
