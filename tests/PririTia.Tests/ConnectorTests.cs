@@ -108,4 +108,41 @@ public class ConnectorTests
 		typeof(LinkedIn).GetMethod("SortRowIndexes", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).Invoke(null, single);
 		Assert.Equal(new[] { 0, 1, 3, 2 }, (List<int>)single[1]);
 	}
+
+	[Fact]
+	public void FlattensARootArrayWithNoNode()
+	{
+		object[,] rows = new Aekw3vx().JsonDecode("[\"a\",\"b\"]", null);
+		Assert.Equal(3, rows.GetLength(0));
+		Assert.Equal("a", rows[1, 0]);
+		Assert.Equal("b", rows[2, 0]);
+		Assert.Equal(3, new Aekw3vx().JsonDecode("[\"a\",\"b\"]", null, "").GetLength(0));
+	}
+
+	[Fact]
+	public void TextWithAUnitReadsAsItsNumber()
+	{
+		object[,] range = { { "W" }, { "12.5 kg" }, { "-3 kg" }, { "ca. 5" } };
+		Assert.Equal(new double?[] { 12.5, -3, 5 }, new Ae9xXjV(range, true).AeQG4bZ(0));
+		Assert.Equal(new double?[] { 12.5, -3, 5 }, new PririTia.aeTable(range, true).AeQG4bZ(0));
+	}
+
+	[Fact]
+	public void AppendingATableKeepsColumnTypesAndRowsInStep()
+	{
+		Ae9xXjV added = new Ae9xXjV(new object[,] { { "A", "B" }, { "x", 1.0 } }, true);
+		added.AeQ8yK1q(new Ae9xXjV(new object[,] { { "C", "B" }, { "y", 2.0 } }, true));
+		Assert.Equal(2, added.Ae2xw3gb);
+		Assert.Equal(new double?[] { 1, 2 }, added.AeJx7qJ(1));
+		Assert.Equal(new string[] { null, "y" }, added.AeJ3g5zZ(2));
+
+		Ae9xXjV empty = new Ae9xXjV(new object[,] { { "A", "B" }, { "x", 1.0 } }, true);
+		empty.AeQ8yK1q(new Ae9xXjV(new object[,] { { "A", "B" }, { "y", null } }, true));
+		Assert.Equal(2, empty.Aej5wg1b(1));
+		Assert.Equal(new double?[] { 1, null }, empty.AeJx7qJ(1));
+
+		Ae9xXjV filled = new Ae9xXjV(new object[,] { { "A", "B" }, { "x", null } }, true);
+		filled.AeQ8yK1q(new Ae9xXjV(new object[,] { { "A", "B" }, { "y", 2.0 } }, true));
+		Assert.Equal(new double?[] { null, 2 }, filled.AeJx7qJ(1));
+	}
 }

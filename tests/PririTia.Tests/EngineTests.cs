@@ -183,4 +183,45 @@ public class EngineTests
 		engine.Aejb8jY(ref start, ref end, "yyyy-MM-dd");
 		Assert.Equal(string.Empty, end);
 	}
+
+	[Fact]
+	public async Task AssigningABraceValueAgainReplacesIt()
+	{
+		Ae4k1jXK engine = Engine();
+		Assert.Null(await Run(engine, g[105] + "v={a}", g[105] + "v={b}"));
+		Assert.Equal("{b}", engine.Ae6jbjG["v"]);
+	}
+
+	[Fact]
+	public async Task SummaryTakesTheUpperQuartileFromTheTopAndCanReplaceEveryValueColumn()
+	{
+		Ae4k1jXK rows = Engine();
+		Assert.Null(await Run(rows, Set(759, g[763]), Set(565, g[378]), Set(762, g[107]), Command(485)));
+		Assert.Equal(4.25, Current(rows).AeJ6bzg[1][5]);
+
+		Ae4k1jXK columns = Engine();
+		Assert.Null(await Run(columns, Set(760, g[365]), Set(758, "1"), Set(565, g[371]), Set(563, "Total"), Command(485)));
+		Assert.Equal(new[] { "Name", "Total" }, Current(columns).Aejk8zw.Values);
+		Assert.Equal(new double?[] { 3, 1, 5, 2, 4 }, Current(columns).AeJ6bzg[1]);
+	}
+
+	[Fact]
+	public async Task ColumnCommandsAnswerAnEmptySelectionAndFinishTheirSteps()
+	{
+		Ae4k1jXK empty = Engine();
+		Assert.Equal(g[877], await Run(empty, Set(509, g[107]), Set(512, "ZZZ"), Set(534, g[548]), Set(549, "x"), Set(550, "y"), Command(463)));
+
+		Ae4k1jXK inserted = Engine();
+		Assert.Null(await Run(inserted, Set(523, g[107]), Set(525, aeCore.IndexToLetters(1)), Set(526, "Note"), Command(456)));
+		Assert.Equal(new[] { "Name", "Note", "Amount" }, Current(inserted).Aejk8zw.Values);
+
+		// Text to date goes through a number first.
+		Ae4k1jXK converted = Engine();
+		aeTable days = new aeTable(converted);
+		days.addColumn(new string[] { "1.5", "2" }, "Day");
+		converted.Ae7xW7w0w["ᴁ Current Table"] = days;
+		Assert.Null(await Run(converted, Set(583, "x Day" + aeCore.Ae3kQKK + g[340] + " DateTime"), Command(467)));
+		Assert.Equal(3, Current(converted).Aej5wg1b(0));
+		Assert.Equal(new DateTime(1899, 12, 31, 12, 0, 0), Current(converted).AeJWGY(0)[0]);
+	}
 }

@@ -191,4 +191,36 @@ public class MainPageTests : IDisposable
 		sheet.FindAll("button.aeb").First(b => b.TextContent == "value").Click();
 		Assert.Equal(aeCore.IndexToLetters(0) + "2", clicked);
 	}
+
+	[Fact]
+	public void StepResultsShowAColumnWithNoRowsAndLargeNumbersWhole()
+	{
+		var page = Page();
+		Ae4k1jXK engine = new Ae4k1jXK(aeCore.AekvXk, Ae8x1b3jQ.AexJ0yy.ExcelFile, null, null);
+		aeTable empty = new aeTable();
+		empty.addColumn(new double?[0], "Sales");
+		engine.Ae7xW7w0w["ᴁ Current Table"] = empty;
+		aeCore.AekvXk.Aex9w8w0y = engine;
+		Assert.True(page.InvokeAsync(() => page.Instance.Ae8qG0z2y()).Result);
+		page.WaitForAssertion(() => Assert.Contains(aeCore.g[1196] + "Sales" + aeCore.g[1197], page.Markup));
+
+		engine.Ae7xW7w0w["ᴁ Current Table"] = new aeTable(new object[,] { { "N" }, { 5e9 }, { -1000000.25 } }, true);
+		Assert.True(page.InvokeAsync(() => page.Instance.Ae8qG0z2y()).Result);
+		page.WaitForAssertion(() => Assert.Contains(aeCore.g[1196] + "5000000000" + aeCore.g[1197], page.Markup));
+		Assert.Contains(aeCore.g[1196] + "-1000000" + aeCore.g[1197], page.Markup);
+	}
+
+	[Fact]
+	public void DebugSheetShowsLargeNegativesAndExponentsWhole()
+	{
+		string path = Path.Combine(aeCore.AeqJ5jx, "debug" + Guid.NewGuid().ToString("N") + ".xlsx");
+		using (XLWorkbook workbook = new XLWorkbook()) { workbook.AddWorksheet("One").Cell(1, 1).Value = "x"; workbook.SaveAs(path); }
+		Ae4k1jXK engine = new Ae4k1jXK(aeCore.AekvXk, Ae8x1b3jQ.AexJ0yy.ExcelFile, null, path);
+		engine.Ae7xW7w0w["ᴁ Current Table"] = new aeTable(new object[,] { { "Head" }, { -1234567.0 }, { 1.5E-07 } }, true);
+		aeCore.AekvXk.Aex9w8w0y = engine;
+		var sheet = ctx.Render<AppMain_DebugSheet>();
+		var texts = sheet.FindAll("button.aen").Select(b => b.TextContent).ToList();
+		Assert.Contains("-1234567", texts);
+		Assert.Contains("1.5E-07", texts);
+	}
 }

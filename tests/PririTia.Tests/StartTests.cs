@@ -165,4 +165,50 @@ public class StartTests
 		Assert.Equal(new[] { "a", "c" }, columns[0]);
 		Assert.Equal(new[] { "b~", "d" }, columns[1]);
 	}
+
+	[Fact]
+	public async Task ASecondPopupAtTheSameAddressReplacesTheFirst()
+	{
+		using Started started = new Started();
+		var (first, window, _) = started.Open("/start/twice");
+
+		Task<List<string>> second = started.Engine.Ae5qVyv("/start/twice", new List<string> { "again" }, 500, 400, new CancellationTokenSource());
+		await Answer(first);
+		Assert.True(SpinWait.SpinUntil(() => aeCore.AeJWzV.TryGetValue("/start/twice", out Window open) && open != window && open.Parent == Microsoft.Maui.Controls.Application.Current, 5000));
+		PopupWindow popup = (PopupWindow)aeCore.AeJWzV["/start/twice"].Page;
+		popup.Ae5j0zK4q = new List<string> { "chosen" };
+		await popup.AeQG8g8y();
+
+		Assert.Equal(new[] { "chosen" }, await Answer(second));
+		Assert.False(aeCore.AeJWzV.ContainsKey("/start/twice"));
+	}
+
+	[Fact]
+	public async Task ACancelledPopupDoesNotHandBackTheAnswerOfAnEarlierOne()
+	{
+		using Started started = new Started();
+		var (first, _, popup) = started.Open("/start/earlier");
+		popup.Ae5j0zK4q = new List<string> { "chosen" };
+		await popup.AeQG8g8y();
+		await Answer(first);
+
+		CancellationTokenSource cancel = new CancellationTokenSource();
+		Task<List<string>> caller = started.Engine.Ae5qVyv("/start/later", null, 500, 400, cancel);
+		Assert.True(SpinWait.SpinUntil(() => aeCore.AeJWzV.ContainsKey("/start/later"), 5000));
+		cancel.Cancel();
+
+		Assert.Empty(await Answer(caller));
+	}
+
+	[Fact]
+	public void ABlankDelimitedLineKeepsEveryColumnInStep()
+	{
+		string path = Path.Combine(aeCore.AeQwK3v, "blank-line.txt");
+		File.WriteAllLines(path, new[] { "a,b", "", "c,d" });
+
+		List<List<string>> columns = aeCore.ReadDelimitedFile(path, ",", "yyyy-MM-dd", false, false);
+
+		Assert.Equal(new[] { "a", null, "c" }, columns[0]);
+		Assert.Equal(new[] { "b", null, "d" }, columns[1]);
+	}
 }

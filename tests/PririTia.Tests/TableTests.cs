@@ -239,4 +239,20 @@ public class TableTests
 		Assert.Equal("=A" + letters + "2+B" + letters + "2", grid[1, 2]);
 		Assert.Equal("=A" + letters + "3+B" + letters + "3", grid[2, 2]);
 	}
+
+	[Fact]
+	public void PivotFirstValueSkipsZerosAndCountsSkipNulls()
+	{
+		aeTable first = Table(new object[] { "K", "C", "V" }, new object[] { "a", "x", 0.0 }, new object[] { "a", "x", 3.0 }, new object[] { "b", "x", 0.0 })
+			.Ae1jv7jJ(new List<int> { 0 }, false, false, 1, 2, Agg.AeJWB9y, null, Ae4k1jXK.Ae5gj1k.AeVQBK, null, null, false);
+		Assert.Equal(new double?[] { 3, null }, first.AeJx7qJ(1));
+
+		aeTable numbers = Table(new object[] { "K", "C", "V" }, new object[] { "a", "x", null }, new object[] { "b", "x", 2.0 }, new object[] { "b", "x", null })
+			.Ae1jv7jJ(new List<int> { 0 }, false, false, 1, 2, Agg.AekGzb, null, Ae4k1jXK.Ae5gj1k.AeVQBK, null, null, false);
+		Assert.Equal(new double?[] { 0, 1 }, numbers.AeJx7qJ(1));
+
+		aeTable texts = Table(new object[] { "K", "C", "V" }, new object[] { "a", "x", null }, new object[] { "b", "x", "t" }, new object[] { "b", "x", null })
+			.Ae1jv7jJ(new List<int> { 0 }, false, false, 1, 2, Agg.Aejbwx, null, Ae4k1jXK.Ae5gj1k.AeVQBK, null, null, false);
+		Assert.Equal(new double?[] { 0, 1 }, texts.AeJx7qJ(1));
+	}
 }

@@ -197,4 +197,33 @@ public class WorkbookTests : IDisposable
 		Assert.Contains("ᴁ PririTia Macros", book.AejKxQ);
 		Assert.Contains("ᴁ PririTia Queries", book.AejKxQ);
 	}
+
+	[Fact]
+	public async Task WriteTable_Transposed_ClearsOnlyItsBlock_AndReadsBackOneSeries()
+	{
+		Ae8x1b3jQ book = await Open();
+		aeTable wide = new aeTable(new object[,] { { "Name", "Amount", "When" }, { "a", 1.0, 2.0 } }, true);
+		Assert.True(await book.AeLmf0w("Labels", "C2", "keep", cts));
+		Assert.Null(await book.AeQvX7hv("Labels", "A1", false, false, false, false, wide, false, true, cts));
+		Assert.Equal("keep", book.AeQ5gVG("Labels", "C2", "yyyy-MM-dd"));
+		Assert.Equal("When", book.AeQ5gVG("Labels", "A3", "yyyy-MM-dd"));
+
+		aeTable one = new aeTable(new object[,] { { "Name" }, { "a" }, { "b" }, { "c" } }, true);
+		Assert.Null(await book.AeQvX7hv("Turned", "C3", false, false, false, false, one, false, true, cts));
+		aeTable turned = await book.AeLFPC5b("Turned", "C3", null, false, true, cts);
+		Assert.Equal(new[] { "a", "b", "c" }, turned.Aex1xZK[2]);
+	}
+
+	[Fact]
+	public async Task Rerun_WithASheetNameAsTheSelection_SetsTheWorksheet()
+	{
+		await Open();
+		Ae4k1jXK engine = aeCore.AekvXk.Aex9w8w0y;
+		engine.AeJkqJ.AejJXW = "Data";
+		engine.AeJ3j8x6x = new AekvVV { Name = "q" };
+		engine.AeJ3j8x6x.Function.Add(aeCore.g[243] + "x");
+		engine.AeJ3j8x6x.Ae6jK6zj.Add("set worksheet=Old");
+		Assert.Null(await engine.context(aeCore.g[226], cts));
+		Assert.Equal("set worksheet=Data", engine.AeJ3j8x6x.Ae6jK6zj[0]);
+	}
 }
