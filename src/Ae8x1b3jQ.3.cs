@@ -179,7 +179,6 @@ namespace PririTia
                         endRow = startRow + rowSpan - 1;
                         Syncfusion.XlsIO.IRange oldRange = sheet.Range[startRow, startColumn, endRow, endColumn];
                         oldRange.Clear(ExcelClearOptions.ClearContent);
-                        oldRange = null;
                     }
 
                 }
@@ -237,8 +236,6 @@ namespace PririTia
                                 cell.ResetRowColumn(rowOffset + columnIndex + 1, columnOffset + item + 1);
                                 cell.Text = texts[item];
                             }
-
-                            texts = null;
                         }
                         else if (Ae2kvV8b.Ae3xzj4x[columnIndex] == 2)
                         {
@@ -261,8 +258,6 @@ namespace PririTia
                                 }
                                 else cell.Clear();
                             }
-
-                            numbers = null;
                         }
                         else if (Ae2kvV8b.Ae3xzj4x[columnIndex] == 3)
                         {
@@ -280,8 +275,6 @@ namespace PririTia
                                 }
                                 else cell.Clear();
                             }
-
-                            dates = null;
                         }
                         else if (Ae2kvV8b.Ae3xzj4x[columnIndex] == 10)
                         {
@@ -298,8 +291,6 @@ namespace PririTia
                             }
                         }
                     }
-
-                    formulaColumns = null;
                 }
                 else
                 {
@@ -317,8 +308,6 @@ namespace PririTia
                                 cell.ResetRowColumn(rowOffset + item + 1, columnOffset + columnIndex + 1);
                                 cell.Text = texts[item];
                             }
-
-                            texts = null;
                         }
                         else if (Ae2kvV8b.Ae3xzj4x[columnIndex] == 2)
                         {
@@ -338,8 +327,6 @@ namespace PririTia
                                 }
                                 else cell.Clear();
                             }
-
-                            numbers = null;
                         }
                         else if (Ae2kvV8b.Ae3xzj4x[columnIndex] == 3)
                         {
@@ -357,8 +344,6 @@ namespace PririTia
                                 }
                                 else cell.Clear();
                             }
-
-                            dates = null;
                         }
                         else if (Ae2kvV8b.Ae3xzj4x[columnIndex] == 10)
                         {
@@ -380,12 +365,9 @@ namespace PririTia
                     // Each formula is resolved once, then stamped into every data row.
                     foreach (int formulaColumn in formulaColumns)
                     {
-                        string anchor = sheetName + "!" + aeCore.AejVkW(startColumn + formulaColumn) + (rowOffset + 1).ToString();
                         string formula = null;
 
-                        bool hasFormula = Ae2kvV8b.AeJ5kqX.TryGetValue(formulaColumn, out formula);
-
-                        if (hasFormula)
+                        if (Ae2kvV8b.AeJ5kqX.TryGetValue(formulaColumn, out formula))
                         {
                             // References in square brackets are replaced one at a time with a
                             // column letter plus the marker ᴁ, which later becomes the row number.
@@ -436,8 +418,6 @@ namespace PririTia
                                         // Every occurrence of the same reference is replaced at
                                         // once, so the loop always shrinks the formula.
                                         formula = formula.Replace("[" + reference + "]", letters + "ᴁ");
-                                        letters = null;
-                                        reference = null;
                                     }
                                 }
                                 else
@@ -471,17 +451,9 @@ namespace PririTia
 
                                 string address = aeCore.AejVkW(columnOffset + formulaColumn + 1) + (rowOffset + row + 1).ToString();
                                 if (!AeqQZY[sheetName].ContainsKey(address)) AeqQZY[sheetName].Add(address, cellFormula);
-                                address = null;
                             }
                         }
-
-                        anchor = null;
-                        formula = null;
                     }
-
-
-                    formulaColumns = null;
-
                 }
 
 
@@ -578,7 +550,6 @@ namespace PririTia
                     string[] parts = Ae6xgvW.Split(':');
                     startCell = parts[0];
                     endCell = parts[1];
-                    parts = null;
                 }
                 else
                 {

@@ -331,8 +331,7 @@ namespace PririTia
                 {
                     aeCore.AekvXk.AejkKZ("" + aeCore.g[1161] + "" + sheetName);
                     Ae5jb4z2y.Worksheets.Create(sheetName);
-                    var created = await AeJKk8g.Ae1j3zYx(Ae6xV9gg, AevqZK, sheetName, false, cts);
-                    err = created;
+                    err = await AeJKk8g.Ae1j3zYx(Ae6xV9gg, AevqZK, sheetName, false, cts);
                     // Error texts from the creation call start with '!'. Any other result counts
                     // as success and is stored in the request record, which holds a fixed size of
                     // 26 columns by 1000 rows.
@@ -438,8 +437,7 @@ namespace PririTia
                 }
                 else if (AeKVKV == AexJ0yy.GoogleSheets)
                 {
-                    var cleared = await AeJKk8g.Ae0yVW(Ae6xV9gg, AevqZK, targetName, cts);
-                    result = cleared;
+                    result = await AeJKk8g.Ae0yVW(Ae6xV9gg, AevqZK, targetName, cts);
                     // A result starting with '!' marks a failed clear, and that message is
                     // returned as-is.
                     if (result.StartsWith("!"))

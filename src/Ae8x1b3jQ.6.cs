@@ -165,7 +165,7 @@ namespace PririTia
                         {
                             // Every other sheet is fetched before saving, so the file gets each of
                             // those sheets and not only the ones opened so far.
-                            string zError = await AeJq7x6w(zSheetKey, false, cts);
+                            await AeJq7x6w(zSheetKey, false, cts);
                         }
                     }
 
@@ -262,8 +262,7 @@ namespace PririTia
                 else if (AeKVKV == AexJ0yy.GoogleSheets && Ae7gW8z.AeVZ5vq.ContainsKey(googleSheetName))
                 {
                     string zWhenTemplate = Ae7gW8z.AeVZ5vq[googleSheetName].Ae6k6y3y6k;
-                    string zPush = await AeJKk8g.AeJq8z2j(Ae6xV9gg, AevqZK, zWhenTemplate, uniqueIndex, cts);
-                    return zPush;
+                    return await AeJKk8g.AeJq8z2j(Ae6xV9gg, AevqZK, zWhenTemplate, uniqueIndex, cts);
                 }
                 return null;
             }

@@ -31,7 +31,7 @@ namespace PririTia
                         li.Add(pa);
                     }
                 }
-                string aek = await Ae1j3zYx("ᴁ PririTia Macros", cts);
+                await Ae1j3zYx("ᴁ PririTia Macros", cts);
                 if (!aeCore.AeXQv4g) await aeCore.Ae1xvgw;
                 var worksheet = Ae5jb4z2y.Worksheets["ᴁ PririTia Macros"];
                 var lastCol = worksheet.UsedRange.LastColumn + 1;
@@ -73,13 +73,11 @@ namespace PririTia
                         else sb.Append(',');
                         // Serializing each string adds the quotes and escapes quotes and control
                         // characters.
-                        string le2 = JsonSerializer.Serialize(pa);
-                        sb.Append(le2);
+                        sb.Append(JsonSerializer.Serialize(pa));
                     }
                     sb.Append(']');
                     sb.Append(']').Append('}');
-                    string he = await AeJKk8g.Ae9byV(Ae6xV9gg, AevqZK, rng, sb, true, cts);
-                    string resp = he;
+                    string resp = await AeJKk8g.Ae9byV(Ae6xV9gg, AevqZK, rng, sb, true, cts);
                     if (cts.IsCancellationRequested) return aeCore.g[47];
                     // A response that starts with '!' is passed back as the result, and Ae4wzw is
                     // then not called.
@@ -89,8 +87,7 @@ namespace PririTia
             }
             catch (Exception lent)
             {
-                string u = aeCore.g[449] + lent.Message;
-                msg = u;
+                msg = aeCore.g[449] + lent.Message;
             }
             return msg;
         }
@@ -336,16 +333,13 @@ namespace PririTia
                     if (Ae7gW8z.AeVZ5vq.ContainsKey(AeK1qVZ))
                     {
                         string SheetId = Ae7gW8z.AeVZ5vq[AeK1qVZ].Ae6k6y3y6k;
-                        string jd = await AeJKk8g.AeJJYG(Ae6xV9gg, AevqZK, SheetId, cts);
-                        string resp = jd;
-                        msg = resp;
+                        msg = await AeJKk8g.AeJJYG(Ae6xV9gg, AevqZK, SheetId, cts);
                     }
                 }
             }
             catch (Exception lent)
             {
-                string u = aeCore.g[449] + lent.Message;
-                msg = u;
+                msg = aeCore.g[449] + lent.Message;
             }
             return msg;
         }
@@ -367,8 +361,7 @@ namespace PririTia
                 {
                     string SheetId = Ae7gW8z.AeVZ5vq[AeK9v5y8b].Ae6k6y3y6k;
                     // For Google Sheets the service response is returned as the result.
-                    string res = await AeJKk8g.AeJJYG(Ae6xV9gg, AevqZK, SheetId, cts);
-                    return res;
+                    return await AeJKk8g.AeJJYG(Ae6xV9gg, AevqZK, SheetId, cts);
                 }
             }
             return null;

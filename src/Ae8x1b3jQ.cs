@@ -568,7 +568,7 @@ namespace PririTia
                                         }
                                         int startColumn = aeCore.Ae8jV0x9y(startLetters);
                                         int startRow = 1;
-                                        bool res = int.TryParse(startDigits, out startRow);
+                                        int.TryParse(startDigits, out startRow);
                                         string target = addressMap[address];
                                         target = target.Substring(target.IndexOf(char.ToString('!')) + 1);
                                         string targetLetters = string.Empty;
@@ -582,7 +582,7 @@ namespace PririTia
                                         }
                                         int targetColumn = aeCore.Ae8jV0x9y(targetLetters);
                                         int targetRow = 1;
-                                        bool ok2 = int.TryParse(targetDigits, out targetRow);
+                                        int.TryParse(targetDigits, out targetRow);
                                         int columnOffset = targetColumn - startColumn;
                                         int rowOffset = targetRow - startRow;
                                         string endLetters = string.Empty;
@@ -596,7 +596,7 @@ namespace PririTia
                                         }
                                         int endColumn = aeCore.Ae8jV0x9y(endLetters);
                                         int endRow = 1;
-                                        bool ok3 = int.TryParse(endDigits, out endRow);
+                                        int.TryParse(endDigits, out endRow);
                                         string newEnd = aeCore.AejVkW(endColumn + columnOffset) + (endRow + rowOffset).ToString();
                                         newBlock.Add(aeCore.g[408] + target + ":" + newEnd);
                                         changed = true;
@@ -651,10 +651,6 @@ namespace PririTia
                     // Unchanged lines are copied, so each new block keeps the order of its source
                     // lines.
                     newBlocks.Add(newBlock);
-                    sheetName = null;
-                    topLeftCell = null;
-                    range = null;
-                    address = null;
                 }
                 if (changed)
                 {

@@ -382,8 +382,7 @@ namespace PririTia
                     aeCore.AekvXk.AejkKZ(aeCore.g[1314]);
                     // For the online source the sheet is also created remotely, and a returned
                     // string starting with '!' is passed back to the caller as a message.
-                    string AeVk0xZ = await AeJKk8g.Ae1j3zYx(Ae6xV9gg, AevqZK, AeK1qVZ, false, cts);
-                    tmp = AeVk0xZ;
+                    tmp = await AeJKk8g.Ae1j3zYx(Ae6xV9gg, AevqZK, AeK1qVZ, false, cts);
                     // Load the resulting string into query result for sheet
                     if (tmp != null)
                     {
@@ -401,11 +400,9 @@ namespace PririTia
                             if (Ae7gW8z.AeVZ5vq.ContainsKey(AeK1qVZ) == false)
                                 Ae7gW8z.AeVZ5vq.Add(AeK1qVZ, Aeqvvk);
                             tmp = null;
-                            Aeqvvk = null;
                         }
                     }
                 }
-                ws = null;
             } // End of try
             catch (System.Exception Ae5qVvk)
             {
@@ -438,8 +435,7 @@ namespace PririTia
                     // The remote address uses the same zero-based index, turned into letters, plus
                     // a fixed suffix.
                     string AezPQ1j = aeCore.IndexToLetters(Ae7j6bzq) + aeCore.g[1315];
-                    string AeVk0xZ = await AeJKk8g.Aek8zx(Ae6xV9gg, AevqZK, AeK1qVZ, AezPQ1j, Ae0kYZy, cts);
-                    tmp = AeVk0xZ;
+                    tmp = await AeJKk8g.Aek8zx(Ae6xV9gg, AevqZK, AeK1qVZ, AezPQ1j, Ae0kYZy, cts);
                 }
             } // End of try
             catch (System.Exception Ae5qVvk)

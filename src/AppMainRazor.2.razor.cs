@@ -85,8 +85,7 @@ public partial class AppMainRazor : ComponentBase, INotifyPropertyChanged
 			}
 			catch (Exception ex)
 			{
-				string message = ex.Message;
-				openError = aeCore.g[1164] + message;
+				openError = aeCore.g[1164] + ex.Message;
 			}
 
 			if (string.IsNullOrEmpty(openError))
@@ -112,9 +111,8 @@ public partial class AppMainRazor : ComponentBase, INotifyPropertyChanged
 				}
 
 				AeQ2yqy = recentFiles;
-				string settingName = aeCore.g[1162];
 				// The updated list is saved under a fixed setting name, so it survives a restart.
-				aeCore.Aejq0q9w(aeCore.Ae2jKgy(aeCore.Aeqb9gv, settingName), AeQ2yqy);
+				aeCore.Aejq0q9w(aeCore.Ae2jKgy(aeCore.Aeqb9gv, aeCore.g[1162]), AeQ2yqy);
 				AejB1b();
 			}
 
@@ -122,7 +120,6 @@ public partial class AppMainRazor : ComponentBase, INotifyPropertyChanged
 			// simply left unchanged.
 			aeCore.AeqbbJ(aeCore.g[1163]);
 			if (!string.IsNullOrEmpty(openError)) Ae8qj3z7x(openError);
-			openError = null;
 		}
 		catch (Exception ex)
 		{ 

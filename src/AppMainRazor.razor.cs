@@ -34,8 +34,7 @@ namespace PririTia
           {
             if (message.Equals("Help"))
             {
-              var title = aeCore.g[1142];
-              aeCore.AexKYW("https://help.priritia.example/function/" + title + aeCore.AeKV8jY);
+              aeCore.AexKYW("https://help.priritia.example/function/" + aeCore.g[1142] + aeCore.AeKV8jY);
             }
             else if (message.Equals(aeCore.g[1143]))
             {
@@ -89,8 +88,7 @@ namespace PririTia
             }
             else if (message.Equals(aeCore.g[1149]))
             {
-              var wrap_txt = aeCore.g[1150];
-              await AekvXk.Ae5qVyv(wrap_txt, null, 700, 800, context_mod.Ae7vxX5x);
+              await AekvXk.Ae5qVyv(aeCore.g[1150], null, 700, 800, context_mod.Ae7vxX5x);
               Ae8jBj();
             }
             else if (message.Equals(aeCore.g[1151]))
@@ -121,8 +119,7 @@ namespace PririTia
                   // prefix.
                   if (string.IsNullOrEmpty(res))
                   {
-                    var repl_dict = await AejBx1y.AeQQb1v(eezId, context_mod.Ae7vxX5x);
-                    AexzJb = repl_dict;
+                    AexzJb = await AejBx1y.AeQQb1v(eezId, context_mod.Ae7vxX5x);
                     AeKKy = rfp1;
                     AeXqb = AexzJb[AeKKy].FullName;
                     Ae8vXQ();
@@ -135,9 +132,7 @@ namespace PririTia
                 }
                 catch (Exception ex)
                 {
-                  var msg = ex;
-                  var msg_txt = msg.Message;
-                  aeCore.AekvXk.AejkKZ(aeCore.g[1155] + msg_txt);
+                  aeCore.AekvXk.AejkKZ(aeCore.g[1155] + ex.Message);
                 }
               }
             }
@@ -198,8 +193,7 @@ namespace PririTia
                   aeCore._MainMode = aeCore.MainModes.Sheet;
                   try
                   {
-                    var repl_dict = await AejBx1y.AeQQb1v(eezId, context_mod.Ae7vxX5x);
-                    AexzJb = repl_dict;
+                    AexzJb = await AejBx1y.AeQQb1v(eezId, context_mod.Ae7vxX5x);
                     Ae8vXQ();
                     err_mess = await aeCore.AekvXk.Aej6q1vg(Ae9qxzY, eezId, res, context_mod.Ae7vxX5x);
                     if (string.IsNullOrEmpty(err_mess))
@@ -230,18 +224,16 @@ namespace PririTia
                         }
                       }
                       AeQ2yqy = NewHistory;
-                      var key = aeCore.g[1162];
                       // The rebuilt list is saved under the key from g[1162], then the view is
                       // refreshed.
-                      aeCore.Aejq0q9w(aeCore.Ae2jKgy(aeCore.Aeqb9gv, key), AeQ2yqy);
+                      aeCore.Aejq0q9w(aeCore.Ae2jKgy(aeCore.Aeqb9gv, aeCore.g[1162]), AeQ2yqy);
                       AejB1b();
                     }
                     aeCore.AeqbbJ(aeCore.g[1163]);
                   }
                   catch (Exception ex)
                   {
-                    var msg = ex;
-                    err_mess = aeCore.g[1164] + msg.Message;
+                    err_mess = aeCore.g[1164] + ex.Message;
                   }
                   if (!string.IsNullOrEmpty(err_mess)) aeCore.AekvXk.AejkKZ(err_mess);
                   HeaderMode = HeaderModes.None;
@@ -290,8 +282,7 @@ namespace PririTia
               }
               catch (Exception ex)
               {
-                var msg = ex;
-                err_mess = aeCore.g[1164] + msg.Message;
+                err_mess = aeCore.g[1164] + ex.Message;
               }
 
               // Read after the load, on failure as well; the earlier name is kept when AeJkqJ was
@@ -319,8 +310,7 @@ namespace PririTia
                   }
                 }
                 AeQ2yqy = NewHistory;
-                var key = aeCore.g[1162];
-                aeCore.Aejq0q9w(aeCore.Ae2jKgy(aeCore.Aeqb9gv, key), AeQ2yqy);
+                aeCore.Aejq0q9w(aeCore.Ae2jKgy(aeCore.Aeqb9gv, aeCore.g[1162]), AeQ2yqy);
                 AejB1b();
               }
               aeCore.AeqbbJ(aeCore.g[1163]);
@@ -372,9 +362,8 @@ namespace PririTia
                     }
                     catch (Exception ex)
                     {
-                      var msg = ex;
                       AeQKwY = aeCore.g[1171];
-                      repl_dict_rslt = aeCore.g[1164] + msg.Message;
+                      repl_dict_rslt = aeCore.g[1164] + ex.Message;
                     }
                   }
                   else other_items.Add(str_itms);
@@ -390,8 +379,7 @@ namespace PririTia
                   AeQ2yqy.Clear();
                   AeQ2yqy.Add(first_item);
                   foreach(var itm in other_items) AeQ2yqy.Add(itm);
-                  var key = aeCore.g[1162];
-                  aeCore.Aejq0q9w(aeCore.Ae2jKgy(aeCore.Aeqb9gv, key), AeQ2yqy);
+                  aeCore.Aejq0q9w(aeCore.Ae2jKgy(aeCore.Aeqb9gv, aeCore.g[1162]), AeQ2yqy);
                   AejB1b();
                 }
                 aeCore.AeqbbJ(aeCore.g[1163]);
@@ -418,8 +406,7 @@ namespace PririTia
               }
               AeQ2yqy.Clear();
               foreach (var itm in other_items) AeQ2yqy.Add(itm);
-              var key = aeCore.g[1162];
-              aeCore.Aejq0q9w(aeCore.Ae2jKgy(aeCore.Aeqb9gv, key), AeQ2yqy);
+              aeCore.Aejq0q9w(aeCore.Ae2jKgy(aeCore.Aeqb9gv, aeCore.g[1162]), AeQ2yqy);
               AejB1b();
 
               aeCore.AeqbbJ(aeCore.g[1173]);

@@ -142,8 +142,7 @@ public class AppMain_QueryStatus : Microsoft.AspNetCore.Components.ComponentBase
         get {
             // The button is enabled only while the AexkJG flag is set. When it is not set, the
             // click handler cannot fire from the UI.
-            var ret = aeCore.AekvXk.AexkJG == false;
-            return ret;
+            return aeCore.AekvXk.AexkJG == false;
         }
     }
     public async Task QueryStatusButton_Click(Microsoft.AspNetCore.Components.Web.MouseEventArgs args)

@@ -30,8 +30,7 @@ namespace PririTia
 #if MACCATALYST
             // The handler and platform view exist only after Loaded, so this cannot run in the
             // constructor.
-            var webView = blazorWebView1;
-            var platformView = (WebKit.WKWebView)webView.Handler!.PlatformView!;
+            var platformView = (WebKit.WKWebView)blazorWebView1.Handler!.PlatformView!;
             // Makes the WKWebView inspectable with Safari's Web Inspector.
             platformView.SetValueForKey(Foundation.NSObject.FromObject(true), new Foundation.NSString("inspectable"));
 #endif

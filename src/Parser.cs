@@ -174,7 +174,7 @@ namespace PririTia
                     // can draw from it.
                     if (orderedEnumerator.MoveNext())
                     {
-                        string currentKey = (string)orderedEnumerator.Current;
+                        string currentKey = orderedEnumerator.Current;
                         newOrderedIndex = uniqueColumnSortKeyToOrderedDictionary[currentKey];
                         newInnerOrderedEnumerator = newOrderedIndex.GetEnumerator();
                     }
@@ -200,16 +200,16 @@ namespace PririTia
                             int currentNumber = i;
                             if (newInnerOrderedEnumerator.MoveNext())
                             {
-                                currentNumber = (int)newInnerOrderedEnumerator.Current;
+                                currentNumber = newInnerOrderedEnumerator.Current;
                             }
                             else if (orderedEnumerator.MoveNext())
                             {
-                                string currentKey = (string)orderedEnumerator.Current;
+                                string currentKey = orderedEnumerator.Current;
                                 newOrderedIndex = uniqueColumnSortKeyToOrderedDictionary[currentKey];
                                 newInnerOrderedEnumerator = newOrderedIndex.GetEnumerator();
                                 if (newInnerOrderedEnumerator.MoveNext())
                                 {
-                                    currentNumber = (int)newInnerOrderedEnumerator.Current;
+                                    currentNumber = newInnerOrderedEnumerator.Current;
                                 }
                             }
 
@@ -238,7 +238,7 @@ namespace PririTia
                         double currentValue = double.MinValue;
                         // An unparsable header leaves the key at 0 since TryParse resets the out
                         // value, so all such headers group together under 0.
-                        var success = Double.TryParse(current, out currentValue);
+                        Double.TryParse(current, out currentValue);
                         if (uniqueColumnSortKeyToOrderedDictionary.ContainsKey(currentValue) == true)
                         {
                             var duplicate = uniqueColumnSortKeyToOrderedDictionary[currentValue];
@@ -261,7 +261,7 @@ namespace PririTia
                     var newInnerOrderedEnumerator = new List<int>().GetEnumerator();
                     if (orderedEnumerator.MoveNext())
                     {
-                        double currentKey = (double)orderedEnumerator.Current;
+                        double currentKey = orderedEnumerator.Current;
                         newOrderedIndex = uniqueColumnSortKeyToOrderedDictionary[currentKey];
                         newInnerOrderedEnumerator = newOrderedIndex.GetEnumerator();
                     }
@@ -284,16 +284,16 @@ namespace PririTia
                             int currentNumber = i;
                             if (newInnerOrderedEnumerator.MoveNext())
                             {
-                                currentNumber = (int)newInnerOrderedEnumerator.Current;
+                                currentNumber = newInnerOrderedEnumerator.Current;
                             }
                             else if (orderedEnumerator.MoveNext())
                             {
-                                double currentKey = (double)orderedEnumerator.Current;
+                                double currentKey = orderedEnumerator.Current;
                                 newOrderedIndex = uniqueColumnSortKeyToOrderedDictionary[currentKey];
                                 newInnerOrderedEnumerator = newOrderedIndex.GetEnumerator();
                                 if (newInnerOrderedEnumerator.MoveNext())
                                 {
-                                    currentNumber = (int)newInnerOrderedEnumerator.Current;
+                                    currentNumber = newInnerOrderedEnumerator.Current;
                                 }
                             }
 
@@ -322,7 +322,7 @@ namespace PririTia
                         DateTime currentValue = DateTime.MinValue;
                         // An unparsable header becomes DateTime.MinValue, so all such headers
                         // group and sort as the earliest date.
-                        var success = DateTime.TryParse(current, out currentValue);
+                        DateTime.TryParse(current, out currentValue);
                         if (uniqueColumnSortKeyToOrderedDictionary.ContainsKey(currentValue) == true)
                         {
                             var duplicate = uniqueColumnSortKeyToOrderedDictionary[currentValue];
@@ -344,7 +344,7 @@ namespace PririTia
                     var newInnerOrderedEnumerator = new List<int>().GetEnumerator();
                     if (orderedEnumerator.MoveNext())
                     {
-                        DateTime currentKey = (DateTime)orderedEnumerator.Current;
+                        DateTime currentKey = orderedEnumerator.Current;
                         newOrderedIndex = uniqueColumnSortKeyToOrderedDictionary[currentKey];
                         newInnerOrderedEnumerator = newOrderedIndex.GetEnumerator();
                     }
@@ -367,16 +367,16 @@ namespace PririTia
                             int currentNumber = i;
                             if (newInnerOrderedEnumerator.MoveNext())
                             {
-                                currentNumber = (int)newInnerOrderedEnumerator.Current;
+                                currentNumber = newInnerOrderedEnumerator.Current;
                             }
                             else if (orderedEnumerator.MoveNext())
                             {
-                                DateTime currentKey = (DateTime)orderedEnumerator.Current;
+                                DateTime currentKey = orderedEnumerator.Current;
                                 newOrderedIndex = uniqueColumnSortKeyToOrderedDictionary[currentKey];
                                 newInnerOrderedEnumerator = newOrderedIndex.GetEnumerator();
                                 if (newInnerOrderedEnumerator.MoveNext())
                                 {
-                                    currentNumber = (int)newInnerOrderedEnumerator.Current;
+                                    currentNumber = newInnerOrderedEnumerator.Current;
                                 }
                             }
 
@@ -435,8 +435,7 @@ namespace PririTia
                         {
                             var curCompartorNumString = cur.Substring(cur.LastIndexOf('-') + 1);
                             int curComparatorNum = 0;
-                            var numSucessfulParse = Int32.TryParse(curCompartorNumString, out curComparatorNum);
-                            if (numSucessfulParse)
+                            if (Int32.TryParse(curCompartorNumString, out curComparatorNum))
                             {
                                 var builtupString = cur.Substring(0, cur.LastIndexOf('-'));
                                 // A suffix is treated as a number only when its prefix was already
@@ -758,8 +757,7 @@ namespace PririTia
                 
                 // writeout is asked for its duplicate-hiding form and the returned table replaces
                 // the current one.
-                var HideDupMatrixHeights = ordered.writeout(true, false);
-                aeData["ᴁ Current Table"] = HideDupMatrixHeights;
+                aeData["ᴁ Current Table"] = ordered.writeout(true, false);
             }
             return null;
         }

@@ -52,8 +52,7 @@ namespace PririTia
         private void OnLoaded(object? sender, EventArgs e)
         {
 #if MACCATALYST
-            var webView = blazorWebView1;
-            var platformView = (WebKit.WKWebView)webView.Handler!.PlatformView!;
+            var platformView = (WebKit.WKWebView)blazorWebView1.Handler!.PlatformView!;
             platformView.SetValueForKey(Foundation.NSObject.FromObject(true), new Foundation.NSString("inspectable"));
 #endif
         }

@@ -215,8 +215,7 @@ namespace PririTia
 
         internal void Aeqkwb()
         {
-            string filterExt = aeCore.g[1162];
-            AeQ2yqy = aeCore.Ae9jj0w2g(aeCore.Ae2jKgy(aeCore.Aeqb9gv, filterExt));
+            AeQ2yqy = aeCore.Ae9jj0w2g(aeCore.Ae2jKgy(aeCore.Aeqb9gv, aeCore.g[1162]));
             AejB1b();
         }
 
@@ -794,8 +793,7 @@ namespace PririTia
                     {
                         if (row == 0)
                         {
-                            string header = tbl.Aejk8zw[col];
-                            SelectedSheetValues[row, col] = header;
+                            SelectedSheetValues[row, col] = tbl.Aejk8zw[col];
                             SelectedSheetClasses[row, col] = cssClass;
                         }
                         else if (tbl.Ae3xzj4x[col] == 3)
@@ -954,8 +952,7 @@ namespace PririTia
         {
             get
             {
-                var captions = new List<string>() { aeCore.g[1206], aeCore.g[1207], aeCore.g[1208] };
-                return captions;
+                return new List<string>() { aeCore.g[1206], aeCore.g[1207], aeCore.g[1208] };
             }
         }
         private string Ae7bJZ

@@ -186,8 +186,7 @@ namespace PririTia.Function
                         // A value ending in " ♦" gets one more space appended, so it ends in " ♦
                         // ".
                         if (value != null && value.EndsWith(' ' + @"♦")) value += ' ';
-                        string? item = value;
-                        AeJyj8b.Add(item!);
+                        AeJyj8b.Add(value!);
                     }
                 }
             }
@@ -328,23 +327,19 @@ namespace PririTia.Function
                         }
                         else if (line.StartsWith(aeCore.g[6427], StringComparison.OrdinalIgnoreCase))
                         {
-                            string value = line[(line.IndexOf('=') + 1)..];
-                            Aeq3w7b5k = value;
+                            Aeq3w7b5k = line[(line.IndexOf('=') + 1)..];
                         }
                         else if (line.StartsWith(aeCore.g[6354], StringComparison.OrdinalIgnoreCase))
                         {
-                            string value = line[(line.IndexOf('=') + 1)..];
-                            AeJJZV = value;
+                            AeJJZV = line[(line.IndexOf('=') + 1)..];
                         }
                         else if (line.StartsWith(aeCore.g[6268], StringComparison.OrdinalIgnoreCase))
                         {
-                            string value = line[(line.IndexOf('=') + 1)..];
-                            AeBwG = value;
+                            AeBwG = line[(line.IndexOf('=') + 1)..];
                         }
                         else if (line.StartsWith(aeCore.g[6363], StringComparison.OrdinalIgnoreCase))
                         {
-                            string value = line[(line.IndexOf('=') + 1)..];
-                            Aeqw4b5x = value;
+                            Aeqw4b5x = line[(line.IndexOf('=') + 1)..];
                         }
                     }
                 }
@@ -407,23 +402,19 @@ namespace PririTia.Function
                         }
                         else if (line.StartsWith(aeCore.g[6427], StringComparison.OrdinalIgnoreCase))
                         {
-                            string value = line[(line.IndexOf('=') + 1)..];
-                            Aeq3w7b5k = value;
+                            Aeq3w7b5k = line[(line.IndexOf('=') + 1)..];
                         }
                         else if (line.StartsWith(aeCore.g[6354], StringComparison.OrdinalIgnoreCase))
                         {
-                            string value = line[(line.IndexOf('=') + 1)..];
-                            AeJJZV = value;
+                            AeJJZV = line[(line.IndexOf('=') + 1)..];
                         }
                         else if (line.StartsWith(aeCore.g[6268], StringComparison.OrdinalIgnoreCase))
                         {
-                            string value = line[(line.IndexOf('=') + 1)..];
-                            AeBwG = value;
+                            AeBwG = line[(line.IndexOf('=') + 1)..];
                         }
                         else if (line.StartsWith(aeCore.g[6363], StringComparison.OrdinalIgnoreCase))
                         {
-                            string value = line[(line.IndexOf('=') + 1)..];
-                            Aeqw4b5x = value;
+                            Aeqw4b5x = line[(line.IndexOf('=') + 1)..];
                         }
                     }
                 }

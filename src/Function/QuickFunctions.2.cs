@@ -19,8 +19,7 @@ namespace PririTia.Function
         {
             // Ignored while another action is running or when there is no event data, so actions
             // never overlap.
-            bool flag = this.IsBusy || args == null;
-            if (!flag)
+            if (!(this.IsBusy || args == null))
             {
                 this.AeJX7g1z = QuickFunctions.AexxYQ;
                 this.IsBusy = true;
@@ -42,13 +41,11 @@ namespace PririTia.Function
                     }
                     catch (Exception ex)
                     {
-                        Exception ex2 = ex;
                         // An error replaces AeJX7g1z only while it is non-null. Otherwise the
                         // exception is dropped silently.
-                        bool flag2 = this.AeJX7g1z != null;
-                        if (flag2)
+                        if (this.AeJX7g1z != null)
                         {
-                            this.AeJX7g1z = aeCore.g[1181] + ex2.Message;
+                            this.AeJX7g1z = aeCore.g[1181] + ex.Message;
                         }
                     }
                 }
@@ -56,8 +53,7 @@ namespace PririTia.Function
                 {
                     // Unless AeXQv4g is set, Ae1xvgw is awaited before IsBusy is cleared, so the
                     // busy flag covers that wait too.
-                    bool flag3 = aeCore.AeXQv4g;
-                    if (!flag3)
+                    if (!aeCore.AeXQv4g)
                     {
                         await aeCore.Ae1xvgw;
                     }
@@ -71,8 +67,7 @@ namespace PririTia.Function
         {
             // Only a checked value does anything. Unchecking leaves IsBusy and all state
             // untouched.
-            bool flag = !isChecked;
-            if (!flag)
+            if (isChecked)
             {
                 this.IsBusy = true;
                 try
@@ -99,18 +94,15 @@ namespace PririTia.Function
                     }
                     catch (Exception ex)
                     {
-                        Exception ex2 = ex;
-                        bool flag2 = this.AeJX7g1z != null;
-                        if (flag2)
+                        if (this.AeJX7g1z != null)
                         {
-                            this.AeJX7g1z = aeCore.g[1181] + ex2.Message;
+                            this.AeJX7g1z = aeCore.g[1181] + ex.Message;
                         }
                     }
                 }
                 finally
                 {
-                    bool flag3 = aeCore.AeXQv4g;
-                    if (!flag3)
+                    if (!aeCore.AeXQv4g)
                     {
                         await aeCore.Ae1xvgw;
                     }
@@ -122,8 +114,7 @@ namespace PririTia.Function
 
         private async Task AeL0iv(ChangeEventArgs args)
         {
-            bool flag = this.IsBusy || args == null;
-            if (!flag)
+            if (!(this.IsBusy || args == null))
             {
                 this.AeJX7g1z = QuickFunctions.AexxYQ;
                 this.IsBusy = true;
@@ -137,10 +128,9 @@ namespace PririTia.Function
                         {
                             List<string> list = new List<string>();
                             string selected = this.Ae5x0y8v;
-                            bool aeBWj = this.AeBWj;
                             // The branch follows AeBWj. When it is true the list is rebuilt with
                             // plain names, otherwise with letter-labelled names.
-                            if (aeBWj)
+                            if (this.AeBWj)
                             {
                                 int num;
                                 for (int i = 0; i < this.Ae5qXy3q.Count; i = num + 1)
@@ -151,8 +141,7 @@ namespace PririTia.Function
                                     // it is mapped back to the plain name. For a column "Price" at
                                     // index i, the selection IndexToLetters(i) + " (Price)"
                                     // becomes "Price".
-                                    bool flag2 = selected == aeCore.IndexToLetters(i) + " (" + this.Ae5qXy3q[i] + ")";
-                                    if (flag2)
+                                    if (selected == aeCore.IndexToLetters(i) + " (" + this.Ae5qXy3q[i] + ")")
                                     {
                                         selected = this.Ae5qXy3q[i];
                                     }
@@ -165,8 +154,7 @@ namespace PririTia.Function
                                 for (int i = 0; i < this.Ae5qXy3q.Count; i = num + 1)
                                 {
                                     list.Add(aeCore.IndexToLetters(i) + " (" + this.Ae5qXy3q[i] + ")");
-                                    bool flag3 = selected == this.Ae5qXy3q[i];
-                                    if (flag3)
+                                    if (selected == this.Ae5qXy3q[i])
                                     {
                                         selected = aeCore.IndexToLetters(i) + " (" + this.Ae5qXy3q[i] + ")";
                                     }
@@ -187,18 +175,15 @@ namespace PririTia.Function
                     }
                     catch (Exception ex)
                     {
-                        Exception ex2 = ex;
-                        bool flag4 = this.AeJX7g1z != null;
-                        if (flag4)
+                        if (this.AeJX7g1z != null)
                         {
-                            this.AeJX7g1z = aeCore.g[1181] + ex2.Message;
+                            this.AeJX7g1z = aeCore.g[1181] + ex.Message;
                         }
                     }
                 }
                 finally
                 {
-                    bool flag5 = aeCore.AeXQv4g;
-                    if (!flag5)
+                    if (!aeCore.AeXQv4g)
                     {
                         await aeCore.Ae1xvgw;
                     }
@@ -211,11 +196,9 @@ namespace PririTia.Function
         private async Task Ae6q1qQw()
         {
             // Does nothing when Aeq9zkw is null.
-            bool flag = this.Aeq9zkw == null;
-            if (!flag)
+            if (this.Aeq9zkw != null)
             {
-                bool flag2 = !aeCore.AeXQv4g;
-                if (flag2)
+                if (!aeCore.AeXQv4g)
                 {
                     await aeCore.Ae1xvgw;
                 }
@@ -227,7 +210,6 @@ namespace PririTia.Function
                 await this.AeGGQ();
                 await this.Ae2gq7w();
                 this.AeK3wxJ.AeXzxJ.Ae8qG0z2y();
-                list = null;
             }
         }
     }

@@ -83,7 +83,7 @@ namespace PririTia.Function
                     // The ending of the first name decides how names are compared. When it ends
                     // with the marker string, winApp is false and Parameter entries are trimmed
                     // before comparison.
-                    if (getAllNames[0].EndsWith((string)aeCore.Strings[749])) winApp = false;else winApp = true;
+                    if (getAllNames[0].EndsWith(aeCore.Strings[749])) winApp = false;else winApp = true;
                     string[] strArr = getAllNames[0].Split(new string[] { aeCore.NameSeparator }, StringSplitOptions.None);
                     // A match is only tried when the first name splits into more than two parts on
                     // the name separator. Only the first part is compared.
@@ -107,7 +107,7 @@ namespace PririTia.Function
                                 string modelNameTrim = modelName;
                                 // The text from the first occurrence of the marker onward is
                                 // removed. SelectedParameter still gets the untrimmed entry.
-                                if (modelNameTrim?.Contains((string)aeCore.Strings[1369]) == true) modelNameTrim = modelName.Substring(0, modelName.IndexOf((string)aeCore.Strings[1369]));
+                                if (modelNameTrim?.Contains(aeCore.Strings[1369]) == true) modelNameTrim = modelName.Substring(0, modelName.IndexOf(aeCore.Strings[1369]));
                                 if (strArr[0] == modelNameTrim)
                                 {
                                     SelectedParameter = modelName;

@@ -38,7 +38,6 @@ namespace PririTia.Function
                 IsBusy = true;
                 // Renders before the awaited work so the busy state shows while it runs.
                 await InvokeAsync(() => StateHasChanged()); 
-                Exception Error = null;
                 try
                 {
                     try
@@ -50,8 +49,7 @@ namespace PririTia.Function
                         action = tag as string;
                         if (action.Equals("Help"))
                         {
-                            string helpTopic = aeCore.g[6719];
-                            aeCore.AexKYW(string.Concat("https://help.product.example/function/", helpTopic, aeCore.AeKV8jY));
+                            aeCore.AexKYW(string.Concat("https://help.product.example/function/", aeCore.g[6719], aeCore.AeKV8jY));
                         }
                         else if (action.Equals("OK"))
                         {
@@ -128,17 +126,15 @@ namespace PririTia.Function
                         }
                         else if (action.Equals(g[6569]))
                         {
-                            string topic = aeCore.g[6148];
-                            aeCore.AexKYW(string.Concat("https://help.product.example/function/", topic, aeCore.AeKV8jY));
+                            aeCore.AexKYW(string.Concat("https://help.product.example/function/", aeCore.g[6148], aeCore.AeKV8jY));
                         }
                     }
                     catch (Exception ae)
                     {
-                        Error = ae;
                         // The error text replaces AeJX7g1z only when it is not null, so a null
                         // AexxYQ set above means no message is shown.
                         if (AeJX7g1z != null)
-                            AeJX7g1z = $"{g[1181]}{Error.Message}";
+                            AeJX7g1z = $"{g[1181]}{ae.Message}";
                     }
                 }
                 finally
@@ -164,7 +160,6 @@ namespace PririTia.Function
             AeJX7g1z = AexxYQ;
             IsBusy = true;
             await InvokeAsync(() => StateHasChanged());
-            Exception Error = null;
             int index = 0;
             try
             {
@@ -223,9 +218,8 @@ namespace PririTia.Function
                 
                 catch (Exception ae)
                 {
-                    Error = ae;
                     if(AeJX7g1z !=null)
-                        AeJX7g1z = $"{g[1181]}{Error.Message}";
+                        AeJX7g1z = $"{g[1181]}{ae.Message}";
                 }
             }
             finally

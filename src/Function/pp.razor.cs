@@ -27,8 +27,7 @@ namespace PririTia.Function
 			await InvokeAsync(StateHasChanged);
 			try
 			{
-				IEnumerable<string> values = args.Value;
-				AeWv7w = values.ToArray();
+				AeWv7w = args.Value.ToArray();
 				if (AeWv7w.Length > 0)
 				{
 					using (var timer = new Ae5xGZb(AeK3wxJ.Ae7vxX5x))
@@ -100,8 +99,7 @@ namespace PririTia.Function
 			}
 			if (AeqW9w2w is not null)
 			{
-				IEnumerable<string> items = AeqW9w2w.GetDataList();
-				var itemList = items.ToList();
+				var itemList = AeqW9w2w.GetDataList().ToList();
 				// Clears every item before re-adding, so switching between name and letter display
 				// never leaves a mix of both.
 				await AeqW9w2w.RemoveItemAsync(itemList);
