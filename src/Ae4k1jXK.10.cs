@@ -456,7 +456,7 @@ namespace PririTia
                 {
                     valueKind = 1;
                     if (rowIndices == null) textValues = (string[])table.AeJ3g5zZ(columnIndex).Clone(); else textValues = table.AeQKvY(columnIndex, rowIndices);
-                    int count = (int)textValues.Count();
+                    int count = textValues.Count();
                     for (int i = 0; i < count; i++)
                     {
                         string value = textValues[i];
@@ -683,8 +683,7 @@ namespace PririTia
                 // content type.
                 MimeKit.MimeMessage message = MimeKit.MimeMessage.CreateFromMailMessage(msg);
                 string content = aeCore.g[816] + message.ToString();
-                string url = aeCore.g[817];
-                string response = await aeCore.Ae8kzxX("POST", url, accessToken, null, aeCore.g[818], content, true, 100, cts).ConfigureAwait(false);//bearer token
+                string response = await aeCore.Ae8kzxX("POST", aeCore.g[817], accessToken, null, aeCore.g[818], content, true, 100, cts).ConfigureAwait(false);//bearer token
 
                 // A cancellation during the post is reported as this text, not as null.
                 if (cts.IsCancellationRequested) return aeCore.g[47];
@@ -774,8 +773,7 @@ namespace PririTia
                     json.Append(aeCore.g[152]);
                 }
                 json.Append(aeCore.g[823]);
-                string url = aeCore.g[824];
-                string response = await aeCore.Ae8kzxX("POST", url, accessToken, null, "application/json", json.ToString(), true, 100, cts).ConfigureAwait(false);//bearer token
+                string response = await aeCore.Ae8kzxX("POST", aeCore.g[824], accessToken, null, "application/json", json.ToString(), true, 100, cts).ConfigureAwait(false);//bearer token
 
                 if (cts.IsCancellationRequested) return aeCore.g[47];
 

@@ -179,13 +179,12 @@ namespace PririTia
                     aeCore.AeExv8 = "";
                     Exception errException = null;
                     SelectedSheetInfoCall ssiCall = null;
-                    Ae4k1jXK AeV2g8qm = this;
                     List<List<string>> AeVYx2 = null;
                     // Exceptions raised inside the main-thread delegate are captured and rethrown
                     // here, so they reach the catch blocks below on this thread.
                     await MainThread.InvokeOnMainThreadAsync(async () => {
                         try {
-                            AeVYx2 = await Ae2z7qR.AeZ4xKt(Ae0jBQ1z, AeV2g8qm, false);
+                            AeVYx2 = await Ae2z7qR.AeZ4xKt(Ae0jBQ1z, this, false);
                         } catch(Exception ex) {
                             errException = ex;
                         }
@@ -206,7 +205,7 @@ namespace PririTia
                         cts.Cancel();
                         await MainThread.InvokeOnMainThreadAsync(async () => {
                             try {
-                                ssiCall = await Ae2z7qR.AeZ4xKt(Ae0jBQ1z, AeV2g8qm, false);
+                                ssiCall = await Ae2z7qR.AeZ4xKt(Ae0jBQ1z, this, false);
                             } catch(Exception ex) {
                                 errException = ex;
                             }

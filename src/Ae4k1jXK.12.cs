@@ -261,8 +261,6 @@ namespace PririTia
                   await aeCore.Ae1xvgw; 
 
                 await AeJkqJ.AeQW2yv(true);
-
-                commandLists = null;
               } 
 
               await AeJkqJ.Ae5qWq4w(cts); 
@@ -275,13 +273,6 @@ namespace PririTia
               dialogResults = null;
             }
           }
-
-          selectCommands = null;
-          scriptCommands = null;
-          outputCommands = null;
-          sheetName = null;
-          cellAddress = null;
-          targetRange = null;
         }
       }
       catch (Exception ex)
@@ -366,10 +357,7 @@ public async Task<string> Ae3BjQ0oxs(bool Aev2j7jq, string Aej2jYQ, Cancellation
                                         if ((cells[0] != null) && (cells[0].StartsWith('!')))
                                             result = cells[0];
                                     }
-                                    cells = null;
                                 }
-                                table = null;
-
                             }
                             else if (response is object[]) 
                             {
@@ -385,9 +373,7 @@ public async Task<string> Ae3BjQ0oxs(bool Aev2j7jq, string Aej2jYQ, Cancellation
                                         if ((cells[0] != null) && (cells[0].StartsWith('!')))
                                             result = cells[0];
                                     }
-                                    cells = null;
                                 }
-                                table = null;
                             }
                             else if (response is string)
                             {
@@ -408,20 +394,13 @@ public async Task<string> Ae3BjQ0oxs(bool Aev2j7jq, string Aej2jYQ, Cancellation
                             {
                                 result = null;
                             }
-                            response = null;
-
-                            connector = null;
                         }
 
                         catch (Exception ex)
                         {
                             // An exception thrown by the connector is returned as an error message.
-                            string msg = ex.Message;
-                            result = aeCore.g[449] + msg;
+                            result = aeCore.g[449] + ex.Message;
                         }
-
-                        connectorType = null;
-                        query = null;
                     }
                     connectorName = null;
                     connectorKey = null;

@@ -194,7 +194,6 @@ namespace PririTia
             // Process prompts.
             string sheetName = null;
             string lastFunction = string.Empty;
-            string statusText = string.Empty;
             // An empty or null prompt skips all processing and returns the still-null request.
             if (!string.IsNullOrEmpty(prompt))
             {
@@ -255,14 +254,11 @@ namespace PririTia
                         if (selected.Count == 1 && selected[0].StartsWith(aeCore.g[56])) request = selected[0];
                         else
                         {
-                            int count = selected.Count;
-                            aeCore.AeqbbJ(aeCore.g[234] + count.ToString());
+                            aeCore.AeqbbJ(aeCore.g[234] + selected.Count.ToString());
                             foreach (string name in selected)
                             {
-                                // Empty names in the selection are skipped without touching the
-                                // status text.
+                                // Empty names in the selection are skipped.
                                 if (string.IsNullOrEmpty(name)) continue;
-                                statusText = aeCore.g[235] + name;
                                 this.Clear();
                                 aeCore.AekvXk.AejkKZ(aeCore.g[236] + name);
                                 // Cancellation is checked before each sheet. The reply names the
@@ -303,11 +299,9 @@ namespace PririTia
                         if (selected.Count == 1 && selected[0].StartsWith(aeCore.g[56])) request = selected[0];
                         else
                         {
-                            int count = selected.Count;
-                            aeCore.AeqbbJ(aeCore.g[240] + count.ToString());
+                            aeCore.AeqbbJ(aeCore.g[240] + selected.Count.ToString());
                             foreach (string name in selected)
                             {
-                                statusText = aeCore.g[241] + name;
                                 sheetName = name;
                                 this.Clear();
                                 var query = this.AeJkqJ.Aeqw1xy(name);
@@ -356,7 +350,6 @@ namespace PririTia
                         var query = this.AeJkqJ.Aeqw1xy(activeSelection);
                         if (query.Function.Count > 0)
                         {
-                            statusText = aeCore.g[241] + activeSelection;
                             sheetName = activeSelection;
                             aeCore.AekvXk.AejkKZ(aeCore.g[242] + activeSelection);
                             request = await this.AeQ8wX3b(query, cts);
@@ -400,7 +393,6 @@ namespace PririTia
                             // text after the g[243] prefix is passed on as the code.
                             if (last != null && last.Length > 5)
                             {
-                                statusText = aeCore.g[241] + sheetName;
                                 string code = last.Substring(aeCore.g[243].Length);
                                 AekvVV result = await this.AeVK1k(code, query, sheetName, cts);
                                 request = result.Aevqy9z;
@@ -444,7 +436,6 @@ namespace PririTia
                     if (this.Aexyz7x == Ae2xXw9k.Interactive)
                     {
                         this.Ae1xWvY = aeCore.g[247];
-                        statusText = aeCore.g[248] + activeSelection;
                         request = await this.Ae0bxJ(prompt, cts);
                         await this.Ae7qkx(cts);
                         this.Ae1xWvY = null;
@@ -458,7 +449,6 @@ namespace PririTia
                         if (prompt.Contains('.'))
                         {
                             await this.AeJkqJ.Ae9yjB(cts);
-                            statusText = aeCore.g[241] + activeSelection;
                             request = await this.Ae7qxXg(prompt, activeSelection, cts);
                             await this.Ae7qkx(cts);
                         }
@@ -505,7 +495,6 @@ namespace PririTia
                             this.Ae7q8wgj = macroName;
                         }
 
-                        statusText = aeCore.g[235] + this.Ae7q8wgj;
                         request = await this.Aeqxx8w(prompt, cts);
                         this.Ae1xWvY = null;
                         await this.Ae7qkx(cts);
@@ -521,9 +510,6 @@ namespace PririTia
                     if (string.IsNullOrEmpty(lastFunction)) aeCore.AeqbbJ(aeCore.g[254] + prompt + @"/" + request);
                     else aeCore.AeqbbJ(aeCore.g[254] + prompt + @"/" + lastFunction + @"/" + request);
                 }
-                sheetName = null;
-                statusText = null;
-                lastFunction = null;
             }
             return request;
         }

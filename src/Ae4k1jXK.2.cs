@@ -222,7 +222,7 @@ namespace PririTia {
             // Text that starts with the marker character 'ᴁ' is passed on with no main commands,
             // and the result returns without any commands being run.
             if (AeXYqj.StartsWith("ᴁ", System.StringComparison.Ordinal)) {
-                AeJgKg = await Aex3j5b(AeXYqj, null, cts);
+                await Aex3j5b(AeXYqj, null, cts);
                 return Aev6jBy;
             }
             AeJgKg = await Aex3j5b(AeXYqj, AejGkQ.Function, cts);
@@ -274,8 +274,7 @@ namespace PririTia {
                     Ae1xWvY = aeCore.g[246];
                     err = await AeqZJ0w(Aev6jBy.Ae6jK6zj, false, cts);
                 } catch (System.Exception ex) {
-                    string m = ex.Message;
-                    err = aeCore.g[449] + m;
+                    err = aeCore.g[449] + ex.Message;
                 }
                 Aev6jBy.Aevqy9z = err;
             }
@@ -305,8 +304,7 @@ namespace PririTia {
             Aej6k3qV.Function = AeJgKg;
             if (aeCore.AekvXk.Ae0k8wJw == aeCore.Aej6w4xq) {
                 Ae8qG0z2y();
-                string AeQrj6 = aeCore.g[450];
-                await Ae5qVyv( AeQrj6, null, 700d, 800d, cts);
+                await Ae5qVyv( aeCore.g[450], null, 700d, 800d, cts);
                 // On cancellation the method returns AejGkQ, which is the same object it was about
                 // to return anyway.
                 if (cts.IsCancellationRequested) return AejGkQ;
@@ -498,16 +496,9 @@ namespace PririTia {
                 if (AeKVbg.Equals(aeCore.g[462], System.StringComparison.OrdinalIgnoreCase)) err = await Ae2jW3b9x(AeVZBk, cts); else if (AeKVbg.Equals(aeCore.g[463], System.StringComparison.OrdinalIgnoreCase)) err = await AeJjWJ(AeVZBk, cts); else if (AeKVbg.Equals(aeCore.g[464], System.StringComparison.OrdinalIgnoreCase)) err = await Ae3jbY6k(AeVZBk,  cts); else if (AeKVbg.Equals(aeCore.g[465], System.StringComparison.OrdinalIgnoreCase)) err = null; else if (AeKVbg.Equals(aeCore.g[466], System.StringComparison.OrdinalIgnoreCase)) err = await AeJB7yV(AeVZBk, cts); else if (AeKVbg.Equals(aeCore.g[467], System.StringComparison.OrdinalIgnoreCase)) err = AexG1yy(AeVZBk); else if (AeKVbg.Equals(aeCore.g[468], System.StringComparison.OrdinalIgnoreCase)) err = AeXqZz(AeVZBk); else if (AeKVbg.Equals(aeCore.g[469], System.StringComparison.OrdinalIgnoreCase)) err = Aexgyw(AeVZBk); else if (AeKVbg.Equals(aeCore.g[470], System.StringComparison.OrdinalIgnoreCase)) err = Aekb7qg(AeVZBk); else if (AeKVbg.Equals(aeCore.g[471], System.StringComparison.OrdinalIgnoreCase)) err = Ae7kWG3w(AeVZBk); else if (AeKVbg.Equals(aeCore.g[472], System.StringComparison.OrdinalIgnoreCase)) err = await Aej2w6b7k(AeVZBk, cts); else if (AeKVbg.Equals(aeCore.g[473], System.StringComparison.OrdinalIgnoreCase)) err = await Ae1xQZq(AeVZBk, cts); else if (AeKVbg.Equals(aeCore.g[474], System.StringComparison.OrdinalIgnoreCase)) err = AeKgZ2z(AeVZBk); else if (AeKVbg.Equals(aeCore.g[475], System.StringComparison.OrdinalIgnoreCase)) err = await Aeqx1zV(AeVZBk, cts); else if (AeKVbg.Equals(aeCore.g[476], System.StringComparison.OrdinalIgnoreCase)) err = await Ae7qY9wX(AeVZBk, cts); else if (AeKVbg.Equals(aeCore.g[477], System.StringComparison.OrdinalIgnoreCase)) err = await AeQBq3x(AeVZBk, cts); else if (AeKVbg.Equals(aeCore.g[478], System.StringComparison.OrdinalIgnoreCase)) err = AexgyG(AeVZBk); else if (AeKVbg.Equals(aeCore.g[479], System.StringComparison.OrdinalIgnoreCase)) err = await AeQ4qVQ(AeVZBk, cts); else if (AeKVbg.Equals(aeCore.g[480], System.StringComparison.OrdinalIgnoreCase)) err = await AeQbqk(AeVZBk, cts); else if (AeKVbg.Equals(aeCore.g[481], System.StringComparison.OrdinalIgnoreCase)) err = await Aeq4kkq(AeVZBk, cts); else if (AeKVbg.Equals(aeCore.g[482], System.StringComparison.OrdinalIgnoreCase)) err = Ae5kBJQ(AeVZBk); else if (AeKVbg.Equals(aeCore.g[483], System.StringComparison.OrdinalIgnoreCase)) err = Ae3x5bG9q(AeVZBk); else if (AeKVbg.Equals(aeCore.g[484], System.StringComparison.OrdinalIgnoreCase)) err = AexX2yY(AeVZBk); else if (AeKVbg.Equals(aeCore.g[485], System.StringComparison.OrdinalIgnoreCase)) err = Ae7k4b6jX(AeVZBk); else if (AeKVbg.Equals(aeCore.g[486], System.StringComparison.OrdinalIgnoreCase)) err = AeXX6y1w(AeVZBk); else if (AeKVbg.Equals(aeCore.g[487], System.StringComparison.OrdinalIgnoreCase)) err = Ae1xG1wZ(AeVZBk); else if (AeKVbg.Equals(aeCore.g[488], System.StringComparison.OrdinalIgnoreCase)) err = await AejWB1v(AeVZBk, cts); else if (AeKVbg.Equals(aeCore.g[489], System.StringComparison.OrdinalIgnoreCase)) err = await Ae1jqzy(AeVZBk,  cts); else if (AeKVbg.Equals(aeCore.g[490], System.StringComparison.OrdinalIgnoreCase)) err = await AeGz4x(AeVZBk, cts); else err = aeCore.g[491];
                 if (cts.IsCancellationRequested && string.IsNullOrEmpty(err)) err = aeCore.g[47];
             } else err = aeCore.g[492];
-            // The local values worked out on the error path are never used. Only success logs the
-            // current table's Ae2xw3gb and column count, which needs "ᴁ Current Table" to exist.
-            if (!string.IsNullOrEmpty(err)) {
-                string AeKQZ1b = AeqWG3x;
-                int AeV9vq2g = 1;
-                if (Aev2j7jq) {
-                    AeV9vq2g = Ae8bb5y + 1;
-                    AeKQZ1b = Ae7q8wgj;
-                }
-            } else {
+            // Only success logs the current table's Ae2xw3gb and column count, which needs
+            // "ᴁ Current Table" to exist.
+            if (string.IsNullOrEmpty(err)) {
                 aeTable Ae2kvV8b = Ae7xW7w0w["ᴁ Current Table"];
                 aeCore.AekvXk.AejkKZ(aeCore.g[493] + Ae2kvV8b.Ae2xw3gb.ToString() + "/" + Ae2kvV8b.Aejk8zw.Count.ToString());
             }
@@ -540,9 +531,7 @@ namespace PririTia {
         private async System.Threading.Tasks.Task<string> Ae0g9xW(bool Aev2j7jq, string Aej2jYQ, System.Threading.CancellationTokenSource cts) {
             if (cts.IsCancellationRequested) return null;
             aeCore.AekvXk.Aequ4jz(aeCore.g[456] + Aej2jYQ);
-            string Ae2kY4 = Aej2jYQ;
-            Ae2kY4 = aeCore.Aeqt2b3(Ae2kY4);
-            string Ae2w4 = Ae2kY4;
+            string Ae2kY4 = aeCore.Aeqt2b3(Aej2jYQ);
             string Ae3w4 = aeCore.Aes3(Ae2kY4);
             string err = null;
             string AeKVbg = Ae3w4;
@@ -552,7 +541,7 @@ namespace PririTia {
             if (!string.IsNullOrEmpty(AekvXk.Aej8kQB)) {
                 err = AekvXk.Aej8kQB;
             } else if (AeKVbg.Equals(aeCore.g[97], System.StringComparison.OrdinalIgnoreCase)) {
-                err = await AeGV9xZ(Ae2w4, cts);
+                err = await AeGV9xZ(Ae2kY4, cts);
                 if (cts.IsCancellationRequested && string.IsNullOrEmpty(err)) err = aeCore.g[47];
             } else if (AeKVbg.Equals(aeCore.g[80], System.StringComparison.OrdinalIgnoreCase)) {
                 err = AeVZ7y(Ae3w4, false);
@@ -795,14 +784,7 @@ namespace PririTia {
                 // unconverted command text.
                 err = aeCore.g[452] + Aej2jYQ;
             }
-            if (!string.IsNullOrEmpty(err)) {
-                string AeKQZ1b = AeqWG3x;
-                int AeV9vq2g = 1;
-                if (Aev2j7jq) {
-                    AeV9vq2g = Ae8bb5y + 1;
-                    AeKQZ1b = Ae7q8wgj;
-                }
-            } else {
+            if (string.IsNullOrEmpty(err)) {
                 aeTable Ae2kvV8b = Ae7xW7w0w["ᴁ Current Table"];
                 aeCore.AekvXk.Aejkg8(aeCore.g[493] + Ae2kvV8b.Ae2xw3gb.ToString() + "/" + Ae2kvV8b.Aejk8zw.Count.ToString());
             }

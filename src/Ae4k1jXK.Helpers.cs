@@ -70,9 +70,7 @@ namespace PririTia
                         result = await connector.AeQQGW(connectorCommand, inputs, cts);
                         if (result is List<string>)
                             return (List<string>)result;
-                        connector = null;
                     }
-                    connectorType = null;
                 }
                 return null;
             }
@@ -131,9 +129,8 @@ namespace PririTia
                         if (!aeCore.Ae8kVk8q[url].Ae7vxX5x.IsCancellationRequested) aeCore.Ae8kVk8q[url].Ae7vxX5x.Cancel();
                         if (Application.Current != null)
                             Application.Current.CloseWindow(aeCore.AeJWzV[url]);
-                        aeCore.Ae8kVk8q.TryRemove(url, out var removedPopup);
+                        aeCore.Ae8kVk8q.TryRemove(url, out _);
                         aeCore.AeJWzV.TryRemove(url, out _);
-                        removedPopup = null;
                     }
                     if (inputs == null) popup = new PopupWindow(this, url, new List<string>(), cts);
                     else popup = new PopupWindow(this, url, inputs, cts);
@@ -150,7 +147,6 @@ namespace PririTia
                     await Task.Delay(250);
                     if (!aeCore.AeXQv4g) await aeCore.Ae1xvgw;
                     MainThread.BeginInvokeOnMainThread(() => { });
-                    window = null;
                     // Blocks until the popup signals completion; cancelling cts throws here, and
                     // the catch below records a cancellation message instead of an error.
                     await popup.AeJ6b7qV.WaitAsync(cts.Token);
@@ -183,10 +179,8 @@ namespace PririTia
                     try
                     {
                         if (Application.Current != null && aeCore.AeJWzV.ContainsKey(url)) Application.Current.CloseWindow(aeCore.AeJWzV[url]);
-                        aeCore.Ae8kVk8q.TryRemove(url, out var closedPopup);
-                        aeCore.AeJWzV.TryRemove(url, out var closedWindow);
-                        closedPopup = null;
-                        closedWindow = null;
+                        aeCore.Ae8kVk8q.TryRemove(url, out _);
+                        aeCore.AeJWzV.TryRemove(url, out _);
                     }
                     catch { };
                 }

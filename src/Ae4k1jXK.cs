@@ -292,15 +292,11 @@ namespace PririTia {
 			string err = null;
 			string context = null;
 			string functionName= null;
-			string currentName;
 			try {
 				await this.AeJkqJ.Ae9yjB(cts);
 				var programNames = this.AeJkqJ.AeQ2wX1v();
-				// The remaining counter is only decremented here.
-				int remaining = programNames.Count;
 				foreach (string name in programNames) {
 					context = aeCore.g[241] + name;
-					currentName = name;
 
 					this.Clear();
 					var program = this.AeJkqJ.Aeqw1xy(name);
@@ -329,13 +325,11 @@ namespace PririTia {
 							break;
 						}
 					}
-					--remaining;
 				}
 				if (string.IsNullOrEmpty(err)) {
 					// This is called once, after all programs succeed and before the checks start.
 					await this.AeJkqJ.Ae6w8z8g(cts);
 					var checkNames = this.AeJkqJ.AeQ7zV0x();
-					int remainingChecks = checkNames.Count;
 					foreach (string checkName in checkNames) {
 						// Empty check names and names starting with g[115] are skipped. They leave
 						// err unchanged, so the break test below still sees the previous value.
@@ -356,7 +350,6 @@ namespace PririTia {
 						if (!string.IsNullOrEmpty(err)) {
 							break;
 						}
-						--remainingChecks;
 					}
 				}
 				if (!string.IsNullOrEmpty(err)) {
