@@ -182,8 +182,7 @@ namespace PririTia.aeConnectorGoogleAnalytics
             if ((json != null)) {
                 char[] charArray = json.ToCharArray();
                 int index = 0;
-                object response = ParseValue(charArray, ref index, string.Empty, null);
-                return response;
+                return ParseValue(charArray, ref index, string.Empty, null);
             }
             return null;
         }
@@ -197,13 +196,12 @@ namespace PririTia.aeConnectorGoogleAnalytics
             if ((json != null)) {
                 char[] charArray = json.ToCharArray();
                 int index = 0;
-                object response;
                 // With no data node, the root itself must be an object (one row) or an array (one
                 // row per element). A root scalar sets success to false and yields no rows.
                 if (string.IsNullOrEmpty(dataNode))
                     FlattenValue(charArray, ref index, string.Empty, null);
                 else
-                    response = ParseValue(charArray, ref index, dataNode, null);
+                    ParseValue(charArray, ref index, dataNode, null);
                 // Row 0 holds the column names and row i+1 holds record i. A field missing from a
                 // record stays null. When nothing is found, the result is a 1-by-0 array.
                 int rowCount = (rows.Count + 1);
@@ -250,11 +248,10 @@ namespace PririTia.aeConnectorGoogleAnalytics
             {
                 char[] charArray = json.ToCharArray();
                 int index = 0;
-                object response;
                 if (string.IsNullOrEmpty(dataNode))
                     FlattenValue(charArray, ref index, string.Empty, jsonMultiSplitColList);
                 else
-                    response = ParseValue(charArray, ref index, dataNode, jsonMultiSplitColList);
+                    ParseValue(charArray, ref index, dataNode, jsonMultiSplitColList);
                 int rowCount = (rows.Count + 1);
                 int cols = columnNames.Count;
                 object[,] jsonFlattenData = new object[rowCount, cols];
@@ -342,7 +339,6 @@ namespace PririTia.aeConnectorGoogleAnalytics
                     success = false;
                     return null;
                 }
-                object val = null;
                 // The name comparison is exact and case-sensitive. Every key with this name is
                 // flattened, at any depth, and each adds its rows to the same table. The value
                 // must be an object or an array, otherwise FlattenValue sets success to false.
@@ -357,7 +353,7 @@ namespace PririTia.aeConnectorGoogleAnalytics
                 {
                     // Values outside the data node are read only to move the index past them.
                     // Nothing from them reaches the table.
-                    val = ParseValue(json, ref index, dataNode, columnFilter);
+                    ParseValue(json, ref index, dataNode, columnFilter);
                 }
                 if ((success == false))
                 {
@@ -388,7 +384,7 @@ namespace PririTia.aeConnectorGoogleAnalytics
                     NextToken(json, ref index);
                     break;
                 }
-                object value = ParseValue(json, ref index, dataNode, columnFilter);
+                ParseValue(json, ref index, dataNode, columnFilter);
                 if ((success == false))
                 {
                     return null;

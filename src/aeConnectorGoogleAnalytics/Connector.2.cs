@@ -167,7 +167,6 @@ namespace PririTia.aeConnectorGoogleAnalytics
             // The collected bytes are decoded as a whole, so multi-byte UTF-8 sequences built from
             // separate %XX escapes join back into one char.
             byte[] buf = (byte[])bytes.ToArray(typeof(byte));
-            bytes = null;
             return e.GetString(buf);
         }
         /// <summary>
@@ -253,8 +252,6 @@ namespace PririTia.aeConnectorGoogleAnalytics
                     else
                         sortData1 = srs.GetTextValues(index, currentPath);
                 }
-
-                int numRecords = sortData1.Count();
 
                 // Use the helper function for multiple sorting
                 results = ConvertItToInt<string>(ref sortData1, ascending);
@@ -486,7 +483,6 @@ namespace PririTia.aeConnectorGoogleAnalytics
         /// </summary>
         private void Swap<T>(int x, int y, ref T[] arr, ref int[] _sortedIndices)
         {
-            var t = arr[y];
             var tt = arr[x];
             arr[x] = arr[y];
             arr[y] = tt;

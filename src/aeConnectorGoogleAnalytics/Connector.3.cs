@@ -57,8 +57,7 @@ namespace PririTia.aeConnectorGoogleAnalytics
 								}
 							}
 
-							var firstColumn = columns[ 0 ];
-							rowCount = firstColumn.Count;
+							rowCount = columns[ 0 ].Count;
 
 							// Row 0 holds the column names, so at least one data row is needed.
 							if( rowCount < 2 )
@@ -440,8 +439,7 @@ namespace PririTia.aeConnectorGoogleAnalytics
 
 			// Row 0 is the header, so the list holds rowCount - 1 entries, each filled column by
 			// column.
-			List<string> firstColumn = columns[ 0 ];
-			int rowCount = firstColumn.Count;
+			int rowCount = columns[ 0 ].Count;
 
 			var ret = new List<AexZ5v4j>();
 

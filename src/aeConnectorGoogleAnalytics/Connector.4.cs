@@ -62,7 +62,7 @@ namespace PririTia.aeConnectorGoogleAnalytics
                 {
                     // The account summaries must be loaded before the loop below matches the first
                     // entry against them.
-                    string err = await Ae8gz4g(account, cts);
+                    await Ae8gz4g(account, cts);
 
                     string propertyId = (propertyIds[0] != null) ? propertyIds[0] : string.Empty;
 
@@ -98,8 +98,7 @@ namespace PririTia.aeConnectorGoogleAnalytics
                     // not been checked yet.
                     for (int vid = propertyIds.Count - 1; vid >= 0; vid--)
                     {
-                        string propertyId = propertyIds[vid];
-                        if (string.IsNullOrEmpty(propertyId)) propertyIds.RemoveAt(vid);
+                        if (string.IsNullOrEmpty(propertyIds[vid])) propertyIds.RemoveAt(vid);
                     }
                 }
             }
@@ -790,22 +789,22 @@ namespace PririTia.aeConnectorGoogleAnalytics
                 // TryParseExact writes the default on failure.
                 if (!string.IsNullOrEmpty(customFrom))
                 {
-                    bool fromOk = DateTime.TryParseExact(customFrom, "yyyy-MM-dd", System.Globalization.CultureInfo.InvariantCulture, System.Globalization.DateTimeStyles.None, out compareStart);
+                    DateTime.TryParseExact(customFrom, "yyyy-MM-dd", System.Globalization.CultureInfo.InvariantCulture, System.Globalization.DateTimeStyles.None, out compareStart);
                 }
                 else if (!string.IsNullOrEmpty(customFromResolved))
                 {
-                    bool fromOk = DateTime.TryParseExact(customFromResolved, "yyyy-MM-dd", System.Globalization.CultureInfo.InvariantCulture, System.Globalization.DateTimeStyles.None, out compareStart);
+                    DateTime.TryParseExact(customFromResolved, "yyyy-MM-dd", System.Globalization.CultureInfo.InvariantCulture, System.Globalization.DateTimeStyles.None, out compareStart);
                 }
 
                 string customTo = AeXJ9wj.Ae2x1kQv(aeCore.g[2879], "yyyy-MM-dd");
                 string customToResolved = await AeXJ9wj.Ae9qJy0q(AeXJ9wj.Ae2x1kQv(aeCore.g[2880]), "yyyy-MM-dd", cts);
                 if (!string.IsNullOrEmpty(customTo))
                 {
-                    bool toOk = DateTime.TryParseExact(customTo, "yyyy-MM-dd", System.Globalization.CultureInfo.InvariantCulture, System.Globalization.DateTimeStyles.None, out compareEnd);
+                    DateTime.TryParseExact(customTo, "yyyy-MM-dd", System.Globalization.CultureInfo.InvariantCulture, System.Globalization.DateTimeStyles.None, out compareEnd);
                 }
                 else if (!string.IsNullOrEmpty(customToResolved))
                 {
-                    bool toOk = DateTime.TryParseExact(customToResolved, "yyyy-MM-dd", System.Globalization.CultureInfo.InvariantCulture, System.Globalization.DateTimeStyles.None, out compareEnd);
+                    DateTime.TryParseExact(customToResolved, "yyyy-MM-dd", System.Globalization.CultureInfo.InvariantCulture, System.Globalization.DateTimeStyles.None, out compareEnd);
                 }
             }
             else if (splitDates) // Split dates
@@ -1128,10 +1127,9 @@ namespace PririTia.aeConnectorGoogleAnalytics
 
                         for (int i = 0; i < ranges.Count; i++)
                         {
-                            string range = ranges[i];
                             StringBuilder requestBody = new StringBuilder();
                             StringBuilder requestMeta = new StringBuilder();
-                            AeQk6zk(currentProperty, dimensions, metrics, range, rowLimit, filterJson, extraOptions, ref requestBody, ref requestMeta);
+                            AeQk6zk(currentProperty, dimensions, metrics, ranges[i], rowLimit, filterJson, extraOptions, ref requestBody, ref requestMeta);
 
                             int index = i;
 
@@ -1327,7 +1325,6 @@ namespace PririTia.aeConnectorGoogleAnalytics
                                 // text.
                                 foreach (string key in Ae8jwxb.Keys) header = header.Replace(Ae8jwxb[key], key);
                                 if (AeXZ7jY.ContainsKey(header)) headers[c] = prefix + AeXZ7jY[header].AeVZw7z;
-                                prefix = null;
                             }
                         }
                     }
@@ -1364,8 +1361,7 @@ namespace PririTia.aeConnectorGoogleAnalytics
             System.GC.WaitForPendingFinalizers();
             System.GC.Collect();
 
-            object[] output = result.objects();
-            return output;
+            return result.objects();
         }
     }
 }

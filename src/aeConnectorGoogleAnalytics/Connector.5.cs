@@ -33,7 +33,7 @@ namespace PririTia.aeConnectorGoogleAnalytics
                 account = AeXJ9wj.Ae2x1kQv(aeCore.g[724]);
                 if (!string.IsNullOrEmpty(account) && account.Contains(aeCore.g[56]))
                 {
-                    string? resolved = (await AeXJ9wj.Ae9qJy0q(account, cts)); account = resolved ?? string.Empty;
+                    account = (await AeXJ9wj.Ae9qJy0q(account, cts)) ?? string.Empty;
                 }
             }
             else account = AeXJ9wj.Ae2x1kQv(aeCore.g[724]);
@@ -52,7 +52,7 @@ namespace PririTia.aeConnectorGoogleAnalytics
             {
                 if (AeXJ9wj.Ae1qZK0x(aeCore.g[2833]))
                 {
-                    string err = await Ae8gz4g(account, cts);
+                    await Ae8gz4g(account, cts);
                     string? propertyId = properties[0] ?? string.Empty;
                     if (!String.IsNullOrEmpty(propertyId) && propertyId.Contains(aeCore.g[56])) propertyId = (await AeXJ9wj.Ae9qJy0q(propertyId, cts)) ?? string.Empty;
                     // Keeps only the text after the first dot, so "a.123" becomes "123" and
@@ -86,8 +86,7 @@ namespace PririTia.aeConnectorGoogleAnalytics
                     // checked yet.
                     for (int vid = properties.Count - 1; vid >= 0; vid--)
                     {
-                        string? propertyId = properties[vid];
-                        if (String.IsNullOrEmpty(propertyId)) properties.RemoveAt(vid);
+                        if (String.IsNullOrEmpty(properties[vid])) properties.RemoveAt(vid);
                     }
                 }
             }
@@ -538,8 +537,7 @@ namespace PririTia.aeConnectorGoogleAnalytics
             // made.
             GC.WaitForPendingFinalizers();
             GC.Collect();
-            object[] output = result.objects();
-            return output;
+            return result.objects();
 
         }
     }

@@ -36,8 +36,7 @@ namespace PririTia.aeConnectorGoogleAnalytics
                 folder = Options.GetText(aeCore.Strings[724]);
                 if (!string.IsNullOrEmpty(folder) && folder.Contains(aeCore.Strings[56]))
                 {
-                    string resolvedPath = await Options.EvaluateAsync(folder, cts);
-                    folder = resolvedPath ?? string.Empty;
+                    folder = await Options.EvaluateAsync(folder, cts) ?? string.Empty;
                 }
             }
             else
@@ -73,8 +72,7 @@ namespace PririTia.aeConnectorGoogleAnalytics
                     // have not been visited yet.
                     for (int vid = properties.Count - 1; vid >= 0; vid--)
                     {
-                        string property = properties[vid];
-                        if (string.IsNullOrEmpty(property)) properties.RemoveAt(vid);
+                        if (string.IsNullOrEmpty(properties[vid])) properties.RemoveAt(vid);
                     }
                 }
             }
@@ -1111,8 +1109,6 @@ namespace PririTia.aeConnectorGoogleAnalytics
                         result = table;
                     else
                         result.Append(table);
-
-                    outputFile = null;
                 }
             }
             catch (Exception e)
@@ -1128,8 +1124,7 @@ namespace PririTia.aeConnectorGoogleAnalytics
 
             // The combined table is flattened to the object-array form the spreadsheet front end
             // reads.
-            object[] output = result.objects();
-            return output;
+            return result.objects();
         }
 
     }

@@ -724,9 +724,9 @@ namespace PririTia.aeConnectorGoogleAnalytics
 
                     if (!string.IsNullOrEmpty(startDate))
                     {
-                        bool dateParsed = int.TryParse(startDate.Substring(yearIndex, 4), out year);
-                        dateParsed = int.TryParse(startDate.Substring(monthIndex, 2), out month);
-                        dateParsed = int.TryParse(startDate.Substring(dayIndex, 2), out day);
+                        int.TryParse(startDate.Substring(yearIndex, 4), out year);
+                        int.TryParse(startDate.Substring(monthIndex, 2), out month);
+                        int.TryParse(startDate.Substring(dayIndex, 2), out day);
                         DateTime date = new DateTime(year, month, day);
                         // The date is shifted back a full year. Feb 29 becomes Feb 28 because
                         // AddYears clamps the day.
@@ -739,9 +739,9 @@ namespace PririTia.aeConnectorGoogleAnalytics
 
                     if (!string.IsNullOrEmpty(endDate))
                     {
-                        bool dateParsed = int.TryParse(endDate.Substring(yearIndex, 4), out year);
-                        dateParsed = int.TryParse(endDate.Substring(monthIndex, 2), out month);
-                        dateParsed = int.TryParse(endDate.Substring(dayIndex, 2), out day);
+                        int.TryParse(endDate.Substring(yearIndex, 4), out year);
+                        int.TryParse(endDate.Substring(monthIndex, 2), out month);
+                        int.TryParse(endDate.Substring(dayIndex, 2), out day);
 
                         DateTime date = new DateTime(year, month, day);
 

@@ -58,8 +58,7 @@ namespace PririTia.aeConnectorGoogleAnalytics
                     // rewrites just the first entry.
                     for (int c = propertyIds.Count - 1; c >= 0; c--)
                     {
-                        string rValue = propertyIds[c];
-                        if (string.IsNullOrEmpty(rValue)) propertyIds.RemoveAt(c);
+                        if (string.IsNullOrEmpty(propertyIds[c])) propertyIds.RemoveAt(c);
                     }
                 }
             }
@@ -657,8 +656,7 @@ namespace PririTia.aeConnectorGoogleAnalytics
             System.GC.WaitForPendingFinalizers();
             System.GC.Collect();
 
-            object[] retArray = result.objects();
-            return retArray;
+            return result.objects();
         }
     }
 }

@@ -130,9 +130,8 @@ namespace PririTia.aeConnectorGoogleAnalytics
 
             if (!string.IsNullOrEmpty(this.AeJvZW))
             {
-                string clientSecret = this.AeJvZW;
                 this.Ae3xWgj.Add(aeCore.g[5614]);
-                this.Ae3xWgj.Add(aeCore.g[5615] + clientSecret);
+                this.Ae3xWgj.Add(aeCore.g[5615] + this.AeJvZW);
             }
             else if (!string.IsNullOrEmpty(this.AeJWZ9z))
             {
@@ -177,8 +176,7 @@ namespace PririTia.aeConnectorGoogleAnalytics
             // are never both written.
             if (!string.IsNullOrEmpty(this.Ae8q0jz5w))
             {
-                string selection = this.Ae8q0jz5w;
-                this.Ae3xWgj.Add(aeCore.g[5421] + selection);
+                this.Ae3xWgj.Add(aeCore.g[5421] + this.Ae8q0jz5w);
             } else {
                 var dms = await this.AeV5q();
                 foreach (var dm in dms)

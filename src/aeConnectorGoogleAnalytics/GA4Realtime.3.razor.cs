@@ -73,7 +73,6 @@ namespace PririTia.aeConnectorGoogleAnalytics
             IsBusy = true;
             await InvokeAsync(StateHasChanged);
             object? AexxTK = null;
-            int Ae8qK = 0;
 
             try
             {
@@ -89,7 +88,6 @@ namespace PririTia.aeConnectorGoogleAnalytics
                         // Both fields hold the selected key before Ae8q3zBJ runs; a null ItemData
                         // sets both to null.
                         this.Ae8q3zBJ();
-                        Ae7vzM = null;
                     }
                 }
                 catch (Exception ex)
@@ -118,8 +116,6 @@ namespace PririTia.aeConnectorGoogleAnalytics
                 else
                     throw (Exception)AexxTK;
             }
-            _ = Ae8qK;
-            AexxTK = null;
         }
 
 
@@ -134,7 +130,6 @@ namespace PririTia.aeConnectorGoogleAnalytics
             if (!aeCore.AeXQv4g)
                 await aeCore.Ae1xvgw;
             object? AexxTK = null;
-            int Ae8qK = 0;
 
             try
             {
@@ -190,8 +185,6 @@ namespace PririTia.aeConnectorGoogleAnalytics
                 else
                     throw (Exception)AexxTK;
             }
-            _ = Ae8qK;
-            AexxTK = null;
         }
 
         private async Task Ae79I(Dictionary<string, string> Ae9vXk9w, string AekY8vk, string AeVQ5v1g, CancellationTokenSource cts)
@@ -257,8 +250,7 @@ namespace PririTia.aeConnectorGoogleAnalytics
             {
                 // With neither value supplied, the address is fetched from AeX3bzB; an empty
                 // result leaves Ae0xvg unset and g[116] is used below.
-                var AexxTe = await AeX3bzB.Ae8gjx(this.Ae2gwq, cts).ConfigureAwait(false);
-                AeVQ5v1g = AexxTe;
+                AeVQ5v1g = await AeX3bzB.Ae8gjx(this.Ae2gwq, cts).ConfigureAwait(false);
                 if (!string.IsNullOrEmpty(AeVQ5v1g))
                 {
                     if (this.Ae2gwq.ContainsKey(aeCore.g[32])) this.Ae2gwq[aeCore.g[32]] = AeVQ5v1g; else this.Ae2gwq.Add(aeCore.g[32], AeVQ5v1g);
@@ -272,7 +264,6 @@ namespace PririTia.aeConnectorGoogleAnalytics
             }
 
             object? AexxTK = null;
-            int Ae8qK = 0;
 
             try
             {
@@ -308,8 +299,7 @@ namespace PririTia.aeConnectorGoogleAnalytics
             }
             catch (Exception ex)
             {
-                object AexyTb = ex;
-                AexxTK = AexyTb;
+                AexxTK = ex;
             }
 
             IsBusy = true;
@@ -322,8 +312,6 @@ namespace PririTia.aeConnectorGoogleAnalytics
                 else
                     throw (Exception)AexxTK;
             }
-            _ = Ae8qK;
-            AexxTK = null;
 
             // After the wait, a cancelled or missing token source records a fixed value under the
             // g[46] key instead of the user's entry.

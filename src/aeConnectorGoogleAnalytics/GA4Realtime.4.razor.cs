@@ -65,8 +65,7 @@ namespace PririTia.aeConnectorGoogleAnalytics
 
                                 // This runs even when no property was found, using whatever value
                                 // the property field already held.
-                                string result = await Connector.Ae3vqz8x.AeQW1zK(AeKj6qW, AeJWZ9z, tokenScope.Ae7vxX5x);
-                                _ = result;
+                                await Connector.Ae3vqz8x.AeQW1zK(AeKj6qW, AeJWZ9z, tokenScope.Ae7vxX5x);
                                 AeBXk();
                             }
                         }

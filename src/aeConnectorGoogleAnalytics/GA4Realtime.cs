@@ -43,7 +43,6 @@ namespace PririTia.aeConnectorGoogleAnalytics
                         else if (this.AeYzk == aeCore.g[5512]) stringBuilder.Append(aeCore.g[5645]);
                         else stringBuilder.Append(aeCore.g[5646]);
                         await this.AeW3vg.AddItemsAsync(new string[] { $"{stringBuilder.ToString()} {this.Ae6q5gJ}" });
-                        stringBuilder = null;
                     }
                     else if ((string)tag == aeCore.g[5514])
                     {
@@ -53,7 +52,6 @@ namespace PririTia.aeConnectorGoogleAnalytics
                         else if (this.AeYzk == aeCore.g[5512]) stringBuilder.Append(aeCore.g[5645]);
                         else stringBuilder.Append(aeCore.g[5646]);
                         await this.AeW3vg.AddItemsAsync(new string[] { $"{stringBuilder.ToString()} {this.Ae6q5gJ}" });
-                        stringBuilder = null;
                     }
                     else if ((string)tag == aeCore.g[4802]) this.Ae6qzvz.Clear();
                     else if ((string)tag == aeCore.g[4803])
@@ -67,13 +65,11 @@ namespace PririTia.aeConnectorGoogleAnalytics
                         List<string> liste = this.Ae5x7jV.ToList();
                         await this.AeW3vg.RemoveItemAsync(liste);
                         await InvokeAsync(new Action(StateHasChanged));
-                        liste = null;
                     }
                 }
                 catch (Exception ex)
                 {
-                    Exception ex2 = ex;
-                    if (this.AeJX7g1z != null) this.AeJX7g1z = $"{aeCore.g[1181]}{ex2.Message}";
+                    if (this.AeJX7g1z != null) this.AeJX7g1z = $"{aeCore.g[1181]}{ex.Message}";
                 }
             }
             finally
@@ -105,12 +101,10 @@ namespace PririTia.aeConnectorGoogleAnalytics
                     // any other result leaves it unchanged.
                     if (!string.IsNullOrEmpty(this.AeJWZ9z) && this.AeJWZ9z.Contains('.'))
                         this.AeQ9zG8b = null;
-                    text = null;
                 }
                 catch (Exception ex)
                 {
-                    Exception ex2 = ex;
-                    if (this.AeJX7g1z != null) this.AeJX7g1z = $"{aeCore.g[1181]}{ex2.Message}";
+                    if (this.AeJX7g1z != null) this.AeJX7g1z = $"{aeCore.g[1181]}{ex.Message}";
                 }
             }
             finally
@@ -142,12 +136,10 @@ namespace PririTia.aeConnectorGoogleAnalytics
                         string? key = args.ItemData?.Key;
                         this.AeG5bK = key;
                         this.AeJWZ9z = key;
-                        key = null;
                     }
                     catch (Exception ex)
                     {
-                        Exception ex2 = ex;
-                        if (this.AeJX7g1z != null) this.AeJX7g1z = $"{aeCore.g[1181]}{ex2.Message}";
+                        if (this.AeJX7g1z != null) this.AeJX7g1z = $"{aeCore.g[1181]}{ex.Message}";
                     }
                 }
                 finally
@@ -212,8 +204,7 @@ namespace PririTia.aeConnectorGoogleAnalytics
                     }
                     catch (Exception ex)
                     {
-                        Exception ex2 = ex;
-                        if (this.AeJX7g1z != null) this.AeJX7g1z = $"{aeCore.g[1181]}{ex2.Message}";
+                        if (this.AeJX7g1z != null) this.AeJX7g1z = $"{aeCore.g[1181]}{ex.Message}";
                     }
                 }
                 finally
@@ -238,7 +229,6 @@ namespace PririTia.aeConnectorGoogleAnalytics
                 IEnumerable<string>? dataList = this.Aej5ww.GetDataList();
                 if (dataList == null) return new List<string>();
                 list = dataList.ToList();
-                dataList = null;
             }
             return list;
         }

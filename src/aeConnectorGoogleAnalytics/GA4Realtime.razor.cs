@@ -110,7 +110,6 @@ namespace PririTia.aeConnectorGoogleAnalytics
                             // taken before the list changes.
                             List<string> selected = Aev9x.ToList();
                             await Aej5ww.RemoveItemAsync(selected);
-                            selected = null;
                         }
                         else
                         {
@@ -123,7 +122,6 @@ namespace PririTia.aeConnectorGoogleAnalytics
                         {
                             List<string> selected = AeVk.ToList();
                             await AeJWG.RemoveItemAsync(selected);
-                            selected = null;
                         }
                         else
                         {
@@ -134,9 +132,7 @@ namespace PririTia.aeConnectorGoogleAnalytics
                     {
                         // The loaded text replaces Ae8q0jz5w only when the call returns. If it
                         // throws, the old value stays and the error text is set.
-                        string result = await AejG6bG(session.Ae7vxX5x);
-                        Ae8q0jz5w = result;
-                        result = null;
+                        Ae8q0jz5w = await AejG6bG(session.Ae7vxX5x);
                     }
                 }
             }
@@ -201,10 +197,6 @@ namespace PririTia.aeConnectorGoogleAnalytics
                         }
                         // Runs even when nothing matched.
                         AejqYz();
-                        selectedKeys = null;
-                        dataList = null;
-                        items = null;
-                        toRemove = null;
                     }
                     else if (tag.Equals(aeCore.g[4789]))
                     {
@@ -229,10 +221,6 @@ namespace PririTia.aeConnectorGoogleAnalytics
                             await AeG2by.RemoveItemAsync(toRemove);
                         }
                         AejqYz();
-                        selectedKeys = null;
-                        dataList = null;
-                        items = null;
-                        toRemove = null;
                     }
                 }
             }

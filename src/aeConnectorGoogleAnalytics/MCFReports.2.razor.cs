@@ -35,7 +35,6 @@ namespace PririTia.aeConnectorGoogleAnalytics
                             AeG5bK = name;
                             AeJWZ9z = name;
                             AeqWXj();
-                            name = null;
                         }
                     }
                 }
@@ -114,7 +113,6 @@ namespace PririTia.aeConnectorGoogleAnalytics
                                 }
 
                                 await AeQx2kb();
-                                selectedKeys = null;
                             }
                             else if (tag.Equals(aeCore.g[4789]))
                             {
@@ -138,7 +136,6 @@ namespace PririTia.aeConnectorGoogleAnalytics
                                 }
 
                                 await AeQx2kb();
-                                selectedKeys = null;
                             }
                         }
                     }
@@ -252,9 +249,7 @@ namespace PririTia.aeConnectorGoogleAnalytics
                                         await AeW3vg.AddItemsAsync(new string[] { sb.ToString() + " " + entry.Ae0v6qwX });
                                         break;
                                     }
-                                    entry = null;
                                 }
-                                entries = null;
                             }
                             else if ((string)tag == aeCore.g[4802])
                             {
@@ -268,7 +263,6 @@ namespace PririTia.aeConnectorGoogleAnalytics
 
                                 var selectedValues = Ae5x7jV.ToList();
                                 await AeW3vg.RemoveItemAsync(selectedValues);
-                                selectedValues = null;
                             }
                         }
                     }

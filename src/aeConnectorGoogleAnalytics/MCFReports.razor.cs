@@ -72,8 +72,7 @@ namespace PririTia.aeConnectorGoogleAnalytics
 				try
 				{
 					using Ae5xGZb aeclu = new(AeK3wxJ.Ae7vxX5x);
-					string aect = args;
-					await AeQGZv(aect, aeclu.Ae7vxX5x);
+					await AeQGZv(args, aeclu.Ae7vxX5x);
 				}
 				catch (Exception aeak)
 				{

@@ -43,8 +43,7 @@ public partial class MCFReports {
         try {
             using var scope = new Ae5xGZb(AeK3wxJ.Ae7vxX5x);
             if (tag.Equals("Help")) {
-                var funcID = aeCore.g[3148];
-                aeCore.AexKYW("https://help.product-docs.example/function/" + funcID + aeCore.AeKV8jY);
+                aeCore.AexKYW("https://help.product-docs.example/function/" + aeCore.g[3148] + aeCore.AeKV8jY);
             } else if (tag.Equals("OK")) {
                 var okStatus = await Aeq1g9q0k();
                 // Ae3xWgj is stored and AeQG8g8y runs only when Aeq1g9q0k reports true.

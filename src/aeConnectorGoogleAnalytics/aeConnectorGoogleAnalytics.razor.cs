@@ -161,8 +161,6 @@ namespace PririTia.aeConnectorGoogleAnalytics
                 finally
                 {
                     if (db != null) db.Dispose();
-
-                    db = null;
                 }
             }
             catch (Exception ex) { if (AeJX7g1z != null) AeJX7g1z = aeCore.g[1181] + ex.Message; }

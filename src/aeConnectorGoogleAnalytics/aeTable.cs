@@ -202,8 +202,7 @@ namespace PririTia.aeConnectorGoogleAnalytics
     {
       // columnExtras is left out, so rebuilding from these parts goes through the five-part branch
       // and columnExtras stays null.
-      object[] parts = new object[] { columnTypes, columnNames, textColumns, numericColumns, dateColumns };
-      return parts;
+      return new object[] { columnTypes, columnNames, textColumns, numericColumns, dateColumns };
     }
     internal Dictionary<int, string> GetColumnNames()
     {
@@ -1913,8 +1912,7 @@ namespace PririTia.aeConnectorGoogleAnalytics
       // empty.
       if (columnCount == 0)
       {
-        object[,] names = new object[1, 1];
-        return names;
+        return new object[1, 1];
       }
       else if (vertical)
       { // vertical (column names only)
