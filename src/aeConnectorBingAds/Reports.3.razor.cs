@@ -65,7 +65,7 @@ namespace PririTia.aeConnectorBingAds
                                         entry.Append(aeCore.g[4801]);
                                     }
 
-                                    await ((SfDropDownBase<string>)ReportList).AddItemsAsync(new string[] { entry.ToString() }, null);
+                                    await ReportList.AddItemsAsync(new string[] { entry.ToString() }, null);
                                     await InvokeAsync(StateHasChanged);
                                     break;
                                 }

@@ -29,7 +29,6 @@ public partial class Reports : ComponentBase
         // while the fields load.
         await InvokeAsync(StateHasChanged);
 
-        string? str = null;
         try
         {
             using BingAdsApi aeBingAdsAPI = new BingAdsApi(aeConnectorSettings.aeCredentials);
@@ -358,8 +357,7 @@ public partial class Reports : ComponentBase
         {
             // Any failure shows the fixed prefix followed by the exception text. Fields already
             // changed before the failure keep their new values.
-            str = ex.Message;
-            if (aeErrorMessage != null) aeErrorMessage = aeCore.g[1181] + str;
+            if (aeErrorMessage != null) aeErrorMessage = aeCore.g[1181] + ex.Message;
         }
 
         // Resumes on the UI context only when not already on it, because the busy flag and the

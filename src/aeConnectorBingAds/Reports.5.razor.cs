@@ -73,16 +73,14 @@ namespace PririTia.aeConnectorBingAds
 					{
 						if (tag.Equals("Help"))
 						{
-							string helpTopic = aeCore.g[4804];
-							aeCore.AexKYW("https://help.vendor.example/function/" + helpTopic + aeCore.AeKV8jY);
+							aeCore.AexKYW("https://help.vendor.example/function/" + aeCore.g[4804] + aeCore.AeKV8jY);
 						}
 						else
 						if (tag.Equals("OK"))
 						{
 							// The chosen settings are copied over only when this returns true;
 							// otherwise nothing is saved.
-							var confirmed = await this.Aeq1g9q0k();
-							if (confirmed)
+							if (await this.Aeq1g9q0k())
 							{
 								this.AeK3wxJ.Ae5j0zK4q = this.Ae3xWgj;
 								await this.AeK3wxJ.AeQG8g8y();

@@ -193,8 +193,7 @@ namespace PririTia.aeConnectorBingAds
 				{
 					using (var session = new Ae5xGZb(AeK3wxJ.Ae7vxX5x))
 					{
-						var request = args;
-						await AeJ7zyK(request, session.Ae7vxX5x);
+						await AeJ7zyK(args, session.Ae7vxX5x);
 					}
 				}
 				catch (Exception ex)
@@ -227,13 +226,11 @@ namespace PririTia.aeConnectorBingAds
 						// tag must be a string; any other type throws at the cast.
 						if ((string)tag == aeCore.g[4790])
 						{
-							string value = await AejG6bG(session.Ae7vxX5x);
-							AeQbQ8z = value;
+							AeQbQ8z = await AejG6bG(session.Ae7vxX5x);
 						}
 						else if ((string)tag == aeCore.g[4791])
 						{
-							string value = await AejG6bG(session.Ae7vxX5x);
-							Ae5qG6kX = value;
+							Ae5qG6kX = await AejG6bG(session.Ae7vxX5x);
 						}
 					}
 				}

@@ -37,7 +37,6 @@ namespace PririTia.aeConnectorBingAds
             await InvokeAsync(StateHasChanged);
 
             //Get connection parameters
-            string? authenticationCustomerID = null;
             try
             {
                 try
@@ -168,13 +167,11 @@ namespace PririTia.aeConnectorBingAds
                     {
                         // The returned customer identifier is kept in different fields depending
                         // on which account button was pressed.
-                        authenticationCustomerID = await AejG6bG(connectionCredentials.Ae7vxX5x);
-                        Ae8j8w7vW = authenticationCustomerID;
+                        Ae8j8w7vW = await AejG6bG(connectionCredentials.Ae7vxX5x);
                     }
                     else if ((String)tag == aeCore.g[4782])
                     {
-                        authenticationCustomerID = await AejG6bG(connectionCredentials.Ae7vxX5x);
-                        AejW7xy = authenticationCustomerID;
+                        AejW7xy = await AejG6bG(connectionCredentials.Ae7vxX5x);
                     }
                 }
                 catch (Exception e)

@@ -44,7 +44,7 @@ namespace PririTia.aeConnectorBingAds
                             if (item.Key == selected.Key) { found = true; break; }
 
                         if (!found)
-                            await ((SfDropDownBase<Item>)AeG2by).AddItemsAsync(new Item[] { selected });
+                            await AeG2by.AddItemsAsync(new Item[] { selected });
 
                         await AeQx2kb();
 

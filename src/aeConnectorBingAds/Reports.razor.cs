@@ -170,8 +170,7 @@ namespace PririTia.aeConnectorBingAds
                 {
                     using (Ae5xGZb context = new Ae5xGZb(AeK3wxJ.Ae7vxX5x))
                     {
-                        string selectedValue = args;
-                        await AeQGZv(selectedValue, context.Ae7vxX5x);
+                        await AeQGZv(args, context.Ae7vxX5x);
                     }
                 }
                 catch (Exception ex)

@@ -302,8 +302,7 @@ namespace PririTia.aeConnectorBingWebmaster
                             if (nxt >= max) break;
                             
                             // Status
-                            int _rc = T.Ae2xw3gb;
-                            aeCore.AekvXk.AejkKZ(aeCore.g[2167] + nxt.ToString() + aeCore.g[2168] + max.ToString() + aeCore.g[401] + _rc.ToString() + aeCore.g[2169]);
+                            aeCore.AekvXk.AejkKZ(aeCore.g[2167] + nxt.ToString() + aeCore.g[2168] + max.ToString() + aeCore.g[401] + T.Ae2xw3gb.ToString() + aeCore.g[2169]);
                         }
                     }
                 }
@@ -561,8 +560,7 @@ namespace PririTia.aeConnectorBingWebmaster
                             if (nxt >= max) break;
                             
                             // Status
-                            int _rc = T.Ae2xw3gb;
-                            aeCore.AekvXk.AejkKZ(aeCore.g[2167] + nxt.ToString() + aeCore.g[2168] + max.ToString() + aeCore.g[401] + _rc.ToString() + aeCore.g[2169]);
+                            aeCore.AekvXk.AejkKZ(aeCore.g[2167] + nxt.ToString() + aeCore.g[2168] + max.ToString() + aeCore.g[401] + T.Ae2xw3gb.ToString() + aeCore.g[2169]);
                         }
                     }
                 }
@@ -727,8 +725,7 @@ namespace PririTia.aeConnectorBingWebmaster
                             if (nxt >= max) break;
                             
                             // Status
-                            int _rc = T.Ae2xw3gb;
-                            aeCore.AekvXk.AejkKZ(aeCore.g[2167] + nxt.ToString() + aeCore.g[2168] + max.ToString() + aeCore.g[401] + _rc.ToString() + aeCore.g[2169]);
+                            aeCore.AekvXk.AejkKZ(aeCore.g[2167] + nxt.ToString() + aeCore.g[2168] + max.ToString() + aeCore.g[401] + T.Ae2xw3gb.ToString() + aeCore.g[2169]);
                         }
                     }
                 }
@@ -926,8 +923,7 @@ namespace PririTia.aeConnectorBingWebmaster
                             if (nxt >= max) break;
                             
                             // Status
-                            int _rc = T.Ae2xw3gb;
-                            aeCore.AekvXk.AejkKZ(aeCore.g[2167] + nxt.ToString() + aeCore.g[2168] + max.ToString() + aeCore.g[401] + _rc.ToString() + aeCore.g[2169]);
+                            aeCore.AekvXk.AejkKZ(aeCore.g[2167] + nxt.ToString() + aeCore.g[2168] + max.ToString() + aeCore.g[401] + T.Ae2xw3gb.ToString() + aeCore.g[2169]);
                         }
                     }
                 }
@@ -1089,33 +1085,27 @@ namespace PririTia.aeConnectorBingWebmaster
             IsExecuting = false;
             if (AeKgYV == aeCore.g[2020])
             {
-                string expansion = aeCore.g[2196];
-                return await Connector.AeXJ9wj.Ae5qVyv(expansion, Ae1kXVz, 700d, 800d, cts);
+                return await Connector.AeXJ9wj.Ae5qVyv(aeCore.g[2196], Ae1kXVz, 700d, 800d, cts);
             }
             else if (AeKgYV == aeCore.g[2024])
             {
-                string expansion = aeCore.g[2197];
-                return await Connector.AeXJ9wj.Ae5qVyv(expansion, Ae1kXVz, 700d, 800d, cts);
+                return await Connector.AeXJ9wj.Ae5qVyv(aeCore.g[2197], Ae1kXVz, 700d, 800d, cts);
             }
             else if (AeKgYV == aeCore.g[2198])
             {
-                string expansion = aeCore.g[2197];
-                return await Connector.AeXJ9wj.Ae5qVyv(expansion, Ae1kXVz, 700d, 800d, cts);
+                return await Connector.AeXJ9wj.Ae5qVyv(aeCore.g[2197], Ae1kXVz, 700d, 800d, cts);
             }
             else if (AeKgYV == aeCore.g[2199])
             {
-                string expansion = aeCore.g[2197];
-                return await Connector.AeXJ9wj.Ae5qVyv(expansion, Ae1kXVz, 700d, 800d, cts);
+                return await Connector.AeXJ9wj.Ae5qVyv(aeCore.g[2197], Ae1kXVz, 700d, 800d, cts);
             }
             else if (AeKgYV == aeCore.g[2200])
             {
-                string expansion = aeCore.g[2197];
-                return await Connector.AeXJ9wj.Ae5qVyv(expansion, Ae1kXVz, 700d, 800d, cts);
+                return await Connector.AeXJ9wj.Ae5qVyv(aeCore.g[2197], Ae1kXVz, 700d, 800d, cts);
             }
             else if (AeKgYV == aeCore.g[2201])
             {
-                string expansion = aeCore.g[2197];
-                return await Connector.AeXJ9wj.Ae5qVyv(expansion, Ae1kXVz, 700d, 800d, cts);
+                return await Connector.AeXJ9wj.Ae5qVyv(aeCore.g[2197], Ae1kXVz, 700d, 800d, cts);
             }
             else
             {

@@ -64,12 +64,8 @@ namespace PririTia.aeConnectorFacebookAds
                             }
                             else
                             {
-                                string aegp = Ae1qx5g8b;
-
                                 // Identify the access token (default if not provided).
-                                await Aeq7jB8b(aegp, aexkg.Ae7vxX5x);
-
-                                aegp = null;
+                                await Aeq7jB8b(Ae1qx5g8b, aexkg.Ae7vxX5x);
                             }
                         }
                         else if ((string)tag == aeCore.g[4844])
@@ -83,28 +79,19 @@ namespace PririTia.aeConnectorFacebookAds
                             }
                             else
                             {
-                                string aegu = Ae1qx5g8b;
-
-                                AeXbzV.AeQ0wYj(aegu);
+                                AeXbzV.AeQ0wYj(Ae1qx5g8b);
                                 AeQWj5g();
 
                                 // The account is cleared from the connection only after AeQ0wYj
                                 // and AeQWj5g have run with its value.
                                 Ae1qx5g8b = null;
-
-                                aegu = null;
                             }
                         }
                         else if ((string)tag == aeCore.g[4780])
                         {
                             /* Implicit Access token Authentication */
-                            string aegv = await AejG6bG(aexkg.Ae7vxX5x);
-
                             // Set the Access token.
-                            Ae7j4wQv  = aegv;
-
-                            aegv = null;
-
+                            Ae7j4wQv = await AejG6bG(aexkg.Ae7vxX5x);
                         }
 
                     }
@@ -159,8 +146,6 @@ namespace PririTia.aeConnectorFacebookAds
                             if(AeG2by != null){
                                 var aegr = AeG2by.GetDataList();
                                 aegq = aegr.ToList();
-
-                                aegr=null;
                             }
                             
                             /* Check whether the account is already in the list */
@@ -176,8 +161,6 @@ namespace PririTia.aeConnectorFacebookAds
                                 // AeG2by is used without a null check here; the add relies on the
                                 // dropdown having been created.
                                 await AeG2by.AddItemsAsync(new Item[] { aegu });
-
-                                aegu = null;
                             }
 
                             /* Load Level and Fields list values for the selected account */
@@ -185,12 +168,8 @@ namespace PririTia.aeConnectorFacebookAds
 
                             /* Clear the selection */
                             await AeVb2y.ClearAsync();
-
-                            aegq=null;
                         }
                         #pragma warning restore CS8073
-
-                        aegp = null;
                     }
                 }
                 catch (Exception aegv)
@@ -291,8 +270,6 @@ namespace PririTia.aeConnectorFacebookAds
 
                 // Any other error-bearing reply is final: the timer stops and the waiting caller
                 // is released.
-                aeht=null;
-
             }else if (Ae2gwq.ContainsKey(aeCore.g[30])) {
                 /* Client came out of HOST WAIT state */
                 AeJX7g1z = AexxYQ;
@@ -370,9 +347,6 @@ namespace PririTia.aeConnectorFacebookAds
                                 if(aegt.AeXX0xW == Aex2wWg) aegp.Add(aegt.AeVK1bZ + aeCore.Ae3kQKK + aegt.id);
                             }
                             aegp.Sort();
-
-                            aegr = null;
-                            aegs = null;
                         }
                     
                         /* Refresh the dropdown lists */
@@ -380,9 +354,6 @@ namespace PririTia.aeConnectorFacebookAds
                         // The second list is emptied because its selections depend on the level
                         // that has just changed.
                         Ae4jyKW(new List<string>());
-
-                        aegp = null;
-                        aegq = null;
                     }
 
                 }

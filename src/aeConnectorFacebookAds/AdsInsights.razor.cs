@@ -121,8 +121,7 @@ namespace PririTia.aeConnectorFacebookAds
             {
                 this.AexvyY = cts;
 
-                string path = this.AejZBB;
-                await aeCore.AeQJW1g(path, cts);
+                await aeCore.AeQJW1g(this.AejZBB, cts);
 
                 //inits
                 this.Ae1bX = aeCore.g[1237];

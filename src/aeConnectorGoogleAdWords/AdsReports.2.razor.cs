@@ -48,8 +48,7 @@ namespace PririTia.aeConnectorGoogleAdWords
                 if (connections.ContainsKey(AexJWX)) Ae3xWgj.Add(aeCore.g[5418] + connections[AexJWX].AekZBx);
             }
             if (!aeCore.AeXQv4g) await aeCore.Ae1xvgw;
-            var asyncReport = AejK8x;
-            Ae3xWgj.Add(aeCore.g[5419] + asyncReport);
+            Ae3xWgj.Add(aeCore.g[5419] + AejK8x);
 
             var dimensions = await Ae9qGY();
             foreach (var dimension in dimensions) Ae3xWgj.Add(aeCore.g[5420] + dimension?.Key);
@@ -128,8 +127,7 @@ namespace PririTia.aeConnectorGoogleAdWords
 
             if (!string.IsNullOrEmpty(Ae8q0jz5w))
             {
-                var unique = Ae8q0jz5w;
-                Ae3xWgj.Add(aeCore.g[5421] + unique);
+                Ae3xWgj.Add(aeCore.g[5421] + Ae8q0jz5w);
             }
             else
             {

@@ -78,22 +78,19 @@ namespace PririTia.aeConnectorGoogleBigQuery
 
    if (action==aeCore.g[2020])
    {
-    string queryAdd = aeCore.g[3784];
-    List<string> options = await AeXJ9wj.Ae5qVyv(queryAdd, values, 700, 800, cts);
+    List<string> options = await AeXJ9wj.Ae5qVyv(aeCore.g[3784], values, 700, 800, cts);
 
     return options;
    }
    else if (action==aeCore.g[3785])
    {
-    string queryAdd = aeCore.g[3786];
-    List<string> options = await AeXJ9wj.Ae5qVyv(queryAdd, values, 700, 800, cts);
+    List<string> options = await AeXJ9wj.Ae5qVyv(aeCore.g[3786], values, 700, 800, cts);
 
     return options;
    }
    else if (action==aeCore.g[3787])
    {
-    string queryAdd = aeCore.g[3788];
-    List<string> options = await AeXJ9wj.Ae5qVyv(queryAdd, values, 700, 800, cts);
+    List<string> options = await AeXJ9wj.Ae5qVyv(aeCore.g[3788], values, 700, 800, cts);
 
     return options;
    }
@@ -559,8 +556,6 @@ namespace PririTia.aeConnectorGoogleBigQuery
        }
        if (string.IsNullOrEmpty(id)==false)
          projects.Add(label+(aeCore.Ae3kQKK)+id);
-       id=null;
-       label=null;
       }
      }
 
@@ -644,7 +639,6 @@ namespace PririTia.aeConnectorGoogleBigQuery
        }
        if (string.IsNullOrEmpty(id)==false)
          datasets.Add(id);
-       id=null;
       }
      }
 
@@ -728,7 +722,6 @@ namespace PririTia.aeConnectorGoogleBigQuery
        }
        if (string.IsNullOrEmpty(id)==false)
          tables.Add(id);
-       id=null;
       }
      }
 

@@ -166,18 +166,15 @@ namespace PririTia.aeConnectorGoogleBusinessProfile
 
             if (functionName == aeCore.g[2020])
             {
-                string title = aeCore.g[3870];
-                return await Connector.AeXJ9wj.Ae5qVyv(title, parameters, 700.0, 800.0, cts);
+                return await Connector.AeXJ9wj.Ae5qVyv(aeCore.g[3870], parameters, 700.0, 800.0, cts);
             }
             else if (functionName == aeCore.g[3871])
             {
-                string title = aeCore.g[3872];
-                return await Connector.AeXJ9wj.Ae5qVyv(title, parameters, 700.0, 800.0, cts);
+                return await Connector.AeXJ9wj.Ae5qVyv(aeCore.g[3872], parameters, 700.0, 800.0, cts);
             }
             else if (functionName == aeCore.g[3873])
             {
-                string title = aeCore.g[3874];
-                return await Connector.AeXJ9wj.Ae5qVyv(title, parameters, 700.0, 800.0, cts);
+                return await Connector.AeXJ9wj.Ae5qVyv(aeCore.g[3874], parameters, 700.0, 800.0, cts);
             }
 
             return parameters;

@@ -362,7 +362,6 @@ namespace PririTia.aeConnectorWebmasterTools
 			}
 
 			var buf = (byte[])bytes.ToArray(typeof(byte));
-			bytes = null;
 			return e.GetString(buf);
 		}
 

@@ -25,7 +25,6 @@ namespace PririTia.aeConnectorWebmasterTools
             // must handle both.
             if (cts.IsCancellationRequested) { return null; }
 
-            String[] debugLines = new String[] { };
             string AccountIdent;
             string RefreshToken;
 
@@ -51,11 +50,9 @@ namespace PririTia.aeConnectorWebmasterTools
             {
                 RefreshToken = aeGoogleAuth.aeGetEvalSascommonSecret();
             }
-            AccountIdent = null;
             // An access token is exchanged from the refresh token. Every later request and helper
             // call uses this access token, not the refresh token.
-            var accountIdent = await aeGoogleAuth.GetGoogleAccessTokenFromRefreshToken(RefreshToken, false, cts);
-            AccountIdent = accountIdent;
+            AccountIdent = await aeGoogleAuth.GetGoogleAccessTokenFromRefreshToken(RefreshToken, false, cts);
             // This re-checks the refresh token after the fallback, because the fallback itself may
             // return an empty value.
             if (string.IsNullOrEmpty(RefreshToken))
@@ -160,7 +157,6 @@ namespace PririTia.aeConnectorWebmasterTools
             if (aeMethodPointer.aeIsEnUsDecimalSeparator(aeCore.g[4140])) postprocessing = aeCore.g[4140];
             else if (aeMethodPointer.aeIsEnUsDecimalSeparator(aeCore.g[4141])) postprocessing = aeCore.g[4141];
 
-            string sDatesPreset = string.Empty;
             string sDatesType = aeMethodPointer.aeReadConnectorParameter(aeCore.g[1363]);
 
             // This is the latest date the service is asked to cover. Every range below is clamped
@@ -407,14 +403,14 @@ namespace PririTia.aeConnectorWebmasterTools
                 // stop the run here.
                 if (!string.IsNullOrEmpty(sSample))
                 {
-                    bool bStartDateParsed = DateTime.TryParseExact(sSample,
+                    DateTime.TryParseExact(sSample,
     "yyyy-MM-dd",
     CultureInfo.InvariantCulture,
     DateTimeStyles.None, out baseStartDate);
                 }
                 else if (!string.IsNullOrEmpty(sSample2))
                 {
-                    bool bStartDateParsed = DateTime.TryParseExact(sSample2,
+                    DateTime.TryParseExact(sSample2,
     "yyyy-MM-dd",
     CultureInfo.InvariantCulture,
     DateTimeStyles.None, out baseStartDate);
@@ -426,14 +422,14 @@ namespace PririTia.aeConnectorWebmasterTools
                 string sSample4 = await aeMethodPointer.aeGoogleDateCodeToDate(aeMethodPointer.aeReadConnectorParameter(aeCore.g[2880]), "yyyy-MM-dd", cts);
                 if (!string.IsNullOrEmpty(sSample3))
                 {
-                    bool bEndDateParsed = DateTime.TryParseExact(sSample3,
+                    DateTime.TryParseExact(sSample3,
     "yyyy-MM-dd",
     CultureInfo.InvariantCulture,
     DateTimeStyles.None, out baseEndDate);
                 }
                 else if (!string.IsNullOrEmpty(sSample4))
                 {
-                    bool bEndDateParsed = DateTime.TryParseExact(sSample4,
+                    DateTime.TryParseExact(sSample4,
     "yyyy-MM-dd",
     CultureInfo.InvariantCulture,
     DateTimeStyles.None, out baseEndDate);
@@ -750,7 +746,6 @@ namespace PririTia.aeConnectorWebmasterTools
             if (aggregationTypeNodes.Count == 0) aggregationTypeNodes.Add(aeCore.g[4169]);
 
             int iPostProcessTimeOut = aeMethodPointer.aeReadJson(aeCore.g[763]);
-            NameValueCollection headers = new NameValueCollection();
             StringBuilder bodyNode = new StringBuilder();
             StringBuilder url = new StringBuilder();
             string body = string.Empty;

@@ -614,18 +614,18 @@ namespace PririTia.aeConnectorWebmasterTools
                     int day = 0;
                     if (!string.IsNullOrEmpty(startDate))
                     {
-                        bool startParsed = int.TryParse(startDate.Substring(yearIndex, 4), out year);
-                        startParsed = int.TryParse(startDate.Substring(monthIndex, 2), out month);
-                        startParsed = int.TryParse(startDate.Substring(dayIndex, 2), out day);
+                        int.TryParse(startDate.Substring(yearIndex, 4), out year);
+                        int.TryParse(startDate.Substring(monthIndex, 2), out month);
+                        int.TryParse(startDate.Substring(dayIndex, 2), out day);
                         DateTime shiftedStart = new DateTime(year, month, day);
                         // AddYears on February 29 gives February 28 of the previous year.
                         if (previousYear) { shiftedStart = shiftedStart.AddYears(-1); startDate = shiftedStart.ToString(dateFormat); }
                     }
                     if (!string.IsNullOrEmpty(endDate))
                     {
-                        bool endParsed = int.TryParse(endDate.Substring(yearIndex, 4), out year);
-                        endParsed = int.TryParse(endDate.Substring(monthIndex, 2), out month);
-                        endParsed = int.TryParse(endDate.Substring(dayIndex, 2), out day);
+                        int.TryParse(endDate.Substring(yearIndex, 4), out year);
+                        int.TryParse(endDate.Substring(monthIndex, 2), out month);
+                        int.TryParse(endDate.Substring(dayIndex, 2), out day);
                         DateTime shiftedEnd = new DateTime(year, month, day);
                         if (previousYear) { shiftedEnd = shiftedEnd.AddYears(-1); endDate = shiftedEnd.ToString(dateFormat); }
                     }
@@ -828,8 +828,7 @@ namespace PririTia.aeConnectorWebmasterTools
                                 }
                                 else if (o.GetType() == typeof(string))
                                 {
-                                    string value = (string)o;
-                                    return value;
+                                    return (string)o;
                                 }
                                 else
                                 {

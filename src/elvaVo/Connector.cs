@@ -878,8 +878,7 @@ namespace PririTia.aeConnectorLinkedInAds {
             } catch (System.Exception e) {
                 // Any failure, including lookups on unexpected response shapes, becomes an error
                 // result that starts with a fixed prefix.
-                string m = e.Message;
-                result = aeCore.Ae6q2w9zZ(aeCore.g[451] + m);
+                result = aeCore.Ae6q2w9zZ(aeCore.g[451] + e.Message);
                 return result.objects();
             }
 
@@ -1180,16 +1179,14 @@ namespace PririTia.aeConnectorLinkedInAds {
             if (AeKgYV ==
                 aeCore.g[2020])
             {
-                string controller = aeCore.g[3986];
                 // Opens the matching selection dialog at 700 by 800 and returns what the user
                 // chose.
-                return await AeXJ9wj.Ae5qVyv(controller, Ae1kXVz, 700d, 800d, cts);
+                return await AeXJ9wj.Ae5qVyv(aeCore.g[3986], Ae1kXVz, 700d, 800d, cts);
             }
             else if (AeKgYV ==
                 aeCore.g[2024])
             {
-                string controller = aeCore.g[3987];
-                return await AeXJ9wj.Ae5qVyv(controller, Ae1kXVz, 700d, 800d, cts);
+                return await AeXJ9wj.Ae5qVyv(aeCore.g[3987], Ae1kXVz, 700d, 800d, cts);
             }
 
             return Ae1kXVz;
@@ -1211,8 +1208,7 @@ namespace PririTia.aeConnectorLinkedInAds {
             object data = null;
             // Only this action returns data. Any other action returns null.
             if (AeKgYV == aeCore.g[2027]) {
-                object[] rows = await GetDataAsync(cts);
-                data = rows;
+                data = await GetDataAsync(cts);
             }
 
             if (!aeCore.AeXQv4g)
@@ -1346,9 +1342,8 @@ namespace PririTia.aeConnectorLinkedInAds {
             // setup headers and communicate with the API
             System.Collections.Specialized.NameValueCollection headers = new System.Collections.Specialized.NameValueCollection();
 
-            string path = aeCore.g[3991];
             string response = await
-                QueryApiAsync(aeCore.g[3992], path, oauth, headers,
+                QueryApiAsync(aeCore.g[3992], aeCore.g[3991], oauth, headers,
                     "application/json", null, false, 100, cts);
             aeCore.AeJQqg(aeCore.g[3993], 0, 0, response);
 
@@ -1402,7 +1397,6 @@ namespace PririTia.aeConnectorLinkedInAds {
                             keys.Add(keyPrefix + id);
                         }
                     }
-                    id = null;
                 } // end of r loop - all properties
             } else {
                 keys.Add(aeCore.g[3994]);
@@ -1491,8 +1485,6 @@ namespace PririTia.aeConnectorLinkedInAds {
                             keys.Add(keyPrefix + id);
                         }
                     }
-
-                    id = null;
                 } // end of r loop - all properties
             } else {
                 keys.Add(aeCore.g[4001]);
@@ -1586,8 +1578,6 @@ namespace PririTia.aeConnectorLinkedInAds {
                                 keys.Add(keyPrefix + id);
                             }
                         }
-
-                        id = null;
                     } // end of r loop - all properties
                 } else {
                     keys.Add(aeCore.g[4008]);
@@ -1783,8 +1773,6 @@ namespace PririTia.aeConnectorLinkedInAds {
                             keys.Add(keyPrefix + id);
                         }
                     }
-
-                    id = null;
                 } // end of r loop - all properties
             } else {
                 keys.Add(aeCore.g[4020]);
@@ -1886,8 +1874,6 @@ namespace PririTia.aeConnectorLinkedInAds {
                                 }
                             }
                         } // end of c loop - one properties
-
-                        id = null;
                     } // end of r loop - all properties
                 }
             }
@@ -2070,9 +2056,6 @@ namespace PririTia.aeConnectorLinkedInAds {
                             value = value.Replace(',', ' ').Replace('"', '\'');
                             aeCore.Ae6qX9z9w(aeCore.Ae2jKgy(aeCore.Aeqb9gv, aeCore.g[4037]), urn + ',' + value);
                         }
-
-                        urn = null;
-                        value = null;
                     } // end of r loop - all properties
                 }
             }
@@ -2400,9 +2383,6 @@ namespace PririTia.aeConnectorLinkedInAds {
                                     CampaignDetails[key][aeCore.g[4072]] = number;
                                 else
                                     CampaignDetails[key].Add(aeCore.g[4072], number);
-
-                                memo = null;
-                                number = null;
                             }
                         }
                     }
@@ -2501,9 +2481,6 @@ namespace PririTia.aeConnectorLinkedInAds {
                                 }
                             }
                         }
-
-                        decodeField = null;
-                        property = null;
                     }
                 }
             }
@@ -2568,8 +2545,6 @@ namespace PririTia.aeConnectorLinkedInAds {
                                 }
                             }
                         }
-
-                        property = null;
                     }
                 }
             }
@@ -2637,8 +2612,6 @@ namespace PririTia.aeConnectorLinkedInAds {
                                 }
                             }
                         }
-
-                        property = null;
                     }
                 }
             }
