@@ -76,26 +76,19 @@ using System.Globalization;
             System.Collections.Generic.Dictionary<int, double?[]> dictOutput2 = new System.Collections.Generic.Dictionary<int, double?[]>();
             System.Collections.Generic.Dictionary<int, DateTime?[]> dictOutput3 = new System.Collections.Generic.Dictionary<int, DateTime?[]>();
 
-            int keyInt;
             foreach (int key in stringColumns.Keys)
             {
-                keyInt = key;
-
-                dictOutput1.Add(keyInt, stringColumns[key].ToArray());
+                dictOutput1.Add(key, stringColumns[key].ToArray());
             } //--- End Loop: Dictionary of columns (string)
 
             foreach (int key in doubleColumns.Keys)
             {
-                keyInt = key;
-
-                dictOutput2.Add(keyInt, doubleColumns[key].ToArray());
+                dictOutput2.Add(key, doubleColumns[key].ToArray());
             } //--- End Loop: Dictionary of columns (double)
 
             foreach (int key in dateColumns.Keys)
             {
-                keyInt = key;
-
-                dictOutput3.Add(keyInt, dateColumns[key].ToArray());
+                dictOutput3.Add(key, dateColumns[key].ToArray());
             } //--- End Loop: Dictionary of columns (DateTime)
 
             //Set return values and return
@@ -1823,8 +1816,6 @@ using System.Globalization;
             //The headers
             int headerCount = headerColumns.Count;
 
-            int columnCount = columnNames.Count;
-
             //We need a duplicate list here
             System.Collections.Generic.List<int> keyColumns = new System.Collections.Generic.List<int>();
 
@@ -1888,7 +1879,6 @@ using System.Globalization;
             string rowKey;
             for (int j = 0; j < rowCount; j++)
             {
-                rowKey = null;
                 System.Text.StringBuilder sb = new System.Text.StringBuilder();
                 for (int i = 0; i < headerCount; i++)
                 {
@@ -1915,7 +1905,7 @@ using System.Globalization;
                 {
                     //Stack key values
                     //Get the existing or create new collection
-                    bool found = duplicates.TryGetValue(firstRow, out System.Collections.Generic.List<int> duplicateRows);
+                    duplicates.TryGetValue(firstRow, out System.Collections.Generic.List<int> duplicateRows);
                     if (duplicateRows == null)
                     {
                         duplicateRows = new System.Collections.Generic.List<int>();
@@ -1993,9 +1983,7 @@ using System.Globalization;
                     {
                         for (int k = 0; k < rowIndex.Length; k++)
                         {
-                            int? rowIndexValue = rowIndex[k];
-                            int target = outputRow;
-                            if (rowIndexValue == target)
+                            if (rowIndex[k] == outputRow)
                             {
                                 // Each header value is copied from the first source row that
                                 // produced this key.
@@ -2025,9 +2013,7 @@ using System.Globalization;
                     {
                         for (int k = 0; k < rowIndex.Length; k++)
                         {
-                            int? rowIndexValue = rowIndex[k];
-                            int target = outputRow;
-                            if (rowIndexValue == target)
+                            if (rowIndex[k] == outputRow)
                             {
                                 values[outputRow] = doubleColumns[column][entry.Value];
                                 k++;
@@ -2054,9 +2040,7 @@ using System.Globalization;
                     {
                         for (int k = 0; k < rowIndex.Length; k++)
                         {
-                            int? rowIndexValue = rowIndex[k];
-                            int target = outputRow;
-                            if (rowIndexValue == target)
+                            if (rowIndex[k] == outputRow)
                             {
                                 values[outputRow] = dateColumns[column][entry.Value];
                                 k++;
@@ -2121,9 +2105,7 @@ using System.Globalization;
                             total = value;
                         else
                         {
-                            double? left = total;
-                            double? right = value;
-                            total = left + right;
+                            total = total + value;
                         } // End If
                     } // End If
                 } // End Loop
@@ -2145,8 +2127,7 @@ using System.Globalization;
 
                     for (int i = 0; i < result.rowCount; i++)
                     {
-                        double? value = values[i];
-                        if (value == null)
+                        if (values[i] == null)
                             values[i] = 0;
                     } // End Loop
                 }
@@ -2169,12 +2150,6 @@ using System.Globalization;
             //Build the indices 
             System.Collections.Generic.Dictionary<string, int> leftKeys = new System.Collections.Generic.Dictionary<string, int>(); //Left Unique Join Indexes (Value is index in source table)
             System.Collections.Generic.Dictionary<string, int> outputIndex = new System.Collections.Generic.Dictionary<string, int>(); //Right Unique Join Indexes (Value is index in source table)
-            System.Collections.Generic.Dictionary<string, int> leftRows = new System.Collections.Generic.Dictionary<string, int>(); //Left unique table indices (Value is row index in the output table)
-            System.Collections.Generic.Dictionary<string, System.Collections.Generic.List<int>> leftRowLists = new System.Collections.Generic.Dictionary<string, System.Collections.Generic.List<int>>(); //Left unique indices (Value is list of row indices in source table, zero-indexed)
-            System.Collections.Generic.Dictionary<string, System.Collections.Generic.List<int>> rightRowLists = new System.Collections.Generic.Dictionary<string, System.Collections.Generic.List<int>>(); //Right unique indices (Value is list of row indices in source table, zero-indexed)
-            System.Collections.Generic.SortedList<int, System.Collections.Generic.List<int>> leftDuplicates = new System.Collections.Generic.SortedList<int, System.Collections.Generic.List<int>>(); //Stores list of duplicated indices (left)
-            System.Collections.Generic.SortedList<int, System.Collections.Generic.List<int>> rightDuplicates = new System.Collections.Generic.SortedList<int, System.Collections.Generic.List<int>>(); //Stores list of duplicated indices (right)
-            System.Collections.Generic.List<int> leftJoinColumns = new System.Collections.Generic.List<int>(); //Stores the indices of the columns in the source on which to join (left)
 
             //Just remove null rows
             if (rowCount == 0 && columnNames.Count==1 && columnNames[0]==string.Empty) { removeColumn(0);  }
@@ -2525,9 +2500,7 @@ using System.Globalization;
 
                     if (isValid)
                     {
-                        // utcValue is unused. ToLocalTime runs on the Unspecified value, which it
-                        // treats as UTC, so the result is the same as if utcValue were converted.
-                        System.DateTime utcValue = System.DateTime.SpecifyKind(parsed, DateTimeKind.Utc);
+                        // ToLocalTime runs on the Unspecified value, which it treats as UTC.
                         returnValue.Add(parsed.ToLocalTime());
                     }
                     else

@@ -585,7 +585,7 @@ namespace PririTia
                                 {
                                     // Sentinel as in the cumulative Min: a window with no values
                                     // gives null.
-                                    if (item.HasValue) { if ((double)item.Value < min) min = (double)item.Value; }
+                                    if (item.HasValue) { if (item.Value < min) min = item.Value; }
                                 }
                                 if (min == double.MaxValue) row[i] = null; else row[i] = min;
                             }
@@ -602,7 +602,7 @@ namespace PririTia
 
                                 foreach (var item in q)
                                 {
-                                    if (item.HasValue) { if ((double)item.Value < min) min = (double)item.Value; }
+                                    if (item.HasValue) { if (item.Value < min) min = item.Value; }
                                 }
                                 if (min == double.MaxValue) row[i] = null; else row[i] = min;
                             }
@@ -622,7 +622,7 @@ namespace PririTia
 
                                 foreach (var item in q)
                                 {
-                                    if (item.HasValue) { if ((double)item.Value > max) max = (double)item.Value; }
+                                    if (item.HasValue) { if (item.Value > max) max = item.Value; }
                                 }
                                 if (max == double.MinValue) row[i] = null; else row[i] = max;
                             }
@@ -639,7 +639,7 @@ namespace PririTia
 
                                 foreach (var item in q)
                                 {
-                                    if (item.HasValue) { if ((double)item.Value > max) max = (double)item.Value; }
+                                    if (item.HasValue) { if (item.Value > max) max = item.Value; }
                                 }
                                 if (max == double.MinValue) row[i] = null; else row[i] = max;
                             }

@@ -479,8 +479,7 @@ namespace PririTia
                 // attached to it.
                 using var response = await AeXj6gZ.SendAsync(request, cts.Token).ConfigureAwait(false);
                 if (cts.IsCancellationRequested) return "";
-                var responseText = await response.Content.ReadAsStringAsync().ConfigureAwait(false);
-                return responseText;
+                return await response.Content.ReadAsStringAsync().ConfigureAwait(false);
             }
             catch (HttpRequestException e)
             {
@@ -777,16 +776,16 @@ namespace PririTia
             char c = (char)b;
             if (c >= '0' && c <= '9')
             {
-                return (int)(c - '0');
+                return c - '0';
             }
             if (c >= 'a' && c <= 'f')
             {
                 // '\n' has the value 10, so 'a' maps to 10 and 'f' maps to 15.
-                return (int)(c - 'a' + '\n');
+                return c - 'a' + '\n';
             }
             if (c >= 'A' && c <= 'F')
             {
-                return (int)(c - 'A' + '\n');
+                return c - 'A' + '\n';
             }
             return -1;
         }
@@ -862,7 +861,6 @@ namespace PririTia
                 }
             }
             var buffer = (byte[])bytes.ToArray(typeof(byte));
-            bytes = null;
             return e.GetString(buffer);
         }
     }

@@ -84,8 +84,7 @@ namespace PririTia {
 				return Path.Combine(folder, targetName);
 			}
 			catch(Exception ex){
-				string content = ex.Message;
-				return content;
+				return ex.Message;
 			}
 		}
 		public static string Ae7jxz2b(){
@@ -180,8 +179,6 @@ namespace PririTia {
 		internal static async Task<List<List<string>>> ReadTextAsync(string path,CancellationTokenSource cts)
 		{
 			var rows = new List<List<string>>();
-			var delimiterChars = new char[]{(char)32};
-			int delimiterCount = delimiterChars.Length;
 			if (string.IsNullOrWhiteSpace(path)) return rows;
 			if(path.StartsWith(@"ht"+@"tp"))
 			{

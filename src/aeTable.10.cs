@@ -102,7 +102,7 @@ namespace PririTia
                         if (firstValues[i].HasValue)
                         {
                             if (secondValues[i].HasValue)
-                                result[i] = firstValues[i].Value.AddDays((double)secondValues[i].Value);
+                                result[i] = firstValues[i].Value.AddDays(secondValues[i].Value);
                             else
                                 result[i] = firstValues[i];
                         }
@@ -115,7 +115,7 @@ namespace PririTia
                         if (firstValues[i].HasValue)
                         {
                             if (secondValues[i].HasValue)
-                                result[i] = firstValues[i].Value.AddDays(-(double)secondValues[i].Value);
+                                result[i] = firstValues[i].Value.AddDays(-secondValues[i].Value);
                             else
                                 result[i] = firstValues[i];
                         }

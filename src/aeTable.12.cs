@@ -50,7 +50,6 @@ namespace PririTia
 			    if (colIndex < 0)
 			    {
 				    Aej1wqy(Aex5yV2x[i]);
-				    colIndex = (Aejk8zw.Count) - 1;
 			    }
 		    }
 		    // This map is built after the key columns are added, so it includes them.
@@ -73,10 +72,8 @@ namespace PririTia
 			    {
 				    if (groupedcols.ContainsKey(sourceName))
 				    {
-					    int ownType = 1;
-					    ownType = Ae3xzj4x[groupedcols[sourceName]];
-					    int sourceType =  1;
-					    sourceType = AekjkZ.Aej5wg1b(sourceKey);
+					    int ownType = Ae3xzj4x[groupedcols[sourceName]];
+					    int sourceType = AekjkZ.Aej5wg1b(sourceKey);
 					    // A column of type 0 here gets an empty array of this table's row count,
 					    // typed to match the source column. Source types 1, 2 and 3 give string,
 					    // double? and DateTime? arrays.
@@ -95,10 +92,8 @@ namespace PririTia
 			    {
 				    if (groupedcols.ContainsKey(sourceName))
 				    {
-					    int ownType = 1;
-					    ownType = Ae3xzj4x[groupedcols[sourceName]];
-					    int sourceType = 1;
-					    sourceType = AekjkZ.Aej5wg1b(sourceKey);
+					    int ownType = Ae3xzj4x[groupedcols[sourceName]];
+					    int sourceType = AekjkZ.Aej5wg1b(sourceKey);
 					    if (ownType == 0)
 					    {
 						    if (sourceType == 1)
@@ -371,8 +366,7 @@ namespace PririTia
 				    }
 				    else
 				    {
-					    int size = Ae2xw3gb;
-					    double?[] result = new double?[size];
+					    double?[] result = new double?[Ae2xw3gb];
 					    if (AexyVJ.Equals(aeCore.g[883], StringComparison.OrdinalIgnoreCase))
 					    {
 						    for (int r = 0; r < Ae2xw3gb; r++)
@@ -397,9 +391,7 @@ namespace PririTia
 											    baseValue = 0.0;
 										    if (baseValue.HasValue)
 										    {
-											    double? current = value;
-											    double? previous = baseValue;
-											    diff = current - previous;
+											    diff = value - baseValue;
 										    }
 									    }
 								    }
@@ -432,12 +424,7 @@ namespace PririTia
 										    // 0.5. A base of 0 or a missing value gives null.
 										    if (!(checkValue.GetValueOrDefault() == 0.0 && checkValue.HasValue))
 										    {
-											    double? current = value;
-											    double? previous = baseValue;
-											    double? difference = current - previous;
-											    checkValue = difference;
-											    double? divisor = baseValue;
-											    change = checkValue / divisor;
+											    change = (value - baseValue) / baseValue;
 										    }
 									    }
 								    }
@@ -476,9 +463,7 @@ namespace PririTia
 													    scaled = null;
 												    else
 													    scaled = factor * current.GetValueOrDefault();
-												    checkValue = scaled;
-												    double? divisor = baseValue;
-												    percent = checkValue / divisor;
+												    percent = scaled / baseValue;
 											    }
 										    }
 									    }
@@ -509,10 +494,7 @@ namespace PririTia
 											    // gives 0.25. A base of 0 gives null.
 											    if (!(checkValue.GetValueOrDefault() == 0.0 && checkValue.HasValue))
 											    {
-												    checkValue = value;
-												    double? divisor = baseValue;
-												    double? quotient = checkValue / divisor;
-												    ratio = quotient;
+												    ratio = value / baseValue;
 											    }
 										    }
 									    }
@@ -550,8 +532,7 @@ namespace PririTia
 				    }
 				    else
 				    {
-					    int size = Ae2xw3gb;
-					    double?[] elapsed = new double?[size];
+					    double?[] elapsed = new double?[Ae2xw3gb];
 					    // Units are tested by substring in the order seconds, minutes, hours,
 					    // days, and the first contained text wins. If none matches, the column
 					    // holds only nulls.

@@ -6,7 +6,6 @@ namespace PririTia {
   public partial class aeTable {
 
     public string AeJv7j8x(aeTable source, aeTable result, List<string> keyColumns, bool onlyFillEmpty, bool skipEmptyValues, bool ignoreCase, bool ignoreWhitespace, bool appendUnmatched, bool addNewColumns) {
-      aeTable table = this;
       Dictionary<string, int> columnIndex = new Dictionary<string, int>();
       Dictionary<string, List<int>> rowsByKey = new Dictionary<string, List<int>>();
       Dictionary<string, List<int>> unmatchedByKey = new Dictionary<string, List<int>>();
@@ -47,22 +46,22 @@ namespace PririTia {
         // extraColumns.
         if (keyColumns.Contains(columnName)) {
           if (columnIndex.ContainsKey(columnName)) {
-            int type = table.Ae3xzj4x[columnIndex[columnName]];
+            int type = this.Ae3xzj4x[columnIndex[columnName]];
             int sourceType = source.Aej5wg1b(sourceColumn);
             if (type == 0) {
-              if (sourceType == 1) table.AeXZBk(columnIndex[columnName], new string[Ae2xw3gb]);
-              else if (sourceType == 2) table.AeXZBk(columnIndex[columnName], new double?[Ae2xw3gb]);
-              else if (sourceType == 3) table.AeXZBk(columnIndex[columnName], new DateTime?[Ae2xw3gb]);
+              if (sourceType == 1) this.AeXZBk(columnIndex[columnName], new string[Ae2xw3gb]);
+              else if (sourceType == 2) this.AeXZBk(columnIndex[columnName], new double?[Ae2xw3gb]);
+              else if (sourceType == 3) this.AeXZBk(columnIndex[columnName], new DateTime?[Ae2xw3gb]);
             }
           }
         } else {
           if (columnIndex.ContainsKey(columnName)) {
-            int type = table.Ae3xzj4x[columnIndex[columnName]];
+            int type = this.Ae3xzj4x[columnIndex[columnName]];
             int sourceType = source.Aej5wg1b(sourceColumn);
             if (type == 0) {
-              if (sourceType == 1) table.AeXZBk(columnIndex[columnName], new string[Ae2xw3gb]);
-              else if (sourceType == 2) table.AeXZBk(columnIndex[columnName], new double?[Ae2xw3gb]);
-              else if (sourceType == 3) table.AeXZBk(columnIndex[columnName], new DateTime?[Ae2xw3gb]);
+              if (sourceType == 1) this.AeXZBk(columnIndex[columnName], new string[Ae2xw3gb]);
+              else if (sourceType == 2) this.AeXZBk(columnIndex[columnName], new double?[Ae2xw3gb]);
+              else if (sourceType == 3) this.AeXZBk(columnIndex[columnName], new DateTime?[Ae2xw3gb]);
             }
             // A source column whose type differs from a typed current column with the same name is
             // also treated as a new column, besides the merge into the existing one with a
@@ -74,7 +73,7 @@ namespace PririTia {
       }
       int sourceColumnCount = source.Aejk8zw.Count;
       int keyCount = keyColumns.Count;
-      string[,] keys = new string[table.Ae2xw3gb, keyCount];
+      string[,] keys = new string[this.Ae2xw3gb, keyCount];
       for (int keyPosition = 0; keyPosition < keyCount; keyPosition++) {
         int keyColumn = -1;
         foreach (int col in Aejk8zw.Keys) {
@@ -87,12 +86,12 @@ namespace PririTia {
         // not produce a matching name.
         if (keyColumn < 0)
           return aeCore.g[890];
-        int type = table.Ae3xzj4x[keyColumn];
+        int type = this.Ae3xzj4x[keyColumn];
         // Untyped key columns leave their key parts null, so every row gets the same empty part
         // for that position.
         if (type == 1) {
           string[] texts;
-          bool hasTexts = table.Aex1xZK.TryGetValue(keyColumn, out texts);
+          bool hasTexts = this.Aex1xZK.TryGetValue(keyColumn, out texts);
           if (hasTexts) {
             int length = texts.Length;
             for (int row = 0; row < length; row++) {
@@ -112,7 +111,7 @@ namespace PririTia {
           }
         } else if (type == 2) {
           double?[] numbers;
-          bool hasNumbers = table.AeJ6bzg.TryGetValue(keyColumn, out numbers);
+          bool hasNumbers = this.AeJ6bzg.TryGetValue(keyColumn, out numbers);
           if (hasNumbers) {
             int length = numbers.Length;
             for (int row = 0; row < length; row++)
@@ -120,7 +119,7 @@ namespace PririTia {
           }
         } else if (type == 3) {
           DateTime?[] dates;
-          bool hasDates = table.Ae6xj8wV.TryGetValue(keyColumn, out dates);
+          bool hasDates = this.Ae6xj8wV.TryGetValue(keyColumn, out dates);
           if (hasDates) {
             int length = dates.Length;
             for (int row = 0; row < length; row++)
@@ -131,7 +130,7 @@ namespace PririTia {
       // Row keys join every key part with a leading separator, so two key columns "a","bc" give
       // "ᴁaᴁbc" and "ab","c" give "ᴁabᴁc", which stay distinct. A null part adds nothing, so rows
       // whose key values are all null share one key and match each other.
-      for (int row = 0; row < table.Ae2xw3gb; row++) {
+      for (int row = 0; row < this.Ae2xw3gb; row++) {
         System.Text.StringBuilder keyBuilder = new System.Text.StringBuilder();
         string separator = "ᴁ";
         for (int keyPosition = 0; keyPosition < keyCount; keyPosition++) {

@@ -368,7 +368,7 @@ namespace PririTia
                 // string.
                 string s = func.Substring(func.IndexOf(System.Char.ToString(':')) + 1);
                 if (s.Contains(System.Char.ToString(' '))) s = s.Substring(0, s.IndexOf(' '));
-                bool success = int.TryParse(s, out tl);
+                int.TryParse(s, out tl);
             }
             for (int i = 0; i < this.numberRecords; i++)
             {
@@ -638,7 +638,7 @@ namespace PririTia
             {
                 int digits = 0;
                 // If the digits after the colon cannot be read, rounding goes to whole numbers.
-                bool success = int.TryParse(func.Substring(func.IndexOf(System.Char.ToString(':')) + 1), out digits);
+                int.TryParse(func.Substring(func.IndexOf(System.Char.ToString(':')) + 1), out digits);
                 records = this.aeTable_d[col];
                 for (int i = 0; i < this.numberRecords; i++)
                 {

@@ -116,10 +116,9 @@ namespace PririTia
             string[] prefix = { aeCore.g[1012], aeCore.g[1013], aeCore.g[1014], aeCore.g[1015], aeCore.g[1016],
                 aeCore.g[1017], aeCore.g[1018], aeCore.g[1019], aeCore.g[1020], aeCore.g[1021], aeCore.g[1022],
                 aeCore.g[1023], aeCore.g[1024], aeCore.g[1025], aeCore.g[1026], aeCore.g[1027], aeCore.g[1028] };
-            string[] prefixI = prefix;
-            for (int i = 0; i < prefixI.Length; ++i)
+            for (int i = 0; i < prefix.Length; ++i)
             {
-                string pref = prefixI[i];
+                string pref = prefix[i];
                 // The list entry is returned rather than the input, so the caller always gets the
                 // entry's own casing.
                 if (tmp.Equals(pref, System.StringComparison.OrdinalIgnoreCase)) return pref;
@@ -486,14 +485,14 @@ namespace PririTia
                             double dt = 0d;
                             // The number starts after the first six characters and runs up to the
                             // sign. It is read as milliseconds since 1970-01-01.
-                            bool match = double.TryParse(s.Substring(6, sgn - 6), out dt);
+                            double.TryParse(s.Substring(6, sgn - 6), out dt);
                             double hrs = 0d;
                             // The two digits after the sign are hours and the next two are
                             // minutes. For example, an offset of 0230 shifts the time by 9,000,000
                             // ms.
-                            match = double.TryParse(s.Substring(sgn + 1, 2), out hrs);
+                            double.TryParse(s.Substring(sgn + 1, 2), out hrs);
                             double min = 0d;
-                            match = double.TryParse(s.Substring(sgn + 3, 2), out min);
+                            double.TryParse(s.Substring(sgn + 3, 2), out min);
                             if (neg)
                                 dt = dt - hrs * 60d * 60d * 1000d - min * 60d * 1000d;
                             else
@@ -507,7 +506,7 @@ namespace PririTia
                             double dt = 0d;
                             // With no offset, the first six and last two characters are dropped.
                             // Only the date part is kept.
-                            bool match = double.TryParse(s.Substring(6, s.Length - 8), out dt);
+                            double.TryParse(s.Substring(6, s.Length - 8), out dt);
                             DateTime dt0 = new DateTime(1970, 1, 1);
                             dt0 = dt0.AddMilliseconds(dt);
                             value = dt0.Date;
@@ -762,7 +761,7 @@ namespace PririTia
                     {
                         // Matched text is parsed with the invariant culture and then shifted to
                         // local time.
-                        results[i] = ((DateTime)dt).ToLocalTime();
+                        results[i] = dt.ToLocalTime();
                     }
                     else results[i] = null;
                 }

@@ -939,8 +939,7 @@ namespace PririTia
                 }
             }
             // Add all headers
-            aeTable result = pivot.AeG4xx(true, false);
-            return result;
+            return pivot.AeG4xx(true, false);
         }
     }
 }

@@ -1048,8 +1048,6 @@ namespace PririTia
 				aeCore.g[848]
 			};
 
-			Dictionary<string, string> mapping = new Dictionary<string, string>();
-
 			int columnCount = Aejk8zw.Count;
 
 			for (int c = 0; c < columnCount; c++)
@@ -1088,8 +1086,6 @@ namespace PririTia
 
 				for (int c = 0; c < columnCount; c++)
 				{
-					string header = Aejk8zw[c];
-
 					if (fields.Count > c)
 					{
 						if (Ae3xzj4x[c] == 1)
@@ -1104,7 +1100,7 @@ namespace PririTia
 							// example, "25" followed by that suffix gives 0.25.
 							if (text != null && text.EndsWith(aeCore.g[849]))
 							{
-								AeJ6bzg[c][r] = (double?)(Ae3jzjX(text.Substring(0, text.Length - 1)) / 100.0);
+								AeJ6bzg[c][r] = Ae3jzjX(text.Substring(0, text.Length - 1)) / 100.0;
 							}
 							else
 								AeJ6bzg[c][r] = Ae3jzjX(text);
@@ -1131,8 +1127,7 @@ namespace PririTia
 			// Blank
 			if (AexXk9w == 0)
 			{
-				object[,] blank = new object[1, 1];
-				return blank;
+				return new object[1, 1];
 			}
 
 			// Vertical

@@ -14,7 +14,7 @@ namespace PririTia
             string[] result = new string[Ae2xw3gb];
             if (Ae3xzj4x[column] == 3)
             {
-                DateTime?[] dates = (DateTime?[])Ae6xj8wV[column];
+                DateTime?[] dates = Ae6xj8wV[column];
                 for (int q = 0; q < Ae2xw3gb; q++)
                 {
                     if (dates[q].HasValue)
@@ -164,7 +164,7 @@ namespace PririTia
                     // Rows at or past Ae2xw3gb are skipped, so the result can be shorter than
                     // rows.
                     if (row < Ae2xw3gb)
-                        selected.Add(((double?[])numbers)[row]);
+                        selected.Add(numbers[row]);
                 }
                 return selected.ToArray();
             }
@@ -209,11 +209,11 @@ namespace PririTia
             }
             else if (Ae3xzj4x[column] == 2) // number
             {
-                result = (double?[])Ae9q4z2k4q(column, rows);
+                result = Ae9q4z2k4q(column, rows);
             }
             else if (Ae3xzj4x[column] == 3) // date
             {
-                var dates = (DateTime?[])AeQkv0b(column, rows);
+                var dates = AeQkv0b(column, rows);
                 int count = dates.Length;
                 result = new double?[count];
                 for (int i = 0; i < count; i++)
@@ -282,7 +282,7 @@ namespace PririTia
                     // Rows at or past Ae2xw3gb are skipped, so the result can be shorter than
                     // rows.
                     if (row < Ae2xw3gb)
-                        selected.Add(((DateTime?[])dates)[row]);
+                        selected.Add(dates[row]);
                 }
                 return selected.ToArray();
             }

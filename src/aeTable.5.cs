@@ -218,9 +218,9 @@ public partial class aeTable
                             Double? val2 = AeJ6bzg[col1ind][x1];
                             if (AeJ6bzg[col1ind][x1].HasValue)
                             {
-                                if (key1dbls.ContainsKey((double)val2.Value))
+                                if (key1dbls.ContainsKey(val2.Value))
                                 {
-                                    col1 = key1dbls[(double)val2.Value];
+                                    col1 = key1dbls[val2.Value];
                                 }
                             }
                         }
@@ -279,9 +279,9 @@ public partial class aeTable
                             Double? val2 = AeJ6bzg[col1ind][x1];
                             if (val2.HasValue)
                             {
-                                if (key1dbls.ContainsKey((double)val2.Value))
+                                if (key1dbls.ContainsKey(val2.Value))
                                 {
-                                    col1 = key1dbls[(double)val2.Value];
+                                    col1 = key1dbls[val2.Value];
                                 }
                             }
                         }
@@ -334,9 +334,9 @@ public partial class aeTable
                             Double? val1 = AeJ6bzg[col1ind][x1];
                             if (AeJ6bzg[col1ind][x1].HasValue)
                             {
-                                if (key1dbls.ContainsKey((double)val1.Value)) 
+                                if (key1dbls.ContainsKey(val1.Value)) 
                                 {
-                                    rowInds = key1dbls[(double)val1.Value];
+                                    rowInds = key1dbls[val1.Value];
                                 }
                             }
                         }
@@ -404,9 +404,9 @@ public partial class aeTable
                             Double? val2 = AeJ6bzg[col1ind][x1];
                             if (AeJ6bzg[col1ind][x1].HasValue)
                             {
-                                if (key1dbls.ContainsKey((double)val2.Value))
+                                if (key1dbls.ContainsKey(val2.Value))
                                 {
-                                    col1 = key1dbls[(double)val2.Value];
+                                    col1 = key1dbls[val2.Value];
                                 }
                             }
                         }
@@ -461,9 +461,9 @@ public partial class aeTable
                             Double? val2 = AeJ6bzg[col1ind][x1];
                             if (AeJ6bzg[col1ind][x1].HasValue)
                             {
-                                if (key1dbls.ContainsKey((double)val2.Value))
+                                if (key1dbls.ContainsKey(val2.Value))
                                 {
-                                    col1 = key1dbls[(double)val2.Value];
+                                    col1 = key1dbls[val2.Value];
                                 }
                             }
                         }
@@ -516,9 +516,9 @@ public partial class aeTable
                             Double? val1 = AeJ6bzg[col1ind][x1];
                             if (AeJ6bzg[col1ind][x1].HasValue)
                             {
-                                if (key1dbls.ContainsKey((double)val1.Value))
+                                if (key1dbls.ContainsKey(val1.Value))
                                 {
-                                    rowInds = key1dbls[(double)val1.Value];
+                                    rowInds = key1dbls[val1.Value];
                                 }
                             }
                         }
@@ -582,9 +582,9 @@ public partial class aeTable
                             Double? val2 = AeJ6bzg[col1ind][x1];
                             if (AeJ6bzg[col1ind][x1].HasValue)
                             {
-                                if (key1dbls.ContainsKey((double)val2.Value))
+                                if (key1dbls.ContainsKey(val2.Value))
                                 {
-                                    col1 = key1dbls[(double)val2.Value];
+                                    col1 = key1dbls[val2.Value];
                                 }
                             }
                         }
@@ -646,9 +646,9 @@ public partial class aeTable
                             Double? val2 = AeJ6bzg[col1ind][x1];
                             if (AeJ6bzg[col1ind][x1].HasValue)
                             {
-                                if (key1dbls.ContainsKey((double)val2.Value)) 
+                                if (key1dbls.ContainsKey(val2.Value)) 
                                 {
-                                    col1 = key1dbls[(double)val2.Value];
+                                    col1 = key1dbls[val2.Value];
                                 }
                             }
                         }
@@ -701,9 +701,9 @@ public partial class aeTable
                             Double? val2 = AeJ6bzg[col1ind][x1];
                             if (AeJ6bzg[col1ind][x1].HasValue)
                             {
-                                if (key1dbls.ContainsKey((double)val2.Value))
+                                if (key1dbls.ContainsKey(val2.Value))
                                 {
-                                    col1 = key1dbls[(double)val2.Value];
+                                    col1 = key1dbls[val2.Value];
                                 }
                             }
                         }
@@ -756,9 +756,9 @@ public partial class aeTable
                             Double? val2 = AeJ6bzg[col1ind][x1];
                             if (AeJ6bzg[col1ind][x1].HasValue)
                             {
-                                if (key1dbls.ContainsKey((double)val2.Value))
+                                if (key1dbls.ContainsKey(val2.Value))
                                 {
-                                    col1 = key1dbls[(double)val2.Value];
+                                    col1 = key1dbls[val2.Value];
                                 }
                             }
                         }
@@ -816,9 +816,9 @@ public partial class aeTable
                             Double? val2 = AeJ6bzg[col1ind][x1];
                             if (AeJ6bzg[col1ind][x1].HasValue)
                             {
-                                if (key1dbls.ContainsKey((double)val2.Value))
+                                if (key1dbls.ContainsKey(val2.Value))
                                 {
-                                    col1 = key1dbls[(double)val2.Value];
+                                    col1 = key1dbls[val2.Value];
                                 }
                             }
                         }
@@ -882,9 +882,9 @@ public partial class aeTable
                             Double? val2 = AeJ6bzg[col1ind][x1];
                             if (AeJ6bzg[col1ind][x1].HasValue)
                             {
-                                if (key1dbls.ContainsKey((double)val2.Value)) 
+                                if (key1dbls.ContainsKey(val2.Value)) 
                                 {
-                                    col1 = key1dbls[(double)val2.Value];
+                                    col1 = key1dbls[val2.Value];
                                 }
                             }
                         }
@@ -941,9 +941,9 @@ public partial class aeTable
                             Double? val2 = AeJ6bzg[col1ind][x1];
                             if (AeJ6bzg[col1ind][x1].HasValue)
                             {
-                                if (key1dbls.ContainsKey((double)val2.Value)) 
+                                if (key1dbls.ContainsKey(val2.Value)) 
                                 {
-                                    col1 = key1dbls[(double)val2.Value];
+                                    col1 = key1dbls[val2.Value];
                                 }
                             }
                         }
@@ -993,9 +993,9 @@ public partial class aeTable
                             Double? val2 = AeJ6bzg[col1ind][x1];
                             if (AeJ6bzg[col1ind][x1].HasValue)
                             {
-                                if (key1dbls.ContainsKey((double)val2.Value))
+                                if (key1dbls.ContainsKey(val2.Value))
                                 {
-                                    col1 = key1dbls[(double)val2.Value];
+                                    col1 = key1dbls[val2.Value];
                                 }
                             }
                         }
@@ -1046,9 +1046,9 @@ public partial class aeTable
                             Double? val2 = AeJ6bzg[col1ind][x1];
                             if (AeJ6bzg[col1ind][x1].HasValue)
                             {
-                                if (key1dbls.ContainsKey((double)val2.Value)) 
+                                if (key1dbls.ContainsKey(val2.Value)) 
                                 {
-                                    col1 = key1dbls[(double)val2.Value];
+                                    col1 = key1dbls[val2.Value];
                                 }
                             }
                         }
@@ -1100,9 +1100,9 @@ public partial class aeTable
                             Double? val2 = AeJ6bzg[col1ind][x1];
                             if (AeJ6bzg[col1ind][x1].HasValue)
                             {
-                                if (key1dbls.ContainsKey((double)val2.Value)) 
+                                if (key1dbls.ContainsKey(val2.Value)) 
                                 {
-                                    col1 = key1dbls[(double)val2.Value];
+                                    col1 = key1dbls[val2.Value];
                                 }
                             }
                         }
@@ -1159,9 +1159,9 @@ public partial class aeTable
                             Double? val2 = AeJ6bzg[col1ind][x1];
                             if (AeJ6bzg[col1ind][x1].HasValue)
                             {
-                                if (key1dbls.ContainsKey((double)val2.Value)) 
+                                if (key1dbls.ContainsKey(val2.Value)) 
                                 {
-                                    col1 = key1dbls[(double)val2.Value];
+                                    col1 = key1dbls[val2.Value];
                                 }
                             }
                         }
@@ -1215,9 +1215,9 @@ public partial class aeTable
                             Double? val2 = AeJ6bzg[col1ind][x1];
                             if (AeJ6bzg[col1ind][x1].HasValue)
                             {
-                                if (key1dbls.ContainsKey((double)val2.Value)) 
+                                if (key1dbls.ContainsKey(val2.Value)) 
                                 {
-                                    col1 = key1dbls[(double)val2.Value];
+                                    col1 = key1dbls[val2.Value];
                                 }
                             }
                         }
@@ -1250,14 +1250,14 @@ public partial class aeTable
                             // 4 / 2 - 1 = 1, giving (3 + 4) / 2 = 3.5.
                             if (vals2.Count() % 2 == 0)
                             {
-                                int ind = (int)( vals2.Count() / 2 ) - 1;
+                                int ind = ( vals2.Count() / 2 ) - 1;
                                 dbl1[x1] = ( vals2[ind] + vals2[ind + 1] ) / 2.0;
                             } 
                             else
                             {
                                 // Odd count: the middle value. For {1, 3, 4, 9, 10}, ind is 5 / 2
                                 // = 2, giving 4.
-                                int ind = (int)(vals2.Count() / 2);
+                                int ind = vals2.Count() / 2;
                                 dbl1[x1] = vals2[ind];
                             }
                         }
@@ -1292,9 +1292,9 @@ public partial class aeTable
                             Double? val2 = AeJ6bzg[col1ind][x1];
                             if (AeJ6bzg[col1ind][x1].HasValue)
                             {
-                                if (key1dbls.ContainsKey((double)val2.Value)) 
+                                if (key1dbls.ContainsKey(val2.Value)) 
                                 {
-                                    col1 = key1dbls[(double)val2.Value];
+                                    col1 = key1dbls[val2.Value];
                                 }
                             }
                         }
@@ -1328,7 +1328,7 @@ public partial class aeTable
                         {
                             // For n >= 3, ind + 1 is at most n - 1, so vals2[ind + 1] stays in
                             // range. The count test above guards this.
-                            int ind = (int)( ( vals2.Count() + 2) / 4) - 1;
+                            int ind = ( ( vals2.Count() + 2) / 4) - 1;
                             Double diff = vals2[ind + 1] - vals2[ind];
                             Double per = Convert.ToDouble( ( vals2.Count() + 2 ) % 4 ) / 4.0;
                             dbl1[x1] = vals2[ind] + (per * diff);
@@ -1364,9 +1364,9 @@ public partial class aeTable
                             Double? val2 = AeJ6bzg[col1ind][x1];
                             if (AeJ6bzg[col1ind][x1].HasValue)
                             {
-                                if (key1dbls.ContainsKey((double)val2.Value)) 
+                                if (key1dbls.ContainsKey(val2.Value)) 
                                 {
-                                    col1 = key1dbls[(double)val2.Value];
+                                    col1 = key1dbls[val2.Value];
                                 }
                             }
                         }
@@ -1399,7 +1399,7 @@ public partial class aeTable
                         {
                             // For n >= 3, ind + 1 = (3n + 2) / 4 is at most n - 1, so the read
                             // stays in range.
-                            int ind = (int)( ( (3 * vals2.Count()) + 2) / 4) - 1;
+                            int ind = ( ( (3 * vals2.Count()) + 2) / 4) - 1;
                             Double diff = vals2[ind + 1] - vals2[ind];
                             Double per = Convert.ToDouble( ( (3 * vals2.Count()) + 2 ) % 4 ) / 4.0;
                             dbl1[x1] = vals2[ind] + (per * diff);
@@ -1442,9 +1442,9 @@ public partial class aeTable
                             Double? val2 = AeJ6bzg[col1ind][x1];
                             if (AeJ6bzg[col1ind][x1].HasValue)
                             {
-                                if (key1dbls.ContainsKey((double)val2.Value)) 
+                                if (key1dbls.ContainsKey(val2.Value)) 
                                 {
-                                    col1 = key1dbls[(double)val2.Value];
+                                    col1 = key1dbls[val2.Value];
                                 }
                             }
                         }
@@ -1500,9 +1500,9 @@ public partial class aeTable
                             Double? val2 = AeJ6bzg[col1ind][x1];
                             if (AeJ6bzg[col1ind][x1].HasValue)
                             {
-                                if (key1dbls.ContainsKey((double)val2.Value)) 
+                                if (key1dbls.ContainsKey(val2.Value)) 
                                 {
-                                    col1 = key1dbls[(double)val2.Value];
+                                    col1 = key1dbls[val2.Value];
                                 }
                             }
                         }
@@ -1556,9 +1556,9 @@ public partial class aeTable
                             Double? val2 = AeJ6bzg[col1ind][x1];
                             if (AeJ6bzg[col1ind][x1].HasValue)
                             {
-                                if (key1dbls.ContainsKey((double)val2.Value)) 
+                                if (key1dbls.ContainsKey(val2.Value)) 
                                 {
-                                    col1 = key1dbls[(double)val2.Value];
+                                    col1 = key1dbls[val2.Value];
                                 }
                             }
                         }
@@ -1613,9 +1613,9 @@ public partial class aeTable
                             Double? val2 = AeJ6bzg[col1ind][x1];
                             if (AeJ6bzg[col1ind][x1].HasValue)
                             {
-                                if (key1dbls.ContainsKey((double)val2.Value)) 
+                                if (key1dbls.ContainsKey(val2.Value)) 
                                 {
-                                    col1 = key1dbls[(double)val2.Value];
+                                    col1 = key1dbls[val2.Value];
                                 }
                             }
                         }
@@ -1666,9 +1666,9 @@ public partial class aeTable
                             Double? val2 = AeJ6bzg[col1ind][x1];
                             if (AeJ6bzg[col1ind][x1].HasValue)
                             {
-                                if (key1dbls.ContainsKey((double)val2.Value)) 
+                                if (key1dbls.ContainsKey(val2.Value)) 
                                 {
-                                    col1 = key1dbls[(double)val2.Value];
+                                    col1 = key1dbls[val2.Value];
                                 }
                             }
                         }
@@ -1731,9 +1731,9 @@ public partial class aeTable
                             Double? val2 = AeJ6bzg[col1ind][x1];
                             if (AeJ6bzg[col1ind][x1].HasValue)
                             {
-                                if (key1dbls.ContainsKey((double)val2.Value)) 
+                                if (key1dbls.ContainsKey(val2.Value)) 
                                 {
-                                    col1 = key1dbls[(double)val2.Value];
+                                    col1 = key1dbls[val2.Value];
                                 }
                             }
                         }
@@ -1784,9 +1784,9 @@ public partial class aeTable
                             Double? val2 = AeJ6bzg[col1ind][x1];
                             if (AeJ6bzg[col1ind][x1].HasValue)
                             {
-                                if (key1dbls.ContainsKey((double)val2.Value)) 
+                                if (key1dbls.ContainsKey(val2.Value)) 
                                 {
-                                    col1 = key1dbls[(double)val2.Value];
+                                    col1 = key1dbls[val2.Value];
                                 }
                             }
                         }
@@ -1838,9 +1838,9 @@ public partial class aeTable
                             Double? val2 = AeJ6bzg[col1ind][x1];
                             if (AeJ6bzg[col1ind][x1].HasValue)
                             {
-                                if (key1dbls.ContainsKey((double)val2.Value)) 
+                                if (key1dbls.ContainsKey(val2.Value)) 
                                 {
-                                    col1 = key1dbls[(double)val2.Value];
+                                    col1 = key1dbls[val2.Value];
                                 }
                             }
                         }
@@ -1896,9 +1896,9 @@ public partial class aeTable
                             Double? val2 = AeJ6bzg[col1ind][x1];
                             if (AeJ6bzg[col1ind][x1].HasValue)
                             {
-                                if (key1dbls.ContainsKey((double)val2.Value)) 
+                                if (key1dbls.ContainsKey(val2.Value)) 
                                 {
-                                    col1 = key1dbls[(double)val2.Value];
+                                    col1 = key1dbls[val2.Value];
                                 }
                             }
                         }

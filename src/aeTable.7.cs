@@ -750,7 +750,6 @@ namespace PririTia
                             else
                             {
                                 val = null;
-                                len2 = -1;
                                 break;
                             }
                         }

@@ -210,7 +210,7 @@ namespace PririTia {
                     for (int i = 0; i < Ae2xw3gb; i++) {
                         if (lhsarray[i] != null) {
                             if (rhsvalue < lhsarray[i]!.Value)
-                                rhsvalue = (double)lhsarray[i]!.Value;
+                                rhsvalue = lhsarray[i]!.Value;
                         }
                     }
                 } else if (aggregate == aeCore.g[865]) {
@@ -240,10 +240,10 @@ namespace PririTia {
                     if (vals.Count > 1) {
                         if (vals.Count % 2 == 0) {
                             int num1 = vals.Count / 2 - 1;
-                            rhsvalue = (double)(vals[num1] + vals[num1 + 1]) / 2;
+                            rhsvalue = (vals[num1] + vals[num1 + 1]) / 2;
                         } else {
                             int num1 = vals.Count / 2;
-                            rhsvalue = (double)vals[num1];
+                            rhsvalue = vals[num1];
                         }
                     } else if (vals.Count == 1) {
                         rhsvalue = vals[0];
