@@ -2,7 +2,7 @@ using System.Globalization;
 
 namespace PririTia
 {
-	// The names other parts and the older aeTable layers (aeTable.6, .7, .16, .19, Parser) use for members aeTable.cs and the
+	// The names other parts and the older aeTable layers (aeTable.Merge, .Duplicates, .ColumnConvert, .FileIO, Parser) use for members aeTable.cs and the
 	// numbered parts declare.
 	public partial class aeTable
 	{
@@ -17,7 +17,7 @@ namespace PririTia
 		private const int Aex3gV = DefaultLimit;
 		private string AeQ9xvV => resourceText;
 
-		// aeTable.16 names.
+		// aeTable.ColumnConvert names.
 		public Dictionary<int, string[]> aeTable_s => stringColumns;
 		public Dictionary<int, double?[]> aeTable_d => numberColumns;
 		public Dictionary<int, DateTime?[]> aeTable_t => dateColumns;
@@ -25,7 +25,7 @@ namespace PririTia
 		public Dictionary<int, int> col_type => columnTypes;
 		public int numberRecords { get => rowCount; set => rowCount = value; }
 
-		// aeTable.6 names.
+		// aeTable.Merge names.
 		public int RowCount { get => rowCount; set => rowCount = value; }
 		public Dictionary<int, string> ColumnNames => columnNames;
 		public Dictionary<int, int> ColumnTypes => columnTypes;

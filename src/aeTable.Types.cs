@@ -1,6 +1,6 @@
 namespace PririTia
 {
-	// Readable names of the engine enums (Ae4k1JXk.17.cs) used by aeTable.6.cs and aeTable.16.cs: same values, so a cast joins them.
+	// Readable names of the engine enums (Ae4k1jXK.Enums.cs) used by aeTable.Merge.cs and aeTable.ColumnConvert.cs: same values, so a cast joins them.
 	public static class aeAggregation
 	{
 		public enum AggregateType

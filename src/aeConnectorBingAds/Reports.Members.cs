@@ -114,7 +114,7 @@ namespace PririTia.aeConnectorBingAds
 		string AeqVYx;
 		bool AeJj1gq;
 
-		// The report-type picker (Reports.4): the fields of the chosen type, the code panel it sets up.
+		// The report-type picker (Reports.ReportType): the fields of the chosen type, the code panel it sets up.
 		string aeErrorMessage { get => AeJX7g1z; set => AeJX7g1z = value; }
 		static string aeNoErrorMessage => AexxYQ;
 		static class aeConnectorSettings { internal static string aeCredentials => Connector.Credentials; }
@@ -138,7 +138,7 @@ namespace PririTia.aeConnectorBingAds
 		// Not recoverable from the source: the code panel this page shares with another view is not in this program.
 		void HomeBottomViewPage_UpdateInputScript() { }
 
-		// The sort-line toolbar (Reports.3) under its readable names; its report definitions are the account's columns.
+		// The sort-line toolbar (Reports.SortLines) under its readable names; its report definitions are the account's columns.
 		string StatusMessage { get => AeJX7g1z; set => AeJX7g1z = value; }
 		static string BusyText => AexxYQ;
 		SfListBox<string[], string> ReportList => AeW3vg;

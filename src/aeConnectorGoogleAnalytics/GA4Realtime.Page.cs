@@ -8,7 +8,7 @@ using Syncfusion.Blazor.DropDowns;
 
 namespace PririTia.aeConnectorGoogleAnalytics
 {
-	/// <summary>The state of the realtime page that its handlers in GA4Realtime.razor.cs and .2-.4 read and set.</summary>
+	/// <summary>The state of the realtime page that its handlers in GA4Realtime.razor.cs, .SignIn, .DropDowns and .FirstLoad read and set.</summary>
 	public partial class GA4Realtime
 	{
 		[Inject]

@@ -1,6 +1,0 @@
-namespace PririTia
-{
-    internal partial class Ae8x1b3jQ
-    {
-    }
-}
