@@ -376,12 +376,12 @@ namespace PririTia.aeConnectorGoogleAnalytics
                 row.Add(columnIndex, value);
                 Aexz0xg = true;
             }
-            else if (value.GetType() == typeof(AeQ0yxw<string, object>))
+            else if (value.GetType() == typeof(OrderedDictionary<string, object>))
             {
                 // The root map has no path, so its keys are used without a leading separator.
                 if (!string.IsNullOrEmpty(path))
                     prefix = path + aeCore.g[58];
-                AeQ0yxw<string, object> map = value as AeQ0yxw<string, object>;
+                OrderedDictionary<string, object> map = value as OrderedDictionary<string, object>;
 
                 // Leaves are handled first, nested maps second and arrays last, so every array
                 // element's copy of the row already holds all scalar values of its parents.
@@ -434,7 +434,7 @@ namespace PririTia.aeConnectorGoogleAnalytics
                 {
                     if (!Ae1xJ4w3y.Contains(key))
                     {
-                        if (map[key] != null && map[key].GetType() == typeof(AeQ0yxw<string, object>))
+                        if (map[key] != null && map[key].GetType() == typeof(OrderedDictionary<string, object>))
                         {
                             // Nested maps write into the same row and pass isNested so that they
                             // do not emit the row themselves.

@@ -362,9 +362,4 @@ namespace PririTia.aeConnectorGoogleAnalytics
         internal string AeKv7bZ;
         internal string AeVZw7z;
     }
-
-    /// <summary>An ordered dictionary, as the JSON tree walk (AeJ6xvQ) reads its objects.</summary>
-    internal class AeQ0yxw<TKey, TValue> : OrderedDictionary<TKey, TValue>
-    {
-    }
 }
