@@ -21,7 +21,7 @@ using Syncfusion.XlsIO.Implementation;
 
 namespace PririTia
 {
-    internal partial class Ae8x1b3jQ
+    internal partial class WorkbookHandle
     {
         /// <summary>
         /// Reads a rectangular sheet range into the table column by column; each column becomes
@@ -371,18 +371,18 @@ namespace PririTia
                     if (AejKxQ.Contains(AeK1qVZ) == false) AejKxQ.Add(AeK1qVZ);
                 }
                 // For local Excel file selection add list box item
-                if (AeKVKV == AexJ0yy.ExcelFile)
+                if (AeKVKV == WorkbookKind.ExcelFile)
                 {
                     if (AeJJ2xg.Contains(AeK1qVZ) == false)
                         AeJJ2xg.Add(AeK1qVZ);
                 }
                 // For Googlesheets selection add list box item
-                else if (AeKVKV == AexJ0yy.GoogleSheets)
+                else if (AeKVKV == WorkbookKind.GoogleSheets)
                 {
                     aeCore.AekvXk.AejkKZ(aeCore.g[1314]);
                     // For the online source the sheet is also created remotely, and a returned
                     // string starting with '!' is passed back to the caller as a message.
-                    tmp = await AeJKk8g.Ae1j3zYx(Ae6xV9gg, AevqZK, AeK1qVZ, false, cts);
+                    tmp = await GoogleSheetsApi.Ae1j3zYx(Ae6xV9gg, AevqZK, AeK1qVZ, false, cts);
                     // Load the resulting string into query result for sheet
                     if (tmp != null)
                     {
@@ -390,7 +390,7 @@ namespace PririTia
                         // fixed size of 1000 rows by 26 columns, and the method then returns null.
                         if (tmp.StartsWith('!') == false)
                         {
-                            AeGW0b Aeqvvk = new AeGW0b();
+                            SheetTab Aeqvvk = new SheetTab();
                             Aeqvvk.Ae6k6y3y6k = tmp;
                             Aeqvvk.Aev1xQZ = AeK1qVZ;
                             Aeqvvk.AeKgKJ = aeCore.g[825];
@@ -425,17 +425,17 @@ namespace PririTia
                 Syncfusion.XlsIO.IMigrantRange AeWGe8x = AeyVkaa.MigrantRange;
                 AeWGe8x.ResetRowColumn(1, Ae7j6bzq + 1);
                 AeWGe8x.Text = Ae0kYZy;
-                if (AeKVKV == AexJ0yy.ExcelFile)
+                if (AeKVKV == WorkbookKind.ExcelFile)
                 {
                     if (AeJJ2xg.Contains(AeK1qVZ) == false)
                         AeJJ2xg.Add(AeK1qVZ);
                 }
-                else if (AeKVKV == AexJ0yy.GoogleSheets)
+                else if (AeKVKV == WorkbookKind.GoogleSheets)
                 {
                     // The remote address uses the same zero-based index, turned into letters, plus
                     // a fixed suffix.
                     string AezPQ1j = aeCore.IndexToLetters(Ae7j6bzq) + aeCore.g[1315];
-                    tmp = await AeJKk8g.Aek8zx(Ae6xV9gg, AevqZK, AeK1qVZ, AezPQ1j, Ae0kYZy, cts);
+                    tmp = await GoogleSheetsApi.Aek8zx(Ae6xV9gg, AevqZK, AeK1qVZ, AezPQ1j, Ae0kYZy, cts);
                 }
             } // End of try
             catch (System.Exception Ae5qVvk)
@@ -572,7 +572,7 @@ namespace PririTia
                 {
                     Syncfusion.XlsIO.IWorksheet AeyVkaa = Ae5jb4z2y.Worksheets[AeKQKG];
                     string AeaCx = AeKQKG;
-                    if (AeKVKV == AexJ0yy.ExcelFile)
+                    if (AeKVKV == WorkbookKind.ExcelFile)
                     {
                         if (AeJJ2xg.Contains(AeaCx) == false)
                             AeJJ2xg.Add(AeaCx);
@@ -591,12 +591,12 @@ namespace PririTia
                     {
                         AeWGe8x.Text = value;
                     }
-                    if (AeKVKV == AexJ0yy.GoogleSheets)
+                    if (AeKVKV == WorkbookKind.GoogleSheets)
                     {
                         // The one-based column given to the zero-based letter helper names the
                         // cell one to the right; the second address is one further right still.
                         List<string> AezPQ1j = new List<string> { aeCore.IndexToLetters(AezXkf1) + AeKV0y1, aeCore.IndexToLetters(AezXkf1 + 1) + AeKV0y1 }; // Convert to Letter
-                        string AeVk0xZ = await AeJKk8g.Af6kX4k(Ae6xV9gg, AevqZK, AeaCx, AezPQ1j, value, cts).ConfigureAwait(false);
+                        string AeVk0xZ = await GoogleSheetsApi.Af6kX4k(Ae6xV9gg, AevqZK, AeaCx, AezPQ1j, value, cts).ConfigureAwait(false);
                         // For the online source the result reports whether the remote call
                         // returned anything; for a local file the method always returns false,
                         // even after writing.
@@ -617,7 +617,7 @@ namespace PririTia
             if (cts.IsCancellationRequested) return null;
             if (!aeCore.AeXQv4g) await aeCore.Ae1xvgw;
             string AeVk0xZ = aeCore.g[1316];
-            if (AeKVKV == AexJ0yy.ExcelFile)
+            if (AeKVKV == WorkbookKind.ExcelFile)
             {
                 foreach (string AeKQKG in Ae6jwQk)
                 {

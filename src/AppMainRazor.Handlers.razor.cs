@@ -81,7 +81,7 @@ public partial class AppMainRazor : ComponentBase, INotifyPropertyChanged
 				// message before the open call starts.
 				await Task.Delay(50);
 				if (!aeCore.AeXQv4g) await aeCore.Ae1xvgw;
-				openError = await aeCore.AekvXk.Aej6q1vg(Ae8x1b3jQ.AexJ0yy.ExcelFile, null, path, cts);
+				openError = await aeCore.AekvXk.Aej6q1vg(WorkbookHandle.WorkbookKind.ExcelFile, null, path, cts);
 			}
 			catch (Exception ex)
 			{
@@ -158,7 +158,7 @@ public partial class AppMainRazor : ComponentBase, INotifyPropertyChanged
 			{
 				// The scope wraps the shared token source for the length of this command and is
 				// disposed when the try block exits.
-				using var scope = new Ae5xGZb(aeCore.AekvXk.Ae3xv3wQ);
+				using var scope = new CancellationScope(aeCore.AekvXk.Ae3xv3wQ);
 				aeCore.AekvXk.AejkKZ($"{aeCore.g[1205]}{id}");
 				await aeCore.AekvXk.Aex9w8w0y.AeQK6gq(id, scope.Ae7vxX5x);
 			}
@@ -307,7 +307,7 @@ public partial class AppMainRazor : ComponentBase, INotifyPropertyChanged
 		{
 			try
 			{
-				using var scope = new Ae5xGZb(aeCore.AekvXk.Ae3xv3wQ);
+				using var scope = new CancellationScope(aeCore.AekvXk.Ae3xv3wQ);
 				if (selected == AeJy0x7b)
 				{
 					await AeWKz(scope.Ae7vxX5x);
@@ -351,7 +351,7 @@ public partial class AppMainRazor : ComponentBase, INotifyPropertyChanged
 
 				if (!aeCore.AeXQv4g) await aeCore.Ae1xvgw;
 
-			Ae0A = new Ae5xGZb(aeCore.AekvXk.Ae3xv3wQ);
+			Ae0A = new CancellationScope(aeCore.AekvXk.Ae3xv3wQ);
 
 				Ae6qWy();
 				try

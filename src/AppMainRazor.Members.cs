@@ -52,10 +52,10 @@ public partial class AppMainRazor
 	// Google Drive: the accounts, the folder shown, the folder's items by id, the list shown, the item picked.
 	private List<string> Aexwj = new List<string>();
 	private string AeKKy;
-	private Dictionary<string, AejBx1y.AeXq7kG> AexzJb = new Dictionary<string, AejBx1y.AeXq7kG>();
+	private Dictionary<string, GoogleDrive.DriveItem> AexzJb = new Dictionary<string, GoogleDrive.DriveItem>();
 	private List<Item> Ae2b3q4j = new List<Item>();
 	private string AeXqb;
-	private Ae8x1b3jQ.AexJ0yy Ae9qxzY;
+	private WorkbookHandle.WorkbookKind Ae9qxzY;
 	// The recently opened workbooks (stored entries) and the list shown.
 	private List<string> AeQ2yqy = new List<string>();
 	private List<string> Aewz2k = new List<string>();
@@ -76,7 +76,7 @@ public partial class AppMainRazor
 	private bool AeIsBusy;
 	private string Ae1B9w2c7p;
 	private string AeProcessTex = "{0}";
-	private Ae5xGZb Ae0A;
+	private CancellationScope Ae0A;
 	// Not recoverable from the source: the process definitions behind the process menu's item ids.
 	private Dictionary<string, string> AeR5QfWg = new Dictionary<string, string>();
 	// The conversation (stored query) chosen, the text shown while it runs again, and the "new conversation" entry.
@@ -89,7 +89,7 @@ public partial class AppMainRazor
 	internal bool AexJYT_enable = true;
 
 	// The popups are opened by the open workbook's engine.
-	private Ae4k1jXK AekvXk => aeCore.AekvXk.Aex9w8w0y;
+	private CommandEngine AekvXk => aeCore.AekvXk.Aex9w8w0y;
 
 	protected override void OnInitialized()
 	{
@@ -119,7 +119,7 @@ public partial class AppMainRazor
 	private async Task Ae7qBX(Syncfusion.Blazor.InPlaceEditor.ChangeEventArgs<string> args)
 	{
 		if (aeCore.AekvXk.Aex9w8w0y?.AeJkqJ == null || string.IsNullOrEmpty(SelectedSheet) || string.IsNullOrEmpty(AeXxk)) return;
-		using (Ae5xGZb scope = new Ae5xGZb(aeCore.AekvXk.Ae3xv3wQ))
+		using (CancellationScope scope = new CancellationScope(aeCore.AekvXk.Ae3xv3wQ))
 		{
 			await aeCore.AekvXk.Aex9w8w0y.AeJkqJ.AeLmf0w(SelectedSheet, AeXxk, args.Value, scope.Ae7vxX5x);
 		}
@@ -192,7 +192,7 @@ public partial class AppMainRazor
 		if (string.IsNullOrEmpty(sheet) || sheet.StartsWith("ᴁ")) return;
 		try
 		{
-			using (Ae5xGZb scope = new Ae5xGZb(aeCore.AekvXk.Ae3xv3wQ))
+			using (CancellationScope scope = new CancellationScope(aeCore.AekvXk.Ae3xv3wQ))
 			{
 				await Ae7qjZQ(sheet, scope.Ae7vxX5x);
 			}
@@ -217,11 +217,11 @@ public partial class AppMainRazor
 	{
 		AeyZ = account;
 		if (string.IsNullOrEmpty(account)) return;
-		using (Ae5xGZb scope = new Ae5xGZb(aeCore.AekvXk.Ae3xv3wQ))
+		using (CancellationScope scope = new CancellationScope(aeCore.AekvXk.Ae3xv3wQ))
 		{
-			AexzJb = await AejBx1y.AeQQb1v(account, scope.Ae7vxX5x);
+			AexzJb = await GoogleDrive.AeQQb1v(account, scope.Ae7vxX5x);
 		}
-		AeKKy = AejBx1y.Ae3jwzg;
+		AeKKy = GoogleDrive.Ae3jwzg;
 		Aeb1qq = null;
 		Ae8vXQ();
 	}
@@ -230,10 +230,10 @@ public partial class AppMainRazor
 	private string Aek3kV() => aeCore.AeqJ5jx;
 
 	// Switches the engine to the given mode, as the engine itself does.
-	private async Task Ae5q2gkg(Ae4k1jXK.Ae2xXw9k mode)
+	private async Task Ae5q2gkg(CommandEngine.RunMode mode)
 	{
 		aeCore.AekvXk.Aex9w8w0y.Aexyz7x = mode;
-		await aeCore.AekvXk.Aex9w8w0y.AeVv5j(mode == Ae4k1jXK.Ae2xXw9k.Macro);
+		await aeCore.AekvXk.Aex9w8w0y.AeVv5j(mode == CommandEngine.RunMode.Macro);
 		await aeCore.AekvXk.Ae2qz1b5w();
 	}
 
@@ -287,16 +287,16 @@ public partial class AppMainRazor
 	internal int Ae5kkw() => -1;
 
 	// Not recoverable from the source: answers given to the engine when nothing is there to ask.
-	internal Task<Dictionary<string, string>> Ae1vx3y(Ae8x1b3jQ.AexJ0yy kind, string id, CancellationTokenSource cts) => Task.FromResult(new Dictionary<string, string>());
+	internal Task<Dictionary<string, string>> Ae1vx3y(WorkbookHandle.WorkbookKind kind, string id, CancellationTokenSource cts) => Task.FromResult(new Dictionary<string, string>());
 	internal Task<string> AeJX0b0x(string value) => Task.FromResult<string>(null);
 	internal Task<string> AeJ2xKx(CancellationTokenSource cts) => Task.FromResult(string.Empty);
 
 	// Google Drive for the Drive list. The Drive service is not part of this program's build: the listing is empty
 	// and the changes answer with a failure.
-	internal static class AejBx1y
+	internal static class GoogleDrive
 	{
 		// A Drive item: a folder (its kind holds the folder type) or a spreadsheet.
-		internal class AeXq7kG
+		internal class DriveItem
 		{
 			internal string Id;
 			internal string Name;
@@ -308,7 +308,7 @@ public partial class AppMainRazor
 		// The top folder's id.
 		internal static string Ae3jwzg = "root";
 
-		internal static Task<Dictionary<string, AeXq7kG>> AeQQb1v(string account, CancellationTokenSource cts) => Task.FromResult(new Dictionary<string, AeXq7kG>());
+		internal static Task<Dictionary<string, DriveItem>> AeQQb1v(string account, CancellationTokenSource cts) => Task.FromResult(new Dictionary<string, DriveItem>());
 
 		// Adds a sheet to a spreadsheet: empty on success, else the failure.
 		internal static Task<string> AeX2gZG(string account, string spreadsheet, string sheetName, CancellationTokenSource cts) => Task.FromResult("!Google Drive is not available");

@@ -18,7 +18,7 @@ namespace PririTia
       if (aeCore.AekvXk.Ae3xv3wQ.IsCancellationRequested) return;
       // The context is built from the shared cancellation source and disposed when the handler
       // leaves, on early returns as well; every awaited call below gets its token.
-      using (var context_mod = new Ae5xGZb(aeCore.AekvXk.Ae3xv3wQ))
+      using (var context_mod = new CancellationScope(aeCore.AekvXk.Ae3xv3wQ))
       {
         // Raise the busy flag and re-render before any work, so the screen shows the working
         // state.
@@ -39,7 +39,7 @@ namespace PririTia
             else if (message.Equals(aeCore.g[1143]))
             {
               var file_types = new List<string>() { aeCore.g[1144] };
-              var res = await Ae4k1jXK.AejY9kZ(file_types, context_mod.Ae7vxX5x);
+              var res = await CommandEngine.AejY9kZ(file_types, context_mod.Ae7vxX5x);
               await AeJk2w5b(res, context_mod.Ae7vxX5x);
             }
             else if (message.Equals(aeCore.g[1145]))
@@ -75,7 +75,7 @@ namespace PririTia
             }
             else if (message.Equals(aeCore.g[1147]))
             {
-              var res = await Ae8x1b3jQ.Ae8jqqK();
+              var res = await WorkbookHandle.Ae8jqqK();
               await AeJk2w5b(res, context_mod.Ae7vxX5x);
             }
             else if (message.Equals(aeCore.g[1148]))
@@ -114,12 +114,12 @@ namespace PririTia
                 string rfp1 = AeKKy;
                 try
                 {
-                  var res = await AejBx1y.AeX2gZG(eezId, AeKKy, sheet_name, context_mod.Ae7vxX5x);
+                  var res = await GoogleDrive.AeX2gZG(eezId, AeKKy, sheet_name, context_mod.Ae7vxX5x);
                   // An empty result means success; any other text is shown after the failure
                   // prefix.
                   if (string.IsNullOrEmpty(res))
                   {
-                    AexzJb = await AejBx1y.AeQQb1v(eezId, context_mod.Ae7vxX5x);
+                    AexzJb = await GoogleDrive.AeQQb1v(eezId, context_mod.Ae7vxX5x);
                     AeKKy = rfp1;
                     AeXqb = AexzJb[AeKKy].FullName;
                     Ae8vXQ();
@@ -146,7 +146,7 @@ namespace PririTia
                 {
                   var state_txt = aeCore.AeQ7g2yj();
                   if (string.IsNullOrEmpty(state_txt)) return;
-                  var target_url = AeQvbw.AeJ0vjB(eezId);
+                  var target_url = GoogleSheetsAccounts.AeJ0vjB(eezId);
                   aeCore.AexKYW(target_url);
                   aeCore.AekvXk.AejkKZ(aeCore.g[1157]);
                   var msg = await aeCore.AebQb(context_mod.Ae7vxX5x).ConfigureAwait(false);
@@ -183,17 +183,17 @@ namespace PririTia
               if (!string.IsNullOrWhiteSpace(new_name))
               {
                 aeCore.AekvXk.AejkKZ(aeCore.g[1161] + new_name);
-                var res = await AejBx1y.Ae5q4yXb(eezId, AeKKy, new_name, context_mod.Ae7vxX5x);
+                var res = await GoogleDrive.Ae5q4yXb(eezId, AeKKy, new_name, context_mod.Ae7vxX5x);
                 // A result that is empty or starts with '!' counts as a failure and is shown as it
                 // is; anything else is taken as the new sheet code.
                 if (!string.IsNullOrEmpty(res) && !res.StartsWith('!'))
                 {
                   string? err_mess = null;
-                  Ae9qxzY = Ae8x1b3jQ.AexJ0yy.GoogleSheets;
+                  Ae9qxzY = WorkbookHandle.WorkbookKind.GoogleSheets;
                   aeCore._MainMode = aeCore.MainModes.Sheet;
                   try
                   {
-                    AexzJb = await AejBx1y.AeQQb1v(eezId, context_mod.Ae7vxX5x);
+                    AexzJb = await GoogleDrive.AeQQb1v(eezId, context_mod.Ae7vxX5x);
                     Ae8vXQ();
                     err_mess = await aeCore.AekvXk.Aej6q1vg(Ae9qxzY, eezId, res, context_mod.Ae7vxX5x);
                     if (string.IsNullOrEmpty(err_mess))
@@ -268,7 +268,7 @@ namespace PririTia
               var sheet_code = Aeb1qq;
               var sheet_name = AexzJb[Aeb1qq].Name;
               var eez_name = AexzJb[AexzJb[Aeb1qq].Parent].FullName;
-              Ae9qxzY = Ae8x1b3jQ.AexJ0yy.GoogleSheets;
+              Ae9qxzY = WorkbookHandle.WorkbookKind.GoogleSheets;
 
               string? err_mess = null;
               aeCore.AekvXk.AejkKZ(aeCore.g[1168] + sheet_name);
@@ -353,11 +353,11 @@ namespace PririTia
                       // passed.
                       if (aray[0] == "GoogleSheets")
                       {
-                        repl_dict_rslt = await aeCore.AekvXk.Aej6q1vg(Ae8x1b3jQ.AexJ0yy.GoogleSheets, aray[1], aray[3], context_mod.Ae7vxX5x);
+                        repl_dict_rslt = await aeCore.AekvXk.Aej6q1vg(WorkbookHandle.WorkbookKind.GoogleSheets, aray[1], aray[3], context_mod.Ae7vxX5x);
                       }
                       else if (aray[0] == aeCore.g[1170])
                       {
-                        repl_dict_rslt = await aeCore.AekvXk.Aej6q1vg(Ae8x1b3jQ.AexJ0yy.ExcelFile, null, aray[3], context_mod.Ae7vxX5x);
+                        repl_dict_rslt = await aeCore.AekvXk.Aej6q1vg(WorkbookHandle.WorkbookKind.ExcelFile, null, aray[3], context_mod.Ae7vxX5x);
                       }
                     }
                     catch (Exception ex)

@@ -15,7 +15,7 @@ namespace PririTia
         /// Temporary columns are appended to this table while the method runs and removed before it
         /// returns.
         /// </summary>
-        public aeTable Ae1jv7jJ(List<int> keyColumns, bool ignoreCase, bool skipEmptyCategories, int categoryColumn, int valueColumn, Ae4k1jXK.AeJKkB aggregation, string dateFormat, Ae4k1jXK.Ae5gj1k dateGrouping, DateTime? dateFrom, DateTime? dateTo, bool fillEmptyWithZero)
+        public aeTable Ae1jv7jJ(List<int> keyColumns, bool ignoreCase, bool skipEmptyCategories, int categoryColumn, int valueColumn, CommandEngine.AggregateFunction aggregation, string dateFormat, CommandEngine.TimeInterval dateGrouping, DateTime? dateFrom, DateTime? dateTo, bool fillEmptyWithZero)
         {
             // Separator used between key parts and between key and category, so that ("ab","c")
             // and ("a","bc") give different keys. It also prefixes the names of the temporary
@@ -93,7 +93,7 @@ namespace PririTia
             // With a date grouping and both bounds given, every period in the range gets a column
             // up front, even periods with no data. After that, no other category may add a column,
             // except the empty one.
-            if (dateGrouping != Ae4k1jXK.Ae5gj1k.AeVQBK && dateFrom != null && dateTo != null)
+            if (dateGrouping != CommandEngine.TimeInterval.AeVQBK && dateFrom != null && dateTo != null)
             {
                 List<string> dateCategories = AeQQb5b(dateFormat, dateGrouping, dateFrom.Value, dateTo.Value);
                 foreach (string dateCategory in dateCategories)
@@ -279,7 +279,7 @@ namespace PririTia
             // aggregations always produce numbers.
             int resultType = Ae3xzj4x[valueColumn];
             // switched to number, if function is supposed to return a count
-            if (aggregation == Ae4k1jXK.AeJKkB.AekGzb || aggregation == Ae4k1jXK.AeJKkB.Aejbwx || aggregation == Ae4k1jXK.AeJKkB.Ae0x5q2zk)
+            if (aggregation == CommandEngine.AggregateFunction.AekGzb || aggregation == CommandEngine.AggregateFunction.Aejbwx || aggregation == CommandEngine.AggregateFunction.Ae0x5q2zk)
             { resultType = 2; }
 
             if (resultType == 1)
@@ -333,7 +333,7 @@ namespace PririTia
                 // Keeps the first row's value unless it is null. Otherwise takes the first
                 // non-null value among the pooled rows. An empty but non-null string counts as a
                 // value.
-                if (aggregation == Ae4k1jXK.AeJKkB.Ae5j3bW7k)
+                if (aggregation == CommandEngine.AggregateFunction.Ae5j3bW7k)
                 {
                     //select first nonempty string
                     foreach (var pool in newRowPoolListAbundance)
@@ -351,7 +351,7 @@ namespace PririTia
                             newTable.Aex1xZK[targetCol[keyRow].Value][targetRow[keyRow].Value] = result;
                     }
                 }
-                else if (aggregation == Ae4k1jXK.AeJKkB.Ae9jwbG)
+                else if (aggregation == CommandEngine.AggregateFunction.Ae9jwbG)
                 {
                     //select last nonempty string
                     foreach (var pool in newRowPoolListAbundance)
@@ -369,7 +369,7 @@ namespace PririTia
                             newTable.Aex1xZK[targetCol[keyRow].Value][targetRow[keyRow].Value] = result;
                     }
                 }
-                else if (aggregation == Ae4k1jXK.AeJKkB.AeKX9q0j)
+                else if (aggregation == CommandEngine.AggregateFunction.AeKX9q0j)
                 {
                     //select longest string
                     foreach (var pool in newRowPoolListAbundance)
@@ -390,7 +390,7 @@ namespace PririTia
                             newTable.Aex1xZK[targetCol[keyRow].Value][targetRow[keyRow].Value] = result;
                     }
                 }
-                else if (aggregation == Ae4k1jXK.AeJKkB.Ae4xggY)
+                else if (aggregation == CommandEngine.AggregateFunction.Ae4xggY)
                 {
                     //select shortest string
                     foreach (var pool in newRowPoolListAbundance)
@@ -411,7 +411,7 @@ namespace PririTia
                             newTable.Aex1xZK[targetCol[keyRow].Value][targetRow[keyRow].Value] = result;
                     }
                 }
-                else if (aggregation == Ae4k1jXK.AeJKkB.Ae9v7x9gZ)
+                else if (aggregation == CommandEngine.AggregateFunction.Ae9v7x9gZ)
                 {
                     //concatenating unique values, comma separated
                     foreach (var pool in newRowPoolListAbundance)
@@ -445,7 +445,7 @@ namespace PririTia
             }
             else if (resultType == 2)
             {
-                if (aggregation == Ae4k1jXK.AeJKkB.Aek7g1z2w)
+                if (aggregation == CommandEngine.AggregateFunction.Aek7g1z2w)
                 {
                     for (int row = 0; row < Ae2xw3gb; row++)
                     {
@@ -473,7 +473,7 @@ namespace PririTia
                             newTable.AeJ6bzg[targetCol[keyRow].Value][targetRow[keyRow].Value] = result;
                     }
                 }
-                else if (aggregation == Ae4k1jXK.AeJKkB.AevQV2w)
+                else if (aggregation == CommandEngine.AggregateFunction.AevQV2w)
                 {
                     for (int row = 0; row < Ae2xw3gb; row++)
                     {
@@ -499,7 +499,7 @@ namespace PririTia
                             newTable.AeJ6bzg[targetCol[keyRow].Value][targetRow[keyRow].Value] = result;
                     }
                 }
-                else if (aggregation == Ae4k1jXK.AeJKkB.AeJWB9y)
+                else if (aggregation == CommandEngine.AggregateFunction.AeJWB9y)
                 {
                     // Zero is treated like empty. Zero and null values from first rows are not
                     // written, so those cells stay null.
@@ -533,7 +533,7 @@ namespace PririTia
                             newTable.AeJ6bzg[targetCol[keyRow].Value][targetRow[keyRow].Value] = result;
                     }
                 }
-                else if (aggregation == Ae4k1jXK.AeJKkB.Aex1qZw)
+                else if (aggregation == CommandEngine.AggregateFunction.Aex1qZw)
                 {
                     // Zero values are not written, just like nulls.
                     for (int row = 0; row < Ae2xw3gb; row++)
@@ -564,7 +564,7 @@ namespace PririTia
                             newTable.AeJ6bzg[targetCol[keyRow].Value][targetRow[keyRow].Value] = result;
                     }
                 }
-                else if (aggregation == Ae4k1jXK.AeJKkB.Aevxg2g)
+                else if (aggregation == CommandEngine.AggregateFunction.Aevxg2g)
                 {
                     //sum
                     for (int row = 0; row < Ae2xw3gb; row++)
@@ -601,7 +601,7 @@ namespace PririTia
                             newTable.AeJ6bzg[targetCol[keyRow].Value][targetRow[keyRow].Value] = result;
                     }
                 }
-                else if (aggregation == Ae4k1jXK.AeJKkB.Aek2xzg)
+                else if (aggregation == CommandEngine.AggregateFunction.Aek2xzg)
                 {
                     //average
                     for (int row = 0; row < Ae2xw3gb; row++)
@@ -647,7 +647,7 @@ namespace PririTia
                         }
                     }
                 }
-                else if (aggregation == Ae4k1jXK.AeJKkB.Aekb1x9j)
+                else if (aggregation == CommandEngine.AggregateFunction.Aekb1x9j)
                 {
                     //median
                     for (int row = 0; row < Ae2xw3gb; row++)
@@ -705,7 +705,7 @@ namespace PririTia
                     }
 
                 }
-                else if (aggregation == Ae4k1jXK.AeJKkB.Ae9vX3gB)
+                else if (aggregation == CommandEngine.AggregateFunction.Ae9vX3gB)
                 {
                     //first quartile
                     for (int row = 0; row < Ae2xw3gb; row++)
@@ -755,7 +755,7 @@ namespace PririTia
                     }
 
                 }
-                else if (aggregation == Ae4k1jXK.AeJKkB.AevxgY)
+                else if (aggregation == CommandEngine.AggregateFunction.AevxgY)
                 {
                     //third quartile
                     for (int row = 0; row < Ae2xw3gb; row++)
@@ -809,7 +809,7 @@ namespace PririTia
                     }
 
                 }
-                else if (aggregation == Ae4k1jXK.AeJKkB.AekX6qb)
+                else if (aggregation == CommandEngine.AggregateFunction.AekX6qb)
                 {
                     //select minimum
                     for (int row = 0; row < Ae2xw3gb; row++)
@@ -846,7 +846,7 @@ namespace PririTia
                             newTable.AeJ6bzg[targetCol[keyRow].Value][targetRow[keyRow].Value] = result;
                     }
                 }
-                else if (aggregation == Ae4k1jXK.AeJKkB.Aek0xQv)
+                else if (aggregation == CommandEngine.AggregateFunction.Aek0xQv)
                 {
                     //select maximum
                     for (int row = 0; row < Ae2xw3gb; row++)
@@ -881,7 +881,7 @@ namespace PririTia
                             newTable.AeJ6bzg[targetCol[keyRow].Value][targetRow[keyRow].Value] = result;
                     }
                 }
-                else if (aggregation == Ae4k1jXK.AeJKkB.AekGzb)
+                else if (aggregation == CommandEngine.AggregateFunction.AekGzb)
                 {
                     //count of values
                     if (Ae3xzj4x[valueColumn] == 2)
@@ -990,7 +990,7 @@ namespace PririTia
                         }
                     }
                 }
-                else if (aggregation == Ae4k1jXK.AeJKkB.Aejbwx)
+                else if (aggregation == CommandEngine.AggregateFunction.Aejbwx)
                 {
                     //count of values
                     if (Ae3xzj4x[valueColumn] == 2)
@@ -1096,7 +1096,7 @@ namespace PririTia
                         }
                     }
                 }
-                else if (aggregation == Ae4k1jXK.AeJKkB.Ae0x5q2zk)
+                else if (aggregation == CommandEngine.AggregateFunction.Ae0x5q2zk)
                 {
                     //count of distinct values
                     if (Ae3xzj4x[valueColumn] == 2)
@@ -1242,7 +1242,7 @@ namespace PririTia
                     }
                 }
 
-                if (aggregation == Ae4k1jXK.AeJKkB.Ae5j3bW7k)
+                if (aggregation == CommandEngine.AggregateFunction.Ae5j3bW7k)
                 {
                     //select first nonempty date
                     foreach (var pool in newRowPoolListAbundance)
@@ -1262,7 +1262,7 @@ namespace PririTia
                             newTable.Ae6xj8wV[targetCol[keyRow].Value][targetRow[keyRow].Value] = result;
                     }
                 }
-                else if (aggregation == Ae4k1jXK.AeJKkB.Ae9jwbG)
+                else if (aggregation == CommandEngine.AggregateFunction.Ae9jwbG)
                 {
                     //select last nonempty date
                     foreach (var pool in newRowPoolListAbundance)
@@ -1280,7 +1280,7 @@ namespace PririTia
                             newTable.Ae6xj8wV[targetCol[keyRow].Value][targetRow[keyRow].Value] = result;
                     }
                 }
-                else if (aggregation == Ae4k1jXK.AeJKkB.Ae5xgWK)
+                else if (aggregation == CommandEngine.AggregateFunction.Ae5xgWK)
                 {
                     //select minimum
                     foreach (var pool in newRowPoolListAbundance)
@@ -1307,7 +1307,7 @@ namespace PririTia
                             newTable.Ae6xj8wV[targetCol[keyRow].Value][targetRow[keyRow].Value] = result;
                     }
                 }
-                else if (aggregation == Ae4k1jXK.AeJKkB.AeKbj2g)
+                else if (aggregation == CommandEngine.AggregateFunction.AeKbj2g)
                 {
                     //select maximum
                     foreach (var pool in newRowPoolListAbundance)

@@ -6,7 +6,7 @@ namespace PririTia
     // The names the popup pages and the engine use for PopupWindow's members.
     public partial class PopupWindow
     {
-        internal Ae4k1jXK AeXzxJ => Controller;
+        internal CommandEngine AeXzxJ => Controller;
         internal CancellationTokenSource Ae7vxX5x => Cancellation;
         internal SemaphoreSlim AeJ6b7qV => CompletionSignal;
         internal List<string> Ae5j0zK4q { get => Results; set => Results = value; }

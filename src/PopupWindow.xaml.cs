@@ -13,7 +13,7 @@ namespace PririTia
     public partial class PopupWindow : ContentPage
     {
         public aeCore? Core { get; set; }
-        public Ae4k1jXK? Controller { get; set; }
+        public CommandEngine? Controller { get; set; }
         public string StartUrl { get; set; }
         public List<string> Inputs { get; set; }
         public SemaphoreSlim CompletionSignal { get; set; }
@@ -34,7 +34,7 @@ namespace PririTia
             Loaded += OnLoaded;
         }
 
-        public PopupWindow(Ae4k1jXK ae, string url, List<string> inputs, CancellationTokenSource cts)
+        public PopupWindow(CommandEngine ae, string url, List<string> inputs, CancellationTokenSource cts)
         {
             Controller = ae;
             StartUrl = url;
@@ -91,12 +91,12 @@ namespace PririTia
 
         public async Task<string> RequestAsync(List<string> items, CancellationTokenSource cts)
         {
-            return await Ae4k1jXK.AejY9kZ(items, cts);
+            return await CommandEngine.AejY9kZ(items, cts);
         }
 
         public async Task<string> FetchAsync(CancellationTokenSource cts)
         {
-            return await Ae4k1jXK.AeJ2xKx(cts);
+            return await CommandEngine.AeJ2xKx(cts);
         }
 
         internal async Task<string> SubmitAsync(bool flag, CancellationTokenSource cts)

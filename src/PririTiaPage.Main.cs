@@ -97,7 +97,7 @@ namespace PririTia
         private string Ae8jBj()
         {
             Aexwj.Clear();
-            List<string> items = AeQvbw.AejJqX();
+            List<string> items = GoogleSheetsAccounts.AejJqX();
             foreach (string item in items)
             {
                 Aexwj.Add(item);
@@ -178,7 +178,7 @@ namespace PririTia
         {
             Ae2b3q4j.Clear();
             // The up entry is listed only below the top folder.
-            if (AeKKy != AejBx1y.Ae3jwzg) Ae2b3q4j.Add(new Item(aeCore.g[518], aeCore.g[1174])); //Up
+            if (AeKKy != GoogleDrive.Ae3jwzg) Ae2b3q4j.Add(new Item(aeCore.g[518], aeCore.g[1174])); //Up
             foreach (string engineId in AexzJb.Keys)
             {
                 if (AexzJb[engineId].AeKxg5w.Contains(aeCore.g[712])) //Folder
@@ -873,9 +873,9 @@ namespace PririTia
         {
             if (tag.ToString() == aeCore.g[968])  // Shared Workspace
             {
-                if (aeCore.AekvXk.Aex9w8w0y.Aexyz7x == Ae4k1jXK.Ae2xXw9k.Macro)
+                if (aeCore.AekvXk.Aex9w8w0y.Aexyz7x == CommandEngine.RunMode.Macro)
                 {
-                    await Ae5q2gkg(Ae4k1jXK.Ae2xXw9k.Query);
+                    await Ae5q2gkg(CommandEngine.RunMode.Query);
                 }
                 else
                 {
@@ -890,9 +890,9 @@ namespace PririTia
             }
             else if (tag.ToString() == aeCore.g[125]) // Workspace
             {
-                if (aeCore.AekvXk.Aex9w8w0y.Aexyz7x == Ae4k1jXK.Ae2xXw9k.Macro)
+                if (aeCore.AekvXk.Aex9w8w0y.Aexyz7x == CommandEngine.RunMode.Macro)
                 {
-                    await Ae5q2gkg(Ae4k1jXK.Ae2xXw9k.Query);
+                    await Ae5q2gkg(CommandEngine.RunMode.Query);
                 }
                 else
                 {
@@ -905,9 +905,9 @@ namespace PririTia
             }
             else if (tag.ToString() == aeCore.g[949])  // Installation
             {
-                if (aeCore.AekvXk.Aex9w8w0y.Aexyz7x == Ae4k1jXK.Ae2xXw9k.Macro)
+                if (aeCore.AekvXk.Aex9w8w0y.Aexyz7x == CommandEngine.RunMode.Macro)
                 {
-                    await Ae5q2gkg(Ae4k1jXK.Ae2xXw9k.Query);
+                    await Ae5q2gkg(CommandEngine.RunMode.Query);
                 }
                 else
                 {
@@ -920,9 +920,9 @@ namespace PririTia
             }
             else if (tag.ToString() == aeCore.g[958])  // My Files
             {
-                if (aeCore.AekvXk.Aex9w8w0y.Aexyz7x == Ae4k1jXK.Ae2xXw9k.Macro)
+                if (aeCore.AekvXk.Aex9w8w0y.Aexyz7x == CommandEngine.RunMode.Macro)
                 {
-                    await Ae5q2gkg(Ae4k1jXK.Ae2xXw9k.Query);
+                    await Ae5q2gkg(CommandEngine.RunMode.Query);
                 }
                 else
                 {
@@ -961,11 +961,11 @@ namespace PririTia
             {
                 // Interactive and Macro map to their captions; every other mode shows as the query
                 // caption, and the setter maps any unknown caption to Query.
-                if (aeCore.AekvXk.Aex9w8w0y.Aexyz7x == Ae4k1jXK.Ae2xXw9k.Interactive)
+                if (aeCore.AekvXk.Aex9w8w0y.Aexyz7x == CommandEngine.RunMode.Interactive)
                 {
                     return aeCore.g[1206];
                 }
-                else if (aeCore.AekvXk.Aex9w8w0y.Aexyz7x == Ae4k1jXK.Ae2xXw9k.Macro)
+                else if (aeCore.AekvXk.Aex9w8w0y.Aexyz7x == CommandEngine.RunMode.Macro)
                 {
                     return aeCore.g[1208];
                 }
@@ -977,11 +977,11 @@ namespace PririTia
             set
             {
                 if (value == aeCore.g[1206])
-                    aeCore.AekvXk.Aex9w8w0y.Aexyz7x = Ae4k1jXK.Ae2xXw9k.Interactive;
+                    aeCore.AekvXk.Aex9w8w0y.Aexyz7x = CommandEngine.RunMode.Interactive;
                 else if (value == aeCore.g[1208])
-                    aeCore.AekvXk.Aex9w8w0y.Aexyz7x = Ae4k1jXK.Ae2xXw9k.Macro;
+                    aeCore.AekvXk.Aex9w8w0y.Aexyz7x = CommandEngine.RunMode.Macro;
                 else
-                    aeCore.AekvXk.Aex9w8w0y.Aexyz7x = Ae4k1jXK.Ae2xXw9k.Query;
+                    aeCore.AekvXk.Aex9w8w0y.Aexyz7x = CommandEngine.RunMode.Query;
 
                 OnPropertyChanged("Ae7bJZ");
             }

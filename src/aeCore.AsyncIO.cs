@@ -45,7 +45,7 @@ namespace PririTia {
 				// target, so a failed or cancelled download never leaves a half-written target.
 				// The old file is removed only once the new content is fully written.
 				string lockFile = filePath + ".lo" + "ck";
-				Aejwjv reply = await AexQkB(aeCore.GET, url, null,null,null,null,false,100,cts).ConfigureAwait(false);
+				HttpRequestResult reply = await AexQkB(aeCore.GET, url, null,null,null,null,false,100,cts).ConfigureAwait(false);
 				if (cts.IsCancellationRequested || !reply.IsSuccessStatusCode)
 					return;
 				Aejq0q9w(lockFile, new List<string>(){reply.Content});
@@ -106,7 +106,7 @@ namespace PririTia {
 				int timeoutSeconds = 600000;
 				using CancellationTokenSource linkedCts = CancellationTokenSource.CreateLinkedTokenSource(cts.Token);
 				linkedCts.CancelAfter(TimeSpan.FromSeconds(timeoutSeconds));
-				var ae = new Aejwjv();
+				var ae = new HttpRequestResult();
 				// Canonicalization is turned off so the path and query are sent exactly as given;
 				// escaped sequences in file URLs are not rewritten.
 				var uri = new Uri(path, new UriCreationOptions { DangerousDisablePathAndQueryCanonicalization = true });
@@ -185,7 +185,7 @@ namespace PririTia {
 				int timeoutSeconds = 600000;
 				using CancellationTokenSource linkedCts = CancellationTokenSource.CreateLinkedTokenSource(cts.Token);
 				linkedCts.CancelAfter(TimeSpan.FromSeconds(timeoutSeconds));
-				var ae = new Aejwjv();
+				var ae = new HttpRequestResult();
 				var uri = new Uri(path, new UriCreationOptions { DangerousDisablePathAndQueryCanonicalization = true });
 				try
 				{
@@ -270,7 +270,7 @@ namespace PririTia {
 				using (CancellationTokenSource linkedCts = CancellationTokenSource.CreateLinkedTokenSource(cts.Token))
 				{
 					linkedCts.CancelAfter(TimeSpan.FromSeconds(timeoutSeconds));
-					var ae = new Aejwjv();
+					var ae = new HttpRequestResult();
 					var uri = new Uri(path, new UriCreationOptions { DangerousDisablePathAndQueryCanonicalization = true });
 					try
 					{
@@ -340,7 +340,7 @@ namespace PririTia {
 			using(CancellationTokenSource linkedCts = CancellationTokenSource.CreateLinkedTokenSource(cts.Token))
 			{
 				linkedCts.CancelAfter(TimeSpan.FromSeconds(timeoutSeconds));
-				var ae = new Aejwjv();
+				var ae = new HttpRequestResult();
 				var uri = new Uri(url, new UriCreationOptions { DangerousDisablePathAndQueryCanonicalization = true });
 				// The old file is deleted before the request, so a failed download leaves no file
 				// behind rather than the previous copy.

@@ -235,7 +235,7 @@ namespace PririTia
             // Compression is always forced off. The gzip header and the GZipStream branch below
             // therefore never run, and the body is read as plain text.
             compress = false;
-            Aejwjv result = new Aejwjv();
+            HttpRequestResult result = new HttpRequestResult();
             // Disabling canonicalization sends the path and query exactly as written. Escaped
             // characters in signed or pre-encoded URLs are kept as they are.
             var uri = new Uri(url, new UriCreationOptions { DangerousDisablePathAndQueryCanonicalization = true });
@@ -356,11 +356,11 @@ namespace PririTia
             string status = "HTTP " + result.StatusCode + " " + result.ReasonPhrase + Ae3kQKK;
             return status + error;
         }
-        internal static async Task<Aejwjv> SendRequestForResultAsync(string method, string url, string token, NameValueCollection headers, string contentType, string body, bool compress, int timeoutSeconds, CancellationTokenSource cts)
+        internal static async Task<HttpRequestResult> SendRequestForResultAsync(string method, string url, string token, NameValueCollection headers, string contentType, string body, bool compress, int timeoutSeconds, CancellationTokenSource cts)
         {
             // As with SendRequestAsync, compression is always switched off here.
             compress = false;
-            Aejwjv result = new Aejwjv();
+            HttpRequestResult result = new HttpRequestResult();
             if (cts.IsCancellationRequested) return result;
             var uri = new Uri(url, new UriCreationOptions { DangerousDisablePathAndQueryCanonicalization = true });
 
@@ -676,7 +676,7 @@ namespace PririTia
         }
         internal static string GetJsonValue(string name, string json)
         {
-            object[,] q = AeKV0xv.JsonDecode(json, string.Empty, name);
+            object[,] q = SharedJsonDecoder.JsonDecode(json, string.Empty, name);
             // Values are looked up only when the decoded table has two rows, with names in row 0
             // and values in row 1.
             if (q != null && q.GetLength(0) == 2)
@@ -690,7 +690,7 @@ namespace PririTia
         }
         internal static List<string> GetJsonList(string name, string json)
         {
-            object[,] q = AeKV0xv.JsonDecode(json, name);
+            object[,] q = SharedJsonDecoder.JsonDecode(json, name);
             List<string> l = new List<string>();
             // A list needs more than one row. Otherwise the method returns null, not an empty
             // list.

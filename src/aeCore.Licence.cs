@@ -277,7 +277,7 @@ namespace PririTia
 			bool bFound = false;
 			try
 			{
-				foreach (Ae4xG1q2k ai in Aej9bZK)
+				foreach (LicenseEntry ai in Aej9bZK)
 				{
 					if (ai.Product == product)
 					{
@@ -316,15 +316,15 @@ namespace PririTia
 
 			if (!bFound)
 			{
-				Aej9bZK.Add(new Ae4xG1q2k(product, version, description, licenseKey, license, expiry, extra1, extra2, extra3, extra4, extra5, extra6));
+				Aej9bZK.Add(new LicenseEntry(product, version, description, licenseKey, license, expiry, extra1, extra2, extra3, extra4, extra5, extra6));
 			}
 		}
 
-		internal Ae4xG1q2k AeQ7zJ3j(string product) // GetLicence
+		internal LicenseEntry AeQ7zJ3j(string product) // GetLicence
 		{
 			try
 			{
-				foreach (Ae4xG1q2k ab in aeCore.Aej9bZK)
+				foreach (LicenseEntry ab in aeCore.Aej9bZK)
 				{
 					if (ab.Product == product)
 					{
@@ -349,7 +349,7 @@ namespace PririTia
 			{
 				if (aeCore.Aej9bZK != null && Aej9bZK.Count > 0)
 				{
-					foreach (Ae4xG1q2k ab in Aej9bZK)
+					foreach (LicenseEntry ab in Aej9bZK)
 					{
 						if (!string.IsNullOrEmpty(ab.LicenseKey))
 						{
@@ -371,7 +371,7 @@ namespace PririTia
 		{
 			try
 			{
-				foreach (Ae4xG1q2k ab in Aej9bZK)
+				foreach (LicenseEntry ab in Aej9bZK)
 				{
 					if (ab.Product == product)
 					{
@@ -391,7 +391,7 @@ namespace PririTia
 		{
 			try
 			{
-				foreach (Ae4xG1q2k ab in Aej9bZK)
+				foreach (LicenseEntry ab in Aej9bZK)
 				{
 					if (ab.Product == product)
 					{
@@ -409,7 +409,7 @@ namespace PririTia
 		{
 			try
 			{
-				foreach (Ae4xG1q2k ab in Aej9bZK)
+				foreach (LicenseEntry ab in Aej9bZK)
 				{
 					if (ab.Product == product)
 					{
@@ -483,7 +483,7 @@ namespace PririTia
 				try
 				{
 					List<Item> removeItems = new List<Item>();
-					foreach (Ae4xG1q2k ab in aeCore.Aej9bZK)
+					foreach (LicenseEntry ab in aeCore.Aej9bZK)
 					{
 						if (!ab.Product.Contains(aeCore.Aexxqw))
 						{
@@ -621,7 +621,7 @@ namespace PririTia
 				}
 				else if (product.StartsWith(aeCore.Aexxqw)) // "aeConnector"
 				{
-					Ae4xG1q2k ab = AeQ7zJ3j(product);
+					LicenseEntry ab = AeQ7zJ3j(product);
 					if (ab == null)
 					{
 						return false;
@@ -701,7 +701,7 @@ namespace PririTia
 				return false;
 			}
 
-			foreach (Ae4xG1q2k ab in Aej9bZK)
+			foreach (LicenseEntry ab in Aej9bZK)
 			{
 				if (ab.Product == product)
 				{

@@ -71,7 +71,7 @@ namespace PririTia
 		internal static ConcurrentDictionary<string, PopupWindow> Ae8kVk8q = new ConcurrentDictionary<string, PopupWindow>();
 		internal static ConcurrentDictionary<string, Window> AeJWzV = new ConcurrentDictionary<string, Window>();
 		internal static List<string> Ae7jKZ5g = new List<string>();
-		internal static List<Ae4xG1q2k> Aej9bZK = new List<Ae4xG1q2k>();
+		internal static List<LicenseEntry> Aej9bZK = new List<LicenseEntry>();
 
 		// Licence and account state: product ids, connector prefix, version, stored key/token/expiry,
 		// the "absent" marker, the config key names they are kept under.
@@ -117,7 +117,7 @@ namespace PririTia
 		internal static string ae9q2YwN5;
 		internal static string aewD;
 		// The JSON decoder: a fresh one for each use (a decoder holds its state while it runs).
-		internal static Aekw3vx AeKV0xv => new Aekw3vx();
+		internal static JsonDecoder SharedJsonDecoder => new JsonDecoder();
 		internal static View MapRenderer;
 
 		// Instance state: token sources (shared, current query, shutdown), active product, earliest
@@ -130,7 +130,7 @@ namespace PririTia
 		internal string Aej8kQB;
 		internal bool Ae6jjjw;
 		internal bool AexkJG;
-		internal Ae4k1jXK Aex9w8w0y;
+		internal CommandEngine Aex9w8w0y;
 		internal List<CustomMenuItem> Aeq8gJq = new List<CustomMenuItem>();
 
 		// Status messages go to the main page's status list.
@@ -175,7 +175,7 @@ namespace PririTia
 			if (file == null) return null;
 			return file.FullPath.EndsWith(extension, StringComparison.OrdinalIgnoreCase) ? file.FullPath : file.FullPath + extension;
 		}
-		internal static Task<string> AeVxW(Ae4k1jXK engine, aeTable table, string first, string second, string dateFormat, CancellationTokenSource cts) => Task.FromResult(g[492]);
+		internal static Task<string> AeVxW(CommandEngine engine, aeTable table, string first, string second, string dateFormat, CancellationTokenSource cts) => Task.FromResult(g[492]);
 
 		// A query run: begin and end mark it running; stop cancels it.
 		internal static void Ae4xzbz()
@@ -210,7 +210,7 @@ namespace PririTia
 
 		// Error results: a one-cell table (column g[496]) whose text starts with '!', as the engine reads them.
 		static string ErrorText(string message) => message != null && message.StartsWith('!') ? message : "!" + message;
-		internal static Ae9xXjV Ae6q2w9zZ(string message) => new Ae9xXjV(new object[,] { { g[496] }, { ErrorText(message) } }, true);
+		internal static ResultTable Ae6q2w9zZ(string message) => new ResultTable(new object[,] { { g[496] }, { ErrorText(message) } }, true);
 		internal static aeTable AeJ8vqk(string message)
 		{
 			aeTable table = new aeTable();
@@ -258,7 +258,7 @@ namespace PririTia
 
 		// HTTP, OAuth callback and clipboard under the names their callers use.
 		internal static Task<string> Ae8kzxX(string method, string url, string token, NameValueCollection headers, string contentType, string body, bool compress, int timeoutSeconds, CancellationTokenSource cts) => SendRequestAsync(method, url, token, headers, contentType, body, compress, timeoutSeconds, cts);
-		internal static Task<Aejwjv> AexQkB(string method, string url, string token, NameValueCollection headers, string contentType, string body, bool compress, int timeoutSeconds, CancellationTokenSource cts) => SendRequestForResultAsync(method, url, token, headers, contentType, body, compress, timeoutSeconds, cts);
+		internal static Task<HttpRequestResult> AexQkB(string method, string url, string token, NameValueCollection headers, string contentType, string body, bool compress, int timeoutSeconds, CancellationTokenSource cts) => SendRequestForResultAsync(method, url, token, headers, contentType, body, compress, timeoutSeconds, cts);
 		internal static string AeQ7g2yj() => StartCallbackListener();
 		internal static Task<NameValueCollection> AebQb(CancellationTokenSource cts) => WaitForCallbackAsync(cts);
 		internal static void AeqGy5q() => AbortCallbackListener();

@@ -8,7 +8,7 @@ namespace PririTia
 	public partial class aeCore
 	{
 		// Separator between the fields of a rule, a list entry or a label and its id: three characters, as the
-		// callers that skip past it (Ae4k1jXK.TableCommands, AdsInsights.Connect) count.
+		// callers that skip past it (CommandEngine.TableCommands, AdsInsights.Connect) count.
 		public const string Ae3kQKK = " ᴁ ";
 
 		// Column letters: 0-based index, 1-based number, letters to 0-based index.

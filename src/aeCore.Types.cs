@@ -6,7 +6,7 @@ using System.Threading.Tasks;
 namespace PririTia
 {
 	// The outcome of one HTTP request as SendRequestForResultAsync hands it back.
-	internal class Aejwjv
+	internal class HttpRequestResult
 	{
 		public bool IsSuccessStatusCode;
 		public int StatusCode;
@@ -16,7 +16,7 @@ namespace PririTia
 	}
 
 	// One licence entry of the core or of a connector (Aej9bZK).
-	internal class Ae4xG1q2k
+	internal class LicenseEntry
 	{
 		public string Product;
 		public string Version;
@@ -26,7 +26,7 @@ namespace PririTia
 		public string Expiry;
 
 		// The last six values are taken by the registration call but not kept: nothing reads them.
-		public Ae4xG1q2k(string product, string version, string description, string licenseKey, string license, string expiry, string extra1, string extra2, string extra3, string extra4, string extra5, string extra6)
+		public LicenseEntry(string product, string version, string description, string licenseKey, string license, string expiry, string extra1, string extra2, string extra3, string extra4, string extra5, string extra6)
 		{
 			Product = product;
 			Version = version;

@@ -70,7 +70,7 @@ namespace PririTia
             }
         }
 
-        private List<string> ae_make_x_axis_labels(string dateType, aeTime_aex2.aeXTimeIntervalType dt, DateTime pX1, DateTime pX2)
+        private List<string> ae_make_x_axis_labels(string dateType, aeTime.aeXTimeIntervalType dt, DateTime pX1, DateTime pX2)
         {
             List<string> labels = new List<string>();
             // Matches the sentinel pair left by ae_get_min_max_for_time_array when a column has no
@@ -79,7 +79,7 @@ namespace PririTia
             if (pX1 == DateTime.MaxValue || pX2 == DateTime.MinValue) return labels;
             DateTime X = pX1;
             int index = 0;
-            if (dt == aeTime_aex2.aeXTimeIntervalType.aeXMins)
+            if (dt == aeTime.aeXTimeIntervalType.aeXMins)
             {
                 // The start is cut down to the whole minute so that every label falls on a step
                 // boundary, and the first step still lies within the range.
@@ -99,7 +99,7 @@ namespace PririTia
                     index = index + 1;
                 }
             }
-            else if (dt == aeTime_aex2.aeXTimeIntervalType.aeXHours)
+            else if (dt == aeTime.aeXTimeIntervalType.aeXHours)
             {
                 X = new DateTime(X.Year, X.Month, X.Day, X.Hour, 0, 0);
                 while (X <= pX2 && index < 64000)
@@ -110,7 +110,7 @@ namespace PririTia
                     index = index + 1;
                 }
             }
-            else if (dt == aeTime_aex2.aeXTimeIntervalType.aeXDays)
+            else if (dt == aeTime.aeXTimeIntervalType.aeXDays)
             {
                 X = X.Date;
                 while (X <= pX2 && index < 64000)
@@ -121,7 +121,7 @@ namespace PririTia
                     index = index + 1;
                 }
             }
-            else if (dt == aeTime_aex2.aeXTimeIntervalType.aeXWeeksSunStart)
+            else if (dt == aeTime.aeXTimeIntervalType.aeXWeeksSunStart)
             {
                 // DayOfWeek runs from Sunday = 0 to Saturday = 6, so the offset is the number of
                 // days back to the previous Sunday; a Wednesday gives 3.
@@ -135,7 +135,7 @@ namespace PririTia
                     index = index + 1;
                 }
             }
-            else if (dt == aeTime_aex2.aeXTimeIntervalType.aeXWeeksMonStart)
+            else if (dt == aeTime.aeXTimeIntervalType.aeXWeeksMonStart)
             {
                 // Subtracting 1 makes Monday the start of the week; a Sunday gives -1, which
                 // becomes 6, so it steps back to the Monday six days earlier.
@@ -149,7 +149,7 @@ namespace PririTia
                     index = index + 1;
                 }
             }
-            else if (dt == aeTime_aex2.aeXTimeIntervalType.aeXMonths)
+            else if (dt == aeTime.aeXTimeIntervalType.aeXMonths)
             {
                 X = new DateTime(X.Year, X.Month, 1);
                 while (X <= pX2 && index < 64000)
@@ -160,7 +160,7 @@ namespace PririTia
                     index = index + 1;
                 }
             }
-            else if (dt == aeTime_aex2.aeXTimeIntervalType.aeXQuarters)
+            else if (dt == aeTime.aeXTimeIntervalType.aeXQuarters)
             {
                 // Moves the start to the first day of its quarter, so a date in May starts the
                 // walk at 1 April and steps of three months stay on quarter boundaries.
@@ -176,7 +176,7 @@ namespace PririTia
                     index = index + 1;
                 }
             }
-            else if (dt == aeTime_aex2.aeXTimeIntervalType.aeXYears)
+            else if (dt == aeTime.aeXTimeIntervalType.aeXYears)
             {
                 X = new DateTime(X.Year, 1, 1);
                 while (X <= pX2 && index < 64000)

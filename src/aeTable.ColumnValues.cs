@@ -7,7 +7,7 @@ namespace PririTia
     public partial class aeTable
     {
         // date formatting
-        private string[] AejvQq(int column, string format, Ae4k1jXK.Ae5gj1k period)
+        private string[] AejvQq(int column, string format, CommandEngine.TimeInterval period)
         {
             // Entries stay null for null dates and for every row of a column that is not a date
             // column.
@@ -20,21 +20,21 @@ namespace PririTia
                     if (dates[q].HasValue)
                     {
                         DateTime date = (DateTime)dates[q];
-                        if (period == Ae4k1jXK.Ae5gj1k.AeKxQy)
+                        if (period == CommandEngine.TimeInterval.AeKxQy)
                         {
                             // Rebuilding the DateTime drops seconds, fractions of a second and the
                             // Kind.
                             date = new DateTime(date.Year, date.Month, date.Day, date.Hour, date.Minute, 0);
                         }
-                        else if (period == Ae4k1jXK.Ae5gj1k.AeK1g8zG)
+                        else if (period == CommandEngine.TimeInterval.AeK1g8zG)
                         {
                             date = new DateTime(date.Year, date.Month, date.Day, date.Hour, 0, 0);
                         }
-                        else if (period == Ae4k1jXK.Ae5gj1k.AevQvY)
+                        else if (period == CommandEngine.TimeInterval.AevQvY)
                         {
                             date = date.Date;
                         }
-                        else if (period == Ae4k1jXK.Ae5gj1k.Aek2g3jz)
+                        else if (period == CommandEngine.TimeInterval.Aek2g3jz)
                         {
                             // Sunday-start week: the offset is the DayOfWeek value itself, so a
                             // Wednesday (3) steps back three days to Sunday.
@@ -51,7 +51,7 @@ namespace PririTia
                             // below DateTime.MinValue.
                             date = (new DateTime(date.Year, date.Month, date.Day)).AddDays(-1 * offset);
                         }
-                        else if (period == Ae4k1jXK.Ae5gj1k.Ae9xGW3b)
+                        else if (period == CommandEngine.TimeInterval.Ae9xGW3b)
                         {
                             // Monday-start week: a Sunday has DayOfWeek 0, so its offset of -1
                             // wraps to 6 and it steps back six days to the previous Monday, while
@@ -67,11 +67,11 @@ namespace PririTia
                             }
                             date = (new DateTime(date.Year, date.Month, date.Day)).AddDays(-1 * offset);
                         }
-                        else if (period == Ae4k1jXK.Ae5gj1k.AeK5b2xX)
+                        else if (period == CommandEngine.TimeInterval.AeK5b2xX)
                         {
                             date = new DateTime(date.Year, date.Month, 1);
                         }
-                        else if (period == Ae4k1jXK.Ae5gj1k.AexgG3b)
+                        else if (period == CommandEngine.TimeInterval.AexgG3b)
                         {
                             // Each quarter maps to its first month, e.g. month 5 becomes April 1.
                             if (date.Month >= 1 && date.Month <= 3)
@@ -91,7 +91,7 @@ namespace PririTia
                                 date = new DateTime(date.Year, 10, 1);
                             }
                         }
-                        else if (period == Ae4k1jXK.Ae5gj1k.Ae3k2gjK)
+                        else if (period == CommandEngine.TimeInterval.Ae3k2gjK)
                         {
                             date = new DateTime(date.Year, 1, 1);
                         }

@@ -9,7 +9,7 @@ namespace PririTia
         /// Returns the message at aeCore.g[862] when the list is null or does not hold exactly two
         /// indices, and null otherwise, even when an index is out of range and nothing is added.
         /// </summary>
-        public String Ae7qVwx(List<int> AeKby5j, String AeVK1bZ, Ae4k1jXK.Aek2xWY AeKZb4v)
+        public String Ae7qVwx(List<int> AeKby5j, String AeVK1bZ, CommandEngine.ColumnOperation AeKZb4v)
         {
             // Only an exact pair is accepted; a third index is never silently ignored.
             if (AeKby5j == null || AeKby5j.Count != 2) return aeCore.g[862];
@@ -24,7 +24,7 @@ namespace PririTia
                 // The result of subtracting two dates is a number of days, not a date, so this
                 // case builds a double column. For example, 10 March minus 1 March gives 9, and
                 // 06:00 minus 18:00 on the previous day gives 0.5.
-                if (AeKZb4v == Ae4k1jXK.Aek2xWY.Aex4ggw)
+                if (AeKZb4v == CommandEngine.ColumnOperation.Aex4ggw)
                 {
                     double?[] days = new double?[Ae2xw3gb];
                     for (int i = 0; i < Ae2xw3gb; i++)
@@ -39,7 +39,7 @@ namespace PririTia
                     }
                     addColumn(days, AeVK1bZ);
                 }
-                else if (AeKZb4v == Ae4k1jXK.Aek2xWY.AekX6qb)
+                else if (AeKZb4v == CommandEngine.ColumnOperation.AekX6qb)
                 {
                     DateTime?[] result = new DateTime?[Ae2xw3gb];
                     for (int i = 0; i < Ae2xw3gb; i++)
@@ -63,7 +63,7 @@ namespace PririTia
                     }
                     addColumn(result, AeVK1bZ);
                 }
-                else if (AeKZb4v == Ae4k1jXK.Aek2xWY.Aek0xQv)
+                else if (AeKZb4v == CommandEngine.ColumnOperation.Aek0xQv)
                 {
                     DateTime?[] result = new DateTime?[Ae2xw3gb];
                     for (int i = 0; i < Ae2xw3gb; i++)
@@ -93,7 +93,7 @@ namespace PririTia
                 // Only adding and subtracting days are handled. Any other operation leaves every
                 // row null, but the column is still added.
                 DateTime?[] result = new DateTime?[Ae2xw3gb];
-                if (AeKZb4v == Ae4k1jXK.Aek2xWY.AeV0xwg)
+                if (AeKZb4v == CommandEngine.ColumnOperation.AeV0xwg)
                 {
                     for (int i = 0; i < Ae2xw3gb; i++)
                     {
@@ -108,7 +108,7 @@ namespace PririTia
                         }
                     }
                 }
-                else if (AeKZb4v == Ae4k1jXK.Aek2xWY.Aex4ggw)
+                else if (AeKZb4v == CommandEngine.ColumnOperation.Aex4ggw)
                 {
                     for (int i = 0; i < Ae2xw3gb; i++)
                     {
@@ -128,7 +128,7 @@ namespace PririTia
                 double?[] firstValues = AeQG4bZ(first);
                 double?[] secondValues = AeQG4bZ(second);
                 double?[] result = new double?[Ae2xw3gb];
-                if (AeKZb4v == Ae4k1jXK.Aek2xWY.AeV0xwg)
+                if (AeKZb4v == CommandEngine.ColumnOperation.AeV0xwg)
                 {
                     for (int i = 0; i < Ae2xw3gb; i++)
                     {
@@ -145,7 +145,7 @@ namespace PririTia
                             result[i] = secondValues[i];
                     }
                 }
-                else if (AeKZb4v == Ae4k1jXK.Aek2xWY.Aex4ggw)
+                else if (AeKZb4v == CommandEngine.ColumnOperation.Aex4ggw)
                 {
                     for (int i = 0; i < Ae2xw3gb; i++)
                     {
@@ -161,7 +161,7 @@ namespace PririTia
                         }
                     }
                 }
-                else if (AeKZb4v == Ae4k1jXK.Aek2xWY.AeXQqV)
+                else if (AeKZb4v == CommandEngine.ColumnOperation.AeXQqV)
                 {
                     // This is the reversed subtraction, second minus first, with the same rule for
                     // missing values, now keyed on the second column.
@@ -176,7 +176,7 @@ namespace PririTia
                         }
                     }
                 }
-                else if (AeKZb4v == Ae4k1jXK.Aek2xWY.AeX2ggJ)
+                else if (AeKZb4v == CommandEngine.ColumnOperation.AeX2ggJ)
                 {
                     // Multiplication and division need both operands, so any null gives a null row
                     // rather than treating the gap as 0 or 1.
@@ -186,7 +186,7 @@ namespace PririTia
                             result[i] = firstValues[i] * secondValues[i];
                     }
                 }
-                else if (AeKZb4v == Ae4k1jXK.Aek2xWY.AeK0bjb)
+                else if (AeKZb4v == CommandEngine.ColumnOperation.AeK0bjb)
                 {
                     for (int i = 0; i < Ae2xw3gb; i++)
                     {
@@ -195,7 +195,7 @@ namespace PririTia
                             result[i] = firstValues[i] / secondValues[i];
                     }
                 }
-                else if (AeKZb4v == Ae4k1jXK.Aek2xWY.AexbG7b)
+                else if (AeKZb4v == CommandEngine.ColumnOperation.AexbG7b)
                 {
                     for (int i = 0; i < Ae2xw3gb; i++)
                     {
@@ -205,7 +205,7 @@ namespace PririTia
                             result[i] = secondValues[i] / firstValues[i];
                     }
                 }
-                else if (AeKZb4v == Ae4k1jXK.Aek2xWY.Ae4kbjW)
+                else if (AeKZb4v == CommandEngine.ColumnOperation.Ae4kbjW)
                 {
                     for (int i = 0; i < Ae2xw3gb; i++)
                     {
@@ -216,7 +216,7 @@ namespace PririTia
                             result[i] = (secondValues[i] - firstValues[i]) / firstValues[i];
                     }
                 }
-                else if (AeKZb4v == Ae4k1jXK.Aek2xWY.AeXbgW)
+                else if (AeKZb4v == CommandEngine.ColumnOperation.AeXbgW)
                 {
                     for (int i = 0; i < Ae2xw3gb; i++)
                     {
@@ -226,7 +226,7 @@ namespace PririTia
                             result[i] = (firstValues[i] - secondValues[i]) / secondValues[i];
                     }
                 }
-                else if (AeKZb4v == Ae4k1jXK.Aek2xWY.Aek2xzg)
+                else if (AeKZb4v == CommandEngine.ColumnOperation.Aek2xzg)
                 {
                     for (int i = 0; i < Ae2xw3gb; i++)
                     {
@@ -243,7 +243,7 @@ namespace PririTia
                             result[i] = secondValues[i];
                     }
                 }
-                else if (AeKZb4v == Ae4k1jXK.Aek2xWY.AekX6qb)
+                else if (AeKZb4v == CommandEngine.ColumnOperation.AekX6qb)
                 {
                     for (int i = 0; i < Ae2xw3gb; i++)
                     {
@@ -263,7 +263,7 @@ namespace PririTia
                             result[i] = secondValues[i];
                     }
                 }
-                else if (AeKZb4v == Ae4k1jXK.Aek2xWY.Aek0xQv)
+                else if (AeKZb4v == CommandEngine.ColumnOperation.Aek0xQv)
                 {
                     for (int i = 0; i < Ae2xw3gb; i++)
                     {
@@ -294,14 +294,14 @@ namespace PririTia
         /// aeCore.g[869] for a null or empty list. Indices out of range are skipped without error,
         /// and a row with no values anywhere stays null.
         /// </summary>
-        public String Ae7gg5k(List<int> AeKby5j, String AeVK1bZ, Ae4k1jXK.Aek2xWY AeK0zB7b)
+        public String Ae7gg5k(List<int> AeKby5j, String AeVK1bZ, CommandEngine.ColumnOperation AeK0zB7b)
         {
             if (AeKby5j == null || AeKby5j.Count == 0) return aeCore.g[869];
 
             double?[] result = new double?[Ae2xw3gb];
             // This check is an independent if, not part of the else-if chain below; it does not
             // collide with them only because each operation value differs.
-            if (AeK0zB7b == Ae4k1jXK.Aek2xWY.Aevxg2g)
+            if (AeK0zB7b == CommandEngine.ColumnOperation.Aevxg2g)
             {
                 // A duplicated index is processed twice, so that column counts twice toward the
                 // sum, average and count.
@@ -323,7 +323,7 @@ namespace PririTia
                     }
                 }
             }
-            if (AeK0zB7b == Ae4k1jXK.Aek2xWY.Aek2xzg)
+            if (AeK0zB7b == CommandEngine.ColumnOperation.Aek2xzg)
             {
                 // The divisor for each row counts only the columns present in that row. For
                 // example, values 2, null and 6 average to 4, not 8/3.
@@ -353,7 +353,7 @@ namespace PririTia
                         result[i] /= counts[i];
                 }
             }
-            else if (AeK0zB7b == Ae4k1jXK.Aek2xWY.AekX6qb)
+            else if (AeK0zB7b == CommandEngine.ColumnOperation.AekX6qb)
             {
                 foreach (int column in AeKby5j)
                 {
@@ -376,7 +376,7 @@ namespace PririTia
                     }
                 }
             }
-            else if (AeK0zB7b == Ae4k1jXK.Aek2xWY.Aek0xQv)
+            else if (AeK0zB7b == CommandEngine.ColumnOperation.Aek0xQv)
             {
                 foreach (int column in AeKby5j)
                 {
@@ -399,7 +399,7 @@ namespace PririTia
                     }
                 }
             }
-            else if (AeK0zB7b == Ae4k1jXK.Aek2xWY.AekGzb)
+            else if (AeK0zB7b == CommandEngine.ColumnOperation.AekGzb)
             {
 
                 // The count records how many columns hold a value in the row. A row with none

@@ -591,8 +591,8 @@ namespace PririTia
 
         // Function to summarize one column'
         public string aeSummary(aeTable src, int colIndex, SortedList<int, List<int>> duplicateList,
-            Ae4k1jXK.AeJKkB repMin, Ae4k1jXK.AeJKkB repMax,
-            Ae4k1jXK.AeJKkB repMinMax)
+            CommandEngine.AggregateFunction repMin, CommandEngine.AggregateFunction repMax,
+            CommandEngine.AggregateFunction repMinMax)
         {
 
             string ret = null;
@@ -605,9 +605,9 @@ namespace PririTia
             {
                 switch (repMin)
                 {
-                    case Ae4k1jXK.AeJKkB.AekGzb:
-                    case Ae4k1jXK.AeJKkB.Aejbwx:
-                    case Ae4k1jXK.AeJKkB.Ae0x5q2zk:
+                    case CommandEngine.AggregateFunction.AekGzb:
+                    case CommandEngine.AggregateFunction.Aejbwx:
+                    case CommandEngine.AggregateFunction.Ae0x5q2zk:
                         ret = aeSumNum(src, colIndex, duplicateList, repMin);
                         break;
                     default:
@@ -624,9 +624,9 @@ namespace PririTia
             {
                 switch (repMinMax)
                 {
-                    case Ae4k1jXK.AeJKkB.AekGzb:
-                    case Ae4k1jXK.AeJKkB.Aejbwx:
-                    case Ae4k1jXK.AeJKkB.Ae0x5q2zk:
+                    case CommandEngine.AggregateFunction.AekGzb:
+                    case CommandEngine.AggregateFunction.Aejbwx:
+                    case CommandEngine.AggregateFunction.Ae0x5q2zk:
                         ret = aeSumNum(src, colIndex, duplicateList, repMinMax);
                         break;
                     default:
@@ -648,7 +648,7 @@ namespace PririTia
         // Function to consolidate duplicates into one row
         // Keeps a string column
         private string aeSumText(aeTable src, int colIndex, SortedList<int, List<int>> duplicateList,
-            Ae4k1jXK.AeJKkB aggregationType)
+            CommandEngine.AggregateFunction aggregationType)
         {
 
             string result = null;
@@ -670,7 +670,7 @@ namespace PririTia
 
                 switch (aggregationType)
                 {
-                    case Ae4k1jXK.AeJKkB.Ae9v7x9gZ:
+                    case CommandEngine.AggregateFunction.Ae9v7x9gZ:
                         // Combine all, comma separated
 
                         // Keep track of distinct values
@@ -698,7 +698,7 @@ namespace PririTia
                         }
                         val = sb.ToString();
                         break;
-                    case Ae4k1jXK.AeJKkB.Ae5j3bW7k:
+                    case CommandEngine.AggregateFunction.Ae5j3bW7k:
                         // Find the first value
                         string v3 = null;
                         // This is the first non-null value. An empty string is non-null, so it can
@@ -710,7 +710,7 @@ namespace PririTia
                         }
                         val = v3;
                         break;
-                    case Ae4k1jXK.AeJKkB.Ae9jwbG:
+                    case CommandEngine.AggregateFunction.Ae9jwbG:
                         // Find the last value
                         foreach (int k in j)
                         {
@@ -720,17 +720,17 @@ namespace PririTia
                             if (val2 is not null) val = val2;
                         }
                         break;
-                    case Ae4k1jXK.AeJKkB.Aek7g1z2w:
+                    case CommandEngine.AggregateFunction.Aek7g1z2w:
                         // This takes the value of the group's first row even when that value is
                         // null.
                         val = sColData[j[0]];
                         break;
-                    case Ae4k1jXK.AeJKkB.AevQV2w:
+                    case CommandEngine.AggregateFunction.AevQV2w:
                         // This takes the value of the group's last row even when that value is
                         // null.
                         val = sColData[j[^1]];
                         break;
-                    case Ae4k1jXK.AeJKkB.Ae4xggY:
+                    case CommandEngine.AggregateFunction.Ae4xggY:
                         // Find the shortest value
                         string val3 = null;
                         int len2 = int.MaxValue;
@@ -754,7 +754,7 @@ namespace PririTia
                             }
                         }
                         break;
-                    case Ae4k1jXK.AeJKkB.AeKX9q0j:
+                    case CommandEngine.AggregateFunction.AeKX9q0j:
                         // Find the longest value
                         string val4 = null;
                         int len4 = -1;

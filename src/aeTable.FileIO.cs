@@ -388,7 +388,7 @@ namespace PririTia
                 }
             }
             catch { }
-            object[,] items = aeCore.AeKV0xv.JsonDecode(transcript, aeDateTimeFormatI);
+            object[,] items = aeCore.SharedJsonDecoder.JsonDecode(transcript, aeDateTimeFormatI);
             if (items != null && items.GetLength(0) > 0)
             {
                 // Only a decode with at least one row replaces the contents.

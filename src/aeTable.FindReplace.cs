@@ -255,7 +255,7 @@ namespace PririTia
             int ruleCount = rules.Count;
             if (sourceType == 1)
             {
-                Ae4k1jXK.AeJj0g9w[] operators = new Ae4k1jXK.AeJj0g9w[ruleCount];
+                CommandEngine.TextRuleOperator[] operators = new CommandEngine.TextRuleOperator[ruleCount];
                 string[] operands = new string[ruleCount];
                 string[] results = new string[ruleCount];
                 for (int index1 = 0; index1 < ruleCount; index1++)
@@ -268,7 +268,7 @@ namespace PririTia
                     // separator. In the text branch missing parts stay null; the number and date
                     // branches index parts[1] and parts[2] directly and need all three.
                     string[] parts = rule.Split(new string[] { aeCore.Ae3kQKK }, StringSplitOptions.None);
-                    if (parts.Length >= 1) operators[index1] = Ae4k1jXK.AeQ2wz2x(parts[0]);
+                    if (parts.Length >= 1) operators[index1] = CommandEngine.AeQ2wz2x(parts[0]);
                     if (parts.Length >= 2) operands[index1] = parts[1];
                     if (parts.Length >= 3) results[index1] = parts[2];
                 } // For
@@ -280,7 +280,7 @@ namespace PririTia
                     for (int ruleIndex = 0; ruleIndex < ruleCount; ruleIndex++)
                     {
                         string operand = operands[ruleIndex];
-                        Ae4k1jXK.AeJj0g9w op = operators[ruleIndex];
+                        CommandEngine.TextRuleOperator op = operators[ruleIndex];
                         // An empty or null cell is tested only by the operators in this block;
                         // every other operator skips it, so such a cell falls through to the
                         // default.
@@ -288,7 +288,7 @@ namespace PririTia
                         {
                             // These two operators match an empty cell only when their own operand
                             // is empty too.
-                            if (op == Ae4k1jXK.AeJj0g9w.Ae7kB8jY || op == Ae4k1jXK.AeJj0g9w.Ae4xQz6b)
+                            if (op == CommandEngine.TextRuleOperator.Ae7kB8jY || op == CommandEngine.TextRuleOperator.Ae4xQz6b)
                             {
                                 if (String.IsNullOrEmpty(operand))
                                 {
@@ -296,7 +296,7 @@ namespace PririTia
                                     break;
                                 } // If
                             }
-                            else if (op == Ae4k1jXK.AeJj0g9w.AeXg4wV || op == Ae4k1jXK.AeJj0g9w.Ae2jb1wv)
+                            else if (op == CommandEngine.TextRuleOperator.AeXg4wV || op == CommandEngine.TextRuleOperator.Ae2jb1wv)
                             {
                                 result = results[ruleIndex];
                                 break;
@@ -304,12 +304,12 @@ namespace PririTia
                         }
                         else
                         {
-                            if (op == Ae4k1jXK.AeJj0g9w.Ae6j1w1y8j || op == Ae4k1jXK.AeJj0g9w.Aeq0gvQ)
+                            if (op == CommandEngine.TextRuleOperator.Ae6j1w1y8j || op == CommandEngine.TextRuleOperator.Aeq0gvQ)
                             {
                                 result = results[ruleIndex];
                                 break;
                             }
-                            else if (op == Ae4k1jXK.AeJj0g9w.AeJ8kW5g || op == Ae4k1jXK.AeJj0g9w.AeqbQv)
+                            else if (op == CommandEngine.TextRuleOperator.AeJ8kW5g || op == CommandEngine.TextRuleOperator.AeqbQv)
                             {
                                 // These operators stop at the first rule that matches; a rule
                                 // that does not match lets the later rules be tried.
@@ -319,7 +319,7 @@ namespace PririTia
                                     break;
                                 }
                             }
-                            else if (op == Ae4k1jXK.AeJj0g9w.Ae8qYWg || op == Ae4k1jXK.AeJj0g9w.Ae4q2zJb)
+                            else if (op == CommandEngine.TextRuleOperator.Ae8qYWg || op == CommandEngine.TextRuleOperator.Ae4q2zJb)
                             {
                                 if (!aeCore.AeXQ6bX(cell))
                                 {
@@ -332,25 +332,25 @@ namespace PririTia
                                 // Rules with an empty operand are skipped for a non-empty cell.
                                 switch (op)
                                 {
-                                    case Ae4k1jXK.AeJj0g9w.AeJqQ8z:
+                                    case CommandEngine.TextRuleOperator.AeJqQ8z:
                                         {
                                             if (cell.StartsWith(operand, StringComparison.Ordinal))
                                                 result = results[ruleIndex];
                                             break;
                                         }
-                                    case Ae4k1jXK.AeJj0g9w.Aexq3zx:
+                                    case CommandEngine.TextRuleOperator.Aexq3zx:
                                         {
                                             if (cell.StartsWith(operand, StringComparison.OrdinalIgnoreCase))
                                                 result = results[ruleIndex];
                                             break;
                                         }
-                                    case Ae4k1jXK.AeJj0g9w.Aej5bwJ:
+                                    case CommandEngine.TextRuleOperator.Aej5bwJ:
                                         {
                                             if (cell.Contains(operand))
                                                 result = results[ruleIndex];
                                             break;
                                         }
-                                    case Ae4k1jXK.AeJj0g9w.AeXG4wx:
+                                    case CommandEngine.TextRuleOperator.AeXG4wx:
                                         {
                                             // Contains on upper-cased copies gives the
                                             // case-insensitive match using the current culture,
@@ -359,80 +359,80 @@ namespace PririTia
                                                 result = results[ruleIndex];
                                             break;
                                         }
-                                    case Ae4k1jXK.AeJj0g9w.AeJKW3w:
+                                    case CommandEngine.TextRuleOperator.AeJKW3w:
                                         {
                                             if (cell.EndsWith(operand, StringComparison.Ordinal))
                                                 result = results[ruleIndex];
                                             break;
                                         }
-                                    case Ae4k1jXK.AeJj0g9w.AexbgY:
+                                    case CommandEngine.TextRuleOperator.AexbgY:
                                         {
                                             if (cell.EndsWith(operand, StringComparison.OrdinalIgnoreCase))
                                                 result = results[ruleIndex];
                                             break;
                                         }
-                                    case Ae4k1jXK.AeJj0g9w.Ae4xQz6b:
+                                    case CommandEngine.TextRuleOperator.Ae4xQz6b:
                                         {
                                             if (cell.Equals(operand, StringComparison.Ordinal))
                                                 result = results[ruleIndex];
                                             break;
                                         }
-                                    case Ae4k1jXK.AeJj0g9w.Ae7kB8jY:
+                                    case CommandEngine.TextRuleOperator.Ae7kB8jY:
                                         {
                                             if (cell.Equals(operand, StringComparison.OrdinalIgnoreCase))
                                                 result = results[ruleIndex];
                                             break;
                                         }
-                                    case Ae4k1jXK.AeJj0g9w.Ae5qk5kX:
+                                    case CommandEngine.TextRuleOperator.Ae5qk5kX:
                                         {
                                             if (!cell.StartsWith(operand, StringComparison.Ordinal))
                                                 result = results[ruleIndex];
                                             break;
                                         }
-                                    case Ae4k1jXK.AeJj0g9w.AejJWV:
+                                    case CommandEngine.TextRuleOperator.AejJWV:
                                         {
                                             if (!cell.StartsWith(operand, StringComparison.OrdinalIgnoreCase))
                                                 result = results[ruleIndex];
                                             break;
                                         }
-                                    case Ae4k1jXK.AeJj0g9w.Ae6qgvz:
+                                    case CommandEngine.TextRuleOperator.Ae6qgvz:
                                         {
                                             if (!cell.Contains(operand))
                                                 result = results[ruleIndex];
                                             break;
                                         }
-                                    case Ae4k1jXK.AeJj0g9w.AeJWyq:
+                                    case CommandEngine.TextRuleOperator.AeJWyq:
                                         {
                                             if (!cell.ToUpper().Contains(operand.ToUpper()))
                                                 result = results[ruleIndex];
                                             break;
                                         }
-                                    case Ae4k1jXK.AeJj0g9w.Ae1qYWW:
+                                    case CommandEngine.TextRuleOperator.Ae1qYWW:
                                         {
                                             if (!cell.EndsWith(operand, StringComparison.Ordinal))
                                                 result = results[ruleIndex];
                                             break;
                                         }
-                                    case Ae4k1jXK.AeJj0g9w.Ae5jb9w6g:
+                                    case CommandEngine.TextRuleOperator.Ae5jb9w6g:
                                         {
                                             if (!cell.EndsWith(operand, StringComparison.OrdinalIgnoreCase))
                                                 result = results[ruleIndex];
                                             break;
                                         }
-                                    case Ae4k1jXK.AeJj0g9w.Ae5j9jwb:
+                                    case CommandEngine.TextRuleOperator.Ae5j9jwb:
                                         {
                                             if (!cell.Equals(operand, StringComparison.Ordinal))
                                                 result = results[ruleIndex];
                                             break;
                                         }
-                                    case Ae4k1jXK.AeJj0g9w.Ae8xXwv:
+                                    case CommandEngine.TextRuleOperator.Ae8xXwv:
                                         {
                                             if (!cell.Equals(operand, StringComparison.OrdinalIgnoreCase))
                                                 result = results[ruleIndex];
                                             break;
                                         }
-                                    case Ae4k1jXK.AeJj0g9w.Ae9j5bwy:
-                                    case Ae4k1jXK.AeJj0g9w.AeQ0ywY:
+                                    case CommandEngine.TextRuleOperator.Ae9j5bwy:
+                                    case CommandEngine.TextRuleOperator.AeQ0ywY:
                                         {
                                             // The operand is used as a regular expression; an
                                             // invalid pattern throws while the column is being
@@ -441,8 +441,8 @@ namespace PririTia
                                                 result = results[ruleIndex];
                                             break;
                                         }
-                                    case Ae4k1jXK.AeJj0g9w.Ae4q4gvj:
-                                    case Ae4k1jXK.AeJj0g9w.AeqQV2k:
+                                    case CommandEngine.TextRuleOperator.Ae4q4gvj:
+                                    case CommandEngine.TextRuleOperator.AeqQV2k:
                                         {
                                             if (!Regex.Match(cell, operand).Success)
                                                 result = results[ruleIndex];
@@ -470,7 +470,7 @@ namespace PririTia
             else if (sourceType == 2)
             {
                 string[] results = new string[ruleCount];
-                Ae4k1jXK.AeJ0jgy[] operators = new Ae4k1jXK.AeJ0jgy[ruleCount];
+                CommandEngine.NumberRuleOperator[] operators = new CommandEngine.NumberRuleOperator[ruleCount];
                 double?[] operands = new double?[ruleCount];
                 for (int index1 = 0; index1 < ruleCount; index1++)
                 {
@@ -480,7 +480,7 @@ namespace PririTia
                     // Unlike the text branch, this indexes parts[1] and parts[2] directly, so each
                     // rule needs at least two separators or the split leaves too few parts.
                     string operatorName = parts[0];
-                    operators[index1] = Ae4k1jXK.Aeq4wZj(operatorName);
+                    operators[index1] = CommandEngine.Aeq4wZj(operatorName);
                     double number;
                     // An operand that is not a number stays null, and that rule then never matches
                     // any row.
@@ -498,14 +498,14 @@ namespace PririTia
                     for (int ruleIndex = 0; ruleIndex < ruleCount; ruleIndex++)
                     {
                         double? operand = operands[ruleIndex];
-                        Ae4k1jXK.AeJ0jgy op = operators[ruleIndex];
+                        CommandEngine.NumberRuleOperator op = operators[ruleIndex];
                         // Blank source cells match no numeric rule, not even the not-equal one, so
                         // they get the default.
                         if (sourceValue != null && operand != null)
                         {
                             switch (op)
                             {
-                                case Ae4k1jXK.AeJ0jgy.Ae7kB8jY:
+                                case CommandEngine.NumberRuleOperator.Ae7kB8jY:
                                     {
                                         compareA = sourceValue;
                                         compareB = operand;
@@ -513,7 +513,7 @@ namespace PririTia
                                          compareA.HasValue == compareB.HasValue) result = results[ruleIndex];
                                         break;
                                     }
-                                case Ae4k1jXK.AeJ0jgy.AeJ0w6bW:
+                                case CommandEngine.NumberRuleOperator.AeJ0w6bW:
                                     {
                                         compareB = sourceValue;
                                         compareA = operand;
@@ -521,7 +521,7 @@ namespace PririTia
                                          compareB.HasValue && compareA.HasValue) result = results[ruleIndex];
                                         break;
                                     }
-                                case Ae4k1jXK.AeJ0jgy.AeQQV0x:
+                                case CommandEngine.NumberRuleOperator.AeQQV0x:
                                     {
                                         compareA = sourceValue;
                                         compareB = operand;
@@ -529,7 +529,7 @@ namespace PririTia
                                          compareA.HasValue && compareB.HasValue) result = results[ruleIndex];
                                         break;
                                     }
-                                case Ae4k1jXK.AeJ0jgy.AexY5zZ:
+                                case CommandEngine.NumberRuleOperator.AexY5zZ:
                                     {
                                         compareB = sourceValue;
                                         compareA = operand;
@@ -537,7 +537,7 @@ namespace PririTia
                                          compareB.HasValue && compareA.HasValue) result = results[ruleIndex];
                                         break;
                                     }
-                                case Ae4k1jXK.AeJ0jgy.AeQb5qb:
+                                case CommandEngine.NumberRuleOperator.AeQb5qb:
                                     {
                                         compareA = sourceValue;
                                         compareB = operand;
@@ -545,7 +545,7 @@ namespace PririTia
                                          compareA.HasValue && compareB.HasValue) result = results[ruleIndex];
                                         break;
                                     }
-                                case Ae4k1jXK.AeJ0jgy.Ae8xXwv:
+                                case CommandEngine.NumberRuleOperator.Ae8xXwv:
                                     {
                                         compareB = sourceValue;
                                         compareA = operand;
@@ -571,7 +571,7 @@ namespace PririTia
             else if (sourceType == 3)
             {
                 string[] results = new string[ruleCount];
-                Ae4k1jXK.AeJ3bgB[] operators = new Ae4k1jXK.AeJ3bgB[ruleCount];
+                CommandEngine.DateRuleOperator[] operators = new CommandEngine.DateRuleOperator[ruleCount];
                 DateTime?[] operands = new DateTime?[ruleCount];
                 for (int index1 = 0; index1 < ruleCount; index1++)
                 {
@@ -579,7 +579,7 @@ namespace PririTia
                     if (rule.EndsWith(Char.ToString(' ') + "♦")) rule += " ";
                     string[] parts = rule.Split(new string[] { aeCore.Ae3kQKK }, StringSplitOptions.None);
                     string operatorName = parts[0];
-                    operators[index1] = Ae4k1jXK.AeJ3qJw(operatorName);
+                    operators[index1] = CommandEngine.AeJ3qJw(operatorName);
                     DateTime date;
                     // DateTime.TryParse reads the operand with the current culture; a failed parse
                     // leaves it null and the comparison rules below then skip it.
@@ -597,14 +597,14 @@ namespace PririTia
                     for (int ruleIndex = 0; ruleIndex < ruleCount; ruleIndex++)
                     {
                         DateTime? operand = operands[ruleIndex];
-                        Ae4k1jXK.AeJ3bgB op = operators[ruleIndex];
+                        CommandEngine.DateRuleOperator op = operators[ruleIndex];
                         // Blank source cells skip every rule, including the two that do not
                         // compare, so they get the default.
                         if (sourceValue != null)
                         {
                             switch (op)
                             {
-                                case Ae4k1jXK.AeJ3bgB.Ae7kB8jY:
+                                case CommandEngine.DateRuleOperator.Ae7kB8jY:
                                     {
                                         if (operand != null)
                                         {
@@ -616,7 +616,7 @@ namespace PririTia
                                         };
                                         break;
                                     }
-                                case Ae4k1jXK.AeJ3bgB.Ae8xXwv:
+                                case CommandEngine.DateRuleOperator.Ae8xXwv:
                                     {
                                         if (operand != null)
                                         {
@@ -628,7 +628,7 @@ namespace PririTia
                                         }
                                         break;
                                     }
-                                case Ae4k1jXK.AeJ3bgB.AeKgzV:
+                                case CommandEngine.DateRuleOperator.AeKgzV:
                                     {
                                         if (operand != null)
                                         {
@@ -639,7 +639,7 @@ namespace PririTia
                                         };
                                         break;
                                     }
-                                case Ae4k1jXK.AeJ3bgB.Aejjwx:
+                                case CommandEngine.DateRuleOperator.Aejjwx:
                                     {
                                         if (operand != null)
                                         {
@@ -650,7 +650,7 @@ namespace PririTia
                                         };
                                         break;
                                     }
-                                case Ae4k1jXK.AeJ3bgB.Ae4k5bjV:
+                                case CommandEngine.DateRuleOperator.Ae4k5bjV:
                                     {
                                         if (operand != null)
                                         {
@@ -661,7 +661,7 @@ namespace PririTia
                                         };
                                         break;
                                     }
-                                case Ae4k1jXK.AeJ3bgB.Ae1jQZG:
+                                case CommandEngine.DateRuleOperator.Ae1jQZG:
                                     {
                                         if (operand != null)
                                         {
@@ -675,12 +675,12 @@ namespace PririTia
                                 // This operator and the next ignore the operand and write a value
                                 // computed from the cell's date. Because the result is non-empty,
                                 // no later rule is reached for that row.
-                                case Ae4k1jXK.AeJ3bgB.Ae8jKg8z:
+                                case CommandEngine.DateRuleOperator.Ae8jKg8z:
                                     {
                                         result = (aeCore.AeJ4qX2z(sourceValue.Value)).ToString();
                                         break;
                                     }
-                                case Ae4k1jXK.AeJ3bgB.AeK1xQQ:
+                                case CommandEngine.DateRuleOperator.AeK1xQQ:
                                     {
                                         result = (aeCore.Aex3yXq(sourceValue.Value)).ToString(aeCore.g[945]);
                                         break;

@@ -6,7 +6,7 @@ namespace PririTia
 {
     public partial class aeTable
     {
-        public String AeYvv(aeTable AexvKW, int Aex3jKW, SortedList<int, List<int>> AeJZZK, Ae4k1jXK.AeJKkB AeXxJb)
+        public String AeYvv(aeTable AexvKW, int Aex3jKW, SortedList<int, List<int>> AeJZZK, CommandEngine.AggregateFunction AeXxJb)
         {
             string s = null;
             int c = AeJZZK.Count;
@@ -25,7 +25,7 @@ namespace PririTia
                     double? result = null;
                     switch (AeXxJb)
                     {
-                        case Ae4k1jXK.AeJKkB.AeJWB9y:
+                        case CommandEngine.AggregateFunction.AeJWB9y:
                             {
                                 result = null;
                                 foreach (int rowidx in row)
@@ -43,7 +43,7 @@ namespace PririTia
                                 break;
                             }
 
-                        case Ae4k1jXK.AeJKkB.Aex1qZw:
+                        case CommandEngine.AggregateFunction.Aex1qZw:
                             {
                                 result = null;
                                 foreach (int rowidx in row)
@@ -57,7 +57,7 @@ namespace PririTia
                                 break;
                             }
 
-                        case Ae4k1jXK.AeJKkB.Aek7g1z2w:
+                        case CommandEngine.AggregateFunction.Aek7g1z2w:
                             {
                                 // This takes the raw value of the group's first row, which may be
                                 // null. Unlike the case above, zero is not skipped. row[0]
@@ -66,7 +66,7 @@ namespace PririTia
                                 break;
                             }
 
-                        case Ae4k1jXK.AeJKkB.AevQV2w:
+                        case CommandEngine.AggregateFunction.AevQV2w:
                             {
                                 // This takes the raw value of the last row in the group, with no
                                 // null or zero skipping.
@@ -74,7 +74,7 @@ namespace PririTia
                                 break;
                             }
 
-                        case Ae4k1jXK.AeJKkB.Aevxg2g:
+                        case CommandEngine.AggregateFunction.Aevxg2g:
                             {
                                 double? total = null;
                                 foreach (int rowidx in row)
@@ -86,7 +86,7 @@ namespace PririTia
                                 break;
                             }
 
-                        case Ae4k1jXK.AeJKkB.Aek2xzg:
+                        case CommandEngine.AggregateFunction.Aek2xzg:
                             {
                                 double? total = null;
                                 double count = 0;
@@ -107,7 +107,7 @@ namespace PririTia
                                 break;
                             }
 
-                        case Ae4k1jXK.AeJKkB.Aekb1x9j:
+                        case CommandEngine.AggregateFunction.Aekb1x9j:
                             {
                                 List<double?> col = new List<double?>();
                                 foreach (int rowidx in row)
@@ -140,7 +140,7 @@ namespace PririTia
                                 break;
                             }
 
-                        case Ae4k1jXK.AeJKkB.Ae9vX3gB:
+                        case CommandEngine.AggregateFunction.Ae9vX3gB:
                             {
                                 List<double> col = new List<double>();
                                 foreach (int rowidx in row)
@@ -169,7 +169,7 @@ namespace PririTia
                                 break;
                             }
 
-                        case Ae4k1jXK.AeJKkB.AevxgY:
+                        case CommandEngine.AggregateFunction.AevxgY:
                             {
                                 List<double> col = new List<double>();
                                 foreach (int rowidx in row)
@@ -203,7 +203,7 @@ namespace PririTia
                                 break;
                             }
 
-                        case Ae4k1jXK.AeJKkB.AekX6qb:
+                        case CommandEngine.AggregateFunction.AekX6qb:
                             {
                                 // The search starts at double.MaxValue as a sentinel. The final
                                 // check maps "no non-null value seen" back to null.
@@ -219,7 +219,7 @@ namespace PririTia
                                 break;
                             }
 
-                        case Ae4k1jXK.AeJKkB.Aek0xQv:
+                        case CommandEngine.AggregateFunction.Aek0xQv:
                             {
                                 // The search starts at double.MinValue as a sentinel. The final
                                 // check maps "no non-null value seen" back to null.
@@ -235,7 +235,7 @@ namespace PririTia
                                 break;
                             }
 
-                        case Ae4k1jXK.AeJKkB.AekGzb:
+                        case CommandEngine.AggregateFunction.AekGzb:
                             {
                                 double total = 0;
                                 foreach (int rowidx in row)
@@ -250,7 +250,7 @@ namespace PririTia
                                 break;
                             }
 
-                        case Ae4k1jXK.AeJKkB.Aejbwx:
+                        case CommandEngine.AggregateFunction.Aejbwx:
                             {
                                 double total = 0;
                                 foreach (int rowidx in row)
@@ -265,7 +265,7 @@ namespace PririTia
                                 break;
                             }
 
-                        case Ae4k1jXK.AeJKkB.Ae0x5q2zk:
+                        case CommandEngine.AggregateFunction.Ae0x5q2zk:
                             {
                                 double total = 0;
                                 double? v;
@@ -314,7 +314,7 @@ namespace PririTia
                     double? result = null;
                     switch (AeXxJb)
                     {
-                        case Ae4k1jXK.AeJKkB.AekGzb:
+                        case CommandEngine.AggregateFunction.AekGzb:
                             {
                                 double? total = 0.0;
                                 foreach (int rowidx in row)
@@ -328,7 +328,7 @@ namespace PririTia
                                 break;
                             }
 
-                        case Ae4k1jXK.AeJKkB.Aejbwx:
+                        case CommandEngine.AggregateFunction.Aejbwx:
                             {
                                 double? total = 0.0;
                                 foreach (int rowidx in row)
@@ -340,7 +340,7 @@ namespace PririTia
                                 break;
                             }
 
-                        case Ae4k1jXK.AeJKkB.Ae0x5q2zk:
+                        case CommandEngine.AggregateFunction.Ae0x5q2zk:
                             {
                                 double total = 0.0;
                                 List<string> list = new List<string>();
@@ -385,7 +385,7 @@ namespace PririTia
                     double? result = null;
                     switch (AeXxJb)
                     {
-                        case Ae4k1jXK.AeJKkB.AekGzb:
+                        case CommandEngine.AggregateFunction.AekGzb:
                             {
                                 double? total = 0.0;
                                 foreach (int rowidx in row)
@@ -397,7 +397,7 @@ namespace PririTia
                                 break;
                             }
 
-                        case Ae4k1jXK.AeJKkB.Aejbwx:
+                        case CommandEngine.AggregateFunction.Aejbwx:
                             {
                                 double? total = 0.0;
                                 foreach (int rowidx in row)
@@ -409,7 +409,7 @@ namespace PririTia
                                 break;
                             }
 
-                        case Ae4k1jXK.AeJKkB.Ae0x5q2zk:
+                        case CommandEngine.AggregateFunction.Ae0x5q2zk:
                             {
                                 double total = 0.0;
                                 DateTime? v;
@@ -453,7 +453,7 @@ namespace PririTia
         /// Date aggregates produce a DateTime column rather than a number column. The method
         /// assumes the source column is date-typed and reads Ae6xj8wV without checking Aej5wg1b.
         /// </summary>
-        String AeQqQ7j(aeTable AexvKW, int Aex3jKW, SortedList<int, List<int>> AeJZZK, Ae4k1jXK.AeJKkB AeXxJb)
+        String AeQqQ7j(aeTable AexvKW, int Aex3jKW, SortedList<int, List<int>> AeJZZK, CommandEngine.AggregateFunction AeXxJb)
         {
             string s = null;
             int c = AeJZZK.Count;
@@ -467,7 +467,7 @@ namespace PririTia
                 currentvalue = null;
                 switch (AeXxJb)
                 {
-                    case Ae4k1jXK.AeJKkB.Ae5j3bW7k:
+                    case CommandEngine.AggregateFunction.Ae5j3bW7k:
                         {
                             DateTime? earliest = null;
                             // The loop stops at the first non-null date. If every row is null,
@@ -482,7 +482,7 @@ namespace PririTia
                             break;
                         }
 
-                    case Ae4k1jXK.AeJKkB.Ae9jwbG:
+                    case CommandEngine.AggregateFunction.Ae9jwbG:
                         {
                             DateTime? latest = null;
                             foreach (int rowidx in row)
@@ -496,19 +496,19 @@ namespace PririTia
                             break;
                         }
 
-                    case Ae4k1jXK.AeJKkB.Aek7g1z2w:
+                    case CommandEngine.AggregateFunction.Aek7g1z2w:
                         {
                             currentvalue = x[row[0]];
                             break;
                         }
 
-                    case Ae4k1jXK.AeJKkB.AevQV2w:
+                    case CommandEngine.AggregateFunction.AevQV2w:
                         {
                             currentvalue = x[row[row.Count - 1]];
                             break;
                         }
 
-                    case Ae4k1jXK.AeJKkB.Ae5xgWK:
+                    case CommandEngine.AggregateFunction.Ae5xgWK:
                         {
                             // DateTime.MaxValue serves as a sentinel. If no non-null date is
                             // found, the result is null.
@@ -524,7 +524,7 @@ namespace PririTia
                             break;
                         }
 
-                    case Ae4k1jXK.AeJKkB.AeKbj2g:
+                    case CommandEngine.AggregateFunction.AeKbj2g:
                         {
                             // DateTime.MinValue serves as a sentinel. If no non-null date is
                             // found, the result is null.

@@ -25,7 +25,7 @@ public partial class aeTable
     /// sources.
     /// </summary>
     public string CreateColFromLinkedTables(aeTable table2, int col1ind, int col2ind, List<string> fields2, bool ignoreCase, bool ignoreSpaces,
-        Ae4k1jXK.AeJKkB func, Ae4k1jXK.AeJKkB aggLogic, Ae4k1jXK.AeJKkB horCombine)
+        CommandEngine.AggregateFunction func, CommandEngine.AggregateFunction aggLogic, CommandEngine.AggregateFunction horCombine)
     {
         // The loop below reads pKeyArr[r] for r from 0 to Count - 1, so the keys of table2.Aejk8zw
         // must run 0..Count-1 with no gaps. A missing key throws KeyNotFoundException.
@@ -50,8 +50,8 @@ public partial class aeTable
                     // Double?[] for them even when the linked column holds text or dates. Without
                     // this, a count from a text source would create a string column, and no branch
                     // below would fill it.
-                    if (func == Ae4k1jXK.AeJKkB.AekGzb || func == Ae4k1jXK.AeJKkB.Aejbwx || func == Ae4k1jXK.AeJKkB.Ae0x5q2zk ||
-                        horCombine == Ae4k1jXK.AeJKkB.AekGzb || horCombine == Ae4k1jXK.AeJKkB.Aejbwx || horCombine == Ae4k1jXK.AeJKkB.Ae0x5q2zk ||
+                    if (func == CommandEngine.AggregateFunction.AekGzb || func == CommandEngine.AggregateFunction.Aejbwx || func == CommandEngine.AggregateFunction.Ae0x5q2zk ||
+                        horCombine == CommandEngine.AggregateFunction.AekGzb || horCombine == CommandEngine.AggregateFunction.Aejbwx || horCombine == CommandEngine.AggregateFunction.Ae0x5q2zk ||
                         col2type[r] == 2)
                     {
                         Double?[] ee = new Double?[Ae2xw3gb];
@@ -187,7 +187,7 @@ public partial class aeTable
                 string[] str2 = table2.AeJ3g5zZ(fieldInd2);
                 Double?[] dbl1 = AeJ6bzg[fieldInd];
 
-                if (func == Ae4k1jXK.AeJKkB.AekGzb)
+                if (func == CommandEngine.AggregateFunction.AekGzb)
                 {
                     for (int x1 = 0; x1 < Ae2xw3gb; ++x1)
                     {
@@ -251,7 +251,7 @@ public partial class aeTable
                         dbl1[x1] = tot;
                     }
                 }
-                else if (func == Ae4k1jXK.AeJKkB.Aejbwx)
+                else if (func == CommandEngine.AggregateFunction.Aejbwx)
                 {
                     // This loop computes the same count of non-null linked strings as the loop
                     // above.
@@ -308,7 +308,7 @@ public partial class aeTable
                         dbl1[x1] = tot;
                     }
                 }
-                else if (func == Ae4k1jXK.AeJKkB.Ae0x5q2zk)
+                else if (func == CommandEngine.AggregateFunction.Ae0x5q2zk)
                 {
                     for (int x1 = 0; x1 < Ae2xw3gb; ++x1)
                     {
@@ -378,7 +378,7 @@ public partial class aeTable
                 // For date sources the choice comes from horCombine, not func. The type test on
                 // line 40 checks both, so the new column is numeric whichever one carries the
                 // count.
-                if (horCombine == Ae4k1jXK.AeJKkB.AekGzb)
+                if (horCombine == CommandEngine.AggregateFunction.AekGzb)
                 {
                     for (int x1 = 0; x1 < Ae2xw3gb; ++x1)
                     {
@@ -435,7 +435,7 @@ public partial class aeTable
                         dbl1[x1] = tot;
                     }
                 }
-                else if (horCombine == Ae4k1jXK.AeJKkB.Aejbwx)
+                else if (horCombine == CommandEngine.AggregateFunction.Aejbwx)
                 {
                     for (int x1 = 0; x1 < Ae2xw3gb; ++x1)
                     {
@@ -490,7 +490,7 @@ public partial class aeTable
                         dbl1[x1] = tot;
                     }
                 }
-                else if (horCombine == Ae4k1jXK.AeJKkB.Ae0x5q2zk)
+                else if (horCombine == CommandEngine.AggregateFunction.Ae0x5q2zk)
                 {
                     for (int x1 = 0; x1 < Ae2xw3gb; ++x1)
                     {
@@ -557,7 +557,7 @@ public partial class aeTable
                 // order. For example, matched values "b", "a", "b" and "" give "b,a". Commas
                 // inside values are not escaped, so a value containing a comma cannot be told
                 // apart from two values.
-                if (func == Ae4k1jXK.AeJKkB.Ae9v7x9gZ)
+                if (func == CommandEngine.AggregateFunction.Ae9v7x9gZ)
                 {
                     for (int x1 = 0; x1 < Ae2xw3gb; ++x1)
                     {
@@ -621,7 +621,7 @@ public partial class aeTable
                         if (val1.Length > 0) str1[x1] = val1.ToString();
                     }
                 }
-                else if (func == Ae4k1jXK.AeJKkB.Ae5j3bW7k)
+                else if (func == CommandEngine.AggregateFunction.Ae5j3bW7k)
                 {
                     for (int x1 = 0; x1 < Ae2xw3gb; ++x1)
                     {
@@ -676,7 +676,7 @@ public partial class aeTable
                         }
                     }
                 }
-                else if (func == Ae4k1jXK.AeJKkB.Ae9jwbG)
+                else if (func == CommandEngine.AggregateFunction.Ae9jwbG)
                 {
                     for (int x1 = 0; x1 < Ae2xw3gb; ++x1)
                     {
@@ -731,7 +731,7 @@ public partial class aeTable
                         }
                     }
                 }
-                else if (func == Ae4k1jXK.AeJKkB.Ae4xggY)
+                else if (func == CommandEngine.AggregateFunction.Ae4xggY)
                 {
                     for (int x1 = 0; x1 < Ae2xw3gb; ++x1)
                     {
@@ -791,7 +791,7 @@ public partial class aeTable
                         str1[x1] = minStr;
                     }
                 }
-                else if (func == Ae4k1jXK.AeJKkB.AeKX9q0j)
+                else if (func == CommandEngine.AggregateFunction.AeKX9q0j)
                 {
                     for (int x1 = 0; x1 < Ae2xw3gb; ++x1)
                     {
@@ -858,7 +858,7 @@ public partial class aeTable
                 // Takes the first linked number that has a value and is not 0.0. Zeros are treated
                 // like missing values and skipped. If every matched value is 0 or null, the cell
                 // stays as created.
-                if (aggLogic == Ae4k1jXK.AeJKkB.AeJWB9y)
+                if (aggLogic == CommandEngine.AggregateFunction.AeJWB9y)
                 {
                     for (int x1 = 0; x1 < Ae2xw3gb; ++x1)
                     {
@@ -914,7 +914,7 @@ public partial class aeTable
                         }
                     }
                 }
-                else if (aggLogic == Ae4k1jXK.AeJKkB.Aex1qZw)
+                else if (aggLogic == CommandEngine.AggregateFunction.Aex1qZw)
                 {
                     // Same filter as above, but with no break: the last non-zero value in table2
                     // row order wins.
@@ -968,7 +968,7 @@ public partial class aeTable
                         }
                     }
                 }
-                else if (aggLogic == Ae4k1jXK.AeJKkB.Aek7g1z2w)
+                else if (aggLogic == CommandEngine.AggregateFunction.Aek7g1z2w)
                 {
                     for (int x1 = 0; x1 < Ae2xw3gb; ++x1)
                     {
@@ -1021,7 +1021,7 @@ public partial class aeTable
                         }
                     }
                 }
-                else if (aggLogic == Ae4k1jXK.AeJKkB.AevQV2w)
+                else if (aggLogic == CommandEngine.AggregateFunction.AevQV2w)
                 {
                     for (int x1 = 0; x1 < Ae2xw3gb; ++x1)
                     {
@@ -1072,7 +1072,7 @@ public partial class aeTable
                         }
                     }
                 }
-                else if (aggLogic == Ae4k1jXK.AeJKkB.Aevxg2g)
+                else if (aggLogic == CommandEngine.AggregateFunction.Aevxg2g)
                 {
                     for (int x1 = 0; x1 < Ae2xw3gb; ++x1)
                     {
@@ -1130,7 +1130,7 @@ public partial class aeTable
                         dbl1[x1] = tot;
                     }
                 }
-                else if (aggLogic == Ae4k1jXK.AeJKkB.Aek2xzg)
+                else if (aggLogic == CommandEngine.AggregateFunction.Aek2xzg)
                 {
                     for (int x1 = 0; x1 < Ae2xw3gb; ++x1)
                     {
@@ -1190,7 +1190,7 @@ public partial class aeTable
                         if (n > 0.0) dbl1[x1] = tot / n;
                     }
                 }
-                else if (aggLogic == Ae4k1jXK.AeJKkB.Aekb1x9j)
+                else if (aggLogic == CommandEngine.AggregateFunction.Aekb1x9j)
                 {
                     for (int x1 = 0; x1 < Ae2xw3gb; ++x1)
                     {
@@ -1267,7 +1267,7 @@ public partial class aeTable
                         }
                     }
                 }
-                else if (aggLogic == Ae4k1jXK.AeJKkB.Ae9vX3gB)
+                else if (aggLogic == CommandEngine.AggregateFunction.Ae9vX3gB)
                 {
                     for (int x1 = 0; x1 < Ae2xw3gb; ++x1)
                     {
@@ -1339,7 +1339,7 @@ public partial class aeTable
                         }
                     }
                 }
-                else if (aggLogic == Ae4k1jXK.AeJKkB.AevxgY)
+                else if (aggLogic == CommandEngine.AggregateFunction.AevxgY)
                 {
                     for (int x1 = 0; x1 < Ae2xw3gb; ++x1)
                     {
@@ -1414,7 +1414,7 @@ public partial class aeTable
                         }
                     }
                 }
-                else if (aggLogic == Ae4k1jXK.AeJKkB.AekX6qb)
+                else if (aggLogic == CommandEngine.AggregateFunction.AekX6qb)
                 {
                     for (int x1 = 0; x1 < Ae2xw3gb; ++x1)
                     {
@@ -1472,7 +1472,7 @@ public partial class aeTable
                         if(minvar < Double.MaxValue)dbl1[x1] = minvar;
                     }
                 }
-                else if (aggLogic == Ae4k1jXK.AeJKkB.Aek0xQv)
+                else if (aggLogic == CommandEngine.AggregateFunction.Aek0xQv)
                 {
                     for (int x1 = 0; x1 < Ae2xw3gb; ++x1)
                     {
@@ -1530,7 +1530,7 @@ public partial class aeTable
                         if(maxvar > Double.MinValue)dbl1[x1] = maxvar;
                     }
                 }
-                else if (aggLogic == Ae4k1jXK.AeJKkB.AekGzb)
+                else if (aggLogic == CommandEngine.AggregateFunction.AekGzb)
                 {
                     for (int x1 = 0; x1 < Ae2xw3gb; ++x1)
                     {
@@ -1585,7 +1585,7 @@ public partial class aeTable
                         dbl1[x1] = tot;
                     }
                 }
-                else if (aggLogic == Ae4k1jXK.AeJKkB.Aejbwx)
+                else if (aggLogic == CommandEngine.AggregateFunction.Aejbwx)
                 {
                     // This loop computes the same count of non-null linked numbers as the loop
                     // above.
@@ -1640,7 +1640,7 @@ public partial class aeTable
                         dbl1[x1] = tot;
                     }
                 }
-                else if (aggLogic == Ae4k1jXK.AeJKkB.Ae0x5q2zk)
+                else if (aggLogic == CommandEngine.AggregateFunction.Ae0x5q2zk)
                 {
                     for (int x1 = 0; x1 < Ae2xw3gb; ++x1)
                     {
@@ -1706,7 +1706,7 @@ public partial class aeTable
 
                 // Takes the first non-null linked date in table2 row order. If there is none, the
                 // cell is left as created.
-                if (horCombine == Ae4k1jXK.AeJKkB.Ae5j3bW7k)
+                if (horCombine == CommandEngine.AggregateFunction.Ae5j3bW7k)
                 {
                     for (int x1 = 0; x1 < Ae2xw3gb; ++x1)
                     {
@@ -1759,7 +1759,7 @@ public partial class aeTable
                         }
                     }
                 }
-                else if (horCombine == Ae4k1jXK.AeJKkB.Ae9jwbG)
+                else if (horCombine == CommandEngine.AggregateFunction.Ae9jwbG)
                 {
                     for (int x1 = 0; x1 < Ae2xw3gb; ++x1)
                     {
@@ -1813,7 +1813,7 @@ public partial class aeTable
                         }
                     }
                 }
-                else if (horCombine == Ae4k1jXK.AeJKkB.Ae5xgWK)
+                else if (horCombine == CommandEngine.AggregateFunction.Ae5xgWK)
                 {
                     for (int x1 = 0; x1 < Ae2xw3gb; ++x1)
                     {
@@ -1871,7 +1871,7 @@ public partial class aeTable
                         if(minDT < DateTime.MaxValue)dat1[x1] = minDT;
                     }
                 }
-                else if (horCombine == Ae4k1jXK.AeJKkB.AeKbj2g)
+                else if (horCombine == CommandEngine.AggregateFunction.AeKbj2g)
                 {
                     for (int x1 = 0; x1 < Ae2xw3gb; ++x1)
                     {

@@ -113,16 +113,16 @@ namespace PririTia
 		public void AexbGz(int column) => numberStringToDouble(column);
 		public SortedList<int, List<int>> Ae1qkvK(List<int> columns, bool ignoreCase, bool removeSpaces, bool consecutive) => _aeFindDuplicates(columns, ignoreCase, removeSpaces, consecutive);
 		public string Ae7jbJ4k(aeTable src, SortedList<int, List<int>> duplicates, bool byCount, bool duplicatesOnly, bool singlesOnly) => aeSummary(src, duplicates, byCount, duplicatesOnly, singlesOnly);
-		public string Ae4qYXV(aeTable src, int column, SortedList<int, List<int>> duplicates, Ae4k1jXK.AeJKkB text, Ae4k1jXK.AeJKkB number, Ae4k1jXK.AeJKkB date) => aeSummary(src, column, duplicates, text, number, date);
-		private string aeSumNum(aeTable src, int column, SortedList<int, List<int>> duplicates, Ae4k1jXK.AeJKkB aggregation) => AeYvv(src, column, duplicates, aggregation);
-		private string aeSumDate(aeTable src, int column, SortedList<int, List<int>> duplicates, Ae4k1jXK.AeJKkB aggregation) => AeQqQ7j(src, column, duplicates, aggregation);
-		public string Ae9jqJ2b(aeTable lookup, aeTable result, List<string> keys, bool appendUnmatched, bool addNewColumns, bool ignoreCase, bool ignoreSpaces, Ae4k1jXK.AeJKkB text, Ae4k1jXK.AeJKkB number, Ae4k1jXK.AeJKkB date) => MergeTable(lookup, result, keys, appendUnmatched, addNewColumns, ignoreCase, ignoreSpaces, (aeAggregation.AggregateType)text, (aeAggregation.AggregateType)number, (aeAggregation.AggregateType)date);
+		public string Ae4qYXV(aeTable src, int column, SortedList<int, List<int>> duplicates, CommandEngine.AggregateFunction text, CommandEngine.AggregateFunction number, CommandEngine.AggregateFunction date) => aeSummary(src, column, duplicates, text, number, date);
+		private string aeSumNum(aeTable src, int column, SortedList<int, List<int>> duplicates, CommandEngine.AggregateFunction aggregation) => AeYvv(src, column, duplicates, aggregation);
+		private string aeSumDate(aeTable src, int column, SortedList<int, List<int>> duplicates, CommandEngine.AggregateFunction aggregation) => AeQqQ7j(src, column, duplicates, aggregation);
+		public string Ae9jqJ2b(aeTable lookup, aeTable result, List<string> keys, bool appendUnmatched, bool addNewColumns, bool ignoreCase, bool ignoreSpaces, CommandEngine.AggregateFunction text, CommandEngine.AggregateFunction number, CommandEngine.AggregateFunction date) => MergeTable(lookup, result, keys, appendUnmatched, addNewColumns, ignoreCase, ignoreSpaces, (aeAggregation.AggregateType)text, (aeAggregation.AggregateType)number, (aeAggregation.AggregateType)date);
 		public void AeQGxw(int column, string format) => ae_change_to_string_col(column, format);
 		public void AeQGX6g(int column, string format) => ae_change_to_num_col(column, format);
 		public void AejjyK(int column, string format) => ae_change_to_time_col(column, format);
 		public void AejJ9y6v(int column, string format) => ae_apply_string_manipulations(column, format);
 		public void Ae7q2bzB(int column, string format) => ae_round_num_col(column, format);
-		private List<string> AeQQb5b(string format, Ae4k1jXK.Ae5gj1k period, DateTime from, DateTime to) => ae_make_x_axis_labels(format, (aeTime_aex2.aeXTimeIntervalType)period, from, to);
+		private List<string> AeQQb5b(string format, CommandEngine.TimeInterval period, DateTime from, DateTime to) => ae_make_x_axis_labels(format, (aeTime.aeXTimeIntervalType)period, from, to);
 
 		// Derived tables other parts ask for: columns grouped by type (engine), numbered columns stacked into rows (connector post-processing).
 		public aeTable AeqgbY() => groupColumnsByType();

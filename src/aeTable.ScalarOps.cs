@@ -3,7 +3,7 @@ namespace PririTia {
         // Applies an operator between one column and a constant value, element by element,
         // and adds the result as a new column.
         // Returns an error message if not exactly one column is given, else null.
-        public string AeQ5vWJ(List<int> columns, string newColumnName, Ae4k1jXK.Aek2xWY operation, string rhsText) {
+        public string AeQ5vWJ(List<int> columns, string newColumnName, CommandEngine.ColumnOperation operation, string rhsText) {
             // Text that does not parse as a number becomes 0, so add and subtract return the
             // column unchanged and divide yields an all-null column.
             double rhsvalue;
@@ -23,60 +23,60 @@ namespace PririTia {
 
                 double?[] lhsarray = AeQG4bZ(lhscolumnname);
 
-                if (operation == Ae4k1jXK.Aek2xWY.AeV0xwg) {
+                if (operation == CommandEngine.ColumnOperation.AeV0xwg) {
                     for (int i = 0; i < Ae2xw3gb; i++) {
                         if (lhsarray[i] != null)
                             answer[i] = lhsarray[i]!.Value + rhsvalue;
                     }
-                } else if (operation == Ae4k1jXK.Aek2xWY.Aex4ggw) {
+                } else if (operation == CommandEngine.ColumnOperation.Aex4ggw) {
                     for (int i = 0; i < Ae2xw3gb; i++) {
                         if (lhsarray[i] != null)
                             answer[i] = lhsarray[i]!.Value - rhsvalue;
                     }
-                } else if (operation == Ae4k1jXK.Aek2xWY.AeXQqV) {
+                } else if (operation == CommandEngine.ColumnOperation.AeXQqV) {
                     for (int i = 0; i < Ae2xw3gb; i++) {
                         // Subtract-from order: the constant minus the value. For a value of 4 and
                         // a constant of 10 the result is 6.
                         if (lhsarray[i] != null)
                             answer[i] = -lhsarray[i]!.Value + rhsvalue;
                     }
-                } else if (operation == Ae4k1jXK.Aek2xWY.AeX2ggJ) {
+                } else if (operation == CommandEngine.ColumnOperation.AeX2ggJ) {
                     for (int i = 0; i < Ae2xw3gb; i++) {
                         if (lhsarray[i] != null)
                             answer[i] = lhsarray[i]!.Value * rhsvalue;
                     }
-                } else if (operation == Ae4k1jXK.Aek2xWY.AeK0bjb) {
+                } else if (operation == CommandEngine.ColumnOperation.AeK0bjb) {
                     for (int i = 0; i < Ae2xw3gb; i++) {
                         // A zero divisor leaves the row null instead of storing infinity or NaN.
                         // The same holds in the other division branches.
                         if (lhsarray[i] != null && rhsvalue != 0)
                             answer[i] = lhsarray[i]!.Value / rhsvalue;
                     }
-                } else if (operation == Ae4k1jXK.Aek2xWY.AexbG7b) {
+                } else if (operation == CommandEngine.ColumnOperation.AexbG7b) {
                     for (int i = 0; i < Ae2xw3gb; i++) {
                         if (lhsarray[i] != null && lhsarray[i]!.Value != 0)
                             answer[i] = rhsvalue / lhsarray[i]!.Value;
                     }
-                } else if (operation == Ae4k1jXK.Aek2xWY.Ae4kbjW) {
+                } else if (operation == CommandEngine.ColumnOperation.Ae4kbjW) {
                     for (int i = 0; i < Ae2xw3gb; i++) {
                         // Relative change against the constant. For a value of 12 and a constant
                         // of 10 the result is (12 − 10) / 10 = 0.2.
                         if (lhsarray[i] != null && rhsvalue != 0)
                             answer[i] = (lhsarray[i]!.Value - rhsvalue) / rhsvalue;
                     }
-                } else if (operation == Ae4k1jXK.Aek2xWY.AeXbgW) {
+                } else if (operation == CommandEngine.ColumnOperation.AeXbgW) {
                     for (int i = 0; i < Ae2xw3gb; i++) {
                         // Relative change from the row value to the constant. For a value of 8 and
                         // a constant of 10 the result is (10 − 8) / 8 = 0.25.
                         if (lhsarray[i] != null && lhsarray[i]!.Value != 0)
                             answer[i] = (rhsvalue - lhsarray[i]!.Value) / lhsarray[i];
                     }
-                } else if (operation == Ae4k1jXK.Aek2xWY.Aek2xzg) {
+                } else if (operation == CommandEngine.ColumnOperation.Aek2xzg) {
                     for (int i = 0; i < Ae2xw3gb; i++) {
                         if (lhsarray[i] != null)
                             answer[i] = (lhsarray[i]!.Value + rhsvalue) / 2;
                     }
-                } else if (operation == Ae4k1jXK.Aek2xWY.AekX6qb) {
+                } else if (operation == CommandEngine.ColumnOperation.AekX6qb) {
                     for (int i = 0; i < Ae2xw3gb; i++) {
                         // Rows with a null value stay null, so the minimum and maximum are only
                         // applied to present values.
@@ -86,7 +86,7 @@ namespace PririTia {
                             else
                                 answer[i] = rhsvalue;
                     }
-                } else if (operation == Ae4k1jXK.Aek2xWY.Aek0xQv) {
+                } else if (operation == CommandEngine.ColumnOperation.Aek0xQv) {
                     for (int i = 0; i < Ae2xw3gb; i++) {
                         if (lhsarray[i] != null) {
                             if (lhsarray[i]!.Value > rhsvalue) {
@@ -105,7 +105,7 @@ namespace PririTia {
 
                 // Only add, subtract, max and min are handled for dates. Any other operation adds
                 // no column.
-                if (operation == Ae4k1jXK.Aek2xWY.AeV0xwg) {
+                if (operation == CommandEngine.ColumnOperation.AeV0xwg) {
                     DateTime?[] answer = new DateTime?[Ae2xw3gb];
 
                     for (int i = 0; i < Ae2xw3gb; i++) {
@@ -114,7 +114,7 @@ namespace PririTia {
                     }
                     addColumn(answer, newColumnName);
 
-                } else if (operation == Ae4k1jXK.Aek2xWY.Aex4ggw) {
+                } else if (operation == CommandEngine.ColumnOperation.Aex4ggw) {
                     DateTime?[] answer = new DateTime?[Ae2xw3gb];
 
                     for (int i = 0; i < Ae2xw3gb; i++) {
@@ -123,7 +123,7 @@ namespace PririTia {
                     }
                     addColumn(answer, newColumnName);
 
-                } else if (operation == Ae4k1jXK.Aek2xWY.Aek0xQv) // max
+                } else if (operation == CommandEngine.ColumnOperation.Aek0xQv) // max
                   {
                     DateTime?[] answer = new DateTime?[Ae2xw3gb];
 
@@ -145,7 +145,7 @@ namespace PririTia {
                         }
                     }
                     addColumn(answer, newColumnName);
-                } else if (operation == Ae4k1jXK.Aek2xWY.AekX6qb) // min
+                } else if (operation == CommandEngine.ColumnOperation.AekX6qb) // min
                   {
                     DateTime?[] answer = new DateTime?[Ae2xw3gb];
 
@@ -180,7 +180,7 @@ namespace PririTia {
         /// unless exactly one column is given, else null, including when the column is not numeric
         /// and nothing is added.
         /// </summary>
-        public string AevWJ(List<int> columns, string newColumnName, Ae4k1jXK.Aek2xWY operation, string aggregate) {
+        public string AevWJ(List<int> columns, string newColumnName, CommandEngine.ColumnOperation operation, string aggregate) {
             if (columns == null || columns.Count != 1)
                 return aeCore.g[862];
 
@@ -264,54 +264,54 @@ namespace PririTia {
                     }
                 }
 
-                if (operation == Ae4k1jXK.Aek2xWY.AeV0xwg) {
+                if (operation == CommandEngine.ColumnOperation.AeV0xwg) {
                     for (int i = 0; i < Ae2xw3gb; i++) {
                         if (lhsarray[i] != null)
                             answer[i] = lhsarray[i]!.Value + rhsvalue;
                     }
-                } else if (operation == Ae4k1jXK.Aek2xWY.Aex4ggw) {
+                } else if (operation == CommandEngine.ColumnOperation.Aex4ggw) {
                     for (int i = 0; i < Ae2xw3gb; i++) {
                         if (lhsarray[i] != null)
                             answer[i] = lhsarray[i]!.Value - rhsvalue;
                     }
-                } else if (operation == Ae4k1jXK.Aek2xWY.AeXQqV) {
+                } else if (operation == CommandEngine.ColumnOperation.AeXQqV) {
                     for (int i = 0; i < Ae2xw3gb; i++) {
                         // In this method the order is the summary minus the value. With a sum of
                         // 20 and a row value of 5 the result is 15.
                         if (lhsarray[i] != null)
                             answer[i] = rhsvalue - lhsarray[i]!.Value;
                     }
-                } else if (operation == Ae4k1jXK.Aek2xWY.AeX2ggJ) {
+                } else if (operation == CommandEngine.ColumnOperation.AeX2ggJ) {
                     for (int i = 0; i < Ae2xw3gb; i++) {
                         if (lhsarray[i] != null)
                             answer[i] = lhsarray[i]!.Value * rhsvalue;
                     }
-                } else if (operation == Ae4k1jXK.Aek2xWY.AeK0bjb) {
+                } else if (operation == CommandEngine.ColumnOperation.AeK0bjb) {
                     for (int i = 0; i < Ae2xw3gb; i++) {
                         if (lhsarray[i] != null && rhsvalue != 0)
                             answer[i] = lhsarray[i]!.Value / rhsvalue;
                     }
-                } else if (operation == Ae4k1jXK.Aek2xWY.AexbG7b) {
+                } else if (operation == CommandEngine.ColumnOperation.AexbG7b) {
                     for (int i = 0; i < Ae2xw3gb; i++) {
                         if (lhsarray[i] != null && lhsarray[i]!.Value != 0)
                             answer[i] = rhsvalue / lhsarray[i]!.Value;
                     }
-                } else if (operation == Ae4k1jXK.Aek2xWY.Ae4kbjW) {
+                } else if (operation == CommandEngine.ColumnOperation.Ae4kbjW) {
                     for (int i = 0; i < Ae2xw3gb; i++) {
                         if (lhsarray[i] != null && rhsvalue != 0)
                             answer[i] = (lhsarray[i]!.Value - rhsvalue) / rhsvalue;
                     }
-                } else if (operation == Ae4k1jXK.Aek2xWY.AeXbgW) {
+                } else if (operation == CommandEngine.ColumnOperation.AeXbgW) {
                     for (int i = 0; i < Ae2xw3gb; i++) {
                         if (lhsarray[i] != null && lhsarray[i]!.Value != 0)
                             answer[i] = (rhsvalue - lhsarray[i]!.Value) / lhsarray[i];
                     }
-                } else if (operation == Ae4k1jXK.Aek2xWY.Aek2xzg) {
+                } else if (operation == CommandEngine.ColumnOperation.Aek2xzg) {
                     for (int i = 0; i < Ae2xw3gb; i++) {
                         if (lhsarray[i] != null)
                             answer[i] = (lhsarray[i]!.Value + rhsvalue) / 2;
                     }
-                } else if (operation == Ae4k1jXK.Aek2xWY.AekX6qb) {
+                } else if (operation == CommandEngine.ColumnOperation.AekX6qb) {
                     // The minimum aggregate starts at double.MaxValue, so the value is still
                     // MaxValue only when every row was null or the rows hold MaxValue itself. In
                     // that case no column values are written and the new column is all null.
@@ -325,7 +325,7 @@ namespace PririTia {
                                     answer[i] = rhsvalue;
                         }
                     }
-                } else if (operation == Ae4k1jXK.Aek2xWY.Aek0xQv) {
+                } else if (operation == CommandEngine.ColumnOperation.Aek0xQv) {
                     for (int i = 0; i < Ae2xw3gb; i++) {
                         if (lhsarray[i] != null) {
                             if (lhsarray[i]!.Value > rhsvalue) {

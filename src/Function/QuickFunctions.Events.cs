@@ -30,9 +30,9 @@ namespace PririTia.Function
                     try
                     {
                         this.AeQX9y = args.ItemData;
-                        // All three steps run in this order inside the using scope, so the Ae5xGZb
+                        // All three steps run in this order inside the using scope, so the CancellationScope
                         // instance is disposed after them, even when one throws.
-                        using (new Ae5xGZb(this.AeK3wxJ.Ae7vxX5x))
+                        using (new CancellationScope(this.AeK3wxJ.Ae7vxX5x))
                         {
                             await this.Ae6q1qQw();
                             await this.Ae2gq7w();
@@ -124,7 +124,7 @@ namespace PririTia.Function
                     try
                     {
                         this.AeVvw = (bool)args.Value;
-                        using (new Ae5xGZb(this.AeK3wxJ.Ae7vxX5x))
+                        using (new CancellationScope(this.AeK3wxJ.Ae7vxX5x))
                         {
                             List<string> list = new List<string>();
                             string selected = this.Ae5x0y8v;

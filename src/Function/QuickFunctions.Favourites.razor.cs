@@ -35,7 +35,7 @@ namespace PririTia.Function
             {
                 Aejj5v = args.ItemData;
                 // The indicator is disposed when the try block ends, including when a step throws.
-                using var loadIndicator = new Ae5xGZb(AeK3wxJ.Ae7vxX5x);
+                using var loadIndicator = new CancellationScope(AeK3wxJ.Ae7vxX5x);
                 await Aey9jk(loadIndicator.Ae7vxX5x);
                 await Ae6q1qQw();
                 await Ae2gq7w();

@@ -119,7 +119,7 @@ namespace PririTia.Function
         {
             if (!aeCore.AeXQv4g)
                 await aeCore.Ae1xvgw;
-            Ae4k1jXK engine = AeK3wxJ.AeXzxJ;
+            CommandEngine engine = AeK3wxJ.AeXzxJ;
             if (AeX0zXX != null)
                 engine.Aej2v0bJ(AeX0zXX, engine.Ae7xW7w0w["ᴁ Current Table"]);
             Aej4xXQ();

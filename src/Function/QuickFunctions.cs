@@ -44,7 +44,7 @@ namespace PririTia.Function
                     {
 
                         string action;
-                        using Ae5xGZb scope = new Ae5xGZb(AeK3wxJ.Ae7vxX5x);
+                        using CancellationScope scope = new CancellationScope(AeK3wxJ.Ae7vxX5x);
 
                         action = tag as string;
                         if (action.Equals("Help"))
@@ -167,7 +167,7 @@ namespace PririTia.Function
                 {
                     // A value that is not a string throws here, and the catch below reports it.
                     Ae7jW8z9y = (string)args.Value;
-                    using Ae5xGZb scope = new Ae5xGZb(AeK3wxJ.Ae7vxX5x);
+                    using CancellationScope scope = new CancellationScope(AeK3wxJ.Ae7vxX5x);
                     // Cleared first so changing the style again never duplicates entries. For
                     // g[5649] the list stays empty and Ae1kvB0j is emptied too.
                     AejQ0ky.Clear();

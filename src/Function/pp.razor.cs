@@ -30,7 +30,7 @@ namespace PririTia.Function
 				AeWv7w = args.Value.ToArray();
 				if (AeWv7w.Length > 0)
 				{
-					using (var timer = new Ae5xGZb(AeK3wxJ.Ae7vxX5x))
+					using (var timer = new CancellationScope(AeK3wxJ.Ae7vxX5x))
 					{
 						// An entry ending in that marker was built in letter mode (see
 						// AddCriteria), so its column must be matched by letter prefix instead of
@@ -126,7 +126,7 @@ namespace PririTia.Function
 			try
 			{
 				Ae0qxj = args?.ItemData;
-				using (var timer = new Ae5xGZb(AeK3wxJ.Ae7vxX5x))
+				using (var timer = new CancellationScope(AeK3wxJ.Ae7vxX5x))
 				{
 					await Ae6w6yV();
 					await Ae2gq7w();
@@ -209,7 +209,7 @@ namespace PririTia.Function
 			try
 			{
 				AejW7q = args?.ItemData;
-				using (var timer = new Ae5xGZb(AeK3wxJ.Ae7vxX5x))
+				using (var timer = new CancellationScope(AeK3wxJ.Ae7vxX5x))
 				{
 					string selectedDate1Value = Aexzw;
 					if (AeBWj)

@@ -7,11 +7,11 @@ using System.Threading.Tasks;
 namespace PririTia
 {
 	/// <summary>
-	/// The account store of an ads connector: the connector's account store (AeConnectorAccounts) with the sign-in
+	/// The account store of an ads connector: the connector's account store (ConnectorAccounts) with the sign-in
 	/// steps its report page calls. A sign-in result is kept under the account name plus each result key, so the
 	/// token the service hands back under g[20] is the account's token.
 	/// </summary>
-	internal class AeAdsAccounts<T> : AeConnectorAccounts<T>
+	internal class AdsAccounts<T> : ConnectorAccounts<T>
 	{
 		static string StoreName => typeof(T).Name;
 
@@ -43,11 +43,11 @@ namespace PririTia
 	/// The plug-in members the ads connectors share: the members the host calls and those their report page reads.
 	/// TConnector is the connector, TAccounts its account store.
 	/// </summary>
-	internal class AeAdsConnector<TConnector, TAccounts> : AeConnectorPlugin<TConnector> where TConnector : AeAdsConnector<TConnector, TAccounts> where TAccounts : AeAdsAccounts<TAccounts>
+	internal class AdsConnector<TConnector, TAccounts> : ConnectorPlugin<TConnector> where TConnector : AdsConnector<TConnector, TAccounts> where TAccounts : AdsAccounts<TAccounts>
 	{
-		protected AeAdsConnector() { }
+		protected AdsConnector() { }
 
-		protected AeAdsConnector(Ae4k1jXK host) : base(host)
+		protected AdsConnector(CommandEngine host) : base(host)
 		{
 			Ae3vqz8x = (TConnector)this;
 		}
@@ -84,8 +84,8 @@ namespace PririTia
 		{
 			if (cts.IsCancellationRequested) return null;
 			string account = AeXJ9wj.Ae2x1kQv(aeCore.g[724]);
-			if (string.IsNullOrEmpty(account) || account.StartsWith(aeCore.g[117])) account = AeConnectorAccounts<TAccounts>.Aeq3jQk();
-			string token = await AeConnectorAccounts<TAccounts>.Ae8bKb(account, false, cts);
+			if (string.IsNullOrEmpty(account) || account.StartsWith(aeCore.g[117])) account = ConnectorAccounts<TAccounts>.Aeq3jQk();
+			string token = await ConnectorAccounts<TAccounts>.Ae8bKb(account, false, cts);
 			if (string.IsNullOrEmpty(token)) return aeCore.AeJ8vqk(aeCore.g[2830] + aeCore.Ae3kQKK + account + aeCore.g[2831]);
 			return null;
 		}
@@ -95,14 +95,14 @@ namespace PririTia
 namespace PririTia.aeConnectorBingAds
 {
 	/// <summary>Bing Ads accounts (a token per account).</summary>
-	internal class Aex6b6z2j : AeAdsAccounts<Aex6b6z2j> { }
+	internal class Aex6b6z2j : AdsAccounts<Aex6b6z2j> { }
 
 	/// <summary>The Bing Ads plug-in: the members the host calls and those its report page reads.</summary>
-	internal class Connector : AeAdsConnector<Connector, Aex6b6z2j>
+	internal class Connector : AdsConnector<Connector, Aex6b6z2j>
 	{
 		public Connector() { }
 
-		public Connector(Ae4k1jXK host) : base(host) { }
+		public Connector(CommandEngine host) : base(host) { }
 
 		public static string Aeq9x8yJ { get; } = "Bing Ads";
 

@@ -119,7 +119,7 @@ namespace PririTia.aeConnectorBingAds
             {
                 try
                 {
-                    using (Ae5xGZb session = new Ae5xGZb(AeK3wxJ.Ae7vxX5x))
+                    using (CancellationScope session = new CancellationScope(AeK3wxJ.Ae7vxX5x))
                     {
                         AeJX3y5z = new int[1];
                         AeQWj5g();

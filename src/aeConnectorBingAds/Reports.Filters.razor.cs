@@ -33,7 +33,7 @@ namespace PririTia.aeConnectorBingAds
             {
                 try
                 {
-                    using (var scope = new Ae5xGZb(AeK3wxJ.Ae7vxX5x))
+                    using (var scope = new CancellationScope(AeK3wxJ.Ae7vxX5x))
                     {
                         if (!aeCore.AeXQv4g) await aeCore.Ae1xvgw;
                         if ((string)tag == aeCore.g[4797])
@@ -135,7 +135,7 @@ namespace PririTia.aeConnectorBingAds
             {
                 try
                 {
-                    using (var scope = new Ae5xGZb(AeK3wxJ.Ae7vxX5x))
+                    using (var scope = new CancellationScope(AeK3wxJ.Ae7vxX5x))
                     {
                         if (!aeCore.AeXQv4g) await aeCore.Ae1xvgw;
                         if (tag.Equals(aeCore.g[4788]))
@@ -242,7 +242,7 @@ namespace PririTia.aeConnectorBingAds
             {
                 try
                 {
-                    using (var scope = new Ae5xGZb(AeK3wxJ.Ae7vxX5x))
+                    using (var scope = new CancellationScope(AeK3wxJ.Ae7vxX5x))
                     {
                         await Aeq4yxk(args, scope.Ae7vxX5x);
                     }

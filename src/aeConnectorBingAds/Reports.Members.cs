@@ -93,7 +93,7 @@ namespace PririTia.aeConnectorBingAds
 		string AeKxW;
 		bool Ae5qK8zq;
 		string AebZZ;
-		List<Ae7xg4qx> AeX8wGk = new List<Ae7xg4qx>();
+		List<AdsItem> AeX8wGk = new List<AdsItem>();
 		bool AejK6wQ;
 		int Ae8qkgX;
 		string AekX0b;

@@ -191,7 +191,7 @@ namespace PririTia.aeConnectorBingAds
 			{
 				try
 				{
-					using (var session = new Ae5xGZb(AeK3wxJ.Ae7vxX5x))
+					using (var session = new CancellationScope(AeK3wxJ.Ae7vxX5x))
 					{
 						await AeJ7zyK(args, session.Ae7vxX5x);
 					}
@@ -221,7 +221,7 @@ namespace PririTia.aeConnectorBingAds
 			{
 				try
 				{
-					using (var session = new Ae5xGZb(AeK3wxJ.Ae7vxX5x))
+					using (var session = new CancellationScope(AeK3wxJ.Ae7vxX5x))
 					{
 						// tag must be a string; any other type throws at the cast.
 						if ((string)tag == aeCore.g[4790])

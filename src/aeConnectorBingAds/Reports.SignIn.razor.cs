@@ -43,7 +43,7 @@ namespace PririTia.aeConnectorBingAds
                 {
                     // The credentials are disposed when the try block ends, after every awaited
                     // call that uses them.
-                    using var connectionCredentials = new Ae5xGZb(AeK3wxJ.Ae7vxX5x);
+                    using var connectionCredentials = new CancellationScope(AeK3wxJ.Ae7vxX5x);
 
                     //Remember the source if provided
                     AexvyY = connectionCredentials.Ae7vxX5x;

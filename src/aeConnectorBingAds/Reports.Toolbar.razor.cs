@@ -69,7 +69,7 @@ namespace PririTia.aeConnectorBingAds
 
 				try
 				{
-					using (Ae5xGZb scope = new Ae5xGZb(this.AeK3wxJ.Ae7vxX5x))
+					using (CancellationScope scope = new CancellationScope(this.AeK3wxJ.Ae7vxX5x))
 					{
 						if (tag.Equals("Help"))
 						{
@@ -116,7 +116,7 @@ namespace PririTia.aeConnectorBingAds
 				await this.InvokeAsync(StateHasChanged);
 				try
 				{
-					using (Ae5xGZb scope = new Ae5xGZb(this.AeK3wxJ.Ae7vxX5x))
+					using (CancellationScope scope = new CancellationScope(this.AeK3wxJ.Ae7vxX5x))
 					{
 						string reportKey = args.ItemData?.Key;
 						// Choosing the item whose key matches this value clears the selection to
@@ -153,7 +153,7 @@ namespace PririTia.aeConnectorBingAds
 				await this.InvokeAsync(StateHasChanged);
 				try
 				{
-					using (Ae5xGZb scope = new Ae5xGZb(this.AeK3wxJ.Ae7vxX5x))
+					using (CancellationScope scope = new CancellationScope(this.AeK3wxJ.Ae7vxX5x))
 					{
 						string accountKey = args.ItemData?.Key;
 						this.Ae7qZWb = accountKey;

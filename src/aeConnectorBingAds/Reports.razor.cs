@@ -36,7 +36,7 @@ namespace PririTia.aeConnectorBingAds
             await InvokeAsync(StateHasChanged);
             try
             {
-                using (Ae5xGZb context = new Ae5xGZb(AeK3wxJ.Ae7vxX5x))
+                using (CancellationScope context = new CancellationScope(AeK3wxJ.Ae7vxX5x))
                 {
                     string selectedValue = args.ItemData;
                     AeKj6qW = selectedValue;
@@ -138,7 +138,7 @@ namespace PririTia.aeConnectorBingAds
                 await InvokeAsync(StateHasChanged);
                 try
                 {
-                    using (Ae5xGZb context = new Ae5xGZb(AeK3wxJ.Ae7vxX5x))
+                    using (CancellationScope context = new CancellationScope(AeK3wxJ.Ae7vxX5x))
                     {
                         string selectedKey = args.ItemData?.Key;
                         Aeq0jK0y = selectedKey;
@@ -168,7 +168,7 @@ namespace PririTia.aeConnectorBingAds
                 await InvokeAsync(StateHasChanged);
                 try
                 {
-                    using (Ae5xGZb context = new Ae5xGZb(AeK3wxJ.Ae7vxX5x))
+                    using (CancellationScope context = new CancellationScope(AeK3wxJ.Ae7vxX5x))
                     {
                         await AeQGZv(args, context.Ae7vxX5x);
                     }
@@ -195,7 +195,7 @@ namespace PririTia.aeConnectorBingAds
                 await InvokeAsync(StateHasChanged);
                 try
                 {
-                    using (Ae5xGZb context = new Ae5xGZb(AeK3wxJ.Ae7vxX5x))
+                    using (CancellationScope context = new CancellationScope(AeK3wxJ.Ae7vxX5x))
                     {
                         string selectedKey = args.ItemData?.Key;
                         if (selectedKey == AeVZGg) selectedKey = null;

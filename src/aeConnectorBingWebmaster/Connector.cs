@@ -283,14 +283,14 @@ namespace PririTia.aeConnectorBingWebmaster
                                 }
                                 return aeCore.AeJ8vqk(_responsebody);
                             }
-                            object[,] _R = Ae0kJ3xv.AeXQbb(_responsebody, flatten, new List<string> { endpoint });
+                            object[,] _R = BingWebmasterJson.AeXQbb(_responsebody, flatten, new List<string> { endpoint });
                             // The first page that returns rows creates the table, with its first
                             // row taken as headers. Later pages are merged into it with AeJ0k7vQ.
                             // While the row count stays zero, each page builds the table again.
                             if (T.Ae2xw3gb == 0) T = new aeTable(_R, true);
                             else T = T.AeJ0k7vQ(_R);
                             if (!isPagable) break;
-                            string max_str = Ae0kJ3xv.AejvX5j(_responsebody, aeCore.g[2166]);
+                            string max_str = BingWebmasterJson.AejvX5j(_responsebody, aeCore.g[2166]);
                             // TryParse writes 0 to max when parsing fails. A bad value on a later
                             // page therefore resets max and ends the loop after that page.
                             if (!string.IsNullOrEmpty(max_str)) int.TryParse(max_str, out max);
@@ -550,11 +550,11 @@ namespace PririTia.aeConnectorBingWebmaster
                                 }
                                 return aeCore.AeJ8vqk(_responsebody);
                             }
-                            object[,] _R = Ae0kJ3xv.AeXQbb(_responsebody, flatten, new List<string> { endpoint });
+                            object[,] _R = BingWebmasterJson.AeXQbb(_responsebody, flatten, new List<string> { endpoint });
                             if (T.Ae2xw3gb == 0) T = new aeTable(_R, true);
                             else T = T.AeJ0k7vQ(_R);
                             if (!isPagable) break;
-                            string max_str = Ae0kJ3xv.AejvX5j(_responsebody, aeCore.g[2166]);
+                            string max_str = BingWebmasterJson.AejvX5j(_responsebody, aeCore.g[2166]);
                             if (!string.IsNullOrEmpty(max_str)) int.TryParse(max_str, out max);
                             nxt++;
                             if (nxt >= max) break;
@@ -715,11 +715,11 @@ namespace PririTia.aeConnectorBingWebmaster
                                 }
                                 return aeCore.AeJ8vqk(_responsebody);
                             }
-                            object[,] _R = Ae0kJ3xv.AeXQbb(_responsebody, flatten, new List<string> { endpoint });
+                            object[,] _R = BingWebmasterJson.AeXQbb(_responsebody, flatten, new List<string> { endpoint });
                             if (T.Ae2xw3gb == 0) T = new aeTable(_R, true);
                             else T = T.AeJ0k7vQ(_R);
                             if (!isPagable) break;
-                            string max_str = Ae0kJ3xv.AejvX5j(_responsebody, aeCore.g[2166]);
+                            string max_str = BingWebmasterJson.AejvX5j(_responsebody, aeCore.g[2166]);
                             if (!string.IsNullOrEmpty(max_str)) int.TryParse(max_str, out max);
                             nxt++;
                             if (nxt >= max) break;
@@ -911,13 +911,13 @@ namespace PririTia.aeConnectorBingWebmaster
                                 return aeCore.AeJ8vqk(_responsebody);
                             }
                             
-                            object[,] _R = Ae0kJ3xv.AeXQbb(_responsebody, flatten, new List<string> { endpoint });
+                            object[,] _R = BingWebmasterJson.AeXQbb(_responsebody, flatten, new List<string> { endpoint });
                             
                             // Proceed
                             if (T.Ae2xw3gb == 0) T = new aeTable(_R, true);
                             else T = T.AeJ0k7vQ(_R);
                             if (!isPagable) break;
-                            string max_str = Ae0kJ3xv.AejvX5j(_responsebody, aeCore.g[2166]);
+                            string max_str = BingWebmasterJson.AejvX5j(_responsebody, aeCore.g[2166]);
                             if (!string.IsNullOrEmpty(max_str)) int.TryParse(max_str, out max);
                             nxt++;
                             if (nxt >= max) break;
@@ -1048,7 +1048,7 @@ namespace PririTia.aeConnectorBingWebmaster
         /// Registers this instance as the shared one and stores the host object in a static
         /// property, so every instance uses the last host passed in.
         /// </summary>
-        public Connector (Ae4k1jXK AeVqQ9j)
+        public Connector (CommandEngine AeVqQ9j)
         {
             Ae3vqz8x = this;
             AeXJ9wj = AeVqQ9j;
@@ -1059,7 +1059,7 @@ namespace PririTia.aeConnectorBingWebmaster
         public string AeJW3k8g() { return AeJB0zv; } // Return the name of this Connector
         // Required Static Variables
         private static DateTime LastRequestTime { get; set; } = DateTime.Now;
-        public static Ae4k1jXK AeXJ9wj { get; set; } = null;
+        public static CommandEngine AeXJ9wj { get; set; } = null;
         internal static List<string> AeQwWX { get; set; } = new List<string>();
         public static string Aeq9x8yJ { get; } = "Bing Webmaster Tools";
         public string AeQB2z9x() { return Aeq9x8yJ; } // Return the display name

@@ -35,7 +35,7 @@ namespace PririTia.aeConnectorFacebookAds
                     // The using block bounds the lifetime of the object whose Ae7vxX5x is exposed
                     // through AexvyY; the finally clears AexvyY, so the token timer sees null and
                     // stops itself.
-                    using (Ae5xGZb aexkg = new Ae5xGZb(AeK3wxJ.Ae7vxX5x))
+                    using (CancellationScope aexkg = new CancellationScope(AeK3wxJ.Ae7vxX5x))
                     {
                         AexvyY = aexkg.Ae7vxX5x;
 
@@ -317,7 +317,7 @@ namespace PririTia.aeConnectorFacebookAds
                     // field list ends up empty.
                     AeQ6zW5g = args?.ItemData;
 
-                    using (Ae5xGZb aexkg = new Ae5xGZb(AeK3wxJ.Ae7vxX5x))
+                    using (CancellationScope aexkg = new CancellationScope(AeK3wxJ.Ae7vxX5x))
                     {
                         Aex2wWg = AeQ6zW5g;
                         // When the separator is present, the value keeps only the text starting 3
@@ -332,15 +332,15 @@ namespace PririTia.aeConnectorFacebookAds
                         List<string> aegp = new List<string>();
 
                         /* Get the list of Items whose "Level" attribute is equal to the "args" */
-                        Dictionary<string, Ae8j5w9jQ> aegq = Connector.AeQ1bgW[AeKj6qW];
+                        Dictionary<string, AdsItemList> aegq = Connector.AeQ1bgW[AeKj6qW];
 
                         // If the current key has no entry, the lists are still refreshed, with
                         // empty contents.
                         if(aegq.ContainsKey(Aex0vYG)){
-                            Ae8j5w9jQ aegr = aegq[Aex0vYG];
-                            List<Ae7xg4qx> aegs = aegr.Ae4kw5kY;
+                            AdsItemList aegr = aegq[Aex0vYG];
+                            List<AdsItem> aegs = aegr.Ae4kw5kY;
 
-                            foreach(Ae7xg4qx aegt in aegs)
+                            foreach(AdsItem aegt in aegs)
                             {
                                 // Entries are built as name + separator + id, so sorting orders
                                 // them by display name with id as the tiebreak.

@@ -40,7 +40,7 @@ namespace PririTia.aeConnectorFacebookAds
             {
                 try
                 {
-                    using (new Ae5xGZb(this.AeK3wxJ.Ae7vxX5x))
+                    using (new CancellationScope(this.AeK3wxJ.Ae7vxX5x))
                     {
                         if (tag.Equals(aeCore.g[4788]) == true)
                         {

@@ -6,7 +6,7 @@ using System.Threading.Tasks;
 namespace PririTia
 {
 	/// <summary>An entry of an ads account's cache: a campaign, ad set, ad or field with its level and id.</summary>
-	internal class Ae7xg4qx
+	internal class AdsItem
 	{
 		internal string AeVK1bZ;
 		internal string AeXX0xW;
@@ -14,16 +14,16 @@ namespace PririTia
 	}
 
 	/// <summary>The cached entries of one kind.</summary>
-	internal class Ae8j5w9jQ
+	internal class AdsItemList
 	{
-		internal List<Ae7xg4qx> Ae4kw5kY = new List<Ae7xg4qx>();
+		internal List<AdsItem> Ae4kw5kY = new List<AdsItem>();
 	}
 }
 
 namespace PririTia.aeConnectorFacebookAds
 {
 	/// <summary>Facebook Ads accounts (a token per account).</summary>
-	internal class AeXbzV : AeAdsAccounts<AeXbzV> { }
+	internal class AeXbzV : AdsAccounts<AeXbzV> { }
 
 	/// <summary>An ad account as the account picker lists it.</summary>
 	public class AdAccount
@@ -33,14 +33,14 @@ namespace PririTia.aeConnectorFacebookAds
 	}
 
 	/// <summary>The Facebook Ads plug-in: the members the host calls and those its insights page reads.</summary>
-	internal class Connector : AeAdsConnector<Connector, AeXbzV>
+	internal class Connector : AdsConnector<Connector, AeXbzV>
 	{
 		public Connector() { }
 
-		public Connector(Ae4k1jXK host) : base(host) { }
+		public Connector(CommandEngine host) : base(host) { }
 
 		/// <summary>The cache of each account: its entries by kind. Filled by the service's lists, which are not in the source.</summary>
-		internal static Dictionary<string, Dictionary<string, Ae8j5w9jQ>> AeQ1bgW = new Dictionary<string, Dictionary<string, Ae8j5w9jQ>>();
+		internal static Dictionary<string, Dictionary<string, AdsItemList>> AeQ1bgW = new Dictionary<string, Dictionary<string, AdsItemList>>();
 
 		public static string Aeq9x8yJ { get; } = "Facebook Ads";
 

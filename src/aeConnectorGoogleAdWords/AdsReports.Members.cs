@@ -126,7 +126,7 @@ namespace PririTia.aeConnectorGoogleAdWords
 			await InvokeAsync(StateHasChanged);
 			try
 			{
-				using (Ae5xGZb scope = new Ae5xGZb(AeK3wxJ.Ae7vxX5x))
+				using (CancellationScope scope = new CancellationScope(AeK3wxJ.Ae7vxX5x))
 				{
 					if (tag.Equals("Help")) aeCore.AexKYW("https://help.vendor.example/function/" + nameof(AdsReports) + aeCore.AeKV8jY);
 					else if (tag.Equals("OK") && await BuildReportConfigAsync(scope.Ae7vxX5x))

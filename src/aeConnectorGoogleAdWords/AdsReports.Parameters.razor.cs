@@ -156,7 +156,7 @@ namespace PririTia.aeConnectorGoogleAdWords
             {
                 try
                 {
-                    using (var source = new Ae5xGZb(AeK3wxJ.Ae7vxX5x))
+                    using (var source = new CancellationScope(AeK3wxJ.Ae7vxX5x))
                     {
                         if ((string)tag == aeCore.g[4790])
                         {

@@ -42,7 +42,7 @@ namespace PririTia.aeConnectorGoogleAdWords
                 {
                     // The store is disposed when the action ends, and its reference is published
                     // in AexvyY only for that span; the finally clears it again.
-                    using (Ae5xGZb store = new Ae5xGZb(AeK3wxJ.Ae7vxX5x))
+                    using (CancellationScope store = new CancellationScope(AeK3wxJ.Ae7vxX5x))
                     {
                         AexvyY = store.Ae7vxX5x;
                         string action = (string)tag;

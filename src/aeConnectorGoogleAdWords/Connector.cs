@@ -6,7 +6,7 @@ using System.Threading.Tasks;
 namespace PririTia.aeConnectorGoogleAdWords
 {
 	/// <summary>Google Ads accounts (a token per account).</summary>
-	internal class AeX7bZq : AeAdsAccounts<AeX7bZq> { }
+	internal class AeX7bZq : AdsAccounts<AeX7bZq> { }
 
 	/// <summary>A customer account linked to a signed-in account: its manager (login) customer id.</summary>
 	internal class AdsCustomer
@@ -15,11 +15,11 @@ namespace PririTia.aeConnectorGoogleAdWords
 	}
 
 	/// <summary>The Google Ads plug-in: the members the host calls and those its report page reads.</summary>
-	internal class Connector : AeAdsConnector<Connector, AeX7bZq>
+	internal class Connector : AdsConnector<Connector, AeX7bZq>
 	{
 		public Connector() { }
 
-		public Connector(Ae4k1jXK host) : base(host) { }
+		public Connector(CommandEngine host) : base(host) { }
 
 		public static string Aeq9x8yJ { get; } = "Google Ads";
 

@@ -13,7 +13,7 @@ namespace PririTia
     /// suffix; an account's token is kept under the account name plus g[20], as stored, and goes
     /// to the request helpers in that form.
     /// </summary>
-    internal class AeConnectorAccounts<T>
+    internal class ConnectorAccounts<T>
     {
         static string StoreName => typeof(T).Name;
 
@@ -69,13 +69,13 @@ namespace PririTia
 namespace PririTia.aeConnectorGoogleAnalytics
 {
     /// <summary>Google Analytics accounts, with the sign-in steps its report pages call.</summary>
-    internal class AeX3bzB : AeAdsAccounts<AeX3bzB> { }
+    internal class AeX3bzB : AdsAccounts<AeX3bzB> { }
 
     /// <summary>
     /// Decodes a JSON text into a tree: objects as Hashtable, arrays as ArrayList, strings,
     /// numbers as double, true/false as bool, null as null. Text that is not JSON gives null.
     /// </summary>
-    internal static class Ae8kG5vK
+    internal static class JsonTree
     {
         internal static object Aexqby(string json)
         {

@@ -12,7 +12,6 @@ using System.Threading.Tasks;
 
 using aeCore = PririTia.aeCore;
 
-using ResultTable = PririTia.Ae9xXjV;
 namespace PririTia.aeConnectorGoogleAnalytics
 {
     internal partial class Connector

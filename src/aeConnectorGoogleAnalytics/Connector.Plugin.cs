@@ -14,11 +14,11 @@ namespace PririTia.aeConnectorGoogleAnalytics
     /// The plug-in members the host calls (menu, pickers, data jobs), the shared state of the
     /// report parts, and the names the parts use for each other's members.
     /// </summary>
-    internal partial class Connector : AeConnectorPlugin<Connector>
+    internal partial class Connector : ConnectorPlugin<Connector>
     {
         public Connector() { }
 
-        public Connector(Ae4k1jXK host) : base(host)
+        public Connector(CommandEngine host) : base(host)
         {
             Ae3vqz8x = this;
             Instance = this;
@@ -89,17 +89,17 @@ namespace PririTia.aeConnectorGoogleAnalytics
         /// <summary>Time of the last throttled request.</summary>
         internal static DateTime AeX7vWb = DateTime.MinValue;
 
-        internal static Aekw3vx AeKV0xv => aeCore.AeKV0xv;
+        internal static JsonDecoder SharedJsonDecoder => aeCore.SharedJsonDecoder;
 
         /// <summary>Account summaries: accounts with their properties.</summary>
-        internal List<AeXzv7q> Aeq8w4wZ = new List<AeXzv7q>();
+        internal List<AccountSummary> Aeq8w4wZ = new List<AccountSummary>();
 
         /// <summary>Tables downloaded by the parallel requests, keyed by request index.</summary>
-        internal ConcurrentDictionary<int, Ae9xXjV> AexXZ4x = new ConcurrentDictionary<int, Ae9xXjV>();
-        internal ConcurrentDictionary<int, Ae9xXjV> pageTables => AexXZ4x;
+        internal ConcurrentDictionary<int, ResultTable> AexXZ4x = new ConcurrentDictionary<int, ResultTable>();
+        internal ConcurrentDictionary<int, ResultTable> pageTables => AexXZ4x;
 
         /// <summary>Field metadata of the current property, keyed by field name.</summary>
-        internal Dictionary<string, AeJWj4j> AeXZ7jY = new Dictionary<string, AeJWj4j>();
+        internal Dictionary<string, FieldMetadata> AeXZ7jY = new Dictionary<string, FieldMetadata>();
 
         /// <summary>Texts replaced in column names (value) by their key.</summary>
         internal Dictionary<string, string> Ae8jwxb = new Dictionary<string, string>();
@@ -135,8 +135,8 @@ namespace PririTia.aeConnectorGoogleAnalytics
         internal static string GetStartDate(Dictionary<string, object> parameters, string dateFormat) => RelativeStartDate(parameters, dateFormat);
         internal static string GetEndDate(Dictionary<string, object> parameters, string dateFormat) => RelativeEndDate(parameters, dateFormat);
         internal static void OffsetDates(ref string startDate, ref string endDate, bool previousYear, string periodCount, string periodUnit) => RelativeCalculation(ref startDate, ref endDate, previousYear, periodCount, periodUnit);
-        internal Task<AexZ5v4j[]> Aeq8gBX(string connection, CancellationTokenSource cts) => GetProfiles(connection, cts);
-        internal AexZ5v4j[] AeJYzV() => GetApps();
+        internal Task<MetadataColumn[]> Aeq8gBX(string connection, CancellationTokenSource cts) => GetProfiles(connection, cts);
+        internal MetadataColumn[] AeJYzV() => GetApps();
         internal void Ae4kqqw() => Throttle();
         internal Task<string> CheckPropertiesAsync(string account, CancellationTokenSource cts) => Ae0qz3xY(account, cts);
         private Task<string> GetFromDateAsync(string dateFormat, CancellationTokenSource cts) => AeXJ9wj.AeJ5qxK(dateFormat, cts);
@@ -280,8 +280,8 @@ namespace PririTia.aeConnectorGoogleAnalytics
 
             try
             {
-                object[,] rows = AeKV0xv.JsonDecode(response, aeCore.g[763]);
-                if (rows != null) AexXZ4x[index] = new Ae9xXjV(rows, true);
+                object[,] rows = SharedJsonDecoder.JsonDecode(response, aeCore.g[763]);
+                if (rows != null) AexXZ4x[index] = new ResultTable(rows, true);
             }
             catch (Exception ex)
             {
@@ -325,7 +325,7 @@ namespace PririTia.aeConnectorGoogleAnalytics
     }
 
     /// <summary>A row of the cached column/app lists (GetProfiles, GetApps).</summary>
-    internal class AexZ5v4j
+    internal class MetadataColumn
     {
         internal string Ae0v6qwX;
         internal string AeKB7bZ;
@@ -341,22 +341,22 @@ namespace PririTia.aeConnectorGoogleAnalytics
     }
 
     /// <summary>An account summary: id, display name and its properties.</summary>
-    internal class AeXzv7q
+    internal class AccountSummary
     {
         internal string Ae3k0vK5b;
         internal string AeXxyv;
-        internal List<AeJWJK> Ae4j1qyk = new List<AeJWJK>();
+        internal List<PropertySummary> Ae4j1qyk = new List<PropertySummary>();
     }
 
     /// <summary>A property: id and display name.</summary>
-    internal class AeJWJK
+    internal class PropertySummary
     {
         internal string AekK6kq;
         internal string AeXxyv;
     }
 
     /// <summary>A field of a property's metadata: its other names, its name and display name.</summary>
-    internal class AeJWj4j
+    internal class FieldMetadata
     {
         internal string Ae8q5gKK;
         internal string AeKv7bZ;

@@ -9,13 +9,13 @@ namespace PririTia.aeConnectorGoogleAnalytics
 {
 	internal partial class Connector
 	{
-		internal async Task<AexZ5v4j[]> GetProfiles(string connection, CancellationTokenSource cts)
+		internal async Task<MetadataColumn[]> GetProfiles(string connection, CancellationTokenSource cts)
 		{
 			if( cts.IsCancellationRequested )
 				return null;
 
 			bool ok = false;
-			var ret = new System.Collections.Generic.List<AexZ5v4j>();
+			var ret = new System.Collections.Generic.List<MetadataColumn>();
 
 			try
 			{
@@ -76,14 +76,14 @@ namespace PririTia.aeConnectorGoogleAnalytics
 				if( invalid || cts.IsCancellationRequested )
 					return ret.ToArray();
 
-				var profiles = new SortedDictionary<string, AexZ5v4j>();
+				var profiles = new SortedDictionary<string, MetadataColumn>();
 				var names = new List<string>();
 
 				// Starts at 1 because row 0 is the header, which is also what matches each column
 				// to a field.
 				for( int ac = 1; ac < rowCount; ac++ )
 				{
-					var row = new AexZ5v4j();
+					var row = new MetadataColumn();
 					foreach( List<string> lst in columns )
 					{
 						string name = lst[ 0 ];
@@ -195,7 +195,7 @@ namespace PririTia.aeConnectorGoogleAnalytics
 								else if( i < 10 )
 									suffix = aeCore.g[ 518 ] + suffix;
 
-								var profile = new AexZ5v4j();
+								var profile = new MetadataColumn();
 								// The id gets the plain number, while the name and the g[2815]
 								// placeholder in AejyZ7x get the prefixed suffix.
 								profile.Ae0v6qwX = row.Ae0v6qwX.Replace( aeCore.g[ 2815 ], i.ToString() );
@@ -264,7 +264,7 @@ namespace PririTia.aeConnectorGoogleAnalytics
 			// fixed entry is appended whenever no row matched it.
 			if( !ok )
 			{
-				var profile = new AexZ5v4j();
+				var profile = new MetadataColumn();
 				profile.Ae0v6qwX = aeCore.g[ 2803 ];
 				profile.AeKB7bZ = aeCore.g[ 2817 ];
 				profile.AeX8kz5y = aeCore.g[ 1374 ];
@@ -316,7 +316,7 @@ namespace PririTia.aeConnectorGoogleAnalytics
 			// is written.
 			if( !string.IsNullOrEmpty( s ) && !s.StartsWith( aeCore.g[ 56 ] ) )
 			{
-				var arr = AeKV0xv.JsonDecode( s, aeCore.g[ 2826 ], aeCore.g[ 280 ] );
+				var arr = SharedJsonDecoder.JsonDecode( s, aeCore.g[ 2826 ], aeCore.g[ 280 ] );
 
 				if( arr != null )
 				{
@@ -427,7 +427,7 @@ namespace PririTia.aeConnectorGoogleAnalytics
 		}
 
 		// app
-		internal AexZ5v4j[] GetApps()
+		internal MetadataColumn[] GetApps()
 		{
 			string appsPath = aeCore.Ae2jKgy( aeCore.Aeqb9gv, aeCore.g[ 2829 ] );
 			if( !aeCore.AeX5y6qB( appsPath ) )
@@ -435,16 +435,16 @@ namespace PririTia.aeConnectorGoogleAnalytics
 
 			var columns = aeCore.Aeg0x( appsPath, aeCore.g[ 150 ], aeCore.g[ 1786 ], false, false );
 			if( columns.Count == 0 )
-				return new AexZ5v4j[ 0 ];
+				return new MetadataColumn[ 0 ];
 
 			// Row 0 is the header, so the list holds rowCount - 1 entries, each filled column by
 			// column.
 			int rowCount = columns[ 0 ].Count;
 
-			var ret = new List<AexZ5v4j>();
+			var ret = new List<MetadataColumn>();
 
 			for( int ac = 1; ac < rowCount; ac++ )
-				ret.Add( new AexZ5v4j() );
+				ret.Add( new MetadataColumn() );
 
 			foreach( List<string> lst in columns )
 			{
@@ -537,7 +537,7 @@ namespace PririTia.aeConnectorGoogleAnalytics
 							// the id here also uses the prefixed suffix.
 							if( suffix.Length == 1 )
 								suffix = aeCore.g[ 518 ] + suffix;
-							var app = new AexZ5v4j();
+							var app = new MetadataColumn();
 
 							app.Ae0v6qwX = ret[ i - 1 ].Ae0v6qwX.Replace( aeCore.g[ 2815 ], suffix );
 

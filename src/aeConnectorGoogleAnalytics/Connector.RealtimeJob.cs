@@ -24,7 +24,7 @@ namespace PririTia.aeConnectorGoogleAnalytics
                 { aeCore.g[2921], aeCore.g[2922]}, { aeCore.g[2923], aeCore.g[2924]}, { aeCore.g[2925], aeCore.g[2926]}, { aeCore.g[2927], aeCore.g[2928]}, { aeCore.g[2309], aeCore.g[2929]}, { aeCore.g[2930], aeCore.g[2931]},
                 { aeCore.g[2932], aeCore.g[2933]}
             };
-            Ae9xXjV result = new Ae9xXjV();
+            ResultTable result = new ResultTable();
             string[] emptyArray = new string[0];
             string? account = null;
 
@@ -59,9 +59,9 @@ namespace PririTia.aeConnectorGoogleAnalytics
                     // "a.b.c" becomes "b.c".
                     if (!string.IsNullOrEmpty(propertyId) && propertyId.Contains('.')) propertyId = propertyId.Substring(propertyId.IndexOf('.') + 1);
                     bool found = false;
-                    foreach (AeXzv7q accountSummary in Aeq8w4wZ)
+                    foreach (AccountSummary accountSummary in Aeq8w4wZ)
                     {
-                        foreach (AeJWJK property in accountSummary.Ae4j1qyk)
+                        foreach (PropertySummary property in accountSummary.Ae4j1qyk)
                         {
                             // A property matches on either AekK6kq or AeXxyv and is normalised to
                             // AekK6kq. If nothing matches, the resolved text is kept as is. Only
@@ -426,9 +426,9 @@ namespace PririTia.aeConnectorGoogleAnalytics
                         try
                         {
                             bool found = false;
-                            foreach (AeXzv7q accountSummary in Aeq8w4wZ)
+                            foreach (AccountSummary accountSummary in Aeq8w4wZ)
                             {
-                                foreach (AeJWJK property in accountSummary.Ae4j1qyk)
+                                foreach (PropertySummary property in accountSummary.Ae4j1qyk)
                                 {
                                     if (streamId == property.AekK6kq)
                                     {
@@ -445,7 +445,7 @@ namespace PririTia.aeConnectorGoogleAnalytics
                         }
                         catch { }
 
-                        Ae9xXjV streamTable = new Ae9xXjV();
+                        ResultTable streamTable = new ResultTable();
 
                         List<Task> tasks = new List<Task>();
                         int requestCount = 0;

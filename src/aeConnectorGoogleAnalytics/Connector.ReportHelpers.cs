@@ -1,4 +1,4 @@
-using SeriesData = PririTia.Ae9xXjV;
+using SeriesData = PririTia.ResultTable;
 namespace PririTia.aeConnectorGoogleAnalytics
 {
     using System;

@@ -24,7 +24,7 @@ namespace PririTia.aeConnectorGoogleAnalytics
             // than the usual cancellation error object.
             if (cts.IsCancellationRequested) return null;
 
-            Ae9xXjV result = new Ae9xXjV();
+            ResultTable result = new ResultTable();
             string[] emptyList = new string[] { };
 
             //START FILE URL SUPPORT
@@ -74,9 +74,9 @@ namespace PririTia.aeConnectorGoogleAnalytics
                     bool found = false;
                     // A match on either the id or the display name stores the id. If nothing
                     // matches, the entry is left as resolved above.
-                    foreach (AeXzv7q accountSummary in Aeq8w4wZ)
+                    foreach (AccountSummary accountSummary in Aeq8w4wZ)
                     {
-                        foreach (AeJWJK property in accountSummary.Ae4j1qyk)
+                        foreach (PropertySummary property in accountSummary.Ae4j1qyk)
                         {
                             if (propertyId == property.AekK6kq || propertyId == property.AeXxyv)
                             {
@@ -155,7 +155,7 @@ namespace PririTia.aeConnectorGoogleAnalytics
             // name. Dictionary.Add throws if the same alias appears twice across fields.
             foreach (string key in AeXZ7jY.Keys)
             {
-                AeJWj4j field = AeXZ7jY[key];
+                FieldMetadata field = AeXZ7jY[key];
                 if (!string.IsNullOrEmpty(field.Ae8q5gKK))
                 {
                     string[] aliases = field.Ae8q5gKK.Split(',', StringSplitOptions.RemoveEmptyEntries);
@@ -889,9 +889,9 @@ namespace PririTia.aeConnectorGoogleAnalytics
                     try
                     {
                         bool found = false;
-                        foreach (AeXzv7q accountSummary in Aeq8w4wZ)
+                        foreach (AccountSummary accountSummary in Aeq8w4wZ)
                         {
-                            foreach (AeJWJK property in accountSummary.Ae4j1qyk)
+                            foreach (PropertySummary property in accountSummary.Ae4j1qyk)
                             {
                                 if (currentProperty == property.AekK6kq)
                                 {
@@ -909,7 +909,7 @@ namespace PririTia.aeConnectorGoogleAnalytics
                     catch { }
 
                     //START PARALLEL REPORT FETCHING
-                    Ae9xXjV report = new Ae9xXjV();
+                    ResultTable report = new ResultTable();
                     // At most four requests per property run at once. A new semaphore is created
                     // for each property.
                     SemaphoreSlim throttle = new SemaphoreSlim(4);
@@ -919,7 +919,7 @@ namespace PririTia.aeConnectorGoogleAnalytics
                     AexXZ4x.Clear();
 
                     List<Task> tasks = new List<Task>();
-                    Ae9xXjV currentData = new Ae9xXjV();
+                    ResultTable currentData = new ResultTable();
                     if (true)
                     {
                         List<string> ranges = new List<string>();
@@ -1058,7 +1058,7 @@ namespace PririTia.aeConnectorGoogleAnalytics
                     AexXZ4x.Clear();
 
                     List<Task> previousTasks = new List<Task>();
-                    Ae9xXjV previousData = new Ae9xXjV();
+                    ResultTable previousData = new ResultTable();
                     // A second batch runs only when the comparison range starts on a different day
                     // than the main range. Otherwise the report is the current data alone.
                     if (startDate != compareStart)
@@ -1177,7 +1177,7 @@ namespace PririTia.aeConnectorGoogleAnalytics
                     }
 
                     //START FORMAT REPORTS
-                    Ae9xXjV combined = new Ae9xXjV();
+                    ResultTable combined = new ResultTable();
 
                     if (startDate == compareStart)
                     {
@@ -1209,7 +1209,7 @@ namespace PririTia.aeConnectorGoogleAnalytics
                         // Add comparison calculations
                         if (comparePrevious | comparePreviousYear | compareCustom)
                         {
-                            Ae9xXjV compared = new Ae9xXjV();
+                            ResultTable compared = new ResultTable();
                             compared.Ae3kv6kx = combined.Ae3kv6kx;
 
                             List<int> numericColumns = new List<int>();

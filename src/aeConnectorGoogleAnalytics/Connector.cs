@@ -1077,7 +1077,7 @@ namespace PririTia.aeConnectorGoogleAnalytics
         /// </summary>
         internal static string JsonGetFirstDataItem(string key, string json)
         {
-            Aekw3vx decoder = new Aekw3vx();
+            JsonDecoder decoder = new JsonDecoder();
             object[,] decoded = decoder.JsonDecode(json, string.Empty, key);
             if (decoded != null && decoded.GetLength(0) == 2)
             {
@@ -1097,7 +1097,7 @@ namespace PririTia.aeConnectorGoogleAnalytics
         /// </summary>
         internal static List<string> ParseJson(string key, string json)
         {
-            Aekw3vx decoder = new Aekw3vx();
+            JsonDecoder decoder = new JsonDecoder();
             object[,] decoded = decoder.JsonDecode(json, key);
             List<string> result = new List<string>();
 

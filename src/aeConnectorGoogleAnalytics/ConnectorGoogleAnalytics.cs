@@ -18,7 +18,7 @@ namespace PririTia.aeConnectorGoogleAnalytics
 
             aeTable result = new();
 
-            AexZ5v4j[] connectorInfos = AeJYzV();
+            MetadataColumn[] connectorInfos = AeJYzV();
 
             string baseUrl;
             if (AeXJ9wj.Ae1qZK0x(aeCore.g[1347]))
@@ -321,7 +321,7 @@ namespace PririTia.aeConnectorGoogleAnalytics
                         }
                         // Display names are turned into request codes through the connector info
                         // table, and names with no match add nothing.
-                        foreach (AexZ5v4j cInfo in connectorInfos)
+                        foreach (MetadataColumn cInfo in connectorInfos)
                         {
                             if (dname == cInfo.AeK9zxZ)
                             {
@@ -430,7 +430,7 @@ namespace PririTia.aeConnectorGoogleAnalytics
                                 return aeCore.AeJ8vqk(httpResponse);
                             }
 
-                            var oJson = Ae8kG5vK.Aexqby(httpResponse);
+                            var oJson = JsonTree.Aexqby(httpResponse);
                             sb.Clear();
 
                             if (oJson != null && oJson.GetType() == typeof(Hashtable))
@@ -526,7 +526,7 @@ namespace PririTia.aeConnectorGoogleAnalytics
                                                 string name = (string)hitem[aeCore.g[563]];
                                                 // Reverse mapping that turns the returned header
                                                 // code back into the display name the user picked.
-                                                foreach (AexZ5v4j cInfo in connectorInfos)
+                                                foreach (MetadataColumn cInfo in connectorInfos)
                                                 {
                                                     if (cInfo.Ae0v6qwX == name)
                                                     {

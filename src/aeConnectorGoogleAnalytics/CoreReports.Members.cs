@@ -40,7 +40,7 @@ namespace PririTia.aeConnectorGoogleAnalytics
 		string AeJWZ9z;
 
 		// The columns of the service, the fields the picker offers and the column ids; the chosen fields.
-		AexZ5v4j[] AeX8wGk = new AexZ5v4j[0];
+		MetadataColumn[] AeX8wGk = new MetadataColumn[0];
 		List<Item> AeV4q = new List<Item>();
 		List<string> AeQv5 = new List<string>();
 		SfListBox<string[], Item> AeG2by;
@@ -77,7 +77,7 @@ namespace PririTia.aeConnectorGoogleAnalytics
 		/// <summary>The column ids.</summary>
 		void AeX2g9w()
 		{
-			AeQv5 = (AeX8wGk ?? new AexZ5v4j[0]).Select(column => column.Ae0v6qwX).ToList();
+			AeQv5 = (AeX8wGk ?? new MetadataColumn[0]).Select(column => column.Ae0v6qwX).ToList();
 		}
 
 		// Not recoverable from the source: restoring a saved query's lines; the lists stay as they are.
@@ -124,7 +124,7 @@ namespace PririTia.aeConnectorGoogleAnalytics
 			await InvokeAsync(StateHasChanged);
 			try
 			{
-				using (Ae5xGZb scope = new Ae5xGZb(AeK3wxJ.Ae7vxX5x))
+				using (CancellationScope scope = new CancellationScope(AeK3wxJ.Ae7vxX5x))
 				{
 					if (tag.Equals("Help")) aeCore.AexKYW("https://help.product-docs.example/function/" + Aevk0qK + aeCore.AeKV8jY);
 					else if (tag.Equals("OK") && await Aeq1g9q0k())

@@ -31,7 +31,7 @@ namespace PririTia.aeConnectorGoogleAnalytics
             {
                 try
                 {
-                    using (var session = new Ae5xGZb(AeK3wxJ.Ae7vxX5x))
+                    using (var session = new CancellationScope(AeK3wxJ.Ae7vxX5x))
                     {
                         AeJX3y5z = new int[1];
                         AeQWj5g();

@@ -78,7 +78,7 @@ namespace PririTia.aeConnectorGoogleAnalytics
             {
                 try
                 {
-                    using (Ae5xGZb Ae7vyv = new (AeK3wxJ.Ae7vxX5x)!)
+                    using (CancellationScope Ae7vyv = new (AeK3wxJ.Ae7vxX5x)!)
                     {
                         var Ae7vzM = args.ItemData?.Key;
 
@@ -138,7 +138,7 @@ namespace PririTia.aeConnectorGoogleAnalytics
                     var Ae3qzMJB = this.Ae3q2zB;
                     if (Ae3qzMJB != null)
                     {
-                        using (Ae5xGZb Ae7vyv = new (AeK3wxJ.Ae7vxX5x)!)
+                        using (CancellationScope Ae7vyv = new (AeK3wxJ.Ae7vxX5x)!)
                         {
                             var Aeq9q9yW = this.Aeq9q9yW.ToList()!;
                             if (AeG2by != null)

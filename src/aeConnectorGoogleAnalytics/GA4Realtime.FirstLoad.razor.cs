@@ -26,7 +26,7 @@ namespace PririTia.aeConnectorGoogleAnalytics
             {
                 try
                 {
-                    using (Ae5xGZb tokenScope = new Ae5xGZb(AeK3wxJ.Ae7vxX5x))
+                    using (CancellationScope tokenScope = new CancellationScope(AeK3wxJ.Ae7vxX5x))
                     {
                         AeJX3y5z = new int[1] { 0 };
                         AeQWj5g();

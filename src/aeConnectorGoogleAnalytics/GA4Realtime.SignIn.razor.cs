@@ -24,7 +24,7 @@ namespace PririTia.aeConnectorGoogleAnalytics
             await this.InvokeAsync(StateHasChanged);
             try
             {
-                using Ae5xGZb httpClientScope = new Ae5xGZb(AeK3wxJ.Ae7vxX5x);
+                using CancellationScope httpClientScope = new CancellationScope(AeK3wxJ.Ae7vxX5x);
                 // Exposes the scoped client for the duration of the call; the finally block clears
                 // it again because the scope is disposed when the try block ends.
                 AexvyY = httpClientScope.Ae7vxX5x;
@@ -216,7 +216,7 @@ namespace PririTia.aeConnectorGoogleAnalytics
             await this.InvokeAsync(StateHasChanged);
             try
             {
-                using Ae5xGZb httpClientScope = new Ae5xGZb(AeK3wxJ.Ae7vxX5x);
+                using CancellationScope httpClientScope = new CancellationScope(AeK3wxJ.Ae7vxX5x);
                 AexvyY = httpClientScope.Ae7vxX5x;
 
                 var api = new authentication();

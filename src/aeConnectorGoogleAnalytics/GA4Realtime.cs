@@ -30,7 +30,7 @@ namespace PririTia.aeConnectorGoogleAnalytics
             {
                 try
                 {
-                    using Ae5xGZb cancellationScope = new Ae5xGZb(this.AeK3wxJ.Ae7vxX5x);
+                    using CancellationScope cancellationScope = new CancellationScope(this.AeK3wxJ.Ae7vxX5x);
                     // The select-all and remove-all branches build the same kind of line: a fixed
                     // prefix, a word chosen by AeYzk, then Ae6q5gJ after a space.
                     if ((string)tag == aeCore.g[5513])
@@ -90,7 +90,7 @@ namespace PririTia.aeConnectorGoogleAnalytics
             {
                 try
                 {
-                    using Ae5xGZb cancellationScope = new Ae5xGZb(this.AeK3wxJ.Ae7vxX5x);
+                    using CancellationScope cancellationScope = new CancellationScope(this.AeK3wxJ.Ae7vxX5x);
                     string text = args;
                     this.AeJjX3z = text;
                     // The previously selected key is dropped so a stale selection is not kept
@@ -130,7 +130,7 @@ namespace PririTia.aeConnectorGoogleAnalytics
                 {
                     try
                     {
-                        using Ae5xGZb cancellationScope = new Ae5xGZb(this.AeK3wxJ.Ae7vxX5x);
+                        using CancellationScope cancellationScope = new CancellationScope(this.AeK3wxJ.Ae7vxX5x);
                         // ItemData may be null, in which case both fields become null and the
                         // selection is cleared.
                         string? key = args.ItemData?.Key;
@@ -180,7 +180,7 @@ namespace PririTia.aeConnectorGoogleAnalytics
                 {
                     try
                     {
-                        using Ae5xGZb cancellationScope = new Ae5xGZb(this.AeK3wxJ.Ae7vxX5x);
+                        using CancellationScope cancellationScope = new CancellationScope(this.AeK3wxJ.Ae7vxX5x);
                         switch (tag)
                         {
                             case "Help":

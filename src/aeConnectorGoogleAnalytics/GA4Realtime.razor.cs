@@ -32,7 +32,7 @@ namespace PririTia.aeConnectorGoogleAnalytics
             {
                 // A return inside the using block still disposes the session and still runs the
                 // finally block, so IsBusy is always reset.
-                using (Ae5xGZb session = new Ae5xGZb(AeK3wxJ.Ae7vxX5x))
+                using (CancellationScope session = new CancellationScope(AeK3wxJ.Ae7vxX5x))
                 {
                     string fieldName = Ae5x0y8v;
                     // The cast throws InvalidCastException when tag is not a string, and the catch
@@ -168,7 +168,7 @@ namespace PririTia.aeConnectorGoogleAnalytics
             }
             try
             {
-                using (Ae5xGZb session = new Ae5xGZb(AeK3wxJ.Ae7vxX5x))
+                using (CancellationScope session = new CancellationScope(AeK3wxJ.Ae7vxX5x))
                 {
                     if (tag.Equals(aeCore.g[4788]))
                     {

@@ -160,7 +160,7 @@ namespace PririTia.aeConnectorGoogleAnalytics
 			await InvokeAsync(StateHasChanged);
 			try
 			{
-				using (Ae5xGZb scope = new Ae5xGZb(AeK3wxJ.Ae7vxX5x))
+				using (CancellationScope scope = new CancellationScope(AeK3wxJ.Ae7vxX5x))
 				{
 					if (tag.Equals("Help")) aeCore.AexKYW("https://help.product-docs.example/function/" + Aevk0qK + aeCore.AeKV8jY);
 					else if (tag.Equals("OK") && await Aeq1g9q0k())

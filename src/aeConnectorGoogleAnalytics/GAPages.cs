@@ -20,7 +20,7 @@ namespace PririTia.aeConnectorGoogleAnalytics
 		/// <summary>The properties of an account of the loaded summaries.</summary>
 		internal static List<Item> Properties(string account)
 		{
-			AeXzv7q summary = Connector.Ae3vqz8x.Aeq8w4wZ.FirstOrDefault(entry => entry.Ae3k0vK5b == account);
+			AccountSummary summary = Connector.Ae3vqz8x.Aeq8w4wZ.FirstOrDefault(entry => entry.Ae3k0vK5b == account);
 			return summary == null ? new List<Item>() : summary.Ae4j1qyk.Select(property => new Item(property.AekK6kq, property.AeXxyv)).ToList();
 		}
 
@@ -28,6 +28,6 @@ namespace PririTia.aeConnectorGoogleAnalytics
 		internal static List<Item> Fields() => Connector.Ae3vqz8x.AeXZ7jY.Select(field => new Item(field.Key, string.IsNullOrEmpty(field.Value?.AeVZw7z) ? field.Key : field.Value.AeVZw7z)).ToList();
 
 		/// <summary>The service's columns (id, display name).</summary>
-		internal static List<Item> Columns(AexZ5v4j[] columns) => (columns ?? new AexZ5v4j[0]).Select(column => new Item(column.Ae0v6qwX, string.IsNullOrEmpty(column.AeK9zxZ) ? column.Ae0v6qwX : column.AeK9zxZ)).ToList();
+		internal static List<Item> Columns(MetadataColumn[] columns) => (columns ?? new MetadataColumn[0]).Select(column => new Item(column.Ae0v6qwX, string.IsNullOrEmpty(column.AeK9zxZ) ? column.Ae0v6qwX : column.AeK9zxZ)).ToList();
 	}
 }

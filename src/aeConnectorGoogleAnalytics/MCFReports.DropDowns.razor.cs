@@ -80,7 +80,7 @@ namespace PririTia.aeConnectorGoogleAnalytics
 
             try
             {
-                using (new Ae5xGZb(AeK3wxJ.Ae7vxX5x))
+                using (new CancellationScope(AeK3wxJ.Ae7vxX5x))
                 {
                     string key = args.ItemData?.Key;
                     AeQ9zG8b = key;
@@ -121,7 +121,7 @@ namespace PririTia.aeConnectorGoogleAnalytics
 
             try
             {
-                using (Ae5xGZb queryContext = new Ae5xGZb(AeK3wxJ.Ae7vxX5x))
+                using (CancellationScope queryContext = new CancellationScope(AeK3wxJ.Ae7vxX5x))
                 {
                     AeQWj5g();
                     AeX8wGk = Connector.Ae3vqz8x.AeJYzV();

@@ -25,7 +25,7 @@ namespace PririTia.aeConnectorGoogleAnalytics
             {
                 try
                 {
-                    using (Ae5xGZb scope = new(AeK3wxJ.Ae7vxX5x))
+                    using (CancellationScope scope = new(AeK3wxJ.Ae7vxX5x))
                     {
                         {
                             // ItemData may be null, so name can be null and is then stored as is
@@ -78,7 +78,7 @@ namespace PririTia.aeConnectorGoogleAnalytics
             {
                 try
                 {
-                    using (Ae5xGZb scope = new(AeK3wxJ.Ae7vxX5x))
+                    using (CancellationScope scope = new(AeK3wxJ.Ae7vxX5x))
                     {
                         {
                             if (tag.Equals(aeCore.g[4788]))
@@ -170,7 +170,7 @@ namespace PririTia.aeConnectorGoogleAnalytics
             {
                 try
                 {
-                    using (Ae5xGZb scope = new(AeK3wxJ.Ae7vxX5x))
+                    using (CancellationScope scope = new(AeK3wxJ.Ae7vxX5x))
                     {
                         {
                             string argsvalue = args;
@@ -223,19 +223,19 @@ namespace PririTia.aeConnectorGoogleAnalytics
             {
                 try
                 {
-                    using (Ae5xGZb scope = new(AeK3wxJ.Ae7vxX5x))
+                    using (CancellationScope scope = new(AeK3wxJ.Ae7vxX5x))
                     {
                         {
                             // The tag selects one of three actions: add a filter entry, clear the
                             // entries, or remove the selected entries.
                             if ((string)tag == aeCore.g[4800])
                             {
-                                AexZ5v4j[] entries = AeX8wGk;
+                                MetadataColumn[] entries = AeX8wGk;
                                 // Adds at most one entry, for the first element whose value equals
                                 // the current selection; the loop stops at the first match.
                                 for (int i = 0; i < entries.Length; i++)
                                 {
-                                    AexZ5v4j entry = entries[i];
+                                    MetadataColumn entry = entries[i];
                                     if (entry.Ae0v6qwX == Ae6q5gJ)
                                     {
                                         StringBuilder sb = new StringBuilder();

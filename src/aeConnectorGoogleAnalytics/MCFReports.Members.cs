@@ -55,7 +55,7 @@ namespace PririTia.aeConnectorGoogleAnalytics
 		string Ae0xw8gx;
 
 		// The columns of the service, the fields the pickers offer and the column ids the filter and sort pickers offer.
-		AexZ5v4j[] AeX8wGk = new AexZ5v4j[0];
+		MetadataColumn[] AeX8wGk = new MetadataColumn[0];
 		List<Item> AeV4q = new List<Item>();
 		List<string> AeQv5 = new List<string>();
 
@@ -135,7 +135,7 @@ namespace PririTia.aeConnectorGoogleAnalytics
 		/// <summary>The column ids the filter and sort pickers offer.</summary>
 		void AeX2g9w()
 		{
-			AeQv5 = (AeX8wGk ?? new AexZ5v4j[0]).Select(column => column.Ae0v6qwX).ToList();
+			AeQv5 = (AeX8wGk ?? new MetadataColumn[0]).Select(column => column.Ae0v6qwX).ToList();
 		}
 
 		// Not recoverable from the source: the sign-in address, a property's views and what a typed text selects come

@@ -36,7 +36,7 @@ namespace PririTia.aeConnectorGoogleAnalytics
             {
                 try
                 {
-                    using (Ae5xGZb session = new Ae5xGZb(AeK3wxJ.Ae7vxX5x))
+                    using (CancellationScope session = new CancellationScope(AeK3wxJ.Ae7vxX5x))
                     {
                         AexvyY = session.Ae7vxX5x;
 

@@ -71,7 +71,7 @@ namespace PririTia.aeConnectorGoogleAnalytics
 			{
 				try
 				{
-					using Ae5xGZb aeclu = new(AeK3wxJ.Ae7vxX5x);
+					using CancellationScope aeclu = new(AeK3wxJ.Ae7vxX5x);
 					await AeQGZv(args, aeclu.Ae7vxX5x);
 				}
 				catch (Exception aeak)
@@ -192,16 +192,16 @@ namespace PririTia.aeConnectorGoogleAnalytics
 			{
 				try
 				{
-					using Ae5xGZb aeclu = new(AeK3wxJ.Ae7vxX5x);
+					using CancellationScope aeclu = new(AeK3wxJ.Ae7vxX5x);
 					// Adds nothing and returns early when Ae5x0y8v or Aexzw is empty, or when no
 					// AeX8wGk entry matches Ae5x0y8v; the finally still clears IsBusy.
 					if ((string)tag == g[5608])
 					{
 						if (string.IsNullOrEmpty(Ae5x0y8v) || string.IsNullOrEmpty(Aexzw)) return;
-						AexZ5v4j[] aetm = AeX8wGk;
+						MetadataColumn[] aetm = AeX8wGk;
 						for (int aeaj = 0; aeaj < aetm.Length; aeaj++)
 						{
-							AexZ5v4j aewe = aetm[aeaj];
+							MetadataColumn aewe = aetm[aeaj];
 							if (aewe.Ae0v6qwX == Ae5x0y8v)
 							{
 								await AeKg4z.AddItemsAsync(new string[] { $"{g[958]}{aewe.Ae0v6qwX} {AejQ2zB[Aexzw]} {Ae9qBwY}" });
@@ -212,10 +212,10 @@ namespace PririTia.aeConnectorGoogleAnalytics
 					else if (tag.Equals(g[5610]))
 					{
 						if (string.IsNullOrEmpty(Ae5x0y8v) || string.IsNullOrEmpty(Aexzw)) return;
-						AexZ5v4j[] aetm = AeX8wGk;
+						MetadataColumn[] aetm = AeX8wGk;
 						for (int aeak = 0; aeak < aetm.Length; aeak++)
 						{
-							AexZ5v4j aewe = aetm[aeak];
+							MetadataColumn aewe = aetm[aeak];
 							if (aewe.Ae0v6qwX == Ae5x0y8v)
 							{
 								await AeKg4z.AddItemsAsync(new string[] { $"{g[2845]}{aewe.Ae0v6qwX} {AejQ2zB[Aexzw]} {Ae9qBwY}" });

@@ -41,7 +41,7 @@ public partial class MCFReports {
         await InvokeAsync(StateHasChanged);
         if (!aeCore.AeXQv4g) await aeCore.Ae1xvgw;
         try {
-            using var scope = new Ae5xGZb(AeK3wxJ.Ae7vxX5x);
+            using var scope = new CancellationScope(AeK3wxJ.Ae7vxX5x);
             if (tag.Equals("Help")) {
                 aeCore.AexKYW("https://help.product-docs.example/function/" + aeCore.g[3148] + aeCore.AeKV8jY);
             } else if (tag.Equals("OK")) {
@@ -68,7 +68,7 @@ public partial class MCFReports {
         IsBusy = true;
         await InvokeAsync(StateHasChanged);
         try {
-            using var scope = new Ae5xGZb(AeK3wxJ.Ae7vxX5x);
+            using var scope = new CancellationScope(AeK3wxJ.Ae7vxX5x);
             {
                 // The tag selects which of the two choice lists is loaded; any other tag loads
                 // nothing.
@@ -94,7 +94,7 @@ public partial class MCFReports {
         IsBusy = true;
         await InvokeAsync(StateHasChanged);
         try {
-            using var scope = new Ae5xGZb(AeK3wxJ.Ae7vxX5x);
+            using var scope = new CancellationScope(AeK3wxJ.Ae7vxX5x);
             {
                 // With no item data the key is null, clearing both stored selections.
                 var key = args.ItemData?.Key;

@@ -36,7 +36,7 @@ namespace PririTia.aeConnectorGoogleAnalytics
 					{
 						// The scope is disposed before the finally block runs, so the busy flag is
 						// cleared only after all awaited reloads inside it have finished.
-						using (Ae5xGZb scope = new Ae5xGZb(AeK3wxJ.Ae7vxX5x))
+						using (CancellationScope scope = new CancellationScope(AeK3wxJ.Ae7vxX5x))
 						{
 							List<Item> items = await AexW8v();
 							bool exists = false;
@@ -111,7 +111,7 @@ namespace PririTia.aeConnectorGoogleAnalytics
 			{
 				try
 				{
-					using (Ae5xGZb scope = new Ae5xGZb(AeK3wxJ.Ae7vxX5x))
+					using (CancellationScope scope = new CancellationScope(AeK3wxJ.Ae7vxX5x))
 					{
 						string selectedKey = args.ItemData?.Key;
 						AeQ9zG8b = selectedKey;
@@ -142,7 +142,7 @@ namespace PririTia.aeConnectorGoogleAnalytics
 			{
 				try
 				{
-					using (Ae5xGZb scope = new Ae5xGZb(AeK3wxJ.Ae7vxX5x))
+					using (CancellationScope scope = new CancellationScope(AeK3wxJ.Ae7vxX5x))
 					{
 						AeJX3y5z = new int[1];
 						AeQWj5g();

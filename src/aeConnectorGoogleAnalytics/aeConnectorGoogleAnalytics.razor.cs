@@ -37,7 +37,7 @@ namespace PririTia.aeConnectorGoogleAnalytics
             {
                 // The object made here is disposed in the finally block below, so it lasts for
                 // this one click only.
-                Ae5xGZb db = new Ae5xGZb(AeK3wxJ.Ae7vxX5x);
+                CancellationScope db = new CancellationScope(AeK3wxJ.Ae7vxX5x);
 
                 try
                 {

@@ -1,5 +1,5 @@
 namespace PririTia.aeConnectorGoogleBigQuery
 {
     /// <summary>Google BigQuery accounts.</summary>
-    internal class AeXB2z3x : AeConnectorAccounts<AeXB2z3x> { }
+    internal class AeXB2z3x : ConnectorAccounts<AeXB2z3x> { }
 }

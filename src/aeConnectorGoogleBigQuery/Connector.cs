@@ -14,14 +14,14 @@ namespace PririTia.aeConnectorGoogleBigQuery
  {
   internal static Connector Ae3vqz8x;
   string baseUrl=aeCore.g[3755];
-  Aekw3vx jsonParser=new Aekw3vx();
+  JsonDecoder jsonParser=new JsonDecoder();
   bool isRunning { get; set; }=false;
   public Connector()
   {
 
   }
 
-  public Connector(Ae4k1jXK host)
+  public Connector(CommandEngine host)
   {
    Ae3vqz8x=this;
    AeXJ9wj=host;
@@ -132,7 +132,7 @@ namespace PririTia.aeConnectorGoogleBigQuery
     return options;
    }
   }
-  public static Ae4k1jXK AeXJ9wj { get; set; }=null;
+  public static CommandEngine AeXJ9wj { get; set; }=null;
 
   internal static List<string> AeQwWX { get; set; }=new List<string>();
 

@@ -1,5 +1,5 @@
 namespace PririTia.aeConnectorGoogleBusinessProfile
 {
     /// <summary>Google Business Profile accounts.</summary>
-    internal class Aex9xzy : AeConnectorAccounts<Aex9xzy> { }
+    internal class Aex9xzy : ConnectorAccounts<Aex9xzy> { }
 }

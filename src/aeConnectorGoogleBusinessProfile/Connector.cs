@@ -61,11 +61,11 @@ namespace PririTia.aeConnectorGoogleBusinessProfile
         /// This host is shared by every instance. Each constructor that takes a host replaces it,
         /// and the last one wins.
         /// </summary>
-        public static Ae4k1jXK AeXJ9wj { get; set; } = null;
+        public static CommandEngine AeXJ9wj { get; set; } = null;
 
         internal static List<string> AeQwWX { get; set; } = new List<string>();
 
-        public Connector(Ae4k1jXK host)
+        public Connector(CommandEngine host)
         {
             // A static reference to the most recently built instance, so that it can be reached
             // from outside.
@@ -209,7 +209,7 @@ namespace PririTia.aeConnectorGoogleBusinessProfile
         /// <summary>
         /// A single parser instance is shared by all fetch methods on this instance.
         /// </summary>
-        private Aekw3vx jsonParser = new Aekw3vx();
+        private JsonDecoder jsonParser = new JsonDecoder();
 
         /// <summary>
         /// Lists accounts as entries of the form type + separator + id, paging until the service

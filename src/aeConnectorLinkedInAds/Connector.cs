@@ -20,7 +20,7 @@ namespace PririTia.aeConnectorLinkedInAds {
             if (cts.IsCancellationRequested)
                 return null;
 
-            Ae9xXjV result = new Ae9xXjV();
+            ResultTable result = new ResultTable();
 
             try {
                 // Styles are loaded from the cache file before any lookup, so style columns can be
@@ -330,7 +330,7 @@ namespace PririTia.aeConnectorLinkedInAds {
                     return result.objects();
                 }
 
-                Ae9xXjV data = new Ae9xXjV(table, true);
+                ResultTable data = new ResultTable(table, true);
                 System.Collections.Generic.Dictionary<int, string> headerNames = data.Aejk8zw;
 
                 // assume date fields are returned first - using them to make a date field
@@ -834,7 +834,7 @@ namespace PririTia.aeConnectorLinkedInAds {
                     // missing sort column gives an empty order, and the table is then left
                     // unsorted.
                     if (string.IsNullOrEmpty(sortError) && rowOrder.Count == result.Ae2xw3gb) {
-                        Ae9xXjV sorted = new Ae9xXjV();
+                        ResultTable sorted = new ResultTable();
                         // Each column is rebuilt in rowOrder so all columns move together. Columns
                         // of unknown type come back empty under their header.
                         for (int col = 0; col < result.Aejk8zw.Count(); col++) {
@@ -885,7 +885,7 @@ namespace PririTia.aeConnectorLinkedInAds {
             return result.objects();
         }
 
-        private Aekw3vx jsonParser = new Aekw3vx();
+        private JsonDecoder jsonParser = new JsonDecoder();
 
         /// <summary>
         /// Converts Unix time text to a date. It returns null for null or unparsable text.
@@ -913,7 +913,7 @@ namespace PririTia.aeConnectorLinkedInAds {
         }
 
         // assumes headers are being used and column exists
-        private static string SortRowIndexes(Ae9xXjV table, ref System.Collections.Generic.List<int> rowOrder, int column,
+        private static string SortRowIndexes(ResultTable table, ref System.Collections.Generic.List<int> rowOrder, int column,
             bool descending) {
             // A column index past the end leaves rowOrder empty, which tells the caller not to
             // reorder.
@@ -1104,7 +1104,7 @@ namespace PririTia.aeConnectorLinkedInAds {
         /// <summary>
         /// Host functions provided to the connector by the management console.
         /// </summary>
-        public static Ae4k1jXK AeXJ9wj { get; set; } = null;
+        public static CommandEngine AeXJ9wj { get; set; } = null;
 
         /// <summary>
         /// The order here decides the pivot order in the request and how the positional pivot
@@ -1238,10 +1238,10 @@ namespace PririTia.aeConnectorLinkedInAds {
         public static string Aeq9x8yJ { get; } = "LinkedIn Ads";
 
         static internal System.Collections.Generic.Dictionary<string,
-            System.Collections.Generic.List<Aex8j8b9g>> CachedDetails
+            System.Collections.Generic.List<CampaignDetail>> CachedDetails
             = new System.Collections.Generic.Dictionary<string,
-                    System.Collections.Generic.List<Aex8j8b9g>>();
-        public System.Collections.Generic.List<Aex8j8b9g> AejKZX = new System.Collections.Generic.List<Aex8j8b9g>();
+                    System.Collections.Generic.List<CampaignDetail>>();
+        public System.Collections.Generic.List<CampaignDetail> AejKZX = new System.Collections.Generic.List<CampaignDetail>();
 
         /// <summary>
         /// Empty constructor for the purpose of instantiating the connector outside of the host.
@@ -1253,7 +1253,7 @@ namespace PririTia.aeConnectorLinkedInAds {
         /// Constructor used inside the management console.
         /// </summary>
         /// <param name="AeVqQ9j">Provided by the management console for core functions.</param>
-        public Connector(Ae4k1jXK AeVqQ9j) {
+        public Connector(CommandEngine AeVqQ9j) {
             // The last instance built with a host becomes the static Instance, and its host
             // functions replace the static AeXJ9wj.
             Instance = this;
@@ -1315,7 +1315,7 @@ namespace PririTia.aeConnectorLinkedInAds {
                 AejKZX = CachedDetails[authFile];
                 return keys;
             }
-            AejKZX = new System.Collections.Generic.List<Aex8j8b9g>();
+            AejKZX = new System.Collections.Generic.List<CampaignDetail>();
 
             string keyPrefix = authFile + aeCore.g[267];
             foreach (string urn in CampaignList.Keys) {
@@ -2637,7 +2637,7 @@ namespace PririTia.aeConnectorLinkedInAds {
             headers.Add(aeCore.g[3958], aeCore.g[3959]);
 
             // include the access token
-            Aejwjv reply = await aeCore.AexQkB(method, BaseUrl + url,
+            HttpRequestResult reply = await aeCore.AexQkB(method, BaseUrl + url,
                                 oauth, headers, contentType, body, flag, timeout, cts);
 
             // A cancelled request returns a fixed text instead of content.
@@ -2654,7 +2654,7 @@ namespace PririTia.aeConnectorLinkedInAds {
             string status = null;
             string details = null;
 
-            Aekw3vx parser = new Aekw3vx();
+            JsonDecoder parser = new JsonDecoder();
 
             // The error body is read in one format first and, if that gives no columns, in a
             // second format where all detail parts are joined with spaces.

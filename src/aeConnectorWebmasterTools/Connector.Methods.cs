@@ -13,7 +13,7 @@ using System.Web;
 using System.Security.Cryptography;
 using Microsoft.Maui.ApplicationModel;
 
-using aeObject = PririTia.Ae9xXjV;
+using aeObject = PririTia.ResultTable;
 namespace PririTia.aeConnectorWebmasterTools
 {
     internal partial class Connector

@@ -36,7 +36,7 @@ namespace PririTia.aeConnectorWebmasterTools
 
             if (!string.IsNullOrEmpty(AeXJ9wj.AeJJVZ)) url.Append(aeCore.g[3629]).Append(Uri.EscapeDataString(AeXJ9wj.AeJJVZ));
 
-            Ae9xXjV result = await Ae5qx8qg(aeCore.g[4109], url, account, cts);
+            ResultTable result = await Ae5qx8qg(aeCore.g[4109], url, account, cts);
 
             if (result.Aejk8zw.Count > 0)
             {
@@ -49,19 +49,19 @@ namespace PririTia.aeConnectorWebmasterTools
         }
 
         private async Task Ae4q4y4wk(string credentials, string requestType, StringBuilder url, StringBuilder body,
-                                int queryIndex, Ae9xXjV constantColumns, List<string> dimensions, List<string> measures, List<string> sortFields,
+                                int queryIndex, ResultTable constantColumns, List<string> dimensions, List<string> measures, List<string> sortFields,
                                 int maxRows, CancellationTokenSource cts)
         {
 
             if (cts.IsCancellationRequested) return;
 
-            Ae9xXjV combined = new Ae9xXjV();
+            ResultTable combined = new ResultTable();
             int nxt = 0;
-            Aekw3vx jsonParser = new Aekw3vx();
+            JsonDecoder jsonParser = new JsonDecoder();
 
             while (url.Length > 0)
             {
-                Ae9xXjV page = new Ae9xXjV();
+                ResultTable page = new ResultTable();
 
                 // Without credentials nothing is requested and nothing is stored for this
                 // queryIndex.
@@ -85,14 +85,14 @@ namespace PririTia.aeConnectorWebmasterTools
 
                 if (!response.StartsWith(aeCore.g[56]))
                 {
-                    Object parsed = Ae0kG4vV.AeXqb9g(response);
+                    Object parsed = SearchConsoleJson.AeXqb9g(response);
                     if (parsed.GetType() == typeof(Hashtable))
                     {
                         try
                         {
                             // A parse exception is swallowed, and the page stays empty.
                             object[,] table = jsonParser.JsonDecode(response, aeCore.g[763], string.Empty);
-                            page = new Ae9xXjV(table, true);
+                            page = new ResultTable(table, true);
                         }
                         catch
                         {
@@ -144,7 +144,7 @@ namespace PririTia.aeConnectorWebmasterTools
                         }
                     }
                 }
-                Ae9xXjV ordered = new Ae9xXjV();
+                ResultTable ordered = new ResultTable();
                 int rc = combined.Ae2xw3gb;
                 // Constant columns come first, before every dimension and measure. Each takes the
                 // value in its first row and repeats it once per fetched row. For example, 3
@@ -262,7 +262,7 @@ namespace PririTia.aeConnectorWebmasterTools
                 string error = OrderRows(null, combined, ref rowOrder, 0, sortColumns, descending);
                 if (string.IsNullOrEmpty(error))
                 {
-                    Ae9xXjV sorted = new Ae9xXjV();
+                    ResultTable sorted = new ResultTable();
                     int rowCount = combined.Ae2xw3gb;
                     for (int i = 0, columnCount = combined.Aejk8zw.Count; i < columnCount; i++)
                     {
@@ -335,18 +335,18 @@ namespace PririTia.aeConnectorWebmasterTools
         /// with a status instead of storing it. Any page whose status is not "OK" stops paging and
         /// returns the rows merged so far with that status.
         /// </summary>
-        private static async Task<Ae9xXjV> Aey6xX(Connector ae, int q, int n,
-                                    string url, string token, string body, Ae9xXjV constantColumns,
+        private static async Task<ResultTable> Aey6xX(Connector ae, int q, int n,
+                                    string url, string token, string body, ResultTable constantColumns,
                                     List<string> dimensions, List<string> measures, List<string> sortFields,
                                     int maxRows, CancellationTokenSource cts)
         {
-            Ae9xXjV result = new Ae9xXjV();
+            ResultTable result = new ResultTable();
 
             try
             {
                 while (!string.IsNullOrEmpty(url))
                 {
-                    Ae9xXjV page = await Ae0j8v1q(url, token, body, cts).ConfigureAwait(false);
+                    ResultTable page = await Ae0j8v1q(url, token, body, cts).ConfigureAwait(false);
                     if (result.Ae2xw3gb == 0) result = page; else result.AeQ8yK1q(page);
                     if (page.Ae3kv6kx != "OK")
                     {
@@ -382,7 +382,7 @@ namespace PririTia.aeConnectorWebmasterTools
                             }
                         }
                     }
-                    Ae9xXjV ordered = new Ae9xXjV();
+                    ResultTable ordered = new ResultTable();
                     int rc = result.Ae2xw3gb;
                     for (int i = 0, columnCount = constantColumns.Aejk8zw.Count; i < columnCount; i++)
                     {
@@ -488,7 +488,7 @@ namespace PririTia.aeConnectorWebmasterTools
                     string error = OrderRows(null, result, ref rowOrder, 0, sortColumns, descending);
                     if (string.IsNullOrEmpty(error))
                     {
-                        Ae9xXjV sorted = new Ae9xXjV();
+                        ResultTable sorted = new ResultTable();
                         int rowCount = result.Ae2xw3gb;
                         for (int i = 0, columnCount = result.Aejk8zw.Count(); i < columnCount; i++)
                         {
@@ -571,7 +571,7 @@ namespace PririTia.aeConnectorWebmasterTools
         /// so local positions from HeapSort are mapped back through it. A null subset means all
         /// rows.
         /// </summary>
-        private static string OrderRows(List<int> subset, Ae9xXjV data, ref List<int> order, int level, List<int> sortColumns, Dictionary<int, bool> descending)
+        private static string OrderRows(List<int> subset, ResultTable data, ref List<int> order, int level, List<int> sortColumns, Dictionary<int, bool> descending)
         {
 
             if (level > sortColumns.Count - 1) return null;

@@ -7,7 +7,7 @@ using System.Linq;
 using System.Text;
 using System.Threading;
 using System.Threading.Tasks;
-using aeObject = PririTia.Ae9xXjV;
+using aeObject = PririTia.ResultTable;
 
 namespace PririTia.aeConnectorWebmasterTools
 {
@@ -15,11 +15,11 @@ namespace PririTia.aeConnectorWebmasterTools
     /// The plug-in members the host calls (menu, pickers, data jobs), the shared state of the
     /// parts, and the names the parts use for each other's members.
     /// </summary>
-    internal partial class Connector : AeConnectorPlugin<Connector>
+    internal partial class Connector : ConnectorPlugin<Connector>
     {
         public Connector() { }
 
-        public Connector(Ae4k1jXK host) : base(host)
+        public Connector(CommandEngine host) : base(host)
         {
             Ae3vqz8x = this;
             Current = this;
@@ -82,8 +82,8 @@ namespace PririTia.aeConnectorWebmasterTools
         internal static string AeqGq8z => ApiBaseUrl;
 
         /// <summary>Tables of the parallel requests, keyed by request index.</summary>
-        internal ConcurrentDictionary<int, Ae9xXjV> AexXZ4x = new ConcurrentDictionary<int, Ae9xXjV>();
-        internal ConcurrentDictionary<int, Ae9xXjV> aeTasks => AexXZ4x;
+        internal ConcurrentDictionary<int, ResultTable> AexXZ4x = new ConcurrentDictionary<int, ResultTable>();
+        internal ConcurrentDictionary<int, ResultTable> aeTasks => AexXZ4x;
 
         /// <summary>Country names by lower-case ISO 3166-1 alpha-3 code, as the service names countries.</summary>
         internal static readonly Dictionary<string, string> ISO_3166_1_alpha_3 = LoadCountries();
@@ -151,17 +151,17 @@ namespace PririTia.aeConnectorWebmasterTools
         }
 
         /// <summary>Sends a list request and reads the rows under the node into a table; a failure gives an empty table.</summary>
-        private async Task<Ae9xXjV> Ae5qx8qg(string node, StringBuilder url, string account, CancellationTokenSource cts)
+        private async Task<ResultTable> Ae5qx8qg(string node, StringBuilder url, string account, CancellationTokenSource cts)
         {
-            Ae9xXjV result = new Ae9xXjV();
+            ResultTable result = new ResultTable();
             if (cts.IsCancellationRequested) return result;
             string token = await Aex8b4zG.Ae8bKb(account, false, cts);
             if (string.IsNullOrEmpty(token)) return result;
             string response = await aeCore.Ae8kzxX("GET", url.ToString(), token, null, "application/json", null, false, 100, cts);
             aeCore.AeJQqg(node, 0, 0, response);
             if (string.IsNullOrEmpty(response) || response.StartsWith(aeCore.g[56])) return result;
-            object[,] table = new Aekw3vx().JsonDecode(response, node);
-            if (table != null) result = new Ae9xXjV(table, true);
+            object[,] table = new JsonDecoder().JsonDecode(response, node);
+            if (table != null) result = new ResultTable(table, true);
             return result;
         }
 
@@ -169,9 +169,9 @@ namespace PririTia.aeConnectorWebmasterTools
         /// Sends one page of a search-analytics request. The page's status is "OK" on success,
         /// otherwise the response text.
         /// </summary>
-        private static async Task<Ae9xXjV> Ae0j8v1q(string url, string token, string body, CancellationTokenSource cts)
+        private static async Task<ResultTable> Ae0j8v1q(string url, string token, string body, CancellationTokenSource cts)
         {
-            Ae9xXjV page = new Ae9xXjV();
+            ResultTable page = new ResultTable();
             string response = await aeCore.Ae8kzxX("POST", url, token, null, "application/json", body, false, 100, cts).ConfigureAwait(false);
             aeCore.AeJQqg(aeCore.g[4186], 0, 0, response);
             if (string.IsNullOrEmpty(response) || response.StartsWith(aeCore.g[56]))
@@ -179,8 +179,8 @@ namespace PririTia.aeConnectorWebmasterTools
                 page.Ae3kv6kx = response;
                 return page;
             }
-            object[,] table = new Aekw3vx().JsonDecode(response, aeCore.g[763], string.Empty);
-            if (table != null) page = new Ae9xXjV(table, true);
+            object[,] table = new JsonDecoder().JsonDecode(response, aeCore.g[763], string.Empty);
+            if (table != null) page = new ResultTable(table, true);
             page.Ae3kv6kx = "OK";
             return page;
         }
@@ -193,7 +193,7 @@ namespace PririTia.aeConnectorWebmasterTools
             if (cts.IsCancellationRequested || string.IsNullOrEmpty(token)) return values;
             string url = ApiBaseUrl + aeCore.g[4114] + Uri.EscapeDataString(site ?? string.Empty) + aeCore.g[4170] + aeCore.g[4113];
             string body = "{\"startDate\":\"" + startDate + "\",\"endDate\":\"" + endDate + "\",\"dimensions\":[\"" + dimension + "\"],\"rowLimit\":" + Math.Max(topCount, 1).ToString(CultureInfo.InvariantCulture) + "}";
-            Ae9xXjV page = await Ae0j8v1q(url, token, body, cts);
+            ResultTable page = await Ae0j8v1q(url, token, body, cts);
             if (page.Ae3kv6kx == "OK" && page.Ae2xv3gY.ContainsKey(0)) values.AddRange(page.Ae2xv3gY[0].Where(v => v != null));
             return values;
         }
@@ -208,25 +208,25 @@ namespace PririTia.aeConnectorWebmasterTools
             => TopValuesAsync("query", token, site, startDate, endDate, topCount, cts);
 
         /// <summary>Sends a site request (get/delete) for the default account; the reply as a one-row table.</summary>
-        private async Task<Ae9xXjV> AeGetWebmaster(string action, StringBuilder url, string siteUrl, CancellationTokenSource cts)
+        private async Task<ResultTable> AeGetWebmaster(string action, StringBuilder url, string siteUrl, CancellationTokenSource cts)
         {
-            Ae9xXjV result = new Ae9xXjV();
+            ResultTable result = new ResultTable();
             if (cts.IsCancellationRequested) return result;
             string token = await Aex8b4zG.Ae8bKb(Aex8b4zG.Aeq3jQk(), false, cts);
             if (string.IsNullOrEmpty(token)) return result;
             string response = await aeCore.Ae8kzxX(action == "delete" ? "DELETE" : "GET", url.ToString(), token, null, "application/json", null, false, 100, cts);
             aeCore.AeJQqg(action, 0, 0, response);
             if (string.IsNullOrEmpty(response) || response.StartsWith(aeCore.g[56])) return result;
-            object[,] table = new Aekw3vx().JsonDecode(response, null);
-            if (table != null) result = new Ae9xXjV(table, true);
+            object[,] table = new JsonDecoder().JsonDecode(response, null);
+            if (table != null) result = new ResultTable(table, true);
             return result;
         }
 
         // The list jobs of the site layer whose requests are not in the source: each gives an
         // empty table.
-        private Task<Ae9xXjV> ListOfCrawlingErrors(List<string> platform, List<string> sites, string siteType, string category, CancellationTokenSource cts) => Task.FromResult(new Ae9xXjV());
-        private Task<Ae9xXjV> SearchAnalytics(string request, string siteUrl, List<string> sites, string simulation, CancellationTokenSource cts) => Task.FromResult(new Ae9xXjV());
-        private Task<Ae9xXjV> SitemapsList(List<string> sites, string feedpath, string sitemapIndex, string contents, bool includeDetail, CancellationTokenSource cts) => Task.FromResult(new Ae9xXjV());
+        private Task<ResultTable> ListOfCrawlingErrors(List<string> platform, List<string> sites, string siteType, string category, CancellationTokenSource cts) => Task.FromResult(new ResultTable());
+        private Task<ResultTable> SearchAnalytics(string request, string siteUrl, List<string> sites, string simulation, CancellationTokenSource cts) => Task.FromResult(new ResultTable());
+        private Task<ResultTable> SitemapsList(List<string> sites, string feedpath, string sitemapIndex, string contents, bool includeDetail, CancellationTokenSource cts) => Task.FromResult(new ResultTable());
     }
 
     /// <summary>The host's options under the names the site layer reads them by.</summary>
@@ -261,11 +261,11 @@ namespace PririTia.aeConnectorWebmasterTools
     }
 
     /// <summary>Google Search Console accounts.</summary>
-    internal class Aex8b4zG : AeConnectorAccounts<Aex8b4zG> { }
+    internal class Aex8b4zG : ConnectorAccounts<Aex8b4zG> { }
 
     /// <summary>The JSON tree decoder under the name this connector calls it by.</summary>
-    internal static class Ae0kG4vV
+    internal static class SearchConsoleJson
     {
-        internal static object AeXqb9g(string json) => PririTia.aeConnectorGoogleAnalytics.Ae8kG5vK.Aexqby(json);
+        internal static object AeXqb9g(string json) => PririTia.aeConnectorGoogleAnalytics.JsonTree.Aexqby(json);
     }
 }

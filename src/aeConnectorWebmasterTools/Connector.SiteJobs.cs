@@ -13,8 +13,8 @@ using System.Threading;
 using System.Threading.Tasks;
 using static PririTia.aeConnectorWebmasterTools.Core;
 
-using AeSEVectorClass = PririTia.Ae9xXjV;
-using JsonQuery = PririTia.Aekw3vx;
+using AeSEVectorClass = PririTia.ResultTable;
+using JsonQuery = PririTia.JsonDecoder;
 namespace PririTia.aeConnectorWebmasterTools
 {
 	internal partial class Connector

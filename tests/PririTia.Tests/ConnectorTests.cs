@@ -26,7 +26,7 @@ public class ConnectorTests
 	[Fact]
 	public async Task EngineRefusesConnectorWithoutLicence()
 	{
-		Ae4k1jXK engine = new Ae4k1jXK(aeCore.AekvXk, Ae8x1b3jQ.AexJ0yy.ExcelFile, string.Empty, Path.Combine(Path.GetTempPath(), "book.xlsx"));
+		CommandEngine engine = new CommandEngine(aeCore.AekvXk, WorkbookHandle.WorkbookKind.ExcelFile, string.Empty, Path.Combine(Path.GetTempPath(), "book.xlsx"));
 		string result = await engine.Ae3BjQ0oxs(false, "GoogleBigQuery.query", new CancellationTokenSource());
 		Assert.Equal(aeCore.g[291] + "GoogleBigQuery", result);
 		List<string> listed = await engine.Ae7q6qXA("LinkedInAds.pick", new List<string>(), new CancellationTokenSource());
@@ -37,11 +37,11 @@ public class ConnectorTests
 	public void FlattensJsonRowsUnderANode()
 	{
 		string json = "{\"kind\":\"x\",\"rows\":[{\"keys\":[\"a\",\"b\"],\"clicks\":3,\"ok\":true},{\"keys\":[\"c\",\"d\"],\"clicks\":1.5,\"ok\":null}],\"nextPageToken\":\"t2\"}";
-		object[,] rows = new Aekw3vx().JsonDecode(json, "rows");
+		object[,] rows = new JsonDecoder().JsonDecode(json, "rows");
 		Assert.Equal(3, rows.GetLength(0));
 		Assert.Equal(new object[] { "keys", "keys_1", "clicks", "ok" }, Enumerable.Range(0, rows.GetLength(1)).Select(c => rows[0, c]));
 		Assert.Equal(new object[] { "c", "d", 1.5, "" }, Enumerable.Range(0, rows.GetLength(1)).Select(c => rows[2, c]));
-		object[,] clicks = new Aekw3vx().JsonDecode(json, "rows", "clicks");
+		object[,] clicks = new JsonDecoder().JsonDecode(json, "rows", "clicks");
 		Assert.Equal(1, clicks.GetLength(1));
 		Assert.Equal("t2", aeCore.GetJsonValue("nextPageToken", json));
 	}
@@ -65,7 +65,7 @@ public class ConnectorTests
 			string.Join(sep, aeCore.g[1085], "x" + aeCore.g[2805], "x" + aeCore.g[2547], "x" + aeCore.g[2808]),
 			string.Join(sep, "users", "Users", "u", ""),
 			string.Join(sep, "goal" + aeCore.g[2815], "Goal " + aeCore.g[2816], "g" + aeCore.g[2815], "2") });
-		AexZ5v4j[] fields = new Connector().AeJYzV();
+		MetadataColumn[] fields = new Connector().AeJYzV();
 		string one = aeCore.g[518] + "1", two = aeCore.g[518] + "2";
 		Assert.Equal(new[] { "users", "goal" + one, "goal" + two }, fields.Select(f => f.Ae0v6qwX));
 		Assert.Equal(new[] { "Users", "Goal " + one, "Goal " + two }, fields.Select(f => f.AeK9zxZ));
@@ -88,7 +88,7 @@ public class ConnectorTests
 	[Fact]
 	public async Task CachedCampaignsComeBackAsAnEmptyList()
 	{
-		LinkedIn.CachedDetails["acct"] = new List<PririTia.aeConnectorLinkedInAds.Aex8j8b9g>();
+		LinkedIn.CachedDetails["acct"] = new List<PririTia.aeConnectorLinkedInAds.CampaignDetail>();
 		List<string> keys = await new LinkedIn().GetCampaignsAsync("acct", new CancellationTokenSource());
 		Assert.NotNull(keys);
 		Assert.Empty(keys);
@@ -98,7 +98,7 @@ public class ConnectorTests
 	public void OrdersRowsByEachSortColumnInTurn()
 	{
 		// Search Console's row order: Region ascending, then Sales descending within a region.
-		Ae9xXjV t = new Ae9xXjV(new object[,] { { "Region", "Sales" }, { "N", 10.0 }, { "S", 7.5 }, { "N", 4.0 }, { "N", 5.0 } }, true);
+		ResultTable t = new ResultTable(new object[,] { { "Region", "Sales" }, { "N", 10.0 }, { "S", 7.5 }, { "N", 4.0 }, { "N", 5.0 } }, true);
 		var orderRows = typeof(PririTia.aeConnectorWebmasterTools.Connector).GetMethod("OrderRows", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static);
 		object[] args = { null, t, new List<int>(), 0, new List<int> { 0, 1 }, new Dictionary<int, bool> { { 1, true } } };
 		Assert.Null(orderRows.Invoke(null, args));
@@ -112,37 +112,37 @@ public class ConnectorTests
 	[Fact]
 	public void FlattensARootArrayWithNoNode()
 	{
-		object[,] rows = new Aekw3vx().JsonDecode("[\"a\",\"b\"]", null);
+		object[,] rows = new JsonDecoder().JsonDecode("[\"a\",\"b\"]", null);
 		Assert.Equal(3, rows.GetLength(0));
 		Assert.Equal("a", rows[1, 0]);
 		Assert.Equal("b", rows[2, 0]);
-		Assert.Equal(3, new Aekw3vx().JsonDecode("[\"a\",\"b\"]", null, "").GetLength(0));
+		Assert.Equal(3, new JsonDecoder().JsonDecode("[\"a\",\"b\"]", null, "").GetLength(0));
 	}
 
 	[Fact]
 	public void TextWithAUnitReadsAsItsNumber()
 	{
 		object[,] range = { { "W" }, { "12.5 kg" }, { "-3 kg" }, { "ca. 5" } };
-		Assert.Equal(new double?[] { 12.5, -3, 5 }, new Ae9xXjV(range, true).AeQG4bZ(0));
+		Assert.Equal(new double?[] { 12.5, -3, 5 }, new ResultTable(range, true).AeQG4bZ(0));
 		Assert.Equal(new double?[] { 12.5, -3, 5 }, new PririTia.aeTable(range, true).AeQG4bZ(0));
 	}
 
 	[Fact]
 	public void AppendingATableKeepsColumnTypesAndRowsInStep()
 	{
-		Ae9xXjV added = new Ae9xXjV(new object[,] { { "A", "B" }, { "x", 1.0 } }, true);
-		added.AeQ8yK1q(new Ae9xXjV(new object[,] { { "C", "B" }, { "y", 2.0 } }, true));
+		ResultTable added = new ResultTable(new object[,] { { "A", "B" }, { "x", 1.0 } }, true);
+		added.AeQ8yK1q(new ResultTable(new object[,] { { "C", "B" }, { "y", 2.0 } }, true));
 		Assert.Equal(2, added.Ae2xw3gb);
 		Assert.Equal(new double?[] { 1, 2 }, added.AeJx7qJ(1));
 		Assert.Equal(new string[] { null, "y" }, added.AeJ3g5zZ(2));
 
-		Ae9xXjV empty = new Ae9xXjV(new object[,] { { "A", "B" }, { "x", 1.0 } }, true);
-		empty.AeQ8yK1q(new Ae9xXjV(new object[,] { { "A", "B" }, { "y", null } }, true));
+		ResultTable empty = new ResultTable(new object[,] { { "A", "B" }, { "x", 1.0 } }, true);
+		empty.AeQ8yK1q(new ResultTable(new object[,] { { "A", "B" }, { "y", null } }, true));
 		Assert.Equal(2, empty.Aej5wg1b(1));
 		Assert.Equal(new double?[] { 1, null }, empty.AeJx7qJ(1));
 
-		Ae9xXjV filled = new Ae9xXjV(new object[,] { { "A", "B" }, { "x", null } }, true);
-		filled.AeQ8yK1q(new Ae9xXjV(new object[,] { { "A", "B" }, { "y", 2.0 } }, true));
+		ResultTable filled = new ResultTable(new object[,] { { "A", "B" }, { "x", null } }, true);
+		filled.AeQ8yK1q(new ResultTable(new object[,] { { "A", "B" }, { "y", 2.0 } }, true));
 		Assert.Equal(new double?[] { null, 2 }, filled.AeJx7qJ(1));
 	}
 }

@@ -15,26 +15,26 @@ public class EngineTests
 	public EngineTests() => CultureInfo.CurrentCulture = CultureInfo.InvariantCulture;
 
 	// An engine on an Excel workbook path (nothing is opened) with Name/Amount as its working table.
-	static Ae4k1jXK Engine()
+	static CommandEngine Engine()
 	{
-		Ae4k1jXK engine = new Ae4k1jXK(aeCore.AekvXk, Ae8x1b3jQ.AexJ0yy.ExcelFile, null, Path.Combine(aeCore.RootFolder, "book.xlsx"));
+		CommandEngine engine = new CommandEngine(aeCore.AekvXk, WorkbookHandle.WorkbookKind.ExcelFile, null, Path.Combine(aeCore.RootFolder, "book.xlsx"));
 		engine.Ae7xW7w0w["ᴁ Current Table"] = new aeTable(new object[,] {
 			{ "Name", "Amount" }, { "a", 3.0 }, { "b", 1.0 }, { "c", 5.0 }, { "d", 2.0 }, { "e", 4.0 } }, true);
 		return engine;
 	}
 
-	static aeTable Current(Ae4k1jXK engine) => engine.Ae7xW7w0w["ᴁ Current Table"];
+	static aeTable Current(CommandEngine engine) => engine.Ae7xW7w0w["ᴁ Current Table"];
 
 	// Script lines in the engine's own words: g[105] assigns a variable, g[243] runs a command.
 	static string Set(int key, string value) => g[105] + g[key] + "=" + value;
 	static string Command(int word) => g[243] + g[word];
 
-	static Task<string> Run(Ae4k1jXK engine, params string[] lines) => engine.AeqZJ0w(lines.ToList(), true, new CancellationTokenSource());
+	static Task<string> Run(CommandEngine engine, params string[] lines) => engine.AeqZJ0w(lines.ToList(), true, new CancellationTokenSource());
 
 	[Fact]
 	public async Task ScriptRunsCommandsOnTheWorkingTable()
 	{
-		Ae4k1jXK engine = Engine();
+		CommandEngine engine = Engine();
 		engine.Ae7xW7w0w["ᴁ Current Table"] = new aeTable(new object[,] {
 			{ "Region", "Sales" }, { "North", 10.0 }, { "South", 7.5 }, { "North", 4.0 }, { "East", 1.0 } }, true);
 		engine.Ae7xW7w0w["rates"] = new aeTable(new object[,] { { "Region", "Rate" }, { "North", 1.5 }, { "West", 2.0 } }, true);
@@ -63,7 +63,7 @@ public class EngineTests
 	[Fact]
 	public async Task UnknownCommandsAndMissingTablesReturnTheEngineErrors()
 	{
-		Ae4k1jXK engine = Engine();
+		CommandEngine engine = Engine();
 
 		Assert.Equal(g[452] + "nosuchcommand", await Run(engine, g[243] + "nosuchcommand"));
 		Assert.Equal(g[453], await Run(engine, "plain text"));
@@ -75,7 +75,7 @@ public class EngineTests
 	[Fact]
 	public async Task KeyFilterReportsItsErrorAndKeepsTheWorkingTable()
 	{
-		Ae4k1jXK engine = Engine();
+		CommandEngine engine = Engine();
 
 		string err = await Run(engine, Set(597, "a"), Command(457));
 
@@ -87,7 +87,7 @@ public class EngineTests
 	[Fact]
 	public async Task WritesTheWorkingTableToADelimitedFile()
 	{
-		Ae4k1jXK engine = Engine();
+		CommandEngine engine = Engine();
 		string path = Path.Combine(aeCore.RootFolder, "engine-out.csv");
 		File.Delete(path);
 
@@ -103,7 +103,7 @@ public class EngineTests
 	[Fact]
 	public async Task WritingAnEmptyTableReportsIt()
 	{
-		Ae4k1jXK engine = Engine();
+		CommandEngine engine = Engine();
 		engine.Ae7xW7w0w["ᴁ Current Table"] = new aeTable();
 
 		await Run(engine, Set(670, Path.Combine(aeCore.RootFolder, "never.csv")), Command(460));
@@ -128,7 +128,7 @@ public class EngineTests
 			byte[] reply = Encoding.UTF8.GetBytes("HTTP/1.1 200 OK\r\nContent-Type: application/json\r\nContent-Length: " + Encoding.UTF8.GetByteCount(body) + "\r\nConnection: close\r\n\r\n" + body);
 			await stream.WriteAsync(reply);
 		});
-		Ae4k1jXK engine = Engine();
+		CommandEngine engine = Engine();
 
 		string err = await Run(engine, Set(576, "GET"), Set(769, "http://127.0.0.1:" + port + "/data"), Set(676, g[778]), Command(489));
 		await server;
@@ -143,8 +143,8 @@ public class EngineTests
 	[Fact]
 	public async Task StoredFunctionIsRefusedByTheLicenceCheck()
 	{
-		Ae4k1jXK engine = Engine();
-		AekvVV function = new AekvVV { Name = "f" };
+		CommandEngine engine = Engine();
+		StoredQuery function = new StoredQuery { Name = "f" };
 		function.Function.Add(Command(459));
 
 		Assert.Equal(g[404], await engine.AeQ8wX3b(function, new CancellationTokenSource()));
@@ -153,7 +153,7 @@ public class EngineTests
 	[Fact]
 	public async Task MacroPlaybackIsRefusedByTheLicenceCheck()
 	{
-		Ae4k1jXK engine = Engine();
+		CommandEngine engine = Engine();
 		engine.Ae7q8wgj = "macro";
 		engine.Ae0jBQ1z.Add(new List<string> { Command(459) });
 
@@ -165,7 +165,7 @@ public class EngineTests
 	[Fact]
 	public async Task DateRangeHelpersReadTheConnectorSettings()
 	{
-		Ae4k1jXK engine = Engine();
+		CommandEngine engine = Engine();
 		engine.Ae6jbjG[g[790]] = g[351];
 		engine.Ae6jbjG[g[795]] = g[350];
 		string yesterday = DateTime.Today.AddDays(-1).ToString("yyyy-MM-dd");
@@ -187,7 +187,7 @@ public class EngineTests
 	[Fact]
 	public async Task AssigningABraceValueAgainReplacesIt()
 	{
-		Ae4k1jXK engine = Engine();
+		CommandEngine engine = Engine();
 		Assert.Null(await Run(engine, g[105] + "v={a}", g[105] + "v={b}"));
 		Assert.Equal("{b}", engine.Ae6jbjG["v"]);
 	}
@@ -195,11 +195,11 @@ public class EngineTests
 	[Fact]
 	public async Task SummaryTakesTheUpperQuartileFromTheTopAndCanReplaceEveryValueColumn()
 	{
-		Ae4k1jXK rows = Engine();
+		CommandEngine rows = Engine();
 		Assert.Null(await Run(rows, Set(759, g[763]), Set(565, g[378]), Set(762, g[107]), Command(485)));
 		Assert.Equal(4.25, Current(rows).AeJ6bzg[1][5]);
 
-		Ae4k1jXK columns = Engine();
+		CommandEngine columns = Engine();
 		Assert.Null(await Run(columns, Set(760, g[365]), Set(758, "1"), Set(565, g[371]), Set(563, "Total"), Command(485)));
 		Assert.Equal(new[] { "Name", "Total" }, Current(columns).Aejk8zw.Values);
 		Assert.Equal(new double?[] { 3, 1, 5, 2, 4 }, Current(columns).AeJ6bzg[1]);
@@ -208,15 +208,15 @@ public class EngineTests
 	[Fact]
 	public async Task ColumnCommandsAnswerAnEmptySelectionAndFinishTheirSteps()
 	{
-		Ae4k1jXK empty = Engine();
+		CommandEngine empty = Engine();
 		Assert.Equal(g[877], await Run(empty, Set(509, g[107]), Set(512, "ZZZ"), Set(534, g[548]), Set(549, "x"), Set(550, "y"), Command(463)));
 
-		Ae4k1jXK inserted = Engine();
+		CommandEngine inserted = Engine();
 		Assert.Null(await Run(inserted, Set(523, g[107]), Set(525, aeCore.IndexToLetters(1)), Set(526, "Note"), Command(456)));
 		Assert.Equal(new[] { "Name", "Note", "Amount" }, Current(inserted).Aejk8zw.Values);
 
 		// Text to date goes through a number first.
-		Ae4k1jXK converted = Engine();
+		CommandEngine converted = Engine();
 		aeTable days = new aeTable(converted);
 		days.addColumn(new string[] { "1.5", "2" }, "Day");
 		converted.Ae7xW7w0w["ᴁ Current Table"] = days;

@@ -26,8 +26,8 @@ public class GAScreensTests
 			if (account) AeX3bzB.Ae6jjqK("acct", new Dictionary<string, string> { { aeCore.g[20], "token" } });
 			Connector.Ae3vqz8x = new Connector();
 			Connector.AeQwWX = saved ?? new List<string>();
-			Connector.Ae3vqz8x.Aeq8w4wZ.Add(new AeXzv7q { Ae3k0vK5b = "a1", AeXxyv = "Acc", Ae4j1qyk = { new AeJWJK { AekK6kq = "properties/1", AeXxyv = "Prop" } } });
-			Connector.Ae3vqz8x.AeXZ7jY["sessions"] = new AeJWj4j { AeVZw7z = "Sessions" };
+			Connector.Ae3vqz8x.Aeq8w4wZ.Add(new AccountSummary { Ae3k0vK5b = "a1", AeXxyv = "Acc", Ae4j1qyk = { new PropertySummary { AekK6kq = "properties/1", AeXxyv = "Prop" } } });
+			Connector.Ae3vqz8x.AeXZ7jY["sessions"] = new FieldMetadata { AeVZw7z = "Sessions" };
 			if (cacheName != null) File.WriteAllLines(aeCore.Ae2jKgy(aeCore.Aeqb9gv, cacheName), cacheRows.Select(row => string.Join(aeCore.g[150], row)));
 		}
 

@@ -183,7 +183,7 @@ public class MainPageTests : IDisposable
 	[Fact]
 	public void DebugSheetClickRaisesCellClickWithTheCell()
 	{
-		Ae4k1jXK engine = new Ae4k1jXK(aeCore.AekvXk, Ae8x1b3jQ.AexJ0yy.ExcelFile, null, Book("cellbook"));
+		CommandEngine engine = new CommandEngine(aeCore.AekvXk, WorkbookHandle.WorkbookKind.ExcelFile, null, Book("cellbook"));
 		engine.Ae7xW7w0w["ᴁ Current Table"] = new aeTable(new object[,] { { "Head" }, { "value" } }, true);
 		aeCore.AekvXk.Aex9w8w0y = engine;
 		string clicked = null;
@@ -196,7 +196,7 @@ public class MainPageTests : IDisposable
 	public void StepResultsShowAColumnWithNoRowsAndLargeNumbersWhole()
 	{
 		var page = Page();
-		Ae4k1jXK engine = new Ae4k1jXK(aeCore.AekvXk, Ae8x1b3jQ.AexJ0yy.ExcelFile, null, null);
+		CommandEngine engine = new CommandEngine(aeCore.AekvXk, WorkbookHandle.WorkbookKind.ExcelFile, null, null);
 		aeTable empty = new aeTable();
 		empty.addColumn(new double?[0], "Sales");
 		engine.Ae7xW7w0w["ᴁ Current Table"] = empty;
@@ -215,7 +215,7 @@ public class MainPageTests : IDisposable
 	{
 		string path = Path.Combine(aeCore.AeqJ5jx, "debug" + Guid.NewGuid().ToString("N") + ".xlsx");
 		using (XLWorkbook workbook = new XLWorkbook()) { workbook.AddWorksheet("One").Cell(1, 1).Value = "x"; workbook.SaveAs(path); }
-		Ae4k1jXK engine = new Ae4k1jXK(aeCore.AekvXk, Ae8x1b3jQ.AexJ0yy.ExcelFile, null, path);
+		CommandEngine engine = new CommandEngine(aeCore.AekvXk, WorkbookHandle.WorkbookKind.ExcelFile, null, path);
 		engine.Ae7xW7w0w["ᴁ Current Table"] = new aeTable(new object[,] { { "Head" }, { -1234567.0 }, { 1.5E-07 } }, true);
 		aeCore.AekvXk.Aex9w8w0y = engine;
 		var sheet = ctx.Render<AppMain_DebugSheet>();

@@ -14,7 +14,7 @@ namespace PririTia.Tests;
 class PageDialog<TPage> : IDisposable where TPage : IComponent
 {
 	internal readonly BunitContext Context = new BunitContext();
-	internal readonly Ae4k1jXK Engine;
+	internal readonly CommandEngine Engine;
 	internal readonly PopupWindow Popup;
 	internal readonly Task<List<string>> Caller;
 	internal readonly IRenderedComponent<TPage> Page;
@@ -26,7 +26,7 @@ class PageDialog<TPage> : IDisposable where TPage : IComponent
 		Context.JSInterop.Mode = JSRuntimeMode.Loose;
 		Context.Render<AppMainRazor>();
 		arrange?.Invoke();
-		Engine = new Ae4k1jXK(aeCore.AekvXk, Ae8x1b3jQ.AexJ0yy.ExcelFile, null, null);
+		Engine = new CommandEngine(aeCore.AekvXk, WorkbookHandle.WorkbookKind.ExcelFile, null, null);
 		Engine.Ae7xW7w0w["ᴁ Current Table"] = new aeTable(new object[,] { { "Region", "Sales" }, { "North", 10.0 } }, true);
 		Caller = Engine.Ae5qVyv(url, null, 700, 800, new CancellationTokenSource());
 		SpinWait.SpinUntil(() => aeCore.Ae8kVk8q.ContainsKey(url), 5000);

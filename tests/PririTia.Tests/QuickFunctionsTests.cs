@@ -18,7 +18,7 @@ public class QuickFunctionsTests
 	sealed class Dialog : IDisposable
 	{
 		internal readonly BunitContext Context = new BunitContext();
-		internal readonly Ae4k1jXK Engine;
+		internal readonly CommandEngine Engine;
 		internal readonly CancellationTokenSource Cancellation = new CancellationTokenSource();
 		internal readonly Task<List<string>> Caller;
 		internal readonly IRenderedComponent<QuickFunctions> Page;
@@ -29,9 +29,9 @@ public class QuickFunctionsTests
 			Context.Services.AddSyncfusionBlazor();
 			Context.JSInterop.Mode = JSRuntimeMode.Loose;
 			Context.Render<AppMainRazor>();
-			Engine = new Ae4k1jXK(aeCore.AekvXk, Ae8x1b3jQ.AexJ0yy.ExcelFile, null, null);
+			Engine = new CommandEngine(aeCore.AekvXk, WorkbookHandle.WorkbookKind.ExcelFile, null, null);
 			Engine.Ae7xW7w0w["ᴁ Current Table"] = new aeTable(new object[,] { { "Region", "Sales" }, { "North", 10.0 }, { "South", 7.5 } }, true);
-			Engine.Aej6k3qV = new AekvVV { Name = "Sheet1!B2" };
+			Engine.Aej6k3qV = new StoredQuery { Name = "Sheet1!B2" };
 			Caller = Engine.Ae5qVyv(Url, null, 700, 800, Cancellation);
 			SpinWait.SpinUntil(() => aeCore.Ae8kVk8q.TryGetValue(Url, out PopupWindow popup) && popup.AeXzxJ == Engine, 5000);
 			Context.Services.GetRequiredService<NavigationManager>().NavigateTo(Url);

@@ -23,7 +23,7 @@ public class StartTests
 		internal readonly BunitContext Context = new BunitContext();
 		internal readonly Window Main;
 		internal readonly IRenderedComponent<AppMainRazor> Page;
-		internal readonly Ae4k1jXK Engine;
+		internal readonly CommandEngine Engine;
 
 		internal Started()
 		{
@@ -32,7 +32,7 @@ public class StartTests
 			Context.Services.AddSyncfusionBlazor();
 			Context.JSInterop.Mode = JSRuntimeMode.Loose;
 			Page = Context.Render<AppMainRazor>();
-			Engine = new Ae4k1jXK(aeCore.AekvXk, Ae8x1b3jQ.AexJ0yy.ExcelFile, null, null);
+			Engine = new CommandEngine(aeCore.AekvXk, WorkbookHandle.WorkbookKind.ExcelFile, null, null);
 		}
 
 		// Opens a popup through the engine; the caller waits for its answer.

@@ -60,8 +60,8 @@ public class TableErrorTests
 	public void CalculationsRefuseAnEmptySelection()
 	{
 		aeTable t = Table(new object[] { "A", "B" }, new object[] { 2.0, 8.0 });
-		Assert.Equal(aeCore.g[862], t.Ae7qVwx(new List<int> { 0 }, "R", Ae4k1jXK.Aek2xWY.AeV0xwg));
-		Assert.Equal(aeCore.g[869], t.Ae7gg5k(new List<int>(), "R", Ae4k1jXK.Aek2xWY.Aevxg2g));
+		Assert.Equal(aeCore.g[862], t.Ae7qVwx(new List<int> { 0 }, "R", CommandEngine.ColumnOperation.AeV0xwg));
+		Assert.Equal(aeCore.g[869], t.Ae7gg5k(new List<int>(), "R", CommandEngine.ColumnOperation.Aevxg2g));
 		Assert.Equal(aeCore.g[877], t.AeQqjJ(new List<int>(), aeCore.g[879], aeCore.g[878]));
 		Assert.Equal(aeCore.g[882], t.Ae9qK7qJ(new List<int>(), aeCore.g[884], aeCore.g[887], aeCore.g[879]));
 		Assert.Equal(2, t.Aejk8zw.Count);

@@ -1,8 +1,8 @@
 using System.Globalization;
 using PririTia;
 using Xunit;
-using Agg = PririTia.Ae4k1jXK.AeJKkB;
-using Op = PririTia.Ae4k1jXK.Aek2xWY;
+using Agg = PririTia.CommandEngine.AggregateFunction;
+using Op = PririTia.CommandEngine.ColumnOperation;
 
 namespace PririTia.Tests;
 
@@ -123,12 +123,12 @@ public class TableTests
 	[Fact]
 	public void PivotsWithAggregationAndDateBuckets()
 	{
-		aeTable pivot = Sales().Ae1jv7jJ(new List<int> { 0 }, false, false, 1, 2, Agg.Aevxg2g, null, Ae4k1jXK.Ae5gj1k.AeVQBK, null, null, false);
+		aeTable pivot = Sales().Ae1jv7jJ(new List<int> { 0 }, false, false, 1, 2, Agg.Aevxg2g, null, CommandEngine.TimeInterval.AeVQBK, null, null, false);
 		Assert.Equal(new[] { "Region", "Jan", "Feb" }, pivot.Aejk8zw.Values);
 		Assert.Equal(new double?[] { 15, 7.5 }, pivot.AeJx7qJ(1));
 		Assert.Equal(new double?[] { 4, null }, pivot.AeJx7qJ(2));
 
-		aeTable months = Sales().Ae1jv7jJ(new List<int> { 0 }, false, true, 4, 2, Agg.AekGzb, "yyyy-MM", Ae4k1jXK.Ae5gj1k.AeK5b2xX, new DateTime(2024, 1, 1), new DateTime(2024, 3, 31), true);
+		aeTable months = Sales().Ae1jv7jJ(new List<int> { 0 }, false, true, 4, 2, Agg.AekGzb, "yyyy-MM", CommandEngine.TimeInterval.AeK5b2xX, new DateTime(2024, 1, 1), new DateTime(2024, 3, 31), true);
 		Assert.Equal(new[] { "Region", "2024-01", "2024-02", "2024-03" }, months.Aejk8zw.Values);
 		Assert.Equal(new double?[] { 1, 1 }, months.AeJx7qJ(1));
 		Assert.Equal(new double?[] { 0, 0 }, months.AeJx7qJ(3));
@@ -244,15 +244,15 @@ public class TableTests
 	public void PivotFirstValueSkipsZerosAndCountsSkipNulls()
 	{
 		aeTable first = Table(new object[] { "K", "C", "V" }, new object[] { "a", "x", 0.0 }, new object[] { "a", "x", 3.0 }, new object[] { "b", "x", 0.0 })
-			.Ae1jv7jJ(new List<int> { 0 }, false, false, 1, 2, Agg.AeJWB9y, null, Ae4k1jXK.Ae5gj1k.AeVQBK, null, null, false);
+			.Ae1jv7jJ(new List<int> { 0 }, false, false, 1, 2, Agg.AeJWB9y, null, CommandEngine.TimeInterval.AeVQBK, null, null, false);
 		Assert.Equal(new double?[] { 3, null }, first.AeJx7qJ(1));
 
 		aeTable numbers = Table(new object[] { "K", "C", "V" }, new object[] { "a", "x", null }, new object[] { "b", "x", 2.0 }, new object[] { "b", "x", null })
-			.Ae1jv7jJ(new List<int> { 0 }, false, false, 1, 2, Agg.AekGzb, null, Ae4k1jXK.Ae5gj1k.AeVQBK, null, null, false);
+			.Ae1jv7jJ(new List<int> { 0 }, false, false, 1, 2, Agg.AekGzb, null, CommandEngine.TimeInterval.AeVQBK, null, null, false);
 		Assert.Equal(new double?[] { 0, 1 }, numbers.AeJx7qJ(1));
 
 		aeTable texts = Table(new object[] { "K", "C", "V" }, new object[] { "a", "x", null }, new object[] { "b", "x", "t" }, new object[] { "b", "x", null })
-			.Ae1jv7jJ(new List<int> { 0 }, false, false, 1, 2, Agg.Aejbwx, null, Ae4k1jXK.Ae5gj1k.AeVQBK, null, null, false);
+			.Ae1jv7jJ(new List<int> { 0 }, false, false, 1, 2, Agg.Aejbwx, null, CommandEngine.TimeInterval.AeVQBK, null, null, false);
 		Assert.Equal(new double?[] { 0, 1 }, texts.AeJx7qJ(1));
 	}
 }

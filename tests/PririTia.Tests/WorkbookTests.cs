@@ -4,7 +4,7 @@ using Xunit;
 
 namespace PririTia.Tests;
 
-// The workbook jobs of Ae8x1b3jQ on .xlsx files written into a temporary folder.
+// The workbook jobs of WorkbookHandle on .xlsx files written into a temporary folder.
 [Collection("core")]
 public class WorkbookTests : IDisposable
 {
@@ -46,9 +46,9 @@ public class WorkbookTests : IDisposable
 		try { Directory.Delete(folder, true); } catch { }
 	}
 
-	async Task<Ae8x1b3jQ> Open()
+	async Task<WorkbookHandle> Open()
 	{
-		string err = await aeCore.AekvXk.Aej6q1vg(Ae8x1b3jQ.AexJ0yy.ExcelFile, null, file, cts);
+		string err = await aeCore.AekvXk.Aej6q1vg(WorkbookHandle.WorkbookKind.ExcelFile, null, file, cts);
 		Assert.Null(err);
 		return aeCore.AekvXk.Aex9w8w0y.AeJkqJ;
 	}
@@ -56,7 +56,7 @@ public class WorkbookTests : IDisposable
 	[Fact]
 	public async Task Open_ListsSheetsAndKeepsHiddenOnesOutOfTheVisibleList()
 	{
-		Ae8x1b3jQ book = await Open();
+		WorkbookHandle book = await Open();
 		Assert.Equal("book", book.AekvKk);
 		Assert.Equal(new[] { "Data", "Labels", "Old" }, book.Ae6jwQk);
 		Assert.Equal(new[] { "Data", "Labels" }, book.Ae1qb5kq());
@@ -65,14 +65,14 @@ public class WorkbookTests : IDisposable
 	[Fact]
 	public async Task Open_MissingFile_ReturnsMessage()
 	{
-		string err = await aeCore.AekvXk.Aej6q1vg(Ae8x1b3jQ.AexJ0yy.ExcelFile, null, Path.Combine(folder, "none.xlsx"), cts);
+		string err = await aeCore.AekvXk.Aej6q1vg(WorkbookHandle.WorkbookKind.ExcelFile, null, Path.Combine(folder, "none.xlsx"), cts);
 		Assert.StartsWith(aeCore.g[1164], err);
 	}
 
 	[Fact]
 	public async Task ReadRange_DetectsTypes_KeepsBlanks_ReadsFormulaValues()
 	{
-		Ae8x1b3jQ book = await Open();
+		WorkbookHandle book = await Open();
 		aeTable table = await book.AeLFPC5b("Data", "A1", null, false, false, cts);
 		Assert.Equal(3, table.Ae2xw3gb);
 		Assert.Equal(new[] { "Name", "Amount", "When", "Twice" }, new[] { table.Aexyjg(0), table.Aexyjg(1), table.Aexyjg(2), table.Aexyjg(3) });
@@ -86,7 +86,7 @@ public class WorkbookTests : IDisposable
 	[Fact]
 	public async Task ReadWholeTab_ResolvesTheNameIgnoringCase()
 	{
-		Ae8x1b3jQ book = await Open();
+		WorkbookHandle book = await Open();
 		aeTable table = await book.AeG3xj("data", cts);
 		Assert.Equal(3, table.Ae2xw3gb);
 		Assert.Equal(4, table.Aejk8zw.Count);
@@ -95,7 +95,7 @@ public class WorkbookTests : IDisposable
 	[Fact]
 	public async Task WriteTable_AtCell_AndTransposed_ReadsBackTheSame()
 	{
-		Ae8x1b3jQ book = await Open();
+		WorkbookHandle book = await Open();
 		aeTable table = await book.AeLFPC5b("Data", "A1", null, false, false, cts);
 		Assert.Null(await book.AeQvX7hv("Out", "B2", false, false, false, false, table, false, false, cts));
 		Assert.Null(await book.AeQvX7hv("Turned", "C3", false, false, false, false, table, false, true, cts));
@@ -116,7 +116,7 @@ public class WorkbookTests : IDisposable
 	[Fact]
 	public async Task AppendTable_AddsRowsBelowTheExistingOnes()
 	{
-		Ae8x1b3jQ book = await Open();
+		WorkbookHandle book = await Open();
 		aeTable table = await book.AeLFPC5b("Data", "A1", null, false, false, cts);
 		Assert.Null(await book.AeqjYk(false, "Data", "A1", false, false, table, cts));
 		aeTable read = await book.AeLFPC5b("Data", "A1", null, false, false, cts);
@@ -127,7 +127,7 @@ public class WorkbookTests : IDisposable
 	[Fact]
 	public async Task EditCell_ChangesOnlyADifferentValue()
 	{
-		Ae8x1b3jQ book = await Open();
+		WorkbookHandle book = await Open();
 		Assert.True(await book.AeLmf0w("data", "B3", "7", cts));
 		Assert.Equal("7", book.AeQ5gVG("Data", "B3", "yyyy-MM-dd"));
 		Assert.False(await book.AeLmf0w("Data", "B3", "7", cts));
@@ -138,7 +138,7 @@ public class WorkbookTests : IDisposable
 	[Fact]
 	public async Task Sheets_CreateHideDelete_AndSurviveSaveAndReopen()
 	{
-		Ae8x1b3jQ book = await Open();
+		WorkbookHandle book = await Open();
 		Assert.Null(await book.Ae1j3zYx("New", cts));
 		Assert.Null(await book.Ae1j3zYx("ᴁ PririTia Queries", cts));
 		Assert.Null(await book.DeleteWorksheet("Labels", cts));
@@ -155,7 +155,7 @@ public class WorkbookTests : IDisposable
 	[Fact]
 	public async Task Pdf_OfTheVisibleSheets_IsWritten()
 	{
-		Ae8x1b3jQ book = await Open();
+		WorkbookHandle book = await Open();
 		string pdf = Path.Combine(folder, "book.pdf");
 		Assert.Null(await book.AejyYX(pdf, false, false, cts));
 		string text = System.Text.Encoding.Latin1.GetString(File.ReadAllBytes(pdf));
@@ -183,10 +183,10 @@ public class WorkbookTests : IDisposable
 	[Fact]
 	public async Task MacroAndQueryStores_RoundTripThroughTheirHiddenSheets()
 	{
-		Ae8x1b3jQ book = await Open();
+		WorkbookHandle book = await Open();
 		List<List<string>> blocks = new List<List<string>> { new List<string> { "set worksheet=Data", "set topleftcell=B2" } };
 		Assert.Null(await book.AeqQq8y("Data!B2", blocks, cts));
-		AekvVV query = new AekvVV();
+		StoredQuery query = new StoredQuery();
 		query.Function.Add("line one");
 		Assert.Null(await book.AeGx1z("Data!C3", query, cts));
 		Assert.Null(await book.AezV(cts));
@@ -201,7 +201,7 @@ public class WorkbookTests : IDisposable
 	[Fact]
 	public async Task WriteTable_Transposed_ClearsOnlyItsBlock_AndReadsBackOneSeries()
 	{
-		Ae8x1b3jQ book = await Open();
+		WorkbookHandle book = await Open();
 		aeTable wide = new aeTable(new object[,] { { "Name", "Amount", "When" }, { "a", 1.0, 2.0 } }, true);
 		Assert.True(await book.AeLmf0w("Labels", "C2", "keep", cts));
 		Assert.Null(await book.AeQvX7hv("Labels", "A1", false, false, false, false, wide, false, true, cts));
@@ -218,9 +218,9 @@ public class WorkbookTests : IDisposable
 	public async Task Rerun_WithASheetNameAsTheSelection_SetsTheWorksheet()
 	{
 		await Open();
-		Ae4k1jXK engine = aeCore.AekvXk.Aex9w8w0y;
+		CommandEngine engine = aeCore.AekvXk.Aex9w8w0y;
 		engine.AeJkqJ.AejJXW = "Data";
-		engine.AeJ3j8x6x = new AekvVV { Name = "q" };
+		engine.AeJ3j8x6x = new StoredQuery { Name = "q" };
 		engine.AeJ3j8x6x.Function.Add(aeCore.g[243] + "x");
 		engine.AeJ3j8x6x.Ae6jK6zj.Add("set worksheet=Old");
 		Assert.Null(await engine.context(aeCore.g[226], cts));

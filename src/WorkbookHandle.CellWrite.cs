@@ -5,7 +5,7 @@ using Syncfusion.XlsIO;
 
 namespace PririTia;
 
-internal partial class Ae8x1b3jQ {
+internal partial class WorkbookHandle {
     /// <summary>
     /// Writes one user-entered value into a cell and returns true only when the local cell was
     /// changed; returns false on missing input or on any exception, which is swallowed.
@@ -34,24 +34,24 @@ internal partial class Ae8x1b3jQ {
                 if (!target.IsBlank) {
                     target.Value = null;
                     changed = true;
-                    if (AeKVKV == AexJ0yy.GoogleSheets) {
-                        response = await AeJKk8g.Aek8zx(Ae6xV9gg, AevqZK, sheetName, address, val, cts);
+                    if (AeKVKV == WorkbookKind.GoogleSheets) {
+                        response = await GoogleSheetsApi.Aek8zx(Ae6xV9gg, AevqZK, sheetName, address, val, cts);
                     }
                 }
             } else {
                 // A cell already tracked in AeqQZY holds a formula mirrored from the online sheet,
                 // so the raw text is compared and re-sent instead of being parsed as a date or
                 // number.
-                if (AeKVKV == AexJ0yy.GoogleSheets && AeqQZY[sheetName].ContainsKey(address)) {
+                if (AeKVKV == WorkbookKind.GoogleSheets && AeqQZY[sheetName].ContainsKey(address)) {
                     if (AeqQZY[sheetName][address] != val) {
-                        response = await AeJKk8g.Ae7jq9q(Ae6xV9gg, AevqZK, sheetName, address, val, cts);
+                        response = await GoogleSheetsApi.Ae7jq9q(Ae6xV9gg, AevqZK, sheetName, address, val, cts);
                         if (response != null && !response.StartsWith('!'))
                             AeqQZY[sheetName][address] = val;
                     }
                     // A response starting with '!' is not decoded; the local cell then keeps its
                     // old value and the method reports no change.
                     if (response != null && !response.StartsWith('!')) {
-                         var decoder = new Aekw3vx();
+                         var decoder = new JsonDecoder();
                          object[,] decoded = decoder.JsonDecode(response, aeCore.g[636]);
                          // Only the first decoded element is used; an empty result leaves the cell
                          // untouched and changed stays false.
@@ -73,35 +73,35 @@ internal partial class Ae8x1b3jQ {
                     if (DateTime.TryParse(val, out DateTime parsedDate)) {
                         target.DateTime = parsedDate;
                         changed = true;
-                        if (AeKVKV == AexJ0yy.GoogleSheets) {
-                            response = await AeJKk8g.Ae0kZj(Ae6xV9gg, AevqZK, sheetName, address, parsedDate, cts);
+                        if (AeKVKV == WorkbookKind.GoogleSheets) {
+                            response = await GoogleSheetsApi.Ae0kZj(Ae6xV9gg, AevqZK, sheetName, address, parsedDate, cts);
                         }
                     } else if (double.TryParse(val, out double parsedNumber)) {
                         target.Number = parsedNumber;
                         changed = true;
-                        if (AeKVKV == AexJ0yy.GoogleSheets) {
-                            response = await AeJKk8g.Ae5jyZ(Ae6xV9gg, AevqZK, sheetName, address, parsedNumber, cts);
+                        if (AeKVKV == WorkbookKind.GoogleSheets) {
+                            response = await GoogleSheetsApi.Ae5jyZ(Ae6xV9gg, AevqZK, sheetName, address, parsedNumber, cts);
                         }
                     } else if (val.StartsWith('=')) {
                         // Only workbook files store a real formula; for the online sheet the
                         // formula is kept as text locally and its address recorded in AeqQZY so
                         // later edits take the tracked-formula path.
-                        if (AeKVKV == AexJ0yy.ExcelFile) {
+                        if (AeKVKV == WorkbookKind.ExcelFile) {
                             target.Formula = val;
                             changed = true;
-                        } else if (AeKVKV == AexJ0yy.GoogleSheets) {
+                        } else if (AeKVKV == WorkbookKind.GoogleSheets) {
                             target.Text = val;
                             // The address is added only when absent, since Add throws on a
                             // duplicate key.
                             if (!AeqQZY[sheetName].ContainsKey(address)) AeqQZY[sheetName].Add(address, val);
                             changed = true;
-                            response = await AeJKk8g.Ae7jq9q(Ae6xV9gg, AevqZK, sheetName, address, val, cts);
+                            response = await GoogleSheetsApi.Ae7jq9q(Ae6xV9gg, AevqZK, sheetName, address, val, cts);
                         }
                     } else {
                         target.Text = val;
                         changed = true;
-                        if (AeKVKV == AexJ0yy.GoogleSheets) {
-                            response = await AeJKk8g.Aek8zx(Ae6xV9gg, AevqZK, sheetName, address, val, cts);
+                        if (AeKVKV == WorkbookKind.GoogleSheets) {
+                            response = await GoogleSheetsApi.Aek8zx(Ae6xV9gg, AevqZK, sheetName, address, val, cts);
                         }
                     }
                 } else if (target.HasDateTime) {
@@ -111,31 +111,31 @@ internal partial class Ae8x1b3jQ {
                         if (target.DateTime != newDate) {
                             target.DateTime = newDate;
                             changed = true;
-                            if (AeKVKV == AexJ0yy.GoogleSheets) {
-                                response = await AeJKk8g.Ae0kZj(Ae6xV9gg, AevqZK, sheetName, address, newDate, cts);
+                            if (AeKVKV == WorkbookKind.GoogleSheets) {
+                                response = await GoogleSheetsApi.Ae0kZj(Ae6xV9gg, AevqZK, sheetName, address, newDate, cts);
                             }
                         }
                     } else if (double.TryParse(val, out double newDbl)) {
                         target.Number = newDbl;
                         changed = true;
-                        if (AeKVKV == AexJ0yy.GoogleSheets) {
-                            response = await AeJKk8g.Ae5jyZ(Ae6xV9gg, AevqZK, sheetName, address, newDbl, cts);
+                        if (AeKVKV == WorkbookKind.GoogleSheets) {
+                            response = await GoogleSheetsApi.Ae5jyZ(Ae6xV9gg, AevqZK, sheetName, address, newDbl, cts);
                         }
                     } else if (val.StartsWith('=')) {
-                        if (AeKVKV == AexJ0yy.ExcelFile) {
+                        if (AeKVKV == WorkbookKind.ExcelFile) {
                             target.Formula = val;
                             changed = true;
-                        } else if (AeKVKV == AexJ0yy.GoogleSheets) {
+                        } else if (AeKVKV == WorkbookKind.GoogleSheets) {
                             target.Text = val;
                             if (!AeqQZY[sheetName].ContainsKey(address)) AeqQZY[sheetName].Add(address, val);
                             changed = true;
-                            response = await AeJKk8g.Ae7jq9q(Ae6xV9gg, AevqZK, sheetName, address, val, cts);
+                            response = await GoogleSheetsApi.Ae7jq9q(Ae6xV9gg, AevqZK, sheetName, address, val, cts);
                         }
                     } else {
                         target.Text = val;
                         changed = true;
-                        if (AeKVKV == AexJ0yy.GoogleSheets) {
-                            response = await AeJKk8g.Aek8zx(Ae6xV9gg, AevqZK, sheetName, address, val, cts);
+                        if (AeKVKV == WorkbookKind.GoogleSheets) {
+                            response = await GoogleSheetsApi.Aek8zx(Ae6xV9gg, AevqZK, sheetName, address, val, cts);
                         }
                     }
                 } else if (target.HasNumber) {
@@ -147,85 +147,85 @@ internal partial class Ae8x1b3jQ {
                         if (target.Number != newDbl) {
                             target.Number = newDbl;
                             changed = true;
-                            if (AeKVKV == AexJ0yy.GoogleSheets) {
-                                response = await AeJKk8g.Ae5jyZ(Ae6xV9gg, AevqZK, sheetName, address, newDbl, cts);
+                            if (AeKVKV == WorkbookKind.GoogleSheets) {
+                                response = await GoogleSheetsApi.Ae5jyZ(Ae6xV9gg, AevqZK, sheetName, address, newDbl, cts);
                             }
                         }
                     } else if (DateTime.TryParse(val, out DateTime newDt)) {
                         target.DateTime = newDt;
                         changed = true;
-                        if (AeKVKV == AexJ0yy.GoogleSheets) {
-                            response = await AeJKk8g.Ae0kZj(Ae6xV9gg, AevqZK, sheetName, address, newDt, cts);
+                        if (AeKVKV == WorkbookKind.GoogleSheets) {
+                            response = await GoogleSheetsApi.Ae0kZj(Ae6xV9gg, AevqZK, sheetName, address, newDt, cts);
                         }
                     } else if (val.StartsWith('=')) {
-                        if (AeKVKV == AexJ0yy.ExcelFile) {
+                        if (AeKVKV == WorkbookKind.ExcelFile) {
                             target.Formula = val;
                             changed = true;
-                        } else if (AeKVKV == AexJ0yy.GoogleSheets) {
+                        } else if (AeKVKV == WorkbookKind.GoogleSheets) {
                             target.Text = val;
                             if (!AeqQZY[sheetName].ContainsKey(address)) AeqQZY[sheetName].Add(address, val);
                             changed = true;
-                            response = await AeJKk8g.Ae7jq9q(Ae6xV9gg, AevqZK, sheetName, address, val, cts);
+                            response = await GoogleSheetsApi.Ae7jq9q(Ae6xV9gg, AevqZK, sheetName, address, val, cts);
                         }
                     } else {
                         target.Text = val;
                         changed = true;
-                        if (AeKVKV == AexJ0yy.GoogleSheets) {
-                            response = await AeJKk8g.Aek8zx(Ae6xV9gg, AevqZK, sheetName, address, val, cts);
+                        if (AeKVKV == WorkbookKind.GoogleSheets) {
+                            response = await GoogleSheetsApi.Aek8zx(Ae6xV9gg, AevqZK, sheetName, address, val, cts);
                         }
                     }
                 } else if (target.HasFormula) {
                     if (val.StartsWith('=')) {
-                        if (AeKVKV == AexJ0yy.ExcelFile) {
+                        if (AeKVKV == WorkbookKind.ExcelFile) {
                             // An identical formula is not rewritten, so unchanged formula input
                             // leaves changed false.
                             if (target.Formula != val) {
                                 target.Formula = val;
                                 changed = true;
                             }
-                        } else if (AeKVKV == AexJ0yy.GoogleSheets) {
+                        } else if (AeKVKV == WorkbookKind.GoogleSheets) {
                             if (target.Text != val) {
                                 target.Text = val;
                                 if (!AeqQZY[sheetName].ContainsKey(address)) AeqQZY[sheetName].Add(address, val);
                                 changed = true;
-                                response = await AeJKk8g.Ae7jq9q(Ae6xV9gg, AevqZK, sheetName, address, val, cts);
+                                response = await GoogleSheetsApi.Ae7jq9q(Ae6xV9gg, AevqZK, sheetName, address, val, cts);
                             }
                         }
                     } else if (DateTime.TryParse(val, out DateTime newDate)) {
                         target.DateTime = newDate;
                         changed = true;
-                        if (AeKVKV == AexJ0yy.GoogleSheets) {
-                            response = await AeJKk8g.Ae0kZj(Ae6xV9gg, AevqZK, sheetName, address, newDate, cts);
+                        if (AeKVKV == WorkbookKind.GoogleSheets) {
+                            response = await GoogleSheetsApi.Ae0kZj(Ae6xV9gg, AevqZK, sheetName, address, newDate, cts);
                         }
                     } else if (double.TryParse(val, out double newDbl)) {
                         target.Number = newDbl;
                         changed = true;
-                        if (AeKVKV == AexJ0yy.GoogleSheets) {
-                            response = await AeJKk8g.Ae5jyZ(Ae6xV9gg, AevqZK, sheetName, address, newDbl, cts);
+                        if (AeKVKV == WorkbookKind.GoogleSheets) {
+                            response = await GoogleSheetsApi.Ae5jyZ(Ae6xV9gg, AevqZK, sheetName, address, newDbl, cts);
                         }
                     } else {
                         target.Text = val;
                         changed = true;
-                        if (AeKVKV == AexJ0yy.GoogleSheets) {
-                            response = await AeJKk8g.Aek8zx(Ae6xV9gg, AevqZK, sheetName, address, val, cts);
+                        if (AeKVKV == WorkbookKind.GoogleSheets) {
+                            response = await GoogleSheetsApi.Aek8zx(Ae6xV9gg, AevqZK, sheetName, address, val, cts);
                         }
                     }
                 } else if (target.Text != val) {
                     if (val.StartsWith('=')) {
-                        if (AeKVKV == AexJ0yy.ExcelFile) {
+                        if (AeKVKV == WorkbookKind.ExcelFile) {
                             target.Formula = val;
                             changed = true;
-                        } else if (AeKVKV == AexJ0yy.GoogleSheets) {
+                        } else if (AeKVKV == WorkbookKind.GoogleSheets) {
                             target.Text = val;
                             if (!AeqQZY[sheetName].ContainsKey(address)) AeqQZY[sheetName].Add(address, val);
                             changed = true;
-                            response = await AeJKk8g.Ae7jq9q(Ae6xV9gg, AevqZK, sheetName, address, val, cts);
+                            response = await GoogleSheetsApi.Ae7jq9q(Ae6xV9gg, AevqZK, sheetName, address, val, cts);
                         }
                     } else {
                         target.Text = val;
                         changed = true;
-                        if (AeKVKV == AexJ0yy.GoogleSheets) {
-                            response = await AeJKk8g.Aek8zx(Ae6xV9gg, AevqZK, sheetName, address, val, cts);
+                        if (AeKVKV == WorkbookKind.GoogleSheets) {
+                            response = await GoogleSheetsApi.Aek8zx(Ae6xV9gg, AevqZK, sheetName, address, val, cts);
                         }
                     }
                 }
@@ -234,7 +234,7 @@ internal partial class Ae8x1b3jQ {
             // Only workbook-file sheets are recorded for saving; online sheets were already
             // mirrored by the calls above.
             if (changed) {
-                if (AeKVKV == AexJ0yy.ExcelFile) {
+                if (AeKVKV == WorkbookKind.ExcelFile) {
                     // The sheet name is added once, so repeated edits on one sheet leave a single
                     // entry.
                     if (!AeJJ2xg.Contains(sheetName)) AeJJ2xg.Add(sheetName);

@@ -9,7 +9,7 @@ using System.Threading;
 
 namespace PririTia
 {
-    public partial class Ae4k1jXK // Table manipulation commands
+    public partial class CommandEngine // Table manipulation commands
     {
         /// <summary>
         /// Runs one column command on the working table under "ᴁ Current Table". First it resolves
@@ -427,7 +427,7 @@ namespace PririTia
                 // Unlike the other modes, this one runs even when the table has no rows. Its
                 // columns list is then empty.
                 string value = await Ae9qJy0q(Ae2x1kQv(aeCore.g[139]), cts);
-                Ae4k1jXK.Aek2xWY matchMode = Aex3kqq(Ae2x1kQv(aeCore.g[564]));
+                CommandEngine.ColumnOperation matchMode = Aex3kqq(Ae2x1kQv(aeCore.g[564]));
 
                 err = table.AeQ5vWJ(columns, targetName, matchMode, value);
             }
@@ -441,7 +441,7 @@ namespace PririTia
                     table.Aej1wqy(targetName);
                     return null;
                 }
-                Ae4k1jXK.Aek2xWY matchMode = Aex3kqq(Ae2x1kQv(aeCore.g[564]));
+                CommandEngine.ColumnOperation matchMode = Aex3kqq(Ae2x1kQv(aeCore.g[564]));
                 string thirdArg = Ae2x1kQv(aeCore.g[565]);
 
                 err = table.AevWJ(columns, targetName, matchMode, thirdArg);
@@ -454,7 +454,7 @@ namespace PririTia
                     table.Aej1wqy(targetName);
                     return null;
                 }
-                Ae4k1jXK.Aek2xWY matchMode = Aex3kqq(Ae2x1kQv(aeCore.g[566]));
+                CommandEngine.ColumnOperation matchMode = Aex3kqq(Ae2x1kQv(aeCore.g[566]));
 
                 err = table.Ae7qVwx(columns, targetName, matchMode);
             }
@@ -466,7 +466,7 @@ namespace PririTia
                     table.Aej1wqy(targetName);
                     return null;
                 }
-                Ae4k1jXK.Aek2xWY matchMode = Aex3kqq(Ae2x1kQv(aeCore.g[567]));
+                CommandEngine.ColumnOperation matchMode = Aex3kqq(Ae2x1kQv(aeCore.g[567]));
 
                 err = table.Ae7gg5k(columns, targetName, matchMode);
             }
@@ -511,13 +511,13 @@ namespace PririTia
             bool extraOption = Ae1qZK0x(aeCore.g[572]);
 
             string spec1 = Ae2x1kQv(aeCore.g[573]);
-            Ae4k1jXK.AeJKkB set1 = Aeq4gVW(spec1);
+            CommandEngine.AggregateFunction set1 = Aeq4gVW(spec1);
 
             string spec2 = Ae2x1kQv(aeCore.g[574]);
-            Ae4k1jXK.AeJKkB set2 = Aeq4gVW(spec2);
+            CommandEngine.AggregateFunction set2 = Aeq4gVW(spec2);
 
             string spec3 = Ae2x1kQv(aeCore.g[575]);
-            Ae4k1jXK.AeJKkB set3 = Aeq4gVW(spec3);
+            CommandEngine.AggregateFunction set3 = Aeq4gVW(spec3);
 
             string err = current.Ae9jqJ2b(other, result, keys, firstOption, secondOption, ignoreCase, extraOption, set1, set2, set3);
             // The result replaces the working table even when err is set, so a failed call can
@@ -645,10 +645,10 @@ namespace PririTia
                     // 2 or 3). A column whose code has no helper in that conversion is left
                     // unchanged.
                     kind = table.Aej5wg1b(column);
-                    Ae9j2jYY conversion;
+                    ColumnConversion conversion;
                     conversion = AeQyGg(rest.Substring(0, rest.IndexOf(' ')));
                     string argument = rest.Substring(rest.IndexOf(' ') + 1);
-                    if (conversion == Ae4k1jXK.Ae9j2jYY.Ae0x3yzV)
+                    if (conversion == CommandEngine.ColumnConversion.Ae0x3yzV)
                     {
                         // In these two branches, a column of kind 2 or 3 is first handled with an
                         // empty argument. Since this call changes the kind, the kind is read
@@ -658,50 +658,50 @@ namespace PririTia
                         kind = table.Aej5wg1b(column);
                         if (kind == 1) table.AejJ9y6v(column, argument);
                     }
-                    else if (conversion == Ae4k1jXK.Ae9j2jYY.AexQq1b)
+                    else if (conversion == CommandEngine.ColumnConversion.AexQq1b)
                     {
                         if (kind == 3) table.Ae5jjY9x(column, string.Empty);
                         kind = table.Aej5wg1b(column);
                         if (kind == 1) table.AeQGX6g(column, argument);
                     }
-                    else if (conversion == Ae4k1jXK.Ae9j2jYY.AexY4zk)
+                    else if (conversion == CommandEngine.ColumnConversion.AexY4zk)
                     {
                         if (kind == 2) table.AeQGxw(column, string.Empty);
                         kind = table.Aej5wg1b(column);
                         if (kind == 1) table.AejjyK(column, argument);
                     }
-                    else if (conversion == Ae4k1jXK.Ae9j2jYY.Aexqqk)
+                    else if (conversion == CommandEngine.ColumnConversion.Aexqqk)
                     {
                         if (kind == 3) table.AeQgXB(column, string.Empty);
                         kind = table.Aej5wg1b(column);
                         if (kind == 2) table.AeQGxw(column, argument);
                     }
-                    else if (conversion == Ae4k1jXK.Ae9j2jYY.AeJ8bgz)
+                    else if (conversion == CommandEngine.ColumnConversion.AeJ8bgz)
                     {
                         if (kind == 1) table.AeQGX6g(column, string.Empty);
                         else if (kind == 3) table.AeQgXB(column, string.Empty);
                         kind = table.Aej5wg1b(column);
                         if (kind == 2) table.Ae7q2bzB(column, argument);
                     }
-                    else if (conversion == Ae4k1jXK.Ae9j2jYY.AeXQqx)
+                    else if (conversion == CommandEngine.ColumnConversion.AeXQqx)
                     {
                         if (kind == 1) table.AeQGX6g(column, string.Empty);
                         kind = table.Aej5wg1b(column);
                         if (kind == 2) table.AeQGxY(column, argument);
                     }
-                    else if (conversion == Ae4k1jXK.Ae9j2jYY.Ae7xBgV)
+                    else if (conversion == CommandEngine.ColumnConversion.Ae7xBgV)
                     {
                         if (kind == 2) table.AeQGxY(column, string.Empty);
                         kind = table.Aej5wg1b(column);
                         if (kind == 3) table.Ae5jjY9x(column, argument);
                     }
-                    else if (conversion == Ae4k1jXK.Ae9j2jYY.Aex9qz7v)
+                    else if (conversion == CommandEngine.ColumnConversion.Aex9qz7v)
                     {
                         if (kind == 1) table.AejjyK(column, string.Empty);
                         kind = table.Aej5wg1b(column);
                         if (kind == 3) table.AeQgXB(column, argument);
                     }
-                    else if (conversion == Ae4k1jXK.Ae9j2jYY.AeXbG3k)
+                    else if (conversion == CommandEngine.ColumnConversion.AeXbG3k)
                     {
                         if (kind == 1) table.AejjyK(column, string.Empty);
                         else if (kind == 2) table.AeQGxY(column, string.Empty);
@@ -732,12 +732,12 @@ namespace PririTia
             bool finalPass = Ae1qZK0x(aeCore.g[588]);
 
             string spec1 = Ae2x1kQv(aeCore.g[589]);
-            Ae4k1jXK.AeJKkB set1 = Aeq4gVW(spec1);
+            CommandEngine.AggregateFunction set1 = Aeq4gVW(spec1);
 
             string spec2 = Ae2x1kQv(aeCore.g[590]);
-            Ae4k1jXK.AeJKkB set2 = Aeq4gVW(spec2);
+            CommandEngine.AggregateFunction set2 = Aeq4gVW(spec2);
             string spec3 = Ae2x1kQv(aeCore.g[591]);
-            Ae4k1jXK.AeJKkB set3 = Aeq4gVW(spec3);
+            CommandEngine.AggregateFunction set3 = Aeq4gVW(spec3);
 
             aeTable current = Ae7xW7w0w["ᴁ Current Table"];
             if (current.Ae2xw3gb == 0)

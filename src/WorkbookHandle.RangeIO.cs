@@ -8,7 +8,7 @@ using Syncfusion.XlsIO;
 
 namespace PririTia
 {
-    internal partial class Ae8x1b3jQ
+    internal partial class WorkbookHandle
     {
         /// <summary>
         /// Writes the table into the named worksheet, starting at the given cell. The flag at
@@ -438,11 +438,11 @@ namespace PririTia
                             if (!formula.Contains(Char.ToString('[')) && !formula.Contains(Char.ToString(']'))) cellFormula = formula.Replace("ᴁ", (row + rowOffset + 1).ToString());
                             cell.ResetRowColumn(rowOffset + row + 1, columnOffset + formulaColumn + 1);
 
-                            if (AeKVKV == AexJ0yy.ExcelFile)
+                            if (AeKVKV == WorkbookKind.ExcelFile)
                             {
                                 cell.Formula = cellFormula;
                             }
-                            else if (AeKVKV == AexJ0yy.GoogleSheets)
+                            else if (AeKVKV == WorkbookKind.GoogleSheets)
                             {
                                 // For Google Sheets the formula goes in as text, and its address
                                 // is recorded per sheet in AeqQZY for the upload below. The first
@@ -458,13 +458,13 @@ namespace PririTia
 
 
 
-                if (AeKVKV == AexJ0yy.ExcelFile)
+                if (AeKVKV == WorkbookKind.ExcelFile)
                 {
                     // Marks the sheet as changed for the Excel save. AezV clears this list after a
                     // successful save.
                     if (!AeJJ2xg.Contains(sheetName)) AeJJ2xg.Add(sheetName);
                 }
-                else if (AeKVKV == AexJ0yy.GoogleSheets)
+                else if (AeKVKV == WorkbookKind.GoogleSheets)
                 {
                     aeCore.AekvXk.AejkKZ(aeCore.g[1333]);
                     if (Ae7gW8z.AeVZ5vq.ContainsKey(sheetName))
@@ -474,7 +474,7 @@ namespace PririTia
                         string sheetKey = Ae7gW8z.AeVZ5vq[sheetName].Ae6k6y3y6k;
                         // Google Sheets writes are pushed to the service here, and dates go as
                         // year-month-day.
-                        result = await AeJKk8g.AeQjJK(Ae6xV9gg, AevqZK, sheetName, sheetKey, startColumn, startRow, endColumn, endRow, sheetPosition, sheetNumber, Ae3kk5qV, Ae4kZWk, Ae5jyk1g, Ae9j7yg8b, Ae2kvV8b, AeXyXY, AekQw8g, "yyyy-MM-dd", cts);
+                        result = await GoogleSheetsApi.AeQjJK(Ae6xV9gg, AevqZK, sheetName, sheetKey, startColumn, startRow, endColumn, endRow, sheetPosition, sheetNumber, Ae3kk5qV, Ae4kZWk, Ae5jyk1g, Ae9j7yg8b, Ae2kvV8b, AeXyXY, AekQw8g, "yyyy-MM-dd", cts);
                     }
                 }
 
@@ -755,7 +755,7 @@ namespace PririTia
 
             string result = null;
 
-            if (AeKVKV == AexJ0yy.ExcelFile)
+            if (AeKVKV == WorkbookKind.ExcelFile)
             {
                 try
                 {

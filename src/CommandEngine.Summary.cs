@@ -5,7 +5,7 @@ using System.Net.NetworkInformation;
 
 namespace PririTia
 {
-    public partial class Ae4k1jXK
+    public partial class CommandEngine
     {
         /// <summary>
         /// Summarises the value columns (kind 2) of the "ᴁ Current Table" entry, either down a
@@ -19,7 +19,7 @@ namespace PririTia
             // guards against the dictionary itself being null.
             if (!Ae7xW7w0w.ContainsKey("ᴁ Current Table")) Ae7xW7w0w.Add("ᴁ Current Table", new aeTable(this));
             String aggType = Ae2x1kQv(aeCore.g[759]); String refPoint = Ae2x1kQv(aeCore.g[760]) ?? String.Empty; int aggVal = Aej0yzW(aeCore.g[758]);
-            String aggFunc = Ae2x1kQv(aeCore.g[565]); AeJKkB aF = Aeq4gVW(aggFunc); String newPos = Ae2x1kQv(aeCore.g[761]); String aName = Ae2x1kQv(aeCore.g[563]);
+            String aggFunc = Ae2x1kQv(aeCore.g[565]); AggregateFunction aF = Aeq4gVW(aggFunc); String newPos = Ae2x1kQv(aeCore.g[761]); String aName = Ae2x1kQv(aeCore.g[563]);
             Boolean keepAggs = Ae1qZK0x(aeCore.g[762]);
             if (Ae7xW7w0w != null && Ae7xW7w0w.ContainsKey("ᴁ Current Table"))
             {
@@ -63,7 +63,7 @@ namespace PririTia
                     // Entries for columns that are not value columns stay null.
                     Double?[] aggV = new Double?[tbl.Aejk8zw.Count]; 
                     // compute agg
-                    if (aF == AeJKkB.AeJWB9y)
+                    if (aF == AggregateFunction.AeJWB9y)
                     {
                         for (int i = 0; i < valN; i++)
                         {
@@ -77,7 +77,7 @@ namespace PririTia
                             aggV[id1] = agV1;
                         }
                     }
-                    else if (aF == AeJKkB.Aex1qZw)
+                    else if (aF == AggregateFunction.Aex1qZw)
                     {
                         for (int i = 0; i < valN; i++)
                         {
@@ -91,7 +91,7 @@ namespace PririTia
                             aggV[id1] = agV1;
                         }
                     }
-                    else if (aF == AeJKkB.Aek7g1z2w)
+                    else if (aF == AggregateFunction.Aek7g1z2w)
                     {
                         for (int i = 0; i < valN; i++)
                         {
@@ -101,7 +101,7 @@ namespace PririTia
                             aggV[id1] = data1[iC];
                         }
                     }
-                    else if (aF == AeJKkB.AevQV2w)
+                    else if (aF == AggregateFunction.AevQV2w)
                     {
                         for (int i = 0; i < valN; i++)
                         {
@@ -110,7 +110,7 @@ namespace PririTia
                             aggV[id1] = data1[iRC - 1];
                         }
                     }
-                    else if (aF == AeJKkB.Aevxg2g)
+                    else if (aF == AggregateFunction.Aevxg2g)
                     {
                         for (int i = 0; i < valN; i++)
                         {
@@ -124,7 +124,7 @@ namespace PririTia
                             aggV[id1] = agV1;
                         }
                     }
-                    else if (aF == AeJKkB.Aek2xzg)
+                    else if (aF == AggregateFunction.Aek2xzg)
                     {
                         for (int i = 0; i < valN; i++)
                         {
@@ -139,7 +139,7 @@ namespace PririTia
                             { aggV[id1] = agV1 / n1; }
                         }
                     }
-                    else if (aF == AeJKkB.Aekb1x9j)
+                    else if (aF == AggregateFunction.Aekb1x9j)
                     {
                         for (int i = 0; i < valN; i++)
                         {
@@ -171,7 +171,7 @@ namespace PririTia
                             }
                         }
                     }
-                    else if (aF == AeJKkB.Ae9vX3gB)
+                    else if (aF == AggregateFunction.Ae9vX3gB)
                     {
                         for (int i = 0; i < valN; i++)
                         {
@@ -199,7 +199,7 @@ namespace PririTia
                             }
                         }
                     }
-                    else if (aF == AeJKkB.AevxgY)
+                    else if (aF == AggregateFunction.AevxgY)
                     {
                         for (int i = 0; i < valN; i++)
                         {
@@ -231,7 +231,7 @@ namespace PririTia
                             }
                         }
                     }
-                    else if (aF == AeJKkB.AekX6qb)
+                    else if (aF == AggregateFunction.AekX6qb)
                     {
                         for (int i = 0; i < valN; i++)
                         {
@@ -245,7 +245,7 @@ namespace PririTia
                             aggV[id1] = agV1;
                         }
                     }
-                    else if (aF == AeJKkB.Aek0xQv)
+                    else if (aF == AggregateFunction.Aek0xQv)
                     {
                         for (int i = 0; i < valN; i++)
                         {
@@ -259,7 +259,7 @@ namespace PririTia
                             aggV[id1] = agV1;
                         }
                     }
-                    else if (aF == AeJKkB.AekGzb)
+                    else if (aF == AggregateFunction.AekGzb)
                     {
                         for (int i = 0; i < valN; i++)
                         {
@@ -273,7 +273,7 @@ namespace PririTia
                             aggV[id1] = (Double)n1;
                         }
                     }
-                    else if (aF == AeJKkB.Aejbwx)
+                    else if (aF == AggregateFunction.Aejbwx)
                     {
                         for (int i = 0; i < valN; i++)
                         {
@@ -285,7 +285,7 @@ namespace PririTia
                             aggV[id1] = (Double)n1;
                         }
                     }
-                    else if (aF == AeJKkB.Ae0x5q2zk)
+                    else if (aF == AggregateFunction.Ae0x5q2zk)
                     {
                         for (int i = 0; i < valN; i++)
                         {
@@ -404,7 +404,7 @@ namespace PririTia
                     else if (refPoint.StartsWith(aeCore.g[764])) { iV = aggVal; iRV1 = 0; iRV2 = aggVal; }
                     else if (refPoint.StartsWith(aeCore.g[765])) { iRV = valN - aggVal; iRV1 = iRV; }
                     Double?[] aggV = new Double?[tblN];
-                    if (aF == AeJKkB.AeJWB9y)
+                    if (aF == AggregateFunction.AeJWB9y)
                     {
                         // First
                         for (int k = 0; k < tblN; k++)
@@ -415,7 +415,7 @@ namespace PririTia
                                 { aggV[k] = data1[k]; break; }
                             }
                     }
-                    else if (aF == AeJKkB.Aex1qZw)
+                    else if (aF == AggregateFunction.Aex1qZw)
                     {
                         // Last
                         for (int k = 0; k < tblN; k++)
@@ -426,7 +426,7 @@ namespace PririTia
                                 { aggV[k] = data1[k]; }
                             }
                     }
-                    else if (aF == AeJKkB.Aek7g1z2w)
+                    else if (aF == AggregateFunction.Aek7g1z2w)
                     {
                         for (int k = 0; k < tblN; k++)
                         {
@@ -436,7 +436,7 @@ namespace PririTia
                             aggV[k] = data1[k];
                         }
                     }
-                    else if (aF == AeJKkB.AevQV2w)
+                    else if (aF == AggregateFunction.AevQV2w)
                     {
                         for (int k = 0; k < tblN; k++)
                         {
@@ -446,7 +446,7 @@ namespace PririTia
                             aggV[k] = data1[k];
                         }
                     }
-                    else if (aF == AeJKkB.Aevxg2g)
+                    else if (aF == AggregateFunction.Aevxg2g)
                     {
                         // Sum
                         for (int i = iV; i < iRV; i++)
@@ -459,7 +459,7 @@ namespace PririTia
                                 }
                         }
                     }
-                    else if (aF == AeJKkB.Aek2xzg)
+                    else if (aF == AggregateFunction.Aek2xzg)
                     {
                         // Mean
                         int[] counts = new int[tblN];
@@ -478,7 +478,7 @@ namespace PririTia
                         for (int k = 0; k < tblN; k++)
                             if (aggV[k] != default(Double?) && counts[k] > 0) aggV[k] = aggV[k] / counts[k];
                     }
-                    else if (aF == AeJKkB.Aekb1x9j)
+                    else if (aF == AggregateFunction.Aekb1x9j)
                     {
                         // Median
                         for (int k = 0; k < tblN; k++)
@@ -508,7 +508,7 @@ namespace PririTia
                             }
                         }
                     }
-                    else if (aF == AeJKkB.Ae9vX3gB)
+                    else if (aF == AggregateFunction.Ae9vX3gB)
                     {
                         // LowerQuartile
                         for (int k = 0; k < tblN; k++)
@@ -532,7 +532,7 @@ namespace PririTia
                             }
                         }
                     }
-                    else if (aF == AeJKkB.AevxgY)
+                    else if (aF == AggregateFunction.AevxgY)
                     {
                         // UpperQuartile
                         for (int k = 0; k < tblN; k++)
@@ -560,7 +560,7 @@ namespace PririTia
                             }
                         }
                     }
-                    else if (aF == AeJKkB.AekX6qb)
+                    else if (aF == AggregateFunction.AekX6qb)
                     {
                         for (int i = iV; i < iRV; i++)
                         {
@@ -572,7 +572,7 @@ namespace PririTia
                                 }
                         }
                     }
-                    else if (aF == AeJKkB.Aek0xQv)
+                    else if (aF == AggregateFunction.Aek0xQv)
                     {
                         for (int i = iV; i < iRV; i++)
                         {
@@ -584,7 +584,7 @@ namespace PririTia
                                 }
                         }
                     }
-                    else if (aF == AeJKkB.AekGzb)
+                    else if (aF == AggregateFunction.AekGzb)
                     {
                         // Count
                         for (int i = iV; i < iRV; i++)
@@ -603,7 +603,7 @@ namespace PririTia
                             }
                         }
                     }
-                    else if (aF == AeJKkB.Aejbwx)
+                    else if (aF == AggregateFunction.Aejbwx)
                     {
                         for (int i = iV; i < iRV; i++)
                         {
@@ -618,7 +618,7 @@ namespace PririTia
                             }
                         }
                     }
-                    else if (aF == AeJKkB.Ae0x5q2zk)
+                    else if (aF == AggregateFunction.Ae0x5q2zk)
                     {
                         // DistinctCount
                         for (int k = 0; k < tblN; k++)

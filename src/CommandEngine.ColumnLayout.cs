@@ -8,7 +8,7 @@ using System.Threading.Tasks;
 
 namespace PririTia
 {
-    public partial class Ae4k1jXK
+    public partial class CommandEngine
     {
         /// <summary>
         /// Applies one table-reshaping operation to the table stored under "ᴁ Current Table" and

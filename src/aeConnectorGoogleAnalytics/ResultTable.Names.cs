@@ -4,12 +4,12 @@ using System.Collections.Generic;
 namespace PririTia
 {
     /// <summary>
-    /// The readable names under which the connector parts use the list-column table Ae9xXjV
+    /// The readable names under which the connector parts use the list-column table ResultTable
     /// (as ResultTable, SeriesData, aeObject and AeSEVectorClass).
     /// </summary>
-    internal static class Ae9xXjVNames
+    internal static class ResultTableNames
     {
-        extension(Ae9xXjV t)
+        extension(ResultTable t)
         {
             internal Dictionary<int, string> Headers => t.Aejk8zw;
             internal Dictionary<int, string> ColumnNames => t.Aejk8zw;
@@ -33,12 +33,12 @@ namespace PririTia
             internal double?[] GetNumberValues(int column, List<int> rows) => t.Ae9q4z2k4q(column, rows);
             internal double?[] GetRatioValues(int column, List<int> rows) => t.AeYgv(column, rows);
             internal void AddEmptyColumn(string name) => t.Aej1wqy(name);
-            internal void Append(Ae9xXjV rows) => t.AeQ8yK1q(rows);
-            internal void AeAddRows(Ae9xXjV rows) => t.AeQ8yK1q(rows);
-            internal void MakePeriodQueryQueryColumns(Ae9xXjV rows) => t.AeQ8yK1q(rows);
+            internal void Append(ResultTable rows) => t.AeQ8yK1q(rows);
+            internal void AeAddRows(ResultTable rows) => t.AeQ8yK1q(rows);
+            internal void MakePeriodQueryQueryColumns(ResultTable rows) => t.AeQ8yK1q(rows);
             internal void InsertColumn(int position, List<string> values, string name) => t.Aex6qvy(position, values, name);
             internal void AeInsertColumnToBack(int position, List<string> values, string name) => t.Aex6qvy(position, values, name);
-            internal void MakeExtendedColumns(Ae9xXjV rows, List<string> keys, string label) => t.AeX1zyg(rows, keys, label);
+            internal void MakeExtendedColumns(ResultTable rows, List<string> keys, string label) => t.AeX1zyg(rows, keys, label);
 
             internal int AeGetColumnIndex(string name) => t.findStringColumn(name);
             internal List<DateTime?> Aegsplite(int column, string format) => t.getColumnAsDates(column, format);

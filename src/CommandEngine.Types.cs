@@ -9,7 +9,7 @@ namespace PririTia
     /// A stored query (function): its name, the function lines and the extra steps run after them.
     /// Build errors are carried in Aevqy9z.
     /// </summary>
-    public class AekvVV
+    public class StoredQuery
     {
         public string Name;
         public List<string> Function = new List<string>();
@@ -27,10 +27,10 @@ namespace PririTia
     /// The list-based result table the connectors and the workbook readers fill: ColumnTable under
     /// the names these callers use.
     /// </summary>
-    internal class Ae9xXjV : ColumnTable
+    internal class ResultTable : ColumnTable
     {
-        internal Ae9xXjV() : base() { }
-        internal Ae9xXjV(object[,] data, bool hasHeader) : base(data, hasHeader) { }
+        internal ResultTable() : base() { }
+        internal ResultTable(object[,] data, bool hasHeader) : base(data, hasHeader) { }
         internal Dictionary<int, string> Aejk8zw { get => columnNames; set => columnNames = value; }
         internal Dictionary<int, int> Ae3xzj4x { get => columnTypes; set => columnTypes = value; }
         internal Dictionary<int, List<string>> Ae2xv3gY { get => stringColumns; set => stringColumns = value; }
@@ -39,9 +39,9 @@ namespace PririTia
         internal int Ae2xw3gb { get => rowCount; set => rowCount = value; }
         internal string Ae3kv6kx { get => tableName; set => tableName = value; }
         internal void Aej1wqy(string name) => addNullColumn(name);
-        internal void AeQ8yK1q(Ae9xXjV other) => append(other);
+        internal void AeQ8yK1q(ResultTable other) => append(other);
         internal void Aex6qvy(int column, List<string> values, string name) => insertColumn(column, values, name);
-        internal string AeX1zyg(Ae9xXjV right, List<string> keys, string prefix) => join(right, keys, prefix);
+        internal string AeX1zyg(ResultTable right, List<string> keys, string prefix) => join(right, keys, prefix);
         internal int Aej5wg1b(int column) => getColumnType(column);
         internal string Aexyjg(int column) => getColumnName(column);
         internal List<string> AeJ3g5zZ(int column) => getStringColumn(column);
@@ -57,10 +57,10 @@ namespace PririTia
     /// A scope over a CancellationTokenSource: Ae7vxX5x is cancelled with the outer source and
     /// released when the scope ends.
     /// </summary>
-    public class Ae5xGZb : IDisposable
+    public class CancellationScope : IDisposable
     {
         public CancellationTokenSource Ae7vxX5x { get; }
-        public Ae5xGZb(CancellationTokenSource outer)
+        public CancellationScope(CancellationTokenSource outer)
         {
             Ae7vxX5x = outer == null ? new CancellationTokenSource() : CancellationTokenSource.CreateLinkedTokenSource(outer.Token);
         }
@@ -81,7 +81,7 @@ namespace PririTia
     /// catalogue it is read from is not part of the source, so every field stays unset and
     /// Ae4qq3w3y answers with its own error line.
     /// </summary>
-    internal class AeMethod
+    internal class CommandMethodInfo
     {
         internal string Perftype;
         internal string Classification;
@@ -89,11 +89,11 @@ namespace PririTia
         internal string Doa;
         internal List<string> Ae46KB;
         internal List<string> Args = new List<string>();
-        internal AeMethod(string annotation) { }
+        internal CommandMethodInfo(string annotation) { }
     }
 
     /// <summary>Code-text helpers for the generated command lines.</summary>
-    internal static class AeW0jz
+    internal static class CodeText
     {
         internal static List<string> g => aeCore.g;
         internal static string AeF4WZ = string.Empty;
@@ -105,7 +105,7 @@ namespace PririTia
     }
 
     /// <summary>The JSON decoder: JsonFlattener under the name its callers use.</summary>
-    internal class Aekw3vx : aeConnectorGoogleAnalytics.JsonFlattener
+    internal class JsonDecoder : aeConnectorGoogleAnalytics.JsonFlattener
     {
         internal object[,] JsonDecode(string json) => Decode(json, null);
         internal object[,] JsonDecode(string json, string dataNode) => Decode(json, dataNode);
@@ -113,10 +113,10 @@ namespace PririTia
     }
 
     /// <summary>The shared decoder entry: one fresh decoder per call (a decoder holds its state while it runs).</summary>
-    internal static class AeKV0xv
+    internal static class SharedJsonDecoder
     {
-        internal static object[,] JsonDecode(string json, string dataNode) => new Aekw3vx().JsonDecode(json, dataNode);
-        internal static object[,] JsonDecode(string json, string dataNode, string columns) => new Aekw3vx().JsonDecode(json, dataNode, columns);
+        internal static object[,] JsonDecode(string json, string dataNode) => new JsonDecoder().JsonDecode(json, dataNode);
+        internal static object[,] JsonDecode(string json, string dataNode, string columns) => new JsonDecoder().JsonDecode(json, dataNode, columns);
     }
 
     /// <summary>The answer of the page bridge to a batch of macro requests; error is set when it failed.</summary>

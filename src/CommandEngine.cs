@@ -6,15 +6,15 @@ using System.Threading.Tasks;
 using System;
 
 namespace PririTia {
-	public partial class Ae4k1jXK {
-		internal Ae8x1b3jQ AeJkqJ;
+	public partial class CommandEngine {
+		internal WorkbookHandle AeJkqJ;
 
 
 		/// <summary>
 		/// Load a program object and refresh the view for it
 		/// </summary>
 		/// <param name="value">The program to load</param>
-		internal void Ae0jy8yg(AekvVV value) {
+		internal void Ae0jy8yg(StoredQuery value) {
 			// Storing the program first matters: the next two calls act on the newly loaded
 			// program.
 			this.AeJ3j8x6x = value;
@@ -117,7 +117,7 @@ namespace PririTia {
 							if (ok != "OK") {
 								return null;
 							}
-							program = new AekvVV();
+							program = new StoredQuery();
 						}
 					}
 					// Build errors are reported through Aevqy9z on the result, not through an
@@ -176,7 +176,7 @@ namespace PririTia {
 							if (ok != "OK") {
 								return null;
 							}
-							program = new AekvVV();
+							program = new StoredQuery();
 						}
 					}
 					var result = await this.AeVK1k(programName, program, sourceName, cts);
@@ -434,7 +434,7 @@ namespace PririTia {
 			// one call line.
 			if (cts.IsCancellationRequested) return help;
 			var result = new List<string>();
-			var method = new AeMethod(string.Concat(annotation));
+			var method = new CommandMethodInfo(string.Concat(annotation));
 			// Only methods whose Perftype equals g[272] produce code. All others get the g[286]
 			// error.
 			if (method.Perftype == aeCore.g[272]) {
@@ -458,20 +458,20 @@ namespace PririTia {
 				if (cts.IsCancellationRequested) return help;
 				if (help != null && help.Count > 0) result.AddRange(help);
 				if (method.Ae46KB != null && method.Ae46KB.Count > 0) {
-					result.AddRange(AeW0jz.Ae1beG(method.Ae46KB, string.Concat(AeW0jz.g[104]), string.Concat(AeW0jz.g[105])));
+					result.AddRange(CodeText.Ae1beG(method.Ae46KB, string.Concat(CodeText.g[104]), string.Concat(CodeText.g[105])));
 				} else {
 					result.Add(aeCore.g[284]);
 				}
 				// The arguments are copied so that the extra "{}" entry does not change
 				// method.Args.
 				var args = new List<string>(method.Args); args.Add("{}"); 
-				string argText = AeW0jz.AejXbX(args, null, "Ae4qq3w3y", 2);
+				string argText = CodeText.AejXbX(args, null, "Ae4qq3w3y", 2);
 				// There are three output forms: one for classification g[293], one for return type
 				// g[293], and otherwise a form using Doa as the prefix.
 				if (method.Classification == aeCore.g[293]) {
 					result.Add(string.Concat("AEo", (method.ReturnType ?? ""), "'", argText, "'"));
 				} else if (method.ReturnType == aeCore.g[293]) {
-					result.Add(string.Concat("AEr'", AeW0jz.g[76], "'", string.Concat(argText, AeW0jz.AeF4WZ), "'"));
+					result.Add(string.Concat("AEr'", CodeText.g[76], "'", string.Concat(argText, CodeText.AeF4WZ), "'"));
 				} else {
 					result.Add(string.Concat(method.Doa, "'", argText, "'"));
 				}
@@ -487,83 +487,83 @@ namespace PririTia {
 		/// Keyword matching is ordinal and case-sensitive. Null, empty and unknown values all give
 		/// AeVQBK, and the first match wins.
 		/// </summary>
-		public static AeJj0g9w AeQ2wz2x(string value) {
-			if (string.IsNullOrEmpty(value)) return AeJj0g9w.AeVQBK;
-			if (value.Equals(aeCore.g[297], StringComparison.Ordinal)) return AeJj0g9w.Ae7kB8jY;
-			if (value.Equals(aeCore.g[298], StringComparison.Ordinal)) return AeJj0g9w.Aexq3zx;
-			if (value.Equals(aeCore.g[299], StringComparison.Ordinal)) return AeJj0g9w.AexbgY;
-			if (value.Equals(aeCore.g[300], StringComparison.Ordinal)) return AeJj0g9w.AeXG4wx;
-			if (value.Equals(aeCore.g[301], StringComparison.Ordinal)) return AeJj0g9w.AeXg4wV;
-			if (value.Equals(aeCore.g[302], StringComparison.Ordinal)) return AeJj0g9w.AeJ8kW5g;
-			if (value.Equals(aeCore.g[303], StringComparison.Ordinal)) return AeJj0g9w.AeqbQv;
-			if (value.Equals(aeCore.g[304], StringComparison.Ordinal)) return AeJj0g9w.Ae4xQz6b;
-			if (value.Equals(aeCore.g[305], StringComparison.Ordinal)) return AeJj0g9w.AeJqQ8z;
-			if (value.Equals(aeCore.g[306], StringComparison.Ordinal)) return AeJj0g9w.AeJKW3w;
-			if (value.Equals(aeCore.g[307], StringComparison.Ordinal)) return AeJj0g9w.Aej5bwJ;
-			if (value.Equals(aeCore.g[308], StringComparison.Ordinal)) return AeJj0g9w.Ae2jb1wv;
-			if (value.Equals(aeCore.g[309], StringComparison.Ordinal)) return AeJj0g9w.Ae8xXwv;
-			if (value.Equals(aeCore.g[310], StringComparison.Ordinal)) return AeJj0g9w.AejJWV;
-			if (value.Equals(aeCore.g[311], StringComparison.Ordinal)) return AeJj0g9w.Ae5jb9w6g;
-			if (value.Equals(aeCore.g[312], StringComparison.Ordinal)) return AeJj0g9w.AeJWyq;
-			if (value.Equals(aeCore.g[313], StringComparison.Ordinal)) return AeJj0g9w.Ae6j1w1y8j;
-			if (value.Equals(aeCore.g[314], StringComparison.Ordinal)) return AeJj0g9w.Ae5j9jwb;
-			if (value.Equals(aeCore.g[315], StringComparison.Ordinal)) return AeJj0g9w.Ae5qk5kX;
-			if (value.Equals(aeCore.g[316], StringComparison.Ordinal)) return AeJj0g9w.Ae1qYWW;
-			if (value.Equals(aeCore.g[317], StringComparison.Ordinal)) return AeJj0g9w.Ae6qgvz;
-			if (value.Equals(aeCore.g[318], StringComparison.Ordinal)) return AeJj0g9w.Aeq0gvQ;
-			if (value.Equals(aeCore.g[319], StringComparison.Ordinal)) return AeJj0g9w.Ae8qYWg;
-			if (value.Equals(aeCore.g[320], StringComparison.Ordinal)) return AeJj0g9w.Ae4q2zJb;
-			if (value.Equals(aeCore.g[321], StringComparison.Ordinal)) return AeJj0g9w.Ae9j5bwy;
-			if (value.Equals(aeCore.g[322], StringComparison.Ordinal)) return AeJj0g9w.Ae4q4gvj;
-			if (value.Equals(aeCore.g[323], StringComparison.Ordinal)) return AeJj0g9w.AeQ0ywY;
-			if (value.Equals(aeCore.g[324], StringComparison.Ordinal)) return AeJj0g9w.AeqQV2k;
-			return AeJj0g9w.AeVQBK;
+		public static TextRuleOperator AeQ2wz2x(string value) {
+			if (string.IsNullOrEmpty(value)) return TextRuleOperator.AeVQBK;
+			if (value.Equals(aeCore.g[297], StringComparison.Ordinal)) return TextRuleOperator.Ae7kB8jY;
+			if (value.Equals(aeCore.g[298], StringComparison.Ordinal)) return TextRuleOperator.Aexq3zx;
+			if (value.Equals(aeCore.g[299], StringComparison.Ordinal)) return TextRuleOperator.AexbgY;
+			if (value.Equals(aeCore.g[300], StringComparison.Ordinal)) return TextRuleOperator.AeXG4wx;
+			if (value.Equals(aeCore.g[301], StringComparison.Ordinal)) return TextRuleOperator.AeXg4wV;
+			if (value.Equals(aeCore.g[302], StringComparison.Ordinal)) return TextRuleOperator.AeJ8kW5g;
+			if (value.Equals(aeCore.g[303], StringComparison.Ordinal)) return TextRuleOperator.AeqbQv;
+			if (value.Equals(aeCore.g[304], StringComparison.Ordinal)) return TextRuleOperator.Ae4xQz6b;
+			if (value.Equals(aeCore.g[305], StringComparison.Ordinal)) return TextRuleOperator.AeJqQ8z;
+			if (value.Equals(aeCore.g[306], StringComparison.Ordinal)) return TextRuleOperator.AeJKW3w;
+			if (value.Equals(aeCore.g[307], StringComparison.Ordinal)) return TextRuleOperator.Aej5bwJ;
+			if (value.Equals(aeCore.g[308], StringComparison.Ordinal)) return TextRuleOperator.Ae2jb1wv;
+			if (value.Equals(aeCore.g[309], StringComparison.Ordinal)) return TextRuleOperator.Ae8xXwv;
+			if (value.Equals(aeCore.g[310], StringComparison.Ordinal)) return TextRuleOperator.AejJWV;
+			if (value.Equals(aeCore.g[311], StringComparison.Ordinal)) return TextRuleOperator.Ae5jb9w6g;
+			if (value.Equals(aeCore.g[312], StringComparison.Ordinal)) return TextRuleOperator.AeJWyq;
+			if (value.Equals(aeCore.g[313], StringComparison.Ordinal)) return TextRuleOperator.Ae6j1w1y8j;
+			if (value.Equals(aeCore.g[314], StringComparison.Ordinal)) return TextRuleOperator.Ae5j9jwb;
+			if (value.Equals(aeCore.g[315], StringComparison.Ordinal)) return TextRuleOperator.Ae5qk5kX;
+			if (value.Equals(aeCore.g[316], StringComparison.Ordinal)) return TextRuleOperator.Ae1qYWW;
+			if (value.Equals(aeCore.g[317], StringComparison.Ordinal)) return TextRuleOperator.Ae6qgvz;
+			if (value.Equals(aeCore.g[318], StringComparison.Ordinal)) return TextRuleOperator.Aeq0gvQ;
+			if (value.Equals(aeCore.g[319], StringComparison.Ordinal)) return TextRuleOperator.Ae8qYWg;
+			if (value.Equals(aeCore.g[320], StringComparison.Ordinal)) return TextRuleOperator.Ae4q2zJb;
+			if (value.Equals(aeCore.g[321], StringComparison.Ordinal)) return TextRuleOperator.Ae9j5bwy;
+			if (value.Equals(aeCore.g[322], StringComparison.Ordinal)) return TextRuleOperator.Ae4q4gvj;
+			if (value.Equals(aeCore.g[323], StringComparison.Ordinal)) return TextRuleOperator.AeQ0ywY;
+			if (value.Equals(aeCore.g[324], StringComparison.Ordinal)) return TextRuleOperator.AeqQV2k;
+			return TextRuleOperator.AeVQBK;
 		}
 
 		/// <summary>
 		/// The same keyword table entries g[297] and g[309] are shared with the other mappings, so
 		/// changing those strings affects every mapping that uses them.
 		/// </summary>
-		public static AeJ0jgy Aeq4wZj(string value) {
-			if (string.IsNullOrEmpty(value)) return AeJ0jgy.AeVQBK;
-			if (value.Equals(aeCore.g[297], StringComparison.Ordinal)) return AeJ0jgy.Ae7kB8jY;
-			if (value.Equals(aeCore.g[309], StringComparison.Ordinal)) return AeJ0jgy.Ae8xXwv;
-			if (value.Equals(aeCore.g[325], StringComparison.Ordinal)) return AeJ0jgy.AeJ0w6bW;
-			if (value.Equals(aeCore.g[326], StringComparison.Ordinal)) return AeJ0jgy.AeQQV0x;
-			if (value.Equals(aeCore.g[327], StringComparison.Ordinal)) return AeJ0jgy.AexY5zZ;
-			if (value.Equals(aeCore.g[328], StringComparison.Ordinal)) return AeJ0jgy.AeQb5qb;
-			return AeJ0jgy.AeVQBK;
+		public static NumberRuleOperator Aeq4wZj(string value) {
+			if (string.IsNullOrEmpty(value)) return NumberRuleOperator.AeVQBK;
+			if (value.Equals(aeCore.g[297], StringComparison.Ordinal)) return NumberRuleOperator.Ae7kB8jY;
+			if (value.Equals(aeCore.g[309], StringComparison.Ordinal)) return NumberRuleOperator.Ae8xXwv;
+			if (value.Equals(aeCore.g[325], StringComparison.Ordinal)) return NumberRuleOperator.AeJ0w6bW;
+			if (value.Equals(aeCore.g[326], StringComparison.Ordinal)) return NumberRuleOperator.AeQQV0x;
+			if (value.Equals(aeCore.g[327], StringComparison.Ordinal)) return NumberRuleOperator.AexY5zZ;
+			if (value.Equals(aeCore.g[328], StringComparison.Ordinal)) return NumberRuleOperator.AeQb5qb;
+			return NumberRuleOperator.AeVQBK;
 		}
 
-		public static AeJ3bgB AeJ3qJw(string value) {
-			if (string.IsNullOrEmpty(value)) return AeJ3bgB.AeVQBK;
-			if (value.Equals(aeCore.g[297], StringComparison.Ordinal)) return AeJ3bgB.Ae7kB8jY;
-			if (value.Equals(aeCore.g[309], StringComparison.Ordinal)) return AeJ3bgB.Ae8xXwv;
-			if (value.Equals(aeCore.g[329], StringComparison.Ordinal)) return AeJ3bgB.Ae4k5bjV;
-			if (value.Equals(aeCore.g[330], StringComparison.Ordinal)) return AeJ3bgB.AeKgzV;
-			if (value.Equals(aeCore.g[331], StringComparison.Ordinal)) return AeJ3bgB.Ae1jQZG;
-			if (value.Equals(aeCore.g[332], StringComparison.Ordinal)) return AeJ3bgB.Aejjwx;
-			if (value.Equals(aeCore.g[333], StringComparison.Ordinal)) return AeJ3bgB.Ae8jKg8z;
-			if (value.Equals(aeCore.g[334], StringComparison.Ordinal)) return AeJ3bgB.AeK1xQQ;
-			return AeJ3bgB.AeVQBK;
+		public static DateRuleOperator AeJ3qJw(string value) {
+			if (string.IsNullOrEmpty(value)) return DateRuleOperator.AeVQBK;
+			if (value.Equals(aeCore.g[297], StringComparison.Ordinal)) return DateRuleOperator.Ae7kB8jY;
+			if (value.Equals(aeCore.g[309], StringComparison.Ordinal)) return DateRuleOperator.Ae8xXwv;
+			if (value.Equals(aeCore.g[329], StringComparison.Ordinal)) return DateRuleOperator.Ae4k5bjV;
+			if (value.Equals(aeCore.g[330], StringComparison.Ordinal)) return DateRuleOperator.AeKgzV;
+			if (value.Equals(aeCore.g[331], StringComparison.Ordinal)) return DateRuleOperator.Ae1jQZG;
+			if (value.Equals(aeCore.g[332], StringComparison.Ordinal)) return DateRuleOperator.Aejjwx;
+			if (value.Equals(aeCore.g[333], StringComparison.Ordinal)) return DateRuleOperator.Ae8jKg8z;
+			if (value.Equals(aeCore.g[334], StringComparison.Ordinal)) return DateRuleOperator.AeK1xQQ;
+			return DateRuleOperator.AeVQBK;
 		}
 
 		/// <summary>
 		/// Matching is by prefix, so a value that starts with an earlier keyword never reaches a
 		/// later test. Order the keywords so that no earlier one is a prefix of a later one.
 		/// </summary>
-		public static Ae9j2jYY AeQyGg(string value) {
-			if (string.IsNullOrEmpty(value)) return Ae9j2jYY.AeVQBK;
-			if (value.StartsWith(aeCore.g[335], StringComparison.Ordinal)) return Ae9j2jYY.Ae0x3yzV;
-			if (value.StartsWith(aeCore.g[336], StringComparison.Ordinal)) return Ae9j2jYY.AexQq1b;
-			if (value.StartsWith(aeCore.g[337], StringComparison.Ordinal)) return Ae9j2jYY.AexY4zk;
-			if (value.StartsWith(aeCore.g[338], StringComparison.Ordinal)) return Ae9j2jYY.Aexqqk;
-			if (value.StartsWith(aeCore.g[339], StringComparison.Ordinal)) return Ae9j2jYY.AeJ8bgz;
-			if (value.StartsWith(aeCore.g[340], StringComparison.Ordinal)) return Ae9j2jYY.AeXQqx;
-			if (value.StartsWith(aeCore.g[341], StringComparison.Ordinal)) return Ae9j2jYY.Ae7xBgV;
-			if (value.StartsWith(aeCore.g[342], StringComparison.Ordinal)) return Ae9j2jYY.Aex9qz7v;
-			if (value.StartsWith(aeCore.g[343], StringComparison.Ordinal)) return Ae9j2jYY.AeXbG3k;
-			return Ae9j2jYY.AeVQBK;
+		public static ColumnConversion AeQyGg(string value) {
+			if (string.IsNullOrEmpty(value)) return ColumnConversion.AeVQBK;
+			if (value.StartsWith(aeCore.g[335], StringComparison.Ordinal)) return ColumnConversion.Ae0x3yzV;
+			if (value.StartsWith(aeCore.g[336], StringComparison.Ordinal)) return ColumnConversion.AexQq1b;
+			if (value.StartsWith(aeCore.g[337], StringComparison.Ordinal)) return ColumnConversion.AexY4zk;
+			if (value.StartsWith(aeCore.g[338], StringComparison.Ordinal)) return ColumnConversion.Aexqqk;
+			if (value.StartsWith(aeCore.g[339], StringComparison.Ordinal)) return ColumnConversion.AeJ8bgz;
+			if (value.StartsWith(aeCore.g[340], StringComparison.Ordinal)) return ColumnConversion.AeXQqx;
+			if (value.StartsWith(aeCore.g[341], StringComparison.Ordinal)) return ColumnConversion.Ae7xBgV;
+			if (value.StartsWith(aeCore.g[342], StringComparison.Ordinal)) return ColumnConversion.Aex9qz7v;
+			if (value.StartsWith(aeCore.g[343], StringComparison.Ordinal)) return ColumnConversion.AeXbG3k;
+			return ColumnConversion.AeVQBK;
 		}
 
 		public static Ae7xyGJ Ae0jW5gg(string value) {
@@ -581,73 +581,73 @@ namespace PririTia {
 		/// The single prefix test, g[354], sits among exact matches, so any value starting with it
 		/// maps to AexYZB before the later exact tests are tried.
 		/// </summary>
-		public static AejZQ5x AeQKVv(string value) {
-			if (string.IsNullOrEmpty(value)) return AejZQ5x.AeVQBK;
-			if (value.Equals(aeCore.g[350], StringComparison.Ordinal)) return AejZQ5x.Ae6kGQ9g;
-			if (value.Equals(aeCore.g[351], StringComparison.Ordinal)) return AejZQ5x.AeXy6qk;
-			if (value.Equals(aeCore.g[352], StringComparison.Ordinal)) return AejZQ5x.AeXG7gg;
-			if (value.Equals(aeCore.g[353], StringComparison.Ordinal)) return AejZQ5x.AeXq9qy;
-			if (value.StartsWith(aeCore.g[354], StringComparison.Ordinal)) return AejZQ5x.AexYZB;
-			if (value.Equals(aeCore.g[355], StringComparison.Ordinal)) return AejZQ5x.Ae0x7qq4w;
-			if (value.Equals(aeCore.g[356], StringComparison.Ordinal)) return AejZQ5x.Ae6kZzz;
-			if (value.Equals(aeCore.g[357], StringComparison.Ordinal)) return AejZQ5x.Aexgwy;
-			if (value.Equals(aeCore.g[358], StringComparison.Ordinal)) return AejZQ5x.Aex2q3zy;
-			if (value.Equals(aeCore.g[359], StringComparison.Ordinal)) return AejZQ5x.Ae8x7bgG;
-			if (value.Equals(aeCore.g[360], StringComparison.Ordinal)) return AejZQ5x.AeXqzG;
-			if (value.Equals(aeCore.g[361], StringComparison.Ordinal)) return AejZQ5x.AeXgwW;
-			return AejZQ5x.AeVQBK;
+		public static RelativeDate AeQKVv(string value) {
+			if (string.IsNullOrEmpty(value)) return RelativeDate.AeVQBK;
+			if (value.Equals(aeCore.g[350], StringComparison.Ordinal)) return RelativeDate.Ae6kGQ9g;
+			if (value.Equals(aeCore.g[351], StringComparison.Ordinal)) return RelativeDate.AeXy6qk;
+			if (value.Equals(aeCore.g[352], StringComparison.Ordinal)) return RelativeDate.AeXG7gg;
+			if (value.Equals(aeCore.g[353], StringComparison.Ordinal)) return RelativeDate.AeXq9qy;
+			if (value.StartsWith(aeCore.g[354], StringComparison.Ordinal)) return RelativeDate.AexYZB;
+			if (value.Equals(aeCore.g[355], StringComparison.Ordinal)) return RelativeDate.Ae0x7qq4w;
+			if (value.Equals(aeCore.g[356], StringComparison.Ordinal)) return RelativeDate.Ae6kZzz;
+			if (value.Equals(aeCore.g[357], StringComparison.Ordinal)) return RelativeDate.Aexgwy;
+			if (value.Equals(aeCore.g[358], StringComparison.Ordinal)) return RelativeDate.Aex2q3zy;
+			if (value.Equals(aeCore.g[359], StringComparison.Ordinal)) return RelativeDate.Ae8x7bgG;
+			if (value.Equals(aeCore.g[360], StringComparison.Ordinal)) return RelativeDate.AeXqzG;
+			if (value.Equals(aeCore.g[361], StringComparison.Ordinal)) return RelativeDate.AeXgwW;
+			return RelativeDate.AeVQBK;
 		}
 
 		/// <summary>
 		/// Only g[368] is matched by prefix. Every other entry needs an exact, case-sensitive
 		/// match.
 		/// </summary>
-		public static AeJKkB Aeq4gVW(string value) {
-			if (string.IsNullOrEmpty(value)) return AeJKkB.AeVQBK;
-			if (value.Equals(aeCore.g[362], StringComparison.Ordinal)) return AeJKkB.Aek7g1z2w;
-			if (value.Equals(aeCore.g[363], StringComparison.Ordinal)) return AeJKkB.Ae5j3bW7k;
-			if (value.Equals(aeCore.g[364], StringComparison.Ordinal)) return AeJKkB.AeJWB9y;
-			if (value.Equals(aeCore.g[365], StringComparison.Ordinal)) return AeJKkB.AevQV2w;
-			if (value.Equals(aeCore.g[366], StringComparison.Ordinal)) return AeJKkB.Ae9jwbG;
-			if (value.Equals(aeCore.g[367], StringComparison.Ordinal)) return AeJKkB.Aex1qZw;
-			if (value.StartsWith(aeCore.g[368], StringComparison.Ordinal)) return AeJKkB.Ae9v7x9gZ;
-			if (value.Equals(aeCore.g[369], StringComparison.Ordinal)) return AeJKkB.AeKX9q0j;
-			if (value.Equals(aeCore.g[370], StringComparison.Ordinal)) return AeJKkB.Ae4xggY;
-			if (value.Equals(aeCore.g[371], StringComparison.Ordinal)) return AeJKkB.Aevxg2g;
-			if (value.Equals(aeCore.g[372], StringComparison.Ordinal)) return AeJKkB.Aek2xzg;
-			if (value.Equals(aeCore.g[373], StringComparison.Ordinal)) return AeJKkB.AekGzb;
-			if (value.Equals(aeCore.g[374], StringComparison.Ordinal)) return AeJKkB.Aejbwx;
-			if (value.Equals(aeCore.g[375], StringComparison.Ordinal)) return AeJKkB.Ae0x5q2zk;
-			if (value.Equals(aeCore.g[376], StringComparison.Ordinal)) return AeJKkB.Aekb1x9j;
-			if (value.Equals(aeCore.g[377], StringComparison.Ordinal)) return AeJKkB.Ae9vX3gB;
-			if (value.Equals(aeCore.g[378], StringComparison.Ordinal)) return AeJKkB.AevxgY;
-			if (value.Equals(aeCore.g[379], StringComparison.Ordinal)) return AeJKkB.AekX6qb;
-			if (value.Equals(aeCore.g[380], StringComparison.Ordinal)) return AeJKkB.Aek0xQv;
-			if (value.Equals(aeCore.g[381], StringComparison.Ordinal)) return AeJKkB.Ae5xgWK;
-			if (value.Equals(aeCore.g[382], StringComparison.Ordinal)) return AeJKkB.AeKbj2g;
-			return AeJKkB.AeVQBK;
+		public static AggregateFunction Aeq4gVW(string value) {
+			if (string.IsNullOrEmpty(value)) return AggregateFunction.AeVQBK;
+			if (value.Equals(aeCore.g[362], StringComparison.Ordinal)) return AggregateFunction.Aek7g1z2w;
+			if (value.Equals(aeCore.g[363], StringComparison.Ordinal)) return AggregateFunction.Ae5j3bW7k;
+			if (value.Equals(aeCore.g[364], StringComparison.Ordinal)) return AggregateFunction.AeJWB9y;
+			if (value.Equals(aeCore.g[365], StringComparison.Ordinal)) return AggregateFunction.AevQV2w;
+			if (value.Equals(aeCore.g[366], StringComparison.Ordinal)) return AggregateFunction.Ae9jwbG;
+			if (value.Equals(aeCore.g[367], StringComparison.Ordinal)) return AggregateFunction.Aex1qZw;
+			if (value.StartsWith(aeCore.g[368], StringComparison.Ordinal)) return AggregateFunction.Ae9v7x9gZ;
+			if (value.Equals(aeCore.g[369], StringComparison.Ordinal)) return AggregateFunction.AeKX9q0j;
+			if (value.Equals(aeCore.g[370], StringComparison.Ordinal)) return AggregateFunction.Ae4xggY;
+			if (value.Equals(aeCore.g[371], StringComparison.Ordinal)) return AggregateFunction.Aevxg2g;
+			if (value.Equals(aeCore.g[372], StringComparison.Ordinal)) return AggregateFunction.Aek2xzg;
+			if (value.Equals(aeCore.g[373], StringComparison.Ordinal)) return AggregateFunction.AekGzb;
+			if (value.Equals(aeCore.g[374], StringComparison.Ordinal)) return AggregateFunction.Aejbwx;
+			if (value.Equals(aeCore.g[375], StringComparison.Ordinal)) return AggregateFunction.Ae0x5q2zk;
+			if (value.Equals(aeCore.g[376], StringComparison.Ordinal)) return AggregateFunction.Aekb1x9j;
+			if (value.Equals(aeCore.g[377], StringComparison.Ordinal)) return AggregateFunction.Ae9vX3gB;
+			if (value.Equals(aeCore.g[378], StringComparison.Ordinal)) return AggregateFunction.AevxgY;
+			if (value.Equals(aeCore.g[379], StringComparison.Ordinal)) return AggregateFunction.AekX6qb;
+			if (value.Equals(aeCore.g[380], StringComparison.Ordinal)) return AggregateFunction.Aek0xQv;
+			if (value.Equals(aeCore.g[381], StringComparison.Ordinal)) return AggregateFunction.Ae5xgWK;
+			if (value.Equals(aeCore.g[382], StringComparison.Ordinal)) return AggregateFunction.AeKbj2g;
+			return AggregateFunction.AeVQBK;
 		}
 
 		/// <summary>
 		/// Several keywords, g[371] to g[380], are also used by Aeq4gVW and map to members with the
 		/// same names here.
 		/// </summary>
-		public static Aek2xWY Aex3kqq(string value) {
-			if (string.IsNullOrEmpty(value)) return Aek2xWY.AeVQBK;
-			if (value.Equals(aeCore.g[383], StringComparison.Ordinal)) return Aek2xWY.AeV0xwg;
-			if (value.Equals(aeCore.g[384], StringComparison.Ordinal)) return Aek2xWY.Aex4ggw;
-			if (value.Equals(aeCore.g[385], StringComparison.Ordinal)) return Aek2xWY.AeXQqV;
-			if (value.Equals(aeCore.g[386], StringComparison.Ordinal)) return Aek2xWY.AeX2ggJ;
-			if (value.Equals(aeCore.g[387], StringComparison.Ordinal)) return Aek2xWY.AeK0bjb;
-			if (value.Equals(aeCore.g[388], StringComparison.Ordinal)) return Aek2xWY.AexbG7b;
-			if (value.StartsWith(aeCore.g[389], StringComparison.Ordinal)) return Aek2xWY.Ae4kbjW;
-			if (value.Equals(aeCore.g[390], StringComparison.Ordinal)) return Aek2xWY.AeXbgW;
-			if (value.Equals(aeCore.g[372], StringComparison.Ordinal)) return Aek2xWY.Aek2xzg;
-			if (value.Equals(aeCore.g[373], StringComparison.Ordinal)) return Aek2xWY.AekGzb;
-			if (value.Equals(aeCore.g[379], StringComparison.Ordinal)) return Aek2xWY.AekX6qb;
-			if (value.Equals(aeCore.g[380], StringComparison.Ordinal)) return Aek2xWY.Aek0xQv;
-			if (value.Equals(aeCore.g[371], StringComparison.Ordinal)) return Aek2xWY.Aevxg2g;
-			return Aek2xWY.AeVQBK;
+		public static ColumnOperation Aex3kqq(string value) {
+			if (string.IsNullOrEmpty(value)) return ColumnOperation.AeVQBK;
+			if (value.Equals(aeCore.g[383], StringComparison.Ordinal)) return ColumnOperation.AeV0xwg;
+			if (value.Equals(aeCore.g[384], StringComparison.Ordinal)) return ColumnOperation.Aex4ggw;
+			if (value.Equals(aeCore.g[385], StringComparison.Ordinal)) return ColumnOperation.AeXQqV;
+			if (value.Equals(aeCore.g[386], StringComparison.Ordinal)) return ColumnOperation.AeX2ggJ;
+			if (value.Equals(aeCore.g[387], StringComparison.Ordinal)) return ColumnOperation.AeK0bjb;
+			if (value.Equals(aeCore.g[388], StringComparison.Ordinal)) return ColumnOperation.AexbG7b;
+			if (value.StartsWith(aeCore.g[389], StringComparison.Ordinal)) return ColumnOperation.Ae4kbjW;
+			if (value.Equals(aeCore.g[390], StringComparison.Ordinal)) return ColumnOperation.AeXbgW;
+			if (value.Equals(aeCore.g[372], StringComparison.Ordinal)) return ColumnOperation.Aek2xzg;
+			if (value.Equals(aeCore.g[373], StringComparison.Ordinal)) return ColumnOperation.AekGzb;
+			if (value.Equals(aeCore.g[379], StringComparison.Ordinal)) return ColumnOperation.AekX6qb;
+			if (value.Equals(aeCore.g[380], StringComparison.Ordinal)) return ColumnOperation.Aek0xQv;
+			if (value.Equals(aeCore.g[371], StringComparison.Ordinal)) return ColumnOperation.Aevxg2g;
+			return ColumnOperation.AeVQBK;
 		}
 
 	}

@@ -8,7 +8,7 @@ using System.Xml.Serialization;
 
 namespace PririTia
 {
-    public partial class Ae4k1jXK
+    public partial class CommandEngine
     {
         private async Task<string> Ae2jW3b9x(string p, CancellationTokenSource cts)
         {

@@ -9,7 +9,7 @@ using System.Threading.Tasks;
 
 namespace PririTia
 {
-    partial class Ae8x1b3jQ
+    partial class WorkbookHandle
     {
         /// <summary>
         /// Looks up a tab by exact, case-sensitive name. If none matches, it resolves the name
@@ -63,7 +63,7 @@ namespace PririTia
                         return worksheet.Name;
                     }
                 }
-                if (AeKVKV == AexJ0yy.ExcelFile & create)
+                if (AeKVKV == WorkbookKind.ExcelFile & create)
                 {
                     var newSheet = Ae5jb4z2y.Worksheets.Create(sheetName);
                     newSheet.Name = sheetName;
@@ -72,7 +72,7 @@ namespace PririTia
                 }
                 // Only names already listed in Ae6jwQk are downloaded. An empty local tab is
                 // created first and filled after all three requests finish.
-                if (AeKVKV == AexJ0yy.GoogleSheets && Ae6jwQk.Contains(sheetName))
+                if (AeKVKV == WorkbookKind.GoogleSheets && Ae6jwQk.Contains(sheetName))
                 {
                     var targetSheet = Ae5jb4z2y.Worksheets.Create(sheetName);
                     var formulas = new Dictionary<string, string>();
@@ -84,18 +84,18 @@ namespace PririTia
                     // At most two of the three requests hold a slot at once.
                     var throttle = new SemaphoreSlim(2);
                     var httpMethod = "GET";
-                    var formulaUrl = new StringBuilder(AeJKk8g.Ae7x9z3vW);
+                    var formulaUrl = new StringBuilder(GoogleSheetsApi.Ae7x9z3vW);
                     formulaUrl.Append(AevqZK);
                     formulaUrl.Append(aeCore.g[1111]).Append(aeCore.UrlEncode(sheetName, true));
                     formulaUrl.Append(aeCore.g[1337]);
                     formulaUrl.Append("" + aeCore.g[1080] + "" + aeCore.AeXgzZ);
-                    var valueUrl = new StringBuilder(AeJKk8g.Ae7x9z3vW);
+                    var valueUrl = new StringBuilder(GoogleSheetsApi.Ae7x9z3vW);
                     valueUrl.Append(AevqZK);
                     valueUrl.Append(aeCore.g[1111]).Append(aeCore.UrlEncode(sheetName, true));
                     valueUrl.Append(aeCore.g[1338]);
                     valueUrl.Append(aeCore.g[1339]);
                     valueUrl.Append("" + aeCore.g[1080] + "" + aeCore.AeXgzZ);
-                    var serialUrl = new StringBuilder(AeJKk8g.Ae7x9z3vW);
+                    var serialUrl = new StringBuilder(GoogleSheetsApi.Ae7x9z3vW);
                     serialUrl.Append(AevqZK);
                     serialUrl.Append(aeCore.g[1111]).Append(aeCore.UrlEncode(sheetName, true));
                     serialUrl.Append(aeCore.g[1338]);
@@ -103,7 +103,7 @@ namespace PririTia
                     // The order sets the result keys: 0 holds formulas, 1 holds displayed values
                     // and 2 holds date serials. The merge below reads them by these indexes.
                     var urls = new List<string>(new string[] { formulaUrl.ToString(), valueUrl.ToString(), serialUrl.ToString() });
-                    var authorization = await AeQvbw.Ae8bKb(Ae6xV9gg, false, cts).ConfigureAwait(false);
+                    var authorization = await GoogleSheetsAccounts.Ae8bKb(Ae6xV9gg, false, cts).ConfigureAwait(false);
                     var tasks = new List<Task>();
                     var results = new ConcurrentDictionary<int, object[,]>();
                     var index = 0;
@@ -150,7 +150,7 @@ namespace PririTia
                                                 results[position] = ReadValueMatrix(body);
                                                 break;
                                             }
-                                            else if (!Ae9MBX.Y9twrEcQinOjdMuHerWVC(status) || retry >= 5)
+                                            else if (!HttpRetry.Y9twrEcQinOjdMuHerWVC(status) || retry >= 5)
                                             {
                                                 // A non-retryable status, or a failure on the last
                                                 // attempt, keeps the trimmed response body as the
@@ -327,17 +327,17 @@ namespace PririTia
                     if (AeqQZY.ContainsKey(sheetName)) AeqQZY[sheetName] = formulas; else AeqQZY.Add(sheetName, formulas);
                     return sheetName;
                 }
-                if (AeKVKV == AexJ0yy.GoogleSheets & create)
+                if (AeKVKV == WorkbookKind.GoogleSheets & create)
                 {
                     aeCore.AekvXk.AejkKZ("" + aeCore.g[1161] + "" + sheetName);
                     Ae5jb4z2y.Worksheets.Create(sheetName);
-                    err = await AeJKk8g.Ae1j3zYx(Ae6xV9gg, AevqZK, sheetName, false, cts);
+                    err = await GoogleSheetsApi.Ae1j3zYx(Ae6xV9gg, AevqZK, sheetName, false, cts);
                     // Error texts from the creation call start with '!'. Any other result counts
                     // as success and is stored in the request record, which holds a fixed size of
                     // 26 columns by 1000 rows.
                     if (err != null && err.StartsWith('!') == false)
                     {
-                        var request = new AeGW0b();
+                        var request = new SheetTab();
                         request.Ae6k6y3y6k = err;
                         request.Aev1xQZ = sheetName;
                         request.AeKgKJ = aeCore.g[825];
@@ -431,13 +431,13 @@ namespace PririTia
                 }
                 // For local files the tab is only remembered in AeJJ2xg. Nothing is written out
                 // here.
-                if (AeKVKV == AexJ0yy.ExcelFile)
+                if (AeKVKV == WorkbookKind.ExcelFile)
                 {
                     if (!AeJJ2xg.Contains(targetName)) AeJJ2xg.Add(targetName);
                 }
-                else if (AeKVKV == AexJ0yy.GoogleSheets)
+                else if (AeKVKV == WorkbookKind.GoogleSheets)
                 {
-                    result = await AeJKk8g.Ae0yVW(Ae6xV9gg, AevqZK, targetName, cts);
+                    result = await GoogleSheetsApi.Ae0yVW(Ae6xV9gg, AevqZK, targetName, cts);
                     // A result starting with '!' marks a failed clear, and that message is
                     // returned as-is.
                     if (result.StartsWith("!"))
@@ -474,7 +474,7 @@ namespace PririTia
                             body.Append(']');
                         }
                         body.Append(']').Append('}');
-                        var sent = await AeJKk8g.Ae9byV(Ae6xV9gg, AevqZK, targetName, body, true, cts);
+                        var sent = await GoogleSheetsApi.Ae9byV(Ae6xV9gg, AevqZK, targetName, body, true, cts);
                         // Cancellation is checked before the send result, so a cancelled send
                         // returns the fixed message instead of the send's text.
                         if (cts.IsCancellationRequested)

@@ -6,7 +6,7 @@ using System.Threading.Tasks;
 
 namespace PririTia
 {
-    public partial class Ae4k1jXK
+    public partial class CommandEngine
     {
         /// <summary>
         /// Handles one typed command or prompt. Immediate commands and mode switches always return
@@ -22,21 +22,21 @@ namespace PririTia
 
             if (prompt == "Interactive")
             {
-                this.Aexyz7x = Ae2xXw9k.Interactive;
+                this.Aexyz7x = RunMode.Interactive;
                 await this.AeVv5j(false);
                 await aeCore.AekvXk.Ae2qz1b5w();
                 return null;
             }
             if (prompt == "Quick Query")
             {
-                this.Aexyz7x = Ae2xXw9k.Query;
+                this.Aexyz7x = RunMode.Query;
                 await this.AeVv5j(false);
                 await aeCore.AekvXk.Ae2qz1b5w();
                 return null;
             }
             if (prompt == "AE Macro")
             {
-                this.Aexyz7x = Ae2xXw9k.Macro;
+                this.Aexyz7x = RunMode.Macro;
                 await this.AeVv5j(true);
                 await aeCore.AekvXk.Ae2qz1b5w();
                 return null;
@@ -69,12 +69,12 @@ namespace PririTia
             // The following are immediate commands.
             if (prompt == aeCore.g[224])
             {
-                this.Aexyz7x = Ae2xXw9k.Query;
+                this.Aexyz7x = RunMode.Query;
                 await this.AeVv5j(false);
                 await aeCore.AekvXk.Ae2qz1b5w();
                 if (string.IsNullOrEmpty(activeSelection))
                 {
-                    this.Ae0jy8yg(new AekvVV());
+                    this.Ae0jy8yg(new StoredQuery());
                     return null;
                 }
                 this.Ae0jy8yg(this.AeJkqJ.Aeqw1xy(activeSelection));
@@ -91,12 +91,12 @@ namespace PririTia
             }
             if (prompt == aeCore.g[225])
             {
-                this.Aexyz7x = Ae2xXw9k.Query;
+                this.Aexyz7x = RunMode.Query;
                 await this.AeVv5j(false);
                 await aeCore.AekvXk.Ae2qz1b5w();
                 if (string.IsNullOrEmpty(activeSelection))
                 {
-                    this.Ae0jy8yg(new AekvVV());
+                    this.Ae0jy8yg(new StoredQuery());
                     return null;
                 }
                 this.Ae0jy8yg(this.AeJkqJ.Aeqw1xy(activeSelection));
@@ -105,7 +105,7 @@ namespace PririTia
             }
             if (prompt == aeCore.g[226])
             {
-                this.Aexyz7x = Ae2xXw9k.Query;
+                this.Aexyz7x = RunMode.Query;
                 await this.AeVv5j(false);
                 await aeCore.AekvXk.Ae2qz1b5w();
                 // With no stored Function entries there is nothing to rerun, so this returns
@@ -171,7 +171,7 @@ namespace PririTia
                     await this.AeJkqJ.AeQW2yv(true);
                     this.AekvXk.Ae6jjjw = false;
                     await this.AekvXk.AevkY();
-                    this.Aexyz7x = Ae2xXw9k.Macro;
+                    this.Aexyz7x = RunMode.Macro;
                     await this.AeVv5j(true);
                     await aeCore.AekvXk.Ae2qz1b5w();
                     return null;
@@ -237,7 +237,7 @@ namespace PririTia
                 else if (prompt == aeCore.g[232])
                 {
                     aeCore.Ae4xzbz();
-                    this.Aexyz7x = Ae2xXw9k.Macro;
+                    this.Aexyz7x = RunMode.Macro;
                     await this.AeVv5j(true);
                     await aeCore.AekvXk.Ae2qz1b5w();
                     // The batch yields once before it starts.
@@ -286,7 +286,7 @@ namespace PririTia
                 else if (prompt == aeCore.g[239])
                 {
                     aeCore.Ae4xzbz();
-                    this.Aexyz7x = Ae2xXw9k.Query;
+                    this.Aexyz7x = RunMode.Query;
                     await this.AeVv5j(false);
                     await aeCore.AekvXk.Ae2qz1b5w();
                     await Task.Delay(1);
@@ -340,7 +340,7 @@ namespace PririTia
                 else if (prompt == aeCore.g[244])
                 {
                     aeCore.Ae4xzbz();
-                    this.Aexyz7x = Ae2xXw9k.Query;
+                    this.Aexyz7x = RunMode.Query;
                     await this.AeVv5j(false);
                     await aeCore.AekvXk.Ae2qz1b5w();
                     try
@@ -375,7 +375,7 @@ namespace PririTia
                 }
                 else if (prompt == aeCore.g[245])
                 {
-                    this.Aexyz7x = Ae2xXw9k.Query;
+                    this.Aexyz7x = RunMode.Query;
                     sheetName = activeSelection;
                     await this.AeVv5j(false);
                     await aeCore.AekvXk.Ae2qz1b5w();
@@ -394,7 +394,7 @@ namespace PririTia
                             if (last != null && last.Length > 5)
                             {
                                 string code = last.Substring(aeCore.g[243].Length);
-                                AekvVV result = await this.AeVK1k(code, query, sheetName, cts);
+                                StoredQuery result = await this.AeVK1k(code, query, sheetName, cts);
                                 request = result.Aevqy9z;
                                 List<string> resultFunctions = result.Function;
                                 // The sheet is written back only when the result carries Function
@@ -416,31 +416,31 @@ namespace PririTia
                 {
                     // In Query mode, a prompt found in either list switches the dialog to
                     // Interactive before it is dispatched.
-                    if (this.Aexyz7x == Ae2xXw9k.Query && (this.Ae7q6x8jK.Contains(prompt) || this.AeQ6xjV.Contains(prompt)))
+                    if (this.Aexyz7x == RunMode.Query && (this.Ae7q6x8jK.Contains(prompt) || this.AeQ6xjV.Contains(prompt)))
                     {
-                        this.Aexyz7x = Ae2xXw9k.Interactive;
+                        this.Aexyz7x = RunMode.Interactive;
                         await this.AeVv5j(false);
                         await aeCore.AekvXk.Ae2qz1b5w();
                     }
-                    if (this.Aexyz7x == Ae2xXw9k.Macro)
+                    if (this.Aexyz7x == RunMode.Macro)
                     {
                         // Macro mode without a current macro name falls back to Query mode.
                         if (string.IsNullOrEmpty(this.Ae7q8wgj))
                         {
-                            this.Aexyz7x = Ae2xXw9k.Query;
+                            this.Aexyz7x = RunMode.Query;
                             await this.AeVv5j(false);
                             await aeCore.AekvXk.Ae2qz1b5w();
                         }
                     }
                     await this.AeJkqJ.Ae5qWq4w(cts);
-                    if (this.Aexyz7x == Ae2xXw9k.Interactive)
+                    if (this.Aexyz7x == RunMode.Interactive)
                     {
                         this.Ae1xWvY = aeCore.g[247];
                         request = await this.Ae0bxJ(prompt, cts);
                         await this.Ae7qkx(cts);
                         this.Ae1xWvY = null;
                     }
-                    else if (this.Aexyz7x == Ae2xXw9k.Query)
+                    else if (this.Aexyz7x == RunMode.Query)
                     {
                         this.Ae1xWvY = aeCore.g[249];
                         aeCore.AekvXk.AejkKZ(aeCore.g[242] + prompt);
@@ -460,7 +460,7 @@ namespace PririTia
                         this.AekvXk.Ae6jjjw = true;
                         await this.AekvXk.AevkY();
                     }
-                    else if (this.Aexyz7x == Ae2xXw9k.Macro)
+                    else if (this.Aexyz7x == RunMode.Macro)
                     {
                         this.Ae1xWvY = aeCore.g[251];
                         // The macros sheet is created on first use and reused afterwards.

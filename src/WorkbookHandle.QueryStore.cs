@@ -6,12 +6,12 @@ using System.Threading.Tasks;
 
 namespace PririTia
 {
-    internal partial class Ae8x1b3jQ
+    internal partial class WorkbookHandle
     {
         // Names the callers use for members written under another name.
         internal Task<aeTable> Ae8qqG6v(string AeXwk3j, string Ae5xvbg, string Ae6xgvW, bool Ae3kk5qV, bool AekQw8g, CancellationTokenSource cts) => AeLFPC5b(AeXwk3j, Ae5xvbg, Ae6xgvW, Ae3kk5qV, AekQw8g, cts);
         internal Task<aeTable> AeG3xj(string AeXwk3j, CancellationTokenSource cts) => AeJJxX(AeXwk3j, cts);
-        internal Task<Ae9xXjV> AeQZBv(string AeXwk3j, CancellationTokenSource cts) => AexPvv4(AeXwk3j, cts);
+        internal Task<ResultTable> AeQZBv(string AeXwk3j, CancellationTokenSource cts) => AexPvv4(AeXwk3j, cts);
         internal Task<string> AeqQq8y(string AeKZB8j, List<List<string>> Aev2j7jq, CancellationTokenSource cts) => AeKvRr(AeKZB8j, Aev2j7jq, cts);
         internal Task<string> Ae4b6jW(string AeK1qVZ, int Ae7j6bzq, string Ae0kYZy, CancellationTokenSource cts) => Ae9j5yJ(AeK1qVZ, Ae7j6bzq, Ae0kYZy, cts);
         internal Task<string> AeQwkW(string AeXwk3j, CancellationTokenSource cts) => SaveWorkbook(AeXwk3j, cts);
@@ -51,7 +51,7 @@ namespace PririTia
             if (!aeCore.AeXQv4g) await aeCore.Ae1xvgw;
             Ae1qyJ8z.Clear();
             if (!Ae6jwQk.Contains("ᴁ PririTia Queries")) return null;
-            Ae9xXjV sheetData = await AexPvv4("ᴁ PririTia Queries", cts);
+            ResultTable sheetData = await AexPvv4("ᴁ PririTia Queries", cts);
             foreach (int index in sheetData.Aejk8zw.Keys)
             {
                 string name = sheetData.Aejk8zw[index];
@@ -60,7 +60,7 @@ namespace PririTia
                 if (lines.Count == 0 || string.IsNullOrEmpty(lines[0])) continue;
                 try
                 {
-                    AekvVV query = JsonSerializer.Deserialize<AekvVV>(lines[0], AeQ1jzW);
+                    StoredQuery query = JsonSerializer.Deserialize<StoredQuery>(lines[0], AeQ1jzW);
                     if (query == null) continue;
                     query.Name = name;
                     Ae1qyJ8z[name] = query;
@@ -77,7 +77,7 @@ namespace PririTia
         /// Stores a query under the name and writes the whole query store back to its hidden
         /// sheet. Returns null or the writer's message.
         /// </summary>
-        internal async Task<string> AeGx1z(string AeKZB8j, AekvVV AeJ3j8x6x, CancellationTokenSource cts)
+        internal async Task<string> AeGx1z(string AeKZB8j, StoredQuery AeJ3j8x6x, CancellationTokenSource cts)
         {
             if (cts.IsCancellationRequested || string.IsNullOrEmpty(AeKZB8j) || AeJ3j8x6x == null) return null;
             if (!aeCore.AeXQv4g) await aeCore.Ae1xvgw;
@@ -104,15 +104,15 @@ namespace PririTia
         /// <summary>
         /// The workbook the export copy (Ae8qxZB) is built in, made on first use.
         /// </summary>
-        private AeRX1uT AeRX1u => AeRX1uV ??= new AeRX1uT();
-        private AeRX1uT AeRX1uV = null;
+        private ExportWorkbook AeRX1u => AeRX1uV ??= new ExportWorkbook();
+        private ExportWorkbook AeRX1uV = null;
 
-        private sealed class AeRX1uT
+        private sealed class ExportWorkbook
         {
             internal readonly Syncfusion.XlsIO.ExcelEngine engine = new Syncfusion.XlsIO.ExcelEngine();
             internal readonly Syncfusion.XlsIO.IWorkbook workbook;
 
-            internal AeRX1uT()
+            internal ExportWorkbook()
             {
                 workbook = engine.Excel.Workbooks.Create(1);
             }
@@ -122,7 +122,7 @@ namespace PririTia
     /// <summary>
     /// Copies of the macro block lists, so callers can edit a copy without touching the store.
     /// </summary>
-    internal static class Ae8x1b3jQClone
+    internal static class MacroBlockExtensions
     {
         internal static List<List<string>> Clone(this List<List<string>> blocks)
         {

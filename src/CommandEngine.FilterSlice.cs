@@ -1,5 +1,5 @@
 namespace PririTia {
-    public partial class Ae4k1jXK {
+    public partial class CommandEngine {
         // ##################################################################################################
         // Filter Table
         private string Ae3x5bG9q(string p) {

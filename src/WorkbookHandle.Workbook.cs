@@ -7,15 +7,15 @@ using System.Threading.Tasks;
 
 namespace PririTia
 {
-    internal partial class Ae8x1b3jQ
+    internal partial class WorkbookHandle
     {
         /// <summary>
         /// Where the workbook comes from: a workbook file, or a Google spreadsheet mirrored into a
         /// local workbook tab by tab.
         /// </summary>
-        internal enum AexJ0yy { ExcelFile, GoogleSheets }
+        internal enum WorkbookKind { ExcelFile, GoogleSheets }
 
-        internal AexJ0yy AeKVKV = AexJ0yy.ExcelFile;
+        internal WorkbookKind AeKVKV = WorkbookKind.ExcelFile;
         /// <summary>
         /// The workbook file path, or the spreadsheet id.
         /// </summary>
@@ -79,7 +79,7 @@ namespace PririTia
         /// <summary>
         /// Stored queries (functions) by name.
         /// </summary>
-        internal Dictionary<string, AekvVV> Ae1qyJ8z = new Dictionary<string, AekvVV>();
+        internal Dictionary<string, StoredQuery> Ae1qyJ8z = new Dictionary<string, StoredQuery>();
         /// <summary>
         /// True when the workbook was opened only to be read from; its reader releases it after
         /// reading.
@@ -90,7 +90,7 @@ namespace PririTia
         /// </summary>
         internal bool Ae5vwx9xg = false;
 
-        internal Ae8x1b3jQ(Ae4k1jXK AeV2g8qm, AexJ0yy Ae0xjY5b, string Ae3k0vK5b, string AevK5z7j)
+        internal WorkbookHandle(CommandEngine AeV2g8qm, WorkbookKind Ae0xjY5b, string Ae3k0vK5b, string AevK5z7j)
         {
             Ae4x0g6zJ = AeV2g8qm;
             AeKVKV = Ae0xjY5b;
@@ -114,7 +114,7 @@ namespace PririTia
             try
             {
                 AeXzjk = new Syncfusion.XlsIO.ExcelEngine();
-                if (AeKVKV == AexJ0yy.ExcelFile)
+                if (AeKVKV == WorkbookKind.ExcelFile)
                 {
                     using (FileStream stream = new FileStream(AevqZK, FileMode.Open, FileAccess.Read))
                     {
@@ -123,10 +123,10 @@ namespace PririTia
                     AekvKk = Path.GetFileNameWithoutExtension(AevqZK);
                     Ae0xQ4v();
                 }
-                else if (AeKVKV == AexJ0yy.GoogleSheets)
+                else if (AeKVKV == WorkbookKind.GoogleSheets)
                 {
                     Ae5jb4z2y = AeXzjk.Excel.Workbooks.Create(0);
-                    string response = await AeJKk8g.Ae4gQ8v(Ae6xV9gg, AevqZK, cts);
+                    string response = await GoogleSheetsApi.Ae4gQ8v(Ae6xV9gg, AevqZK, cts);
                     if (cts.IsCancellationRequested) return aeCore.g[47];
                     if (response == null || response.StartsWith('!')) return response ?? aeCore.g[47];
                     using (JsonDocument document = JsonDocument.Parse(response))
@@ -138,7 +138,7 @@ namespace PririTia
                             foreach (JsonElement sheet in sheets.EnumerateArray())
                             {
                                 if (!sheet.TryGetProperty("properties", out JsonElement sheetProperties)) continue;
-                                AeGW0b tab = new AeGW0b();
+                                SheetTab tab = new SheetTab();
                                 tab.Aev1xQZ = sheetProperties.TryGetProperty("title", out JsonElement tabTitle) ? tabTitle.GetString() : null;
                                 if (string.IsNullOrEmpty(tab.Aev1xQZ) || Ae6jwQk.Contains(tab.Aev1xQZ)) continue;
                                 tab.Ae6k6y3y6k = sheetProperties.TryGetProperty("sheetId", out JsonElement sheetId) ? sheetId.ToString() : null;
@@ -173,7 +173,7 @@ namespace PririTia
         /// </summary>
         private void Ae0xQ4v()
         {
-            if (AeKVKV != AexJ0yy.ExcelFile || Ae5jb4z2y == null) return;
+            if (AeKVKV != WorkbookKind.ExcelFile || Ae5jb4z2y == null) return;
             Ae6jwQk.Clear();
             AejKxQ.Clear();
             foreach (Syncfusion.XlsIO.IWorksheet worksheet in Ae5jb4z2y.Worksheets)
@@ -344,7 +344,7 @@ namespace PririTia
         /// With the header flag, row 1 gives the names and the cells below it the lines; otherwise
         /// every row is a line and the names are generated.
         /// </summary>
-        public void AeBxX(Ae9xXjV Ae2kvV8b, string AeKQKG, bool AeK6zX1j)
+        public void AeBxX(ResultTable Ae2kvV8b, string AeKQKG, bool AeK6zX1j)
         {
             Syncfusion.XlsIO.IWorksheet AeKJQQ = Ae5jb4z2y.Worksheets[AeKQKG];
             Syncfusion.XlsIO.IRange used = AeKJQQ.UsedRange;

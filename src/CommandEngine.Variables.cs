@@ -21,7 +21,7 @@ using System.IO.Compression;
 using System.Reflection.Metadata;
 namespace PririTia
 {
-	public partial class Ae4k1jXK
+	public partial class CommandEngine
 	{
 		private string AeXX6y1w(string parameters)
 		{
@@ -131,7 +131,7 @@ namespace PririTia
             // decoding gives no columns, the fallback parser reads the raw response.
             if (format == g[778] || !string.IsNullOrEmpty(jsonPath))
 			{
-                object[,] decoded = AeKV0xv.JsonDecode(response, jsonPath);
+                object[,] decoded = SharedJsonDecoder.JsonDecode(response, jsonPath);
 				if (decoded != null && decoded.GetLength(1)>0)
 				{
 					resultTable.AeqzbQ(decoded, true);

@@ -6,7 +6,7 @@ using System.Text.Json.Serialization;
 using Syncfusion.XlsIO;
 namespace PririTia
 {
-    internal partial class Ae8x1b3jQ
+    internal partial class WorkbookHandle
     {
         public async System.Threading.Tasks.Task<string> AeKvRr(string AeKZB8j, List<List<string>> Aev2j7jq, System.Threading.CancellationTokenSource cts)
         {
@@ -53,11 +53,11 @@ namespace PririTia
                     mr.ResetRowColumn(j + 1, firstEmptyCol);
                     mr.Text = li[j];
                 }
-                if (AeKVKV == AexJ0yy.ExcelFile)
+                if (AeKVKV == WorkbookKind.ExcelFile)
                 {
                     if (!AeJJ2xg.Contains("ᴁ PririTia Macros")) AeJJ2xg.Add("ᴁ PririTia Macros");
                 }
-                else if (AeKVKV == AexJ0yy.GoogleSheets)
+                else if (AeKVKV == WorkbookKind.GoogleSheets)
                 {
                     string rng = "ᴁ PririTia Macros!" + aeCore.AejVkW(firstEmptyCol) + aeCore.g[1315];
                     StringBuilder sb = new StringBuilder();
@@ -77,7 +77,7 @@ namespace PririTia
                     }
                     sb.Append(']');
                     sb.Append(']').Append('}');
-                    string resp = await AeJKk8g.Ae9byV(Ae6xV9gg, AevqZK, rng, sb, true, cts);
+                    string resp = await GoogleSheetsApi.Ae9byV(Ae6xV9gg, AevqZK, rng, sb, true, cts);
                     if (cts.IsCancellationRequested) return aeCore.g[47];
                     // A response that starts with '!' is passed back as the result, and Ae4wzw is
                     // then not called.
@@ -143,16 +143,16 @@ namespace PririTia
                         // With no such column, the keys list stays empty and Ae9jqJ2b gets no key.
                         if ((Ae2kvV8b.Aej5wg1b(i) == 1 || Ae2kvV8b.Aej5wg1b(i) == 3) && !string.IsNullOrEmpty(Ae2kvV8b.Aexyjg(i))) keys.Add(Ae2kvV8b.Aexyjg(i));
                     }
-                    Ae4k1jXK.AeJKkB modeA = Ae4k1jXK.AeJKkB.Ae5j3bW7k;
-                    Ae4k1jXK.AeJKkB modeB = Ae4k1jXK.AeJKkB.Aek7g1z2w;
-                    Ae4k1jXK.AeJKkB modeC = Ae4k1jXK.AeJKkB.Ae5j3bW7k;
+                    CommandEngine.AggregateFunction modeA = CommandEngine.AggregateFunction.Ae5j3bW7k;
+                    CommandEngine.AggregateFunction modeB = CommandEngine.AggregateFunction.Aek7g1z2w;
+                    CommandEngine.AggregateFunction modeC = CommandEngine.AggregateFunction.Ae5j3bW7k;
                     // The second flag takes priority: if it is set, all three modes switch,
                     // whatever the first flag says.
                     if (Ae3v6zW7q)
                     {
-                        modeA = Ae4k1jXK.AeJKkB.Ae9jwbG;
-                        modeB = Ae4k1jXK.AeJKkB.AevQV2w;
-                        modeC = Ae4k1jXK.AeJKkB.Ae9jwbG;
+                        modeA = CommandEngine.AggregateFunction.Ae9jwbG;
+                        modeB = CommandEngine.AggregateFunction.AevQV2w;
+                        modeC = CommandEngine.AggregateFunction.Ae9jwbG;
                     }
                     aeTable merged = new aeTable();
                     msg = existing.Ae9jqJ2b(Ae2kvV8b, merged, keys, true, true, false, false, modeA, modeB, modeC);
@@ -275,11 +275,11 @@ namespace PririTia
                 {
                     msg = aeCore.g[1319];
                 }
-                if (AeKVKV == AexJ0yy.ExcelFile)
+                if (AeKVKV == WorkbookKind.ExcelFile)
                 {
                     if (!AeJJ2xg.Contains(sheetName)) AeJJ2xg.Add(sheetName);
                 }
-                else if (AeKVKV == AexJ0yy.GoogleSheets)
+                else if (AeKVKV == WorkbookKind.GoogleSheets)
                 {
                     // For Google Sheets this replaces any message set above, including the
                     // truncation notice.
@@ -320,20 +320,20 @@ namespace PririTia
                         }
                     }
                 }
-                if (AeKVKV == AexJ0yy.ExcelFile)
+                if (AeKVKV == WorkbookKind.ExcelFile)
                 {
                     // The deleted name is recorded in AeJJ2xg the same way the other writers here
                     // record changed sheets.
                     if (!AeJJ2xg.Contains(AeK1qVZ)) AeJJ2xg.Add(AeK1qVZ);
                 }
-                else if (AeKVKV == AexJ0yy.GoogleSheets)
+                else if (AeKVKV == WorkbookKind.GoogleSheets)
                 {
                     // The Google call is made only for a name found in AeVZ5vq. Otherwise the
                     // local removal is the only change and null is returned.
                     if (Ae7gW8z.AeVZ5vq.ContainsKey(AeK1qVZ))
                     {
                         string SheetId = Ae7gW8z.AeVZ5vq[AeK1qVZ].Ae6k6y3y6k;
-                        msg = await AeJKk8g.AeJJYG(Ae6xV9gg, AevqZK, SheetId, cts);
+                        msg = await GoogleSheetsApi.AeJJYG(Ae6xV9gg, AevqZK, SheetId, cts);
                     }
                 }
             }
@@ -351,17 +351,17 @@ namespace PririTia
             // The text goes into A1 of the named sheet and replaces any existing text there.
             var rr = worksheet.Range[1, 1];
             rr.Text = aeCore.g[1322];
-            if (AeKVKV == AexJ0yy.ExcelFile)
+            if (AeKVKV == WorkbookKind.ExcelFile)
             {
                 if (!AeJJ2xg.Contains(AeK9v5y8b)) AeJJ2xg.Add(AeK9v5y8b);
             }
-            else if (AeKVKV == AexJ0yy.GoogleSheets)
+            else if (AeKVKV == WorkbookKind.GoogleSheets)
             {
                 if (Ae7gW8z.AeVZ5vq.ContainsKey(AeK9v5y8b))
                 {
                     string SheetId = Ae7gW8z.AeVZ5vq[AeK9v5y8b].Ae6k6y3y6k;
                     // For Google Sheets the service response is returned as the result.
-                    return await AeJKk8g.AeJJYG(Ae6xV9gg, AevqZK, SheetId, cts);
+                    return await GoogleSheetsApi.AeJJYG(Ae6xV9gg, AevqZK, SheetId, cts);
                 }
             }
             return null;

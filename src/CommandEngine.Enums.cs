@@ -21,16 +21,16 @@ using System.Text.Json;
 using System.Threading;
 using System.Threading.Tasks;
 using System.Timers;
-using static PririTia.Ae4k1jXK.Ae2xXw9k;
+using static PririTia.CommandEngine.RunMode;
 using ReflectionFieldInfo = System.Reflection.FieldInfo;
 using ReflectionMethodInfo = System.Reflection.MethodInfo;
 using VisualState = Microsoft.Maui.Controls.VisualState;
 
 namespace PririTia
 {
-	public partial class Ae4k1jXK
+	public partial class CommandEngine
 	{
-		public enum Ae2xXw9k
+		public enum RunMode
 		{
 			None,
 			Interactive,
@@ -38,7 +38,7 @@ namespace PririTia
 			Macro
 		}
 
-		public enum Ae5gj1k
+		public enum TimeInterval
 		{
 			AeVQBK,
 			AeKxQy,
@@ -62,7 +62,7 @@ namespace PririTia
 			Ae1vqyX
 		}
 
-		public enum Ae9j2jYY
+		public enum ColumnConversion
 		{
 			AeVQBK,
 			Ae0x3yzV,
@@ -76,7 +76,7 @@ namespace PririTia
 			AeXbG3k
 		}
 
-		public enum AeJ0jgy
+		public enum NumberRuleOperator
 		{
 			AeVQBK,
 			Ae7kB8jY,
@@ -87,7 +87,7 @@ namespace PririTia
 			AeQb5qb
 		}
 
-		public enum AeJ3bgB
+		public enum DateRuleOperator
 		{
 			AeVQBK,
 			Ae7kB8jY,
@@ -100,7 +100,7 @@ namespace PririTia
 			AeK1xQQ
 		}
 
-		public enum AeJKkB
+		public enum AggregateFunction
 		{
 			AeVQBK,
 			Ae9v7x9gZ,
@@ -126,7 +126,7 @@ namespace PririTia
 			AeKbj2g
 		}
 
-		public enum AeJj0g9w
+		public enum TextRuleOperator
 		{
 			AeVQBK,
 			Ae7kB8jY,
@@ -159,7 +159,7 @@ namespace PririTia
 			Ae4q2zJb
 		}
 
-		public enum AejZQ5x
+		public enum RelativeDate
 		{
 			AeVQBK,
 			Ae6kGQ9g,
@@ -176,7 +176,7 @@ namespace PririTia
 			AeXgwW
 		}
 
-		public enum Aek2xWY
+		public enum ColumnOperation
 		{
 			AeVQBK,
 			AeV0xwg,

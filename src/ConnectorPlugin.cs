@@ -6,16 +6,16 @@ namespace PririTia
 	/// The plug-in members every connector added here shares: the host it was created by, the lines its page was
 	/// opened with, and its name (its namespace without the common prefix). TConnector is the connector.
 	/// </summary>
-	internal class AeConnectorPlugin<TConnector>
+	internal class ConnectorPlugin<TConnector>
 	{
-		protected AeConnectorPlugin() { }
+		protected ConnectorPlugin() { }
 
-		protected AeConnectorPlugin(Ae4k1jXK host)
+		protected ConnectorPlugin(CommandEngine host)
 		{
 			AeXJ9wj = host;
 		}
 
-		public static Ae4k1jXK AeXJ9wj { get; set; } = null;
+		public static CommandEngine AeXJ9wj { get; set; } = null;
 
 		/// <summary>The lines the page was opened with (a saved query).</summary>
 		internal static List<string> AeQwWX { get; set; } = new List<string>();

@@ -15,7 +15,7 @@ using System.Net.NetworkInformation;
 
 namespace PririTia
 {
-    public partial class Ae4k1jXK
+    public partial class CommandEngine
     {
         /// <summary>
         /// Runs the stored commands and returns the collected result
@@ -169,7 +169,7 @@ namespace PririTia
                         var reader = AeJkqJ;
                         if (sourceName != Ae1jZXg)
                         {
-                            reader = new Ae8x1b3jQ(this, AeJkqJ.AeKVKV, AeJkqJ.Ae6xV9gg, sourceName);
+                            reader = new WorkbookHandle(this, AeJkqJ.AeKVKV, AeJkqJ.Ae6xV9gg, sourceName);
                             aeCore.AekvXk.AejkKZ(g[413]);
 
                             output = await reader.AeKZX4g(false, cts);

@@ -8,7 +8,7 @@ using Syncfusion.XlsIORenderer;
 
 namespace PririTia
 {
-    internal partial class Ae8x1b3jQ
+    internal partial class WorkbookHandle
     {
         /// <summary>
         /// Clears the sheet with the specified name within the local workbook. For a Google Sheets workbook, the same range is also cleared online.
@@ -40,7 +40,7 @@ namespace PririTia
                     xCheckSheet.Clear();
                 }
 
-                if (AeKVKV == AexJ0yy.ExcelFile)
+                if (AeKVKV == WorkbookKind.ExcelFile)
                 {
                     // For a local file the sheet name is added once to the list of changed sheets.
                     // Duplicates are skipped so a sheet that is cleared twice is recorded only
@@ -48,7 +48,7 @@ namespace PririTia
                     if (!AeJJ2xg.Contains(sheetName)) AeJJ2xg.Add(sheetName);
                     return true;
                 }
-                else if (AeKVKV == AexJ0yy.GoogleSheets)
+                else if (AeKVKV == WorkbookKind.GoogleSheets)
                 {
                     if (keepHeaderRow)
                     {
@@ -59,13 +59,13 @@ namespace PririTia
                         int zUsedLastColumn = xCheckSheet.UsedRange.LastColumn;
                         string zEndCell = aeCore.AejVkW(zUsedLastColumn) + zUsedLastRow.ToString();
                         string zClearRange = sheetName + "!" + aeCore.g[1322] + zEndCell;
-                        string zTemp = await AeJKk8g.Ae0yVW(Ae6xV9gg, AevqZK, zClearRange, cts);
+                        string zTemp = await GoogleSheetsApi.Ae0yVW(Ae6xV9gg, AevqZK, zClearRange, cts);
                         // Record value could not be obtained
                         if (zTemp.StartsWith(char.ToString('!'))) return false;
                     }
                     else
                     {
-                        string zTemp = await AeJKk8g.Ae0yVW(Ae6xV9gg, AevqZK, sheetName, cts);
+                        string zTemp = await GoogleSheetsApi.Ae0yVW(Ae6xV9gg, AevqZK, sheetName, cts);
                         // Record value could not be obtained
                         if (zTemp.StartsWith(char.ToString('!'))) return false;
                     }
@@ -87,7 +87,7 @@ namespace PririTia
         /// </summary>
         /// <param name="googleSheetName">Name of sheet to be opened/retrieved</param>
         /// <returns></returns>
-        internal async Task<Ae9xXjV> AexPvv4(string googleSheetName, CancellationTokenSource cts)
+        internal async Task<ResultTable> AexPvv4(string googleSheetName, CancellationTokenSource cts)
         {
             if (!aeCore.AeXQv4g) await aeCore.Ae1xvgw;
 
@@ -109,10 +109,10 @@ namespace PririTia
                 zGoogleSheetName = await AeJq7x6w(zGoogleSheetName, false, cts);
                 // If the download returns no sheet name, an empty result object is returned
                 // instead of null.
-                if (string.IsNullOrEmpty(zGoogleSheetName)) return new Ae9xXjV(); 
+                if (string.IsNullOrEmpty(zGoogleSheetName)) return new ResultTable(); 
                 else
                 {
-                    Ae9xXjV zReturn = new Ae9xXjV();
+                    ResultTable zReturn = new ResultTable();
                     // The name the download returns is used here, so the result refers to that
                     // name rather than the one that was requested.
                     AeBxX(zReturn, zGoogleSheetName, true);
@@ -123,7 +123,7 @@ namespace PririTia
             // If the sheet exists in the workbook already
             else
             {
-                Ae9xXjV zReturn = new Ae9xXjV();
+                ResultTable zReturn = new ResultTable();
                 AeBxX(zReturn, zGoogleSheetName, true);
                 return zReturn;
             }
@@ -140,7 +140,7 @@ namespace PririTia
 
             string zSaveStatus = null;
 
-            if (AeKVKV == AexJ0yy.GoogleSheets)
+            if (AeKVKV == WorkbookKind.GoogleSheets)
             {
                 try
                 {
@@ -179,7 +179,7 @@ namespace PririTia
                     zSaveStatus = aeCore.g[1164] + zE.Message;
                 }
             }
-            else if (AeKVKV == AexJ0yy.ExcelFile)
+            else if (AeKVKV == WorkbookKind.ExcelFile)
             {
                 try
                 {
@@ -255,14 +255,14 @@ namespace PririTia
                 // 0 removes column 1.
                 zSheet.DeleteColumn(uniqueIndex + 1);
 
-                if (AeKVKV == AexJ0yy.ExcelFile)
+                if (AeKVKV == WorkbookKind.ExcelFile)
                 {
                     if (!AeJJ2xg.Contains(googleSheetName)) AeJJ2xg.Add(googleSheetName);
                 }
-                else if (AeKVKV == AexJ0yy.GoogleSheets && Ae7gW8z.AeVZ5vq.ContainsKey(googleSheetName))
+                else if (AeKVKV == WorkbookKind.GoogleSheets && Ae7gW8z.AeVZ5vq.ContainsKey(googleSheetName))
                 {
                     string zWhenTemplate = Ae7gW8z.AeVZ5vq[googleSheetName].Ae6k6y3y6k;
-                    return await AeJKk8g.AeJq8z2j(Ae6xV9gg, AevqZK, zWhenTemplate, uniqueIndex, cts);
+                    return await GoogleSheetsApi.AeJq8z2j(Ae6xV9gg, AevqZK, zWhenTemplate, uniqueIndex, cts);
                 }
                 return null;
             }
@@ -287,7 +287,7 @@ namespace PririTia
             // Pending local edits are first written to the workbook's own file, and the list of
             // changed sheets is cleared. This save runs outside the try block, so a failure here
             // throws to the caller instead of being returned as text.
-            if (AeKVKV == AexJ0yy.ExcelFile && AeJJ2xg.Count > 0)
+            if (AeKVKV == WorkbookKind.ExcelFile && AeJJ2xg.Count > 0)
             {
                 using FileStream zPop = new FileStream(AevqZK, FileMode.Create, FileAccess.Write);
                 Ae5jb4z2y.SaveAs(zPop);

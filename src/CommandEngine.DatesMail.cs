@@ -5,7 +5,7 @@ using System.Text.Json;
 
 namespace PririTia
 {
-    public partial class Ae4k1jXK
+    public partial class CommandEngine
     {
         internal async System.Threading.Tasks.Task<string> Ae0jvQx(string dateFormat, System.Threading.CancellationTokenSource cts)
         {

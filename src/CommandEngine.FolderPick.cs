@@ -10,7 +10,7 @@ using System.Threading.Tasks;
 
 namespace PririTia
 {
-    public partial class Ae4k1jXK
+    public partial class CommandEngine
     {
 
         /// <summary>

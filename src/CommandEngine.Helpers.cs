@@ -3,7 +3,7 @@ using CommunityToolkit.Maui.Storage;
 
 namespace PririTia
 {
-    public partial class Ae4k1jXK
+    public partial class CommandEngine
     {
         public async Task<List<string>> Ae4x2bXa(string name, List<string> inputs, CancellationTokenSource cts)
         {

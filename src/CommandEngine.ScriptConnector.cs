@@ -2,7 +2,7 @@
 namespace PririTia
 {
   
-  public partial class Ae4k1jXK
+  public partial class CommandEngine
   {
 
       /// <summary>

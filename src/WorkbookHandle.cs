@@ -10,15 +10,15 @@ using Syncfusion.XlsIORenderer;
 
 namespace PririTia
 {
-    partial class Ae8x1b3jQ
+    partial class WorkbookHandle
     {
         /// <summary>
         /// Workbook handle the macro sheet is read from and written to.
         /// </summary>
-        private Ae4k1jXK Ae4x0g6zJ = null;
+        private CommandEngine Ae4x0g6zJ = null;
         internal Syncfusion.XlsIO.IWorkbook Ae5jb4z2y = null;
         private Syncfusion.XlsIO.ExcelEngine AeXzjk = null;
-        private AeqqQv Ae7gW8z = new AeqqQv();
+        private SpreadsheetTabs Ae7gW8z = new SpreadsheetTabs();
         /// <summary>
         /// True when at least one macro was loaded by the last Ae6w8z8g call.
         /// </summary>
@@ -143,7 +143,7 @@ namespace PririTia
             // stale.
             AeqWwG.Clear();
             AeYKW.Clear();
-            Ae9xXjV sheetData = await AeQZBv("ᴁ PririTia Macros", cts);
+            ResultTable sheetData = await AeQZBv("ᴁ PririTia Macros", cts);
             if (sheetData == null)
             {
                 return false;
@@ -671,9 +671,9 @@ namespace PririTia
         /// Returns the stored item for this name. An unknown or empty name gives a new item that
         /// carries only the requested name and is not added to the store.
         /// </summary>
-        internal AekvVV Aeqw1xy(string itemName)
+        internal StoredQuery Aeqw1xy(string itemName)
         {
-            AekvVV _ret = new AekvVV();
+            StoredQuery _ret = new StoredQuery();
             _ret.Name = itemName;
             if (!string.IsNullOrEmpty(itemName) && Ae1qyJ8z.ContainsKey(itemName)) _ret = Ae1qyJ8z[itemName];
             return _ret;

@@ -5,7 +5,7 @@ using System.Threading.Tasks;
 
 namespace PririTia
 {
-    public partial class Ae4k1jXK
+    public partial class CommandEngine
     {
         /// <summary>Set once a batch of page requests has been answered (Ae7qkx, AejX).</summary>
         internal bool AeRyvr = false;
@@ -37,9 +37,9 @@ namespace PririTia
         /// The page bridge the macro requests go through. The page side is not part of the source:
         /// a batch comes back with no answers and no error.
         /// </summary>
-        private static class Ae2z7qR
+        private static class PageBridge
         {
-            internal static Task<SelectedSheetInfoCall> AeZ4xKt(List<List<string>> requests, Ae4k1jXK engine, bool wait) => Task.FromResult(new SelectedSheetInfoCall());
+            internal static Task<SelectedSheetInfoCall> AeZ4xKt(List<List<string>> requests, CommandEngine engine, bool wait) => Task.FromResult(new SelectedSheetInfoCall());
         }
 
         /// <summary>

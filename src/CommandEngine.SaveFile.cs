@@ -7,7 +7,7 @@ namespace PririTia
     using System.Threading;
     using System.Threading.Tasks;
 
-    public partial class Ae4k1jXK
+    public partial class CommandEngine
     {
         /// <summary>
         /// Attempts to save the table to a file.
@@ -17,7 +17,7 @@ namespace PririTia
             if (cts.IsCancellationRequested) return null;
             string err = null;
             string sourcePath = Ae1jZXg;
-            if (AeJkqJ.AeKVKV == Ae8x1b3jQ.AexJ0yy.GoogleSheets)
+            if (AeJkqJ.AeKVKV == WorkbookHandle.WorkbookKind.GoogleSheets)
             {
                 sourcePath = Path.Combine(aeCore.AeqJ5jx, AeJkqJ.AekvKk + aeCore.g[710]);
             }
@@ -125,7 +125,7 @@ namespace PririTia
                     senderName = primarySender;
                     // The stored name is looked up by the sender plus a fixed key. If it is
                     // missing, the display name stays the bare sender.
-                    string storedName = AeqJ5bk.AeQJqV(primarySender + aeCore.g[20]);
+                    string storedName = MailAccounts.AeQJqV(primarySender + aeCore.g[20]);
                     if (!string.IsNullOrEmpty(storedName)) senderName = aeCore.Ae0x3q3jY(storedName);
                 }
                 List<string> recipients = new List<string>();
@@ -170,7 +170,7 @@ namespace PririTia
                     }
                     else
                     {
-                        string accessToken = await AeqJ5bk.Ae8bKb(primarySender, false, cts);
+                        string accessToken = await MailAccounts.Ae8bKb(primarySender, false, cts);
                         // A cancel during the token request reports the cancel message instead of
                         // a missing-token error.
                         if (cts.IsCancellationRequested && string.IsNullOrEmpty(err)) err = aeCore.g[47];
@@ -205,7 +205,7 @@ namespace PririTia
                     if (Ae1qZK0x(aeCore.g[727]))
                     {
                         senderName = alternateSender;
-                        string storedName = AeQ8yXj.AeQJqV(alternateSender + aeCore.g[20]);
+                        string storedName = AlternateMailAccounts.AeQJqV(alternateSender + aeCore.g[20]);
                         if (!string.IsNullOrEmpty(storedName)) senderName = aeCore.Ae0x3q3jY(storedName);
                     }
                     List<string> recipients = new List<string>();
@@ -245,7 +245,7 @@ namespace PririTia
                         }
                         else
                         {
-                            string accessToken = await AeQ8yXj.Ae8bKb(alternateSender, false, cts);
+                            string accessToken = await AlternateMailAccounts.Ae8bKb(alternateSender, false, cts);
                             if (cts.IsCancellationRequested && string.IsNullOrEmpty(err)) err = aeCore.g[47];
                             else if (string.IsNullOrEmpty(accessToken))
                             {
@@ -273,7 +273,7 @@ namespace PririTia
         {
             if (cts.IsCancellationRequested) return null;
             string sourcePath = Ae1jZXg;
-            if (AeJkqJ.AeKVKV == Ae8x1b3jQ.AexJ0yy.GoogleSheets)
+            if (AeJkqJ.AeKVKV == WorkbookHandle.WorkbookKind.GoogleSheets)
             {
                 sourcePath = Path.Combine(aeCore.AeqJ5jx, AeJkqJ.AekvKk + aeCore.g[710]);
             }
@@ -361,7 +361,7 @@ namespace PririTia
                 if (Ae1qZK0x(aeCore.g[727]))
                 {
                     senderName = primarySender;
-                    string storedName = AeqJ5bk.AeQJqV(primarySender + aeCore.g[20]);
+                    string storedName = MailAccounts.AeQJqV(primarySender + aeCore.g[20]);
                     if (!string.IsNullOrEmpty(storedName)) senderName = aeCore.Ae0x3q3jY(storedName);
                 }
                 List<string> recipients = new List<string>();
@@ -401,7 +401,7 @@ namespace PririTia
                     }
                     else
                     {
-                        string accessToken = await AeqJ5bk.Ae8bKb(primarySender, false, cts);
+                        string accessToken = await MailAccounts.Ae8bKb(primarySender, false, cts);
                         if (cts.IsCancellationRequested && string.IsNullOrEmpty(err)) err = aeCore.g[47];
                         else if (string.IsNullOrEmpty(accessToken))
                         {
@@ -428,7 +428,7 @@ namespace PririTia
                     if (Ae1qZK0x(aeCore.g[727]))
                     {
                         senderName = alternateSender;
-                        string storedName = AeQ8yXj.AeQJqV(alternateSender + aeCore.g[20]);
+                        string storedName = AlternateMailAccounts.AeQJqV(alternateSender + aeCore.g[20]);
                         if (!string.IsNullOrEmpty(storedName)) senderName = aeCore.Ae0x3q3jY(storedName);
                     }
                     List<string> recipients = new List<string>();
@@ -468,7 +468,7 @@ namespace PririTia
                         }
                         else
                         {
-                            string accessToken = await AeQ8yXj.Ae8bKb(alternateSender, false, cts);
+                            string accessToken = await AlternateMailAccounts.Ae8bKb(alternateSender, false, cts);
                             if (cts.IsCancellationRequested && string.IsNullOrEmpty(err)) err = aeCore.g[47];
                             else if (string.IsNullOrEmpty(accessToken))
                             {

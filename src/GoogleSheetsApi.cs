@@ -14,7 +14,7 @@ namespace PririTia
     /// spreadsheet id and returns the service's answer, or a message starting with '!' on failure.
     /// The addresses come from the string table; Ae7x9z3vW (the service base) may be set.
     /// </summary>
-    internal static class AeJKk8g
+    internal static class GoogleSheetsApi
     {
         private static string AeQk1vB = null;
 
@@ -32,10 +32,10 @@ namespace PririTia
             if (cts.IsCancellationRequested) return "!" + aeCore.g[47];
             try
             {
-                string authorization = await AeQvbw.Ae8bKb(AeKj4v, false, cts);
+                string authorization = await GoogleSheetsAccounts.Ae8bKb(AeKj4v, false, cts);
                 NameValueCollection headers = new NameValueCollection();
                 if (!string.IsNullOrEmpty(authorization)) headers.Add("Authorization", authorization);
-                Aejwjv result = await aeCore.SendRequestForResultAsync(method, url, null, headers, "application/json", body, false, 100, cts);
+                HttpRequestResult result = await aeCore.SendRequestForResultAsync(method, url, null, headers, "application/json", body, false, 100, cts);
                 if (cts.IsCancellationRequested) return "!" + aeCore.g[47];
                 if (result.IsSuccessStatusCode) return result.Content ?? string.Empty;
                 if (!string.IsNullOrEmpty(result.ExceptionMessage)) return "!" + result.ExceptionMessage;
@@ -204,7 +204,7 @@ namespace PririTia
     /// <summary>
     /// One tab of a mirrored spreadsheet: sheet id, title, sheet type and grid size.
     /// </summary>
-    internal class AeGW0b
+    internal class SheetTab
     {
         internal string Ae6k6y3y6k;
         internal string Aev1xQZ;
@@ -216,15 +216,15 @@ namespace PririTia
     /// <summary>
     /// The tabs of a mirrored spreadsheet by title.
     /// </summary>
-    internal class AeqqQv
+    internal class SpreadsheetTabs
     {
-        internal Dictionary<string, AeGW0b> AeVZ5vq = new Dictionary<string, AeGW0b>();
+        internal Dictionary<string, SheetTab> AeVZ5vq = new Dictionary<string, SheetTab>();
     }
 
     /// <summary>
     /// Which HTTP answers are worth another attempt.
     /// </summary>
-    internal static class Ae9MBX
+    internal static class HttpRetry
     {
         internal static bool Y9twrEcQinOjdMuHerWVC(int status)
         {
@@ -235,7 +235,7 @@ namespace PririTia
     /// <summary>
     /// Stored values of an account store: one file per key in the store's folder.
     /// </summary>
-    internal static class AeQ9vKs
+    internal static class AccountStore
     {
         internal static string AeQJqV(string store, string key)
         {
@@ -263,11 +263,11 @@ namespace PririTia
     /// Google Sheets accounts: the stored access token of an account as an authorization header,
     /// the sign-in address and the list of signed-in accounts.
     /// </summary>
-    internal static class AeQvbw
+    internal static class GoogleSheetsAccounts
     {
-        internal static string AeQJqV(string key) => AeQ9vKs.AeQJqV("GoogleSheets", key);
+        internal static string AeQJqV(string key) => AccountStore.AeQJqV("GoogleSheets", key);
 
-        internal static List<string> AejJqX() => AeQ9vKs.AejJqX("GoogleSheets");
+        internal static List<string> AejJqX() => AccountStore.AejJqX("GoogleSheets");
 
         internal static Task<string> Ae8bKb(string account, bool AeV9vq2g, CancellationTokenSource cts)
         {
@@ -285,9 +285,9 @@ namespace PririTia
     /// <summary>
     /// Mail sender accounts (Graph): stored token and names.
     /// </summary>
-    internal static class AeqJ5bk
+    internal static class MailAccounts
     {
-        internal static string AeQJqV(string key) => AeQ9vKs.AeQJqV("Mail", key);
+        internal static string AeQJqV(string key) => AccountStore.AeQJqV("Mail", key);
 
         internal static Task<string> Ae8bKb(string account, bool AeV9vq2g, CancellationTokenSource cts)
         {
@@ -298,9 +298,9 @@ namespace PririTia
     /// <summary>
     /// Alternate mail sender accounts (Office 365): stored token and names.
     /// </summary>
-    internal static class AeQ8yXj
+    internal static class AlternateMailAccounts
     {
-        internal static string AeQJqV(string key) => AeQ9vKs.AeQJqV("MailAlternate", key);
+        internal static string AeQJqV(string key) => AccountStore.AeQJqV("MailAlternate", key);
 
         internal static Task<string> Ae8bKb(string account, bool AeV9vq2g, CancellationTokenSource cts)
         {

@@ -1,22 +1,22 @@
 namespace PririTia {
-    public partial class Ae4k1jXK {
+    public partial class CommandEngine {
 
         /// <summary>
-        /// Maps a stored type name to an Ae5gj1k value by exact, case-sensitive comparison. Null,
+        /// Maps a stored type name to an TimeInterval value by exact, case-sensitive comparison. Null,
         /// empty or unrecognised names all give AeVQBK, so callers cannot tell a missing name from
         /// an unknown one.
         /// </summary>
-        public static Ae4k1jXK.Ae5gj1k AeqzX7g(string value){
-            if (string.IsNullOrEmpty(value)) return Ae4k1jXK.Ae5gj1k.AeVQBK;
-            else if (value.Equals(aeCore.g[391], System.StringComparison.Ordinal)) return Ae4k1jXK.Ae5gj1k.AeKxQy;
-            else if (value.Equals(aeCore.g[392], System.StringComparison.Ordinal)) return Ae4k1jXK.Ae5gj1k.AeK1g8zG;
-            else if (value.Equals(aeCore.g[393], System.StringComparison.Ordinal)) return Ae4k1jXK.Ae5gj1k.AevQvY;
-            else if (value.Equals(aeCore.g[394], System.StringComparison.Ordinal)) return Ae4k1jXK.Ae5gj1k.Aek2g3jz;
-            else if (value.Equals(aeCore.g[395], System.StringComparison.Ordinal)) return Ae4k1jXK.Ae5gj1k.Ae9xGW3b;
-            else if (value.Equals(aeCore.g[396], System.StringComparison.Ordinal)) return Ae4k1jXK.Ae5gj1k.AeK5b2xX;
-            else if (value.Equals(aeCore.g[397], System.StringComparison.Ordinal)) return Ae4k1jXK.Ae5gj1k.AexgG3b;
-            else if (value.Equals(aeCore.g[398], System.StringComparison.Ordinal)) return Ae4k1jXK.Ae5gj1k.Ae3k2gjK;
-            return Ae4k1jXK.Ae5gj1k.AeVQBK;
+        public static CommandEngine.TimeInterval AeqzX7g(string value){
+            if (string.IsNullOrEmpty(value)) return CommandEngine.TimeInterval.AeVQBK;
+            else if (value.Equals(aeCore.g[391], System.StringComparison.Ordinal)) return CommandEngine.TimeInterval.AeKxQy;
+            else if (value.Equals(aeCore.g[392], System.StringComparison.Ordinal)) return CommandEngine.TimeInterval.AeK1g8zG;
+            else if (value.Equals(aeCore.g[393], System.StringComparison.Ordinal)) return CommandEngine.TimeInterval.AevQvY;
+            else if (value.Equals(aeCore.g[394], System.StringComparison.Ordinal)) return CommandEngine.TimeInterval.Aek2g3jz;
+            else if (value.Equals(aeCore.g[395], System.StringComparison.Ordinal)) return CommandEngine.TimeInterval.Ae9xGW3b;
+            else if (value.Equals(aeCore.g[396], System.StringComparison.Ordinal)) return CommandEngine.TimeInterval.AeK5b2xX;
+            else if (value.Equals(aeCore.g[397], System.StringComparison.Ordinal)) return CommandEngine.TimeInterval.AexgG3b;
+            else if (value.Equals(aeCore.g[398], System.StringComparison.Ordinal)) return CommandEngine.TimeInterval.Ae3k2gjK;
+            return CommandEngine.TimeInterval.AeVQBK;
         }
         internal void AeQ3q7wJ(string AeKZB8j) {
         try {
@@ -97,7 +97,7 @@ namespace PririTia {
                     // Clear runs before each function, so no function starts with state left
                     // behind by the one before it.
                     Clear();
-                    AekvVV AeKW9xK = AeJkqJ.Aeqw1xy(AeJ3gGy);
+                    StoredQuery AeKW9xK = AeJkqJ.Aeqw1xy(AeJ3gGy);
                     // A function whose main command list is empty is skipped without any error.
                     if (AeKW9xK.Function.Count > 0) {
                         string aa = await AeQ8wX3b(AeKW9xK, cts);
@@ -123,7 +123,7 @@ namespace PririTia {
             if (cts.IsCancellationRequested) return null;
             string Ae1x7f = aeCore.g[402] + AeKZB8j;
             AekvXk.Aejkg8(Ae1x7f);
-            AekvVV AeKW9xK = AeJkqJ.Aeqw1xy(AeKZB8j);
+            StoredQuery AeKW9xK = AeJkqJ.Aeqw1xy(AeKZB8j);
             if (AeKW9xK.Function.Count == 0) return null;
             string err = await AeQ8wX3b(AeKW9xK, cts);
             if (string.IsNullOrEmpty(err)) AekvXk.Aejkg8(Ae1x7f + aeCore.g[403]);
@@ -136,7 +136,7 @@ namespace PririTia {
         /// Aej6w4xq, and Ae6jK6zj last. Empty lists are skipped. It returns null on success,
         /// otherwise the first error.
         /// </summary>
-        internal async System.Threading.Tasks.Task<string> AeQ8wX3b(AekvVV Aev6jBy, System.Threading.CancellationTokenSource cts) {
+        internal async System.Threading.Tasks.Task<string> AeQ8wX3b(StoredQuery Aev6jBy, System.Threading.CancellationTokenSource cts) {
             if (cts.IsCancellationRequested) return null;
             AeqWG3x = Aev6jBy.Name;
             // Aexw6g1y is cleared here; AeVK1k sets it to true for its own runs.
@@ -185,11 +185,11 @@ namespace PririTia {
         }
 
         /// <summary>
-        /// Builds and runs a function from the text in AeXYqj and returns it as an AekvVV. The
+        /// Builds and runs a function from the text in AeXYqj and returns it as an StoredQuery. The
         /// error, or the cancel message g[47], is carried in Aevqy9z rather than thrown.
         /// </summary>
-        internal async System.Threading.Tasks.Task<AekvVV> AeVK1k(string AeXYqj, AekvVV AejGkQ, string AekQ4z1y, System.Threading.CancellationTokenSource cts) {
-            AekvVV Aev6jBy = new AekvVV();
+        internal async System.Threading.Tasks.Task<StoredQuery> AeVK1k(string AeXYqj, StoredQuery AejGkQ, string AekQ4z1y, System.Threading.CancellationTokenSource cts) {
+            StoredQuery Aev6jBy = new StoredQuery();
             if (cts.IsCancellationRequested) return Aev6jBy;
             Aev6jBy.Name = AekQ4z1y;
             // With empty text, the result holds only the name and nothing runs.
@@ -282,7 +282,7 @@ namespace PririTia {
             return Aev6jBy;
         }
 
-        internal AekvVV Aej6k3qV {
+        internal StoredQuery Aej6k3qV {
             get;
             set;
         }
@@ -297,7 +297,7 @@ namespace PririTia {
         /// object, so the caller's AejGkQ is changed too. Under the Aej6w4xq mode it also opens the
         /// g[450] dialog at 700 by 800.
         /// </summary>
-        internal async System.Threading.Tasks.Task<AekvVV> Ae2v9kV(string AekQ4z1y, AekvVV AejGkQ, System.Collections.Generic.List<string> AeJgKg, System.Threading.CancellationTokenSource cts) {
+        internal async System.Threading.Tasks.Task<StoredQuery> Ae2v9kV(string AekQ4z1y, StoredQuery AejGkQ, System.Collections.Generic.List<string> AeJgKg, System.Threading.CancellationTokenSource cts) {
             if (cts.IsCancellationRequested) return AejGkQ;
             Aej6k3qV = AejGkQ;
             Aej6k3qV.Name = AekQ4z1y;
@@ -446,7 +446,7 @@ namespace PririTia {
                 }
                 AekvXk.AejkKZ(aeCore.g[242] +  AeJ3gGy);
                 Clear();
-                AekvVV AeKW9xK = AeJkqJ.Aeqw1xy(AeJ3gGy);
+                StoredQuery AeKW9xK = AeJkqJ.Aeqw1xy(AeJ3gGy);
                 if (AeKW9xK.Function.Count > 0) {
                     string aa = await AeQ8wX3b(AeKW9xK, cts);
                     if (cts.IsCancellationRequested && string.IsNullOrEmpty(aa)) aa = aeCore.g[47];

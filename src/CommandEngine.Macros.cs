@@ -26,7 +26,7 @@ using CommunityToolkit.Maui.Storage;
 using PririTia;
 namespace PririTia
 {
-    public partial class Ae4k1jXK
+    public partial class CommandEngine
     {
         /// <summary>
         /// Expands a macro name into lines. An empty name gives an empty list, and a request
@@ -183,13 +183,13 @@ namespace PririTia
                         // Read input table
                         try
                         {
-                            Ae8x1b3jQ source = AeJkqJ;
+                            WorkbookHandle source = AeJkqJ;
                             // A source named in the header gets its own reader, which is opened
                             // and prepared before reading; any message from those steps ends the
                             // run.
                             if (sourceArray != Ae1jZXg)
                             {
-                                source = new Ae8x1b3jQ(this, AeJkqJ.AeKVKV, AeJkqJ.Ae6xV9gg, sourceArray);
+                                source = new WorkbookHandle(this, AeJkqJ.AeKVKV, AeJkqJ.Ae6xV9gg, sourceArray);
                                 aeCore.AekvXk.AejkKZ(aeCore.g[413]);
                                 result = await source.AeKZX4g(false, cts);
                                 if (result != null) return result;

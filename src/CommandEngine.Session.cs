@@ -7,7 +7,7 @@ using Microsoft.Maui.Controls;
 
 namespace PririTia
 {
-    public partial class Ae4k1jXK
+    public partial class CommandEngine
     {
         /// <summary>
         /// Returns null without calling the workbook when the token is already cancelled or no
@@ -37,7 +37,7 @@ namespace PririTia
         }
         internal aeCore AekvXk = null;
         internal string Ae1jZXg = null;
-        internal AekvVV AeJ3j8x6x = new AekvVV();
+        internal StoredQuery AeJ3j8x6x = new StoredQuery();
         internal string Ae7q8wgj = null;
         internal List<List<string>> Ae0jBQ1z = new List<List<string>>();
         internal int Ae8bb5y = -1;
@@ -48,16 +48,16 @@ namespace PririTia
         private List<string> AeQ6xjV = new List<string> { aeCore.g[456], aeCore.g[455], aeCore.g[457], aeCore.g[458], aeCore.g[459], aeCore.g[460], aeCore.g[454], aeCore.g[461] };
         private List<string> Ae7q6x8jK = new List<string> { aeCore.g[462], aeCore.g[461], aeCore.g[456], aeCore.g[463], aeCore.g[464], aeCore.g[465], aeCore.g[466], aeCore.g[467], aeCore.g[468], aeCore.g[457], aeCore.g[469], aeCore.g[470], aeCore.g[471], aeCore.g[472], aeCore.g[473], aeCore.g[455], aeCore.g[474], aeCore.g[475], aeCore.g[476], aeCore.g[477], aeCore.g[274], aeCore.g[478], aeCore.g[479], aeCore.g[480], aeCore.g[481], aeCore.g[458], aeCore.g[482], aeCore.g[483], aeCore.g[484], aeCore.g[459], aeCore.g[485], aeCore.g[486], aeCore.g[487], aeCore.g[488], aeCore.g[489], aeCore.g[490], aeCore.g[460], aeCore.g[454]};
         public Dictionary<string, object> Ae6jbjG { get; set; } = new Dictionary<string, object>();
-        internal Ae2xXw9k Aexyz7x { get; set; } = Ae2xXw9k.Interactive;
+        internal RunMode Aexyz7x { get; set; } = RunMode.Interactive;
         public List<string> AejkXJ = new List<string>();
         public List<string> Ae7qqZw = new List<string>();
-        internal Ae4k1jXK(aeCore ae, Ae8x1b3jQ.AexJ0yy Ae0xjY5b, string Ae3k0vK5b, string AevK5z7j)
+        internal CommandEngine(aeCore ae, WorkbookHandle.WorkbookKind Ae0xjY5b, string Ae3k0vK5b, string AevK5z7j)
         {
             AekvXk = ae;
-            AeJkqJ = new Ae8x1b3jQ(this, Ae0xjY5b, Ae3k0vK5b, AevK5z7j);
+            AeJkqJ = new WorkbookHandle(this, Ae0xjY5b, Ae3k0vK5b, AevK5z7j);
             Ae1jZXg = AeJkqJ.AevqZK;
         }
-        internal Ae4k1jXK(aeCore ae, Ae8x1b3jQ wb)
+        internal CommandEngine(aeCore ae, WorkbookHandle wb)
         {
             AekvXk = ae;
             AeJkqJ = wb;
@@ -129,7 +129,7 @@ namespace PririTia
         /// </summary>
         private async Task<int> AejX()
         {
-            List<List<string>> AeVYx2 = await Ae2z7qR.AeZ4xKt(Ae0jBQ1z, this, false);
+            List<List<string>> AeVYx2 = await PageBridge.AeZ4xKt(Ae0jBQ1z, this, false);
             Ae0jBQ1z.Clear();
             AeRyvr = true;
             if(AeVYx2.Count > 0)
@@ -184,7 +184,7 @@ namespace PririTia
                     // here, so they reach the catch blocks below on this thread.
                     await MainThread.InvokeOnMainThreadAsync(async () => {
                         try {
-                            AeVYx2 = await Ae2z7qR.AeZ4xKt(Ae0jBQ1z, this, false);
+                            AeVYx2 = await PageBridge.AeZ4xKt(Ae0jBQ1z, this, false);
                         } catch(Exception ex) {
                             errException = ex;
                         }
@@ -205,7 +205,7 @@ namespace PririTia
                         cts.Cancel();
                         await MainThread.InvokeOnMainThreadAsync(async () => {
                             try {
-                                ssiCall = await Ae2z7qR.AeZ4xKt(Ae0jBQ1z, this, false);
+                                ssiCall = await PageBridge.AeZ4xKt(Ae0jBQ1z, this, false);
                             } catch(Exception ex) {
                                 errException = ex;
                             }
@@ -240,7 +240,7 @@ namespace PririTia
             }
         }
 
-        internal async Task<Dictionary<string, string>> Ae1vx3y(Ae8x1b3jQ.AexJ0yy AeVZ9g5x, string AeK8j4zW, CancellationTokenSource cts)
+        internal async Task<Dictionary<string, string>> Ae1vx3y(WorkbookHandle.WorkbookKind AeVZ9g5x, string AeK8j4zW, CancellationTokenSource cts)
         {
             if(aeCore.Ae3xvwg != null)
                 return await aeCore.Ae3xvwg.Ae1vx3y(AeVZ9g5x, AeK8j4zW, cts);
