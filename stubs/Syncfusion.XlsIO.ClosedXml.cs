@@ -82,7 +82,13 @@ namespace Syncfusion.XlsIO
 
         public IWorksheet Create(string sheetName) => new XlsWorksheet(Book.AddWorksheet(sheetName));
 
-        public IWorksheet AddCopy(IWorksheet sourceSheet) => new XlsWorksheet(((XlsWorksheet)sourceSheet).Sheet.CopyTo(Book, sourceSheet.Name));
+        // A name this workbook already holds gets a number: "Sheet1" is copied as "Sheet1 (2)".
+        public IWorksheet AddCopy(IWorksheet sourceSheet)
+        {
+            string name = sourceSheet.Name;
+            for (int n = 2; Book.Worksheets.Contains(name); n++) name = sourceSheet.Name + " (" + n + ")";
+            return new XlsWorksheet(((XlsWorksheet)sourceSheet).Sheet.CopyTo(Book, name));
+        }
 
         public IEnumerator<IWorksheet> GetEnumerator() => Book.Worksheets.Select(w => (IWorksheet)new XlsWorksheet(w)).ToList().GetEnumerator();
 

@@ -57,7 +57,7 @@ namespace Syncfusion.XlsIO
 
         IWorksheet Create(string sheetName);
 
-        /// <summary>Appends a copy of the sheet (name, cells, formats), from this or another workbook, as the last sheet.</summary>
+        /// <summary>Appends a copy of the sheet (name, cells, formats), from this or another workbook, as the last sheet; a taken name gets a number.</summary>
         IWorksheet AddCopy(IWorksheet sourceSheet);
     }
 
