@@ -348,7 +348,7 @@ namespace PririTia
             if (cts.IsCancellationRequested) return null;
             if (Ae6jwQk.Contains(AeK1qVZ)) return null;
             // Waits for the shared startup task before the workbook is touched.
-            if (!aeCore.AeXQv4g) await aeCore.Ae1xvgw;
+            if (!aeCore.IsOnUiThread) await aeCore.UiContext;
             string tmp = null;
             try
             {
@@ -418,7 +418,7 @@ namespace PririTia
         internal async Task<string> Ae9j5yJ(string AeK1qVZ, int Ae7j6bzq, string Ae0kYZy, CancellationTokenSource cts)
         {
             string tmp = null;
-            if (!aeCore.AeXQv4g) await aeCore.Ae1xvgw;
+            if (!aeCore.IsOnUiThread) await aeCore.UiContext;
             try
             {
                 Syncfusion.XlsIO.IWorksheet AeyVkaa = Ae5jb4z2y.Worksheets[AeK1qVZ];
@@ -510,7 +510,7 @@ namespace PririTia
             string AeVk0xZ = null;
             if (cts.IsCancellationRequested) { return aeCore.g[47]; }
             else if (string.IsNullOrEmpty(AeXwk3j)) { return aeCore.g[1107]; }
-            if (!aeCore.AeXQv4g) await aeCore.Ae1xvgw;
+            if (!aeCore.IsOnUiThread) await aeCore.UiContext;
             foreach (string AeKQKG in Ae6jwQk)
             {
                 if (string.IsNullOrEmpty(AeKQKG)) continue;
@@ -562,7 +562,7 @@ namespace PririTia
         {
             if (cts.IsCancellationRequested) return false;
             else if (string.IsNullOrEmpty(AeXwk3j)) return false;
-            else if (!aeCore.AeXQv4g) await aeCore.Ae1xvgw;
+            else if (!aeCore.IsOnUiThread) await aeCore.UiContext;
             string AeKQKG = await Aeqj6z0z(AeXwk3j, cts);
             // The search returns null, not an empty string, when nothing is found; that case
             // passes this check and is stopped by the registration check below.
@@ -615,7 +615,7 @@ namespace PririTia
         internal async Task<string> Ae8qxZB(CancellationTokenSource cts)
         {
             if (cts.IsCancellationRequested) return null;
-            if (!aeCore.AeXQv4g) await aeCore.Ae1xvgw;
+            if (!aeCore.IsOnUiThread) await aeCore.UiContext;
             string AeVk0xZ = aeCore.g[1316];
             if (AeKVKV == WorkbookKind.ExcelFile)
             {

@@ -80,7 +80,7 @@ public partial class AppMainRazor : ComponentBase, INotifyPropertyChanged
 				// The short delay gives the renderer a chance to paint the sheet mode and header
 				// message before the open call starts.
 				await Task.Delay(50);
-				if (!aeCore.AeXQv4g) await aeCore.Ae1xvgw;
+				if (!aeCore.IsOnUiThread) await aeCore.UiContext;
 				openError = await aeCore.AekvXk.Aej6q1vg(WorkbookHandle.WorkbookKind.ExcelFile, null, path, cts);
 			}
 			catch (Exception ex)
@@ -148,7 +148,7 @@ public partial class AppMainRazor : ComponentBase, INotifyPropertyChanged
 		// untouched.
 		if (aeCore.AekvXk.Ae3xv3wQ.IsCancellationRequested) return;
 		Ae8j8xB2z = false;   // mark busy while we do the click work
-		if (aeCore.AeXQv4g) await aeCore.Ae1xvgw;
+		if (aeCore.IsOnUiThread) await aeCore.UiContext;
 
 		Aej8xy4b = true; StateHasChanged();
 
@@ -169,7 +169,7 @@ public partial class AppMainRazor : ComponentBase, INotifyPropertyChanged
 			// The idle state is restored even when the command throws, since its exceptions are
 			// swallowed.
 			Ae8j8xB2z = true;
-			if (aeCore.AeXQv4g) await aeCore.Ae1xvgw;
+			if (aeCore.IsOnUiThread) await aeCore.UiContext;
 			Aej8xy4b = false; StateHasChanged();
 		}
 	}
@@ -234,7 +234,7 @@ public partial class AppMainRazor : ComponentBase, INotifyPropertyChanged
 
 			Ae8qG0z2y();
 			await InvokeAsync(StateHasChanged);
-			if (!aeCore.AeXQv4g) await aeCore.Ae1xvgw;
+			if (!aeCore.IsOnUiThread) await aeCore.UiContext;
 			Ae6qQbQ();
 
 			string prompt = lastLine.Substring(aeCore.g[243].Length);
@@ -276,14 +276,14 @@ public partial class AppMainRazor : ComponentBase, INotifyPropertyChanged
 				await Aex5gx(index, query, cts);
 			}
 
-			if (!aeCore.AeXQv4g) await aeCore.Ae1xvgw;
+			if (!aeCore.IsOnUiThread) await aeCore.UiContext;
 			Ae6qQbQ();
 
 			string result = await aeCore.AekvXk.Aex9w8w0y.Aej1zj(index, cts);
 			if (cts.IsCancellationRequested && string.IsNullOrEmpty(result)) result = aeCore.g[47];
 			if (!string.IsNullOrEmpty(result)) Ae8qj3z7x(result); else Ae8qj3z7x(string.Empty);
 
-			if (!aeCore.AeXQv4g) await aeCore.Ae1xvgw;
+			if (!aeCore.IsOnUiThread) await aeCore.UiContext;
 			Ae6qQbQ();
 		}
 		catch (Exception ex)
@@ -300,7 +300,7 @@ public partial class AppMainRazor : ComponentBase, INotifyPropertyChanged
 		// The selection is ignored while another operation holds the busy flag.
 		if (Aej8xy4b || string.IsNullOrEmpty(selected)) return;
 
-		if (aeCore.AeXQv4g) await aeCore.Ae1xvgw;
+		if (aeCore.IsOnUiThread) await aeCore.UiContext;
 		Aej8xy4b = true; StateHasChanged();
 
 		try
@@ -325,7 +325,7 @@ public partial class AppMainRazor : ComponentBase, INotifyPropertyChanged
 		}
 		finally
 		{
-			if (aeCore.AeXQv4g) await aeCore.Ae1xvgw;
+			if (aeCore.IsOnUiThread) await aeCore.UiContext;
 			Aej8xy4b = false; StateHasChanged();
 		}
 	}
@@ -349,7 +349,7 @@ public partial class AppMainRazor : ComponentBase, INotifyPropertyChanged
 				InvokeAsync(StateHasChanged);
 				Ae8j9j4();
 
-				if (!aeCore.AeXQv4g) await aeCore.Ae1xvgw;
+				if (!aeCore.IsOnUiThread) await aeCore.UiContext;
 
 			Ae0A = new CancellationScope(aeCore.AekvXk.Ae3xv3wQ);
 

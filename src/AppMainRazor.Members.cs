@@ -154,7 +154,7 @@ public partial class AppMainRazor
 	internal async Task<bool> Ae8j3vW3z(string message, CancellationTokenSource cts)
 	{
 		if (cts.IsCancellationRequested) return false;
-		if (!aeCore.AeXQv4g) await aeCore.Ae1xvgw;
+		if (!aeCore.IsOnUiThread) await aeCore.UiContext;
 		return await DialogService.ConfirmAsync(message);
 	}
 
@@ -162,7 +162,7 @@ public partial class AppMainRazor
 	internal async Task<string> AejY9kZ(List<string> extensions, CancellationTokenSource cts)
 	{
 		if (cts.IsCancellationRequested) return null;
-		if (!aeCore.AeXQv4g) await aeCore.Ae1xvgw;
+		if (!aeCore.IsOnUiThread) await aeCore.UiContext;
 		FilePickerFileType fileType = new(new Dictionary<DevicePlatform, IEnumerable<string>>
 		{ { DevicePlatform.WinUI, extensions.Select(extension => "." + extension).ToArray() },
 		 { DevicePlatform.MacCatalyst, extensions.ToArray() } });

@@ -27,7 +27,7 @@ namespace PririTia
         // The short delay gives the render a chance to run before work that may block; the line
         // after waits until aeCore is ready.
         await Task.Delay(50);
-        if (!aeCore.AeXQv4g) await aeCore.Ae1xvgw;
+        if (!aeCore.IsOnUiThread) await aeCore.UiContext;
         try
         {
           try
@@ -58,7 +58,7 @@ namespace PririTia
               Aej8xy4b = aej8xy4b_prev;
               await InvokeAsync(StateHasChanged);
               await Task.Delay(50);
-              if (!aeCore.AeXQv4g) await aeCore.Ae1xvgw;
+              if (!aeCore.IsOnUiThread) await aeCore.UiContext;
               // An empty or cancelled prompt leaves the folder unchanged; only after the directory
               // is created does AeQbqG move into it.
               if (!string.IsNullOrEmpty(parent_fld_name))
@@ -106,7 +106,7 @@ namespace PririTia
               Aej8xy4b = rfp;
               await InvokeAsync(StateHasChanged);
               await Task.Delay(50);
-              if (!aeCore.AeXQv4g) await aeCore.Ae1xvgw;
+              if (!aeCore.IsOnUiThread) await aeCore.UiContext;
               if (!string.IsNullOrWhiteSpace(sheet_name))
               {
                 // AeKKy is saved before the add call and put back after the dictionary is
@@ -179,7 +179,7 @@ namespace PririTia
               Aej8xy4b = aej8xy4b_prev;
               await InvokeAsync(StateHasChanged);
               await Task.Delay(50);
-              if (!aeCore.AeXQv4g) await aeCore.Ae1xvgw;
+              if (!aeCore.IsOnUiThread) await aeCore.UiContext;
               if (!string.IsNullOrWhiteSpace(new_name))
               {
                 aeCore.AekvXk.AejkKZ(aeCore.g[1161] + new_name);
@@ -277,7 +277,7 @@ namespace PririTia
               {
                 aeCore._MainMode = aeCore.MainModes.Sheet;
                 await Task.Delay(50);
-                if (!aeCore.AeXQv4g) await aeCore.Ae1xvgw;
+                if (!aeCore.IsOnUiThread) await aeCore.UiContext;
                 err_mess = await aeCore.AekvXk.Aej6q1vg(Ae9qxzY, eezId, sheet_code, context_mod.Ae7vxX5x);
               }
               catch (Exception ex)

@@ -150,15 +150,15 @@ public class AppMain_QueryStatus : Microsoft.AspNetCore.Components.ComponentBase
         try
         {
             // Any exception from the stop call or the message call is swallowed here. Awaiting
-            // Ae1xvgw happens only on that failure path, and only when AeXQv4g is set.
+            // UiContext happens only on that failure path, and only when IsOnUiThread is set.
             aeCore.AekvXk.AeJk7b7x();
             aeCore.AeqbbJ(aeCore.g[4584]);
         }
         catch (Exception)
         {
-            if (aeCore.AeXQv4g)
+            if (aeCore.IsOnUiThread)
             {
-                await aeCore.Ae1xvgw;
+                await aeCore.UiContext;
             }
         }
     }
@@ -181,9 +181,9 @@ public class AppMain_QueryStatus : Microsoft.AspNetCore.Components.ComponentBase
                 popupText += msg + Environment.NewLine;
             }
             await aeCore.AeQJW1g(popupText, cancellationTokenSource);
-            if (aeCore.AeXQv4g)
+            if (aeCore.IsOnUiThread)
             {
-                await aeCore.Ae1xvgw;
+                await aeCore.UiContext;
             }
         }
         finally

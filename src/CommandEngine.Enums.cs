@@ -206,9 +206,9 @@ namespace PririTia
 			}
 			// Waits for the engine only when it is not already ready, so repeated calls skip the
 			// await.
-			if (!aeCore.AeXQv4g)
+			if (!aeCore.IsOnUiThread)
 			{
-				await aeCore.Ae1xvgw;
+				await aeCore.UiContext;
 			}
 			// Clearing before parsing keeps the parse below from mixing with state left by an
 			// earlier command.

@@ -20,7 +20,7 @@ namespace PririTia
         {
             // An already cancelled source returns null without waiting on the core.
             if (cts.IsCancellationRequested) return null;
-            if (!aeCore.AeXQv4g) await aeCore.Ae1xvgw;
+            if (!aeCore.IsOnUiThread) await aeCore.UiContext;
             string folderPath = null;
             var pickResult = await FolderPicker.Default.PickAsync(cts.Token);
             // A cancelled or failed pick leaves the result null.
@@ -39,7 +39,7 @@ namespace PririTia
         /// </summary>
         public async Task<string> Ae3afrn(string AeX4jYX)
         {
-            if (!aeCore.AeXQv4g) await aeCore.Ae1xvgw;
+            if (!aeCore.IsOnUiThread) await aeCore.UiContext;
             return null;
         }
     }

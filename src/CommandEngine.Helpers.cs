@@ -8,7 +8,7 @@ namespace PririTia
         public async Task<List<string>> Ae4x2bXa(string name, List<string> inputs, CancellationTokenSource cts)
         {
             if (cts.IsCancellationRequested) return inputs;
-            if (!aeCore.AeXQv4g) await aeCore.Ae1xvgw;
+            if (!aeCore.IsOnUiThread) await aeCore.UiContext;
             if (inputs == null) inputs = new();
             List<string> results = new();
             try
@@ -88,7 +88,7 @@ namespace PririTia
 
         public async Task<List<string>> Ae5qVyv(string url, List<string> inputs, double width, double height, CancellationTokenSource cts)
         {
-            if (!aeCore.AeXQv4g) await aeCore.Ae1xvgw;
+            if (!aeCore.IsOnUiThread) await aeCore.UiContext;
             var previousState = aeCore.Ae3xvwg.Aej8xy4b;
             PopupWindow? popup = null;
             var previousTitle = Ae1xWvY;
@@ -145,12 +145,12 @@ namespace PririTia
                     if (Application.Current != null)
                         Application.Current.OpenWindow(window);
                     await Task.Delay(250);
-                    if (!aeCore.AeXQv4g) await aeCore.Ae1xvgw;
+                    if (!aeCore.IsOnUiThread) await aeCore.UiContext;
                     MainThread.BeginInvokeOnMainThread(() => { });
                     // Blocks until the popup signals completion; cancelling cts throws here, and
                     // the catch below records a cancellation message instead of an error.
                     await popup.AeJ6b7qV.WaitAsync(cts.Token);
-                    if (!aeCore.AeXQv4g) await aeCore.Ae1xvgw;
+                    if (!aeCore.IsOnUiThread) await aeCore.UiContext;
                     // The popup's answer is stored in the shared field that is returned at the
                     // end; it is cleared when the popup opens, so a failed or cancelled wait
                     // returns an empty list.
@@ -172,7 +172,7 @@ namespace PririTia
             }
             finally
             {
-                if (!aeCore.AeXQv4g) await aeCore.Ae1xvgw;
+                if (!aeCore.IsOnUiThread) await aeCore.UiContext;
                 // Close the Popup, unless a later call for the same address has already replaced it
                 if (popup != null && aeCore.Ae8kVk8q.TryGetValue(url, out var openPopup) && openPopup == popup)
                 {
@@ -198,7 +198,7 @@ namespace PririTia
             if (this.SelectedSheet == "ᴁ Step Results") { Ae8qG0z2y(); }
             else
             {
-                if (!aeCore.AeXQv4g) await aeCore.Ae1xvgw;
+                if (!aeCore.IsOnUiThread) await aeCore.UiContext;
                 if (this.AeJkqJ?.AejJXW != null)
                 {
                     // Only the part before the first exclamation mark is passed on to rerun the

@@ -72,7 +72,7 @@ namespace PririTia
                 }
                 else
                 {
-                    if (!aeCore.AeXQv4g) await aeCore.Ae1xvgw;
+                    if (!aeCore.IsOnUiThread) await aeCore.UiContext;
                     return await Aex3j5b(macroName, arguments, cts);
                 }
             }
@@ -86,7 +86,7 @@ namespace PririTia
         public async Task<int> AeefB8D()
         {
             if (aeCore.Ae3xvwg == null) return -1;
-            if (!aeCore.AeXQv4g) await aeCore.Ae1xvgw;
+            if (!aeCore.IsOnUiThread) await aeCore.UiContext;
             return aeCore.Ae3xvwg.Ae5kkw();
         }
 
@@ -98,7 +98,7 @@ namespace PririTia
         {
             if (cts?.IsCancellationRequested == true) return null;
 #pragma warning disable CA1416
-            if (!aeCore.AeXQv4g) await aeCore.Ae1xvgw;
+            if (!aeCore.IsOnUiThread) await aeCore.UiContext;
             var windowsTypes = new List<string>();
             var macTypes = new List<string>();
             foreach (string extension in extensions)
@@ -130,7 +130,7 @@ namespace PririTia
         {
             if (cts?.IsCancellationRequested == true) return null;
             if (!(Ae0jBQ1z != null && Ae0jBQ1z.Count != 0) || !AekvXk.Aejy1qX(aeCore.Aej6w4xq)) return null;
-            if (!aeCore.AeXQv4g) await aeCore.Ae1xvgw;
+            if (!aeCore.IsOnUiThread) await aeCore.UiContext;
             try
             {
                 if (!Aexw6g1y || Ae8bb5y == -1)

@@ -79,9 +79,9 @@ namespace PririTia
                 }
                 this.Ae0jy8yg(this.AeJkqJ.Aeqw1xy(activeSelection));
                 await this.AeJkqJ.Ae1y5jv(activeSelection, cts);
-                // Unless AeXQv4g is already true, this waits for Ae1xvgw to finish before AeQW2yv
+                // Unless IsOnUiThread is already true, this waits for UiContext to finish before AeQW2yv
                 // runs. The same wait comes before AeQW2yv in the other branches that use it.
-                if (!aeCore.AeXQv4g) await aeCore.Ae1xvgw;
+                if (!aeCore.IsOnUiThread) await aeCore.UiContext;
                 await this.AeJkqJ.AeQW2yv(true);
                 // Opening a query leaves Ae6jjjw false. The rerun and query-prompt branches set it
                 // to true before AevkY.
@@ -137,7 +137,7 @@ namespace PririTia
                 }
                 aeCore.AekvXk.AejkKZ(aeCore.g[228]);
                 await this.AeJkqJ.AeGx1z(activeSelection, this.AeJ3j8x6x, cts);
-                if (!aeCore.AeXQv4g) await aeCore.Ae1xvgw;
+                if (!aeCore.IsOnUiThread) await aeCore.UiContext;
                 await this.AeJkqJ.AeQW2yv(true);
                 this.AekvXk.Ae6jjjw = true;
                 await this.AekvXk.AevkY();
@@ -405,7 +405,7 @@ namespace PririTia
                                     await this.AeJkqJ.AeGx1z(sheetName, result, cts);
                                 }
                                 await this.Ae7qkx(cts);
-                                if (!aeCore.AeXQv4g) await aeCore.Ae1xvgw;
+                                if (!aeCore.IsOnUiThread) await aeCore.UiContext;
                                 await this.AeJkqJ.AeQW2yv(true);
                             }
                         }
@@ -455,7 +455,7 @@ namespace PririTia
                         else request = aeCore.g[250];
 
                         this.Ae1xWvY = null;
-                        if (!aeCore.AeXQv4g) await aeCore.Ae1xvgw;
+                        if (!aeCore.IsOnUiThread) await aeCore.UiContext;
                         await this.AeJkqJ.AeQW2yv(true);
                         this.AekvXk.Ae6jjjw = true;
                         await this.AekvXk.AevkY();

@@ -28,7 +28,7 @@ namespace PririTia
             if (cts.IsCancellationRequested) return null;
 
             // wait if xls not saved
-            while (aeCore.AeXQv4g) await aeCore.Ae1xvgw;
+            while (aeCore.IsOnUiThread) await aeCore.UiContext;
 
             // get commands
             var commands = AeJkqJ.AeQ7zV0x();
@@ -94,7 +94,7 @@ namespace PririTia
             AekvXk.AejkKZ(g[236] + Ae7q8wgj);
 
             // wait if xls not saved
-            while (aeCore.AeXQv4g) await aeCore.Ae1xvgw;
+            while (aeCore.IsOnUiThread) await aeCore.UiContext;
 
             // track last position loaded
             if (Ae8bb5y == -1 || Ae8bb5y >= Ae0jBQ1z.Count)
@@ -256,7 +256,7 @@ namespace PririTia
                             if (!allEmpty)
                             {
                                 // wait if xls not saved
-                                while (aeCore.AeXQv4g) await aeCore.Ae1xvgw;
+                                while (aeCore.IsOnUiThread) await aeCore.UiContext;
 
                                 // update temp worksheet with data table
                                 Ae7xW7w0w["ᴁ Current Table"] = table.AeJYzY(rowIndex, stepSize);

@@ -256,9 +256,9 @@ namespace PririTia
                 
                 AeQ3q7wJ(targetRange);
 
-                // When AeXQv4g is false, the method waits on Ae1xvgw before calling AeQW2yv.
-                if (!aeCore.AeXQv4g)
-                  await aeCore.Ae1xvgw; 
+                // When IsOnUiThread is false, the method waits on UiContext before calling AeQW2yv.
+                if (!aeCore.IsOnUiThread)
+                  await aeCore.UiContext; 
 
                 await AeJkqJ.AeQW2yv(true);
               } 

@@ -93,7 +93,7 @@ namespace PririTia
         internal void AexX5z(string value)
         {
             if(aeCore.Ae3xvwg == null) return;
-            if(aeCore.AeXQv4g) AeQ3q7wJ(value);
+            if(aeCore.IsOnUiThread) AeQ3q7wJ(value);
             else MainThread.BeginInvokeOnMainThread(() => AeQ3q7wJ(value));
         }
         internal void Ae8qj3z7x(string value)
@@ -107,19 +107,19 @@ namespace PririTia
         private void Aejz2g(bool Ae7k4b8xk)
         {
             if(aeCore.Ae3xvwg == null) return;
-            if(aeCore.AeXQv4g) aeCore.Ae3xvwg.Ae9kkG(Ae7k4b8xk);
+            if(aeCore.IsOnUiThread) aeCore.Ae3xvwg.Ae9kkG(Ae7k4b8xk);
             else MainThread.BeginInvokeOnMainThread(() => aeCore.Ae3xvwg.Ae9kkG(Ae7k4b8xk));
         }
         internal void Ae5qJW()
         {
             if(aeCore.Ae3xvwg == null) return;
-            if(aeCore.AeXQv4g) aeCore.Ae3xvwg.AeVxX();
+            if(aeCore.IsOnUiThread) aeCore.Ae3xvwg.AeVxX();
             else MainThread.BeginInvokeOnMainThread(() => aeCore.Ae3xvwg.AeVxX());
         }
         internal void Ae8kBY()
         {
             if(aeCore.Ae3xvwg == null) return;
-            if(aeCore.AeXQv4g) aeCore.Ae3xvwg.Ae6qQbQ();
+            if(aeCore.IsOnUiThread) aeCore.Ae3xvwg.Ae6qQbQ();
             else MainThread.BeginInvokeOnMainThread(() => aeCore.Ae3xvwg.Ae6qQbQ());
         }
         /// <summary>
@@ -154,13 +154,13 @@ namespace PririTia
             {
                 Ae7q8wgj = AeJ3gyJ;
             }
-            if(aeCore.AeXQv4g) aeCore.Ae3xvwg.Aeq6bVQ();
+            if(aeCore.IsOnUiThread) aeCore.Ae3xvwg.Aeq6bVQ();
             else MainThread.BeginInvokeOnMainThread(() => aeCore.Ae3xvwg.Aeq6bVQ());
         }
         internal void Aek()
         {
             if(aeCore.Ae3xvwg == null) return;
-            if(aeCore.AeXQv4g) aeCore.Ae3xvwg.AeyQ();
+            if(aeCore.IsOnUiThread) aeCore.Ae3xvwg.AeyQ();
             else MainThread.BeginInvokeOnMainThread(() => aeCore.Ae3xvwg.AeyQ());
         }
         /// <summary>

@@ -24,7 +24,7 @@ namespace PririTia
 		/// <summary>The items of a list box once it is drawn (one with no data gives none), else its backing list.</summary>
 		internal static async Task<List<T>> ListItems<T>(Func<SfListBox<string[], T>> box, Func<IEnumerable<T>> backing)
 		{
-			if (!aeCore.AeXQv4g) await aeCore.Ae1xvgw;
+			if (!aeCore.IsOnUiThread) await aeCore.UiContext;
 			if (box() == null) return backing().ToList();
 			return box().GetDataList()?.ToList() ?? new List<T>();
 		}

@@ -63,9 +63,9 @@ namespace PririTia
 
         public async Task ReleaseAsync()
         {
-            if (!aeCore.AeXQv4g)
+            if (!aeCore.IsOnUiThread)
             {
-                await aeCore.Ae1xvgw;
+                await aeCore.UiContext;
             }
 
             try

@@ -11,8 +11,8 @@ internal partial class WorkbookHandle {
     /// changed; returns false on missing input or on any exception, which is swallowed.
     /// </summary>
     public async Task<bool> AeLmf0w(string sheetReference, string cellAddress, string value, CancellationTokenSource cts) {
-        if (!aeCore.AeXQv4g)
-            await aeCore.Ae1xvgw;
+        if (!aeCore.IsOnUiThread)
+            await aeCore.UiContext;
 
         if (string.IsNullOrEmpty(sheetReference) || string.IsNullOrEmpty(cellAddress))
             return false;

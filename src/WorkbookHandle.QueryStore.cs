@@ -48,7 +48,7 @@ namespace PririTia
         internal async Task<string> Ae9yjB(CancellationTokenSource cts)
         {
             if (cts.IsCancellationRequested) return null;
-            if (!aeCore.AeXQv4g) await aeCore.Ae1xvgw;
+            if (!aeCore.IsOnUiThread) await aeCore.UiContext;
             Ae1qyJ8z.Clear();
             if (!Ae6jwQk.Contains("ᴁ PririTia Queries")) return null;
             ResultTable sheetData = await AexPvv4("ᴁ PririTia Queries", cts);
@@ -80,7 +80,7 @@ namespace PririTia
         internal async Task<string> AeGx1z(string AeKZB8j, StoredQuery AeJ3j8x6x, CancellationTokenSource cts)
         {
             if (cts.IsCancellationRequested || string.IsNullOrEmpty(AeKZB8j) || AeJ3j8x6x == null) return null;
-            if (!aeCore.AeXQv4g) await aeCore.Ae1xvgw;
+            if (!aeCore.IsOnUiThread) await aeCore.UiContext;
             AeJ3j8x6x.Name = AeKZB8j;
             Ae1qyJ8z[AeKZB8j] = AeJ3j8x6x;
             List<List<string>> columns = new List<List<string>>();

@@ -20,7 +20,7 @@ namespace PririTia
         {
             // Waits for core start-up before the shared string table aeCore.g and the helpers are
             // used.
-            if (!aeCore.AeXQv4g) await aeCore.Ae1xvgw;
+            if (!aeCore.IsOnUiThread) await aeCore.UiContext;
 
             string result = null;
 
@@ -504,7 +504,7 @@ namespace PririTia
         /// </summary>
         public async Task<aeTable> AeLFPC5b(string AeXwk3j, string Ae5xvbg, string Ae6xgvW, bool Ae3kk5qV, bool AekQw8g, CancellationTokenSource cts)
         {
-            if (!aeCore.AeXQv4g) await aeCore.Ae1xvgw;
+            if (!aeCore.IsOnUiThread) await aeCore.UiContext;
 
             aeTable table = new aeTable();
 
@@ -751,7 +751,7 @@ namespace PririTia
         /// </summary>
         public async Task<string> AezV(CancellationTokenSource cts)
         {
-            if (!aeCore.AeXQv4g) await aeCore.Ae1xvgw;
+            if (!aeCore.IsOnUiThread) await aeCore.UiContext;
 
             string result = null;
 

@@ -18,7 +18,7 @@ namespace PririTia
         /// <returns>FALSE if the sheet could not be cleared</returns>
         internal async Task<bool> Ae0w9k2(string sheetName, bool keepHeaderRow, CancellationTokenSource cts)
         {
-            if (!aeCore.AeXQv4g) await aeCore.Ae1xvgw;
+            if (!aeCore.IsOnUiThread) await aeCore.UiContext;
 
             try
             {
@@ -89,7 +89,7 @@ namespace PririTia
         /// <returns></returns>
         internal async Task<ResultTable> AexPvv4(string googleSheetName, CancellationTokenSource cts)
         {
-            if (!aeCore.AeXQv4g) await aeCore.Ae1xvgw;
+            if (!aeCore.IsOnUiThread) await aeCore.UiContext;
 
             string zGoogleSheetName = googleSheetName;
 
@@ -136,7 +136,7 @@ namespace PririTia
         /// <returns>An error message, or null if saving succeeded</returns>
         internal async Task<string> SaveWorkbook(string filePath, CancellationTokenSource cts)
         {
-            if (!aeCore.AeXQv4g) await aeCore.Ae1xvgw;
+            if (!aeCore.IsOnUiThread) await aeCore.UiContext;
 
             string zSaveStatus = null;
 
@@ -204,7 +204,7 @@ namespace PririTia
             if (cts.IsCancellationRequested) return null;
             if (string.IsNullOrEmpty(googleSheetName)) return null;
 
-            if (!aeCore.AeXQv4g) await aeCore.Ae1xvgw;
+            if (!aeCore.IsOnUiThread) await aeCore.UiContext;
 
             // The handles are read before the sheet's entry is removed from AeqWwG on the next
             // line.
@@ -247,7 +247,7 @@ namespace PririTia
         /// <returns></returns>
         private async Task<string> Aeg6g(string googleSheetName, int uniqueIndex, CancellationTokenSource cts)
         {
-            if (!aeCore.AeXQv4g) await aeCore.Ae1xvgw;
+            if (!aeCore.IsOnUiThread) await aeCore.UiContext;
             try
             {
                 IWorksheet zSheet = Ae5jb4z2y.Worksheets[googleSheetName];
@@ -281,7 +281,7 @@ namespace PririTia
         /// <returns></returns>
         internal async Task<string> Agj43j(string filePath, bool includeDocumentPropertiesWithPrint, bool letterSheet, CancellationTokenSource cts)
         {
-            if (!aeCore.AeXQv4g) await aeCore.Ae1xvgw;
+            if (!aeCore.IsOnUiThread) await aeCore.UiContext;
 
             string zErrorSaving = null;
             // Pending local edits are first written to the workbook's own file, and the list of

@@ -18,9 +18,9 @@ namespace PririTia
         /// </summary>
         async Task<aeTable> AeJJxX(string? sheetName, CancellationTokenSource cts)
         {
-            // Every entry point waits on Ae1xvgw until AeXQv4g is set, so the workbook is never
+            // Every entry point waits on UiContext until IsOnUiThread is set, so the workbook is never
             // touched before that wait completes.
-            if (!aeCore.AeXQv4g) await aeCore.Ae1xvgw;
+            if (!aeCore.IsOnUiThread) await aeCore.UiContext;
             var found = false;
             var name = sheetName;
             foreach (Syncfusion.XlsIO.IWorksheet worksheet in Ae5jb4z2y.Worksheets)
@@ -51,7 +51,7 @@ namespace PririTia
         /// </summary>
         async Task<string> AeJq7x6w(string sheetName, bool create, CancellationTokenSource cts)
         {
-            if (!aeCore.AeXQv4g) await aeCore.Ae1xvgw;
+            if (!aeCore.IsOnUiThread) await aeCore.UiContext;
             string? err = null;
             try
             {
@@ -207,7 +207,7 @@ namespace PririTia
                     catch { }
                     try
                     {
-                        if (!aeCore.AeXQv4g) await aeCore.Ae1xvgw;
+                        if (!aeCore.IsOnUiThread) await aeCore.UiContext;
                         // Cells are written only if no request set err and every task ran to
                         // completion. Otherwise the local tab stays empty.
                         if (string.IsNullOrEmpty(err) && allDone.Status == TaskStatus.RanToCompletion)
@@ -366,7 +366,7 @@ namespace PririTia
         async Task<string> AeBJvjzm(string sheetName, List<List<string>>? columns, CancellationTokenSource cts)
         {
             var result = (string?)null;
-            if (!aeCore.AeXQv4g) await aeCore.Ae1xvgw;
+            if (!aeCore.IsOnUiThread) await aeCore.UiContext;
             try
             {
                 // The target tab is resolved or created before columns are checked, so a null or

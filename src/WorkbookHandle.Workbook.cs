@@ -108,7 +108,7 @@ namespace PririTia
         internal async Task<string> AeKZX4g(bool AeV9vq2g, CancellationTokenSource cts)
         {
             if (cts.IsCancellationRequested) return aeCore.g[47];
-            if (!aeCore.AeXQv4g) await aeCore.Ae1xvgw;
+            if (!aeCore.IsOnUiThread) await aeCore.UiContext;
             AeYbg();
             AeqYXq = !AeV9vq2g;
             try
@@ -192,7 +192,7 @@ namespace PririTia
         internal async Task<string> Ae5qWq4w(CancellationTokenSource cts)
         {
             if (cts.IsCancellationRequested) return aeCore.g[47];
-            if (!aeCore.AeXQv4g) await aeCore.Ae1xvgw;
+            if (!aeCore.IsOnUiThread) await aeCore.UiContext;
             if (Ae5jb4z2y == null) return aeCore.g[414] + AevqZK;
             Ae0xQ4v();
             await Ae6w8z8g(cts);
@@ -231,7 +231,7 @@ namespace PririTia
         /// </summary>
         internal static async Task<string> Ae8jqqK()
         {
-            if (!aeCore.AeXQv4g) await aeCore.Ae1xvgw;
+            if (!aeCore.IsOnUiThread) await aeCore.UiContext;
             string path = await aeCore.Ae3kQ2x(".xlsx");
             if (string.IsNullOrEmpty(path)) return null;
             using (Syncfusion.XlsIO.ExcelEngine engine = new Syncfusion.XlsIO.ExcelEngine())
@@ -251,7 +251,7 @@ namespace PririTia
         /// </summary>
         internal async Task AeQW2yv(bool AeV9vq2g)
         {
-            if (!aeCore.AeXQv4g) await aeCore.Ae1xvgw;
+            if (!aeCore.IsOnUiThread) await aeCore.UiContext;
             if (aeCore.Ae3xvwg != null) await aeCore.Ae3xvwg.AeQW2yv();
         }
 
@@ -270,7 +270,7 @@ namespace PririTia
         internal async Task Ae1y5jv(string AeK9v5y8b, CancellationTokenSource cts)
         {
             if (cts.IsCancellationRequested || string.IsNullOrEmpty(AeK9v5y8b) || !AeK9v5y8b.Contains('!')) return;
-            if (!aeCore.AeXQv4g) await aeCore.Ae1xvgw;
+            if (!aeCore.IsOnUiThread) await aeCore.UiContext;
             if (aeCore.Ae3xvwg == null) return;
             aeCore.Ae3xvwg.AeQ9k9gv(AeK9v5y8b.Substring(0, AeK9v5y8b.IndexOf('!')), AeK9v5y8b.Substring(AeK9v5y8b.IndexOf('!') + 1));
         }
@@ -308,7 +308,7 @@ namespace PririTia
         {
             if (cts.IsCancellationRequested) return null;
             if (!aeCore.Ae4q1wQ7z(AeK9v5y8b)) return AeK9v5y8b;
-            if (!aeCore.AeXQv4g) await aeCore.Ae1xvgw;
+            if (!aeCore.IsOnUiThread) await aeCore.UiContext;
             string sheetName = AeK9v5y8b.Substring(0, AeK9v5y8b.LastIndexOf('!')).Trim().Trim('\'', '"');
             string address = AeK9v5y8b.Substring(AeK9v5y8b.LastIndexOf('!') + 1).Replace("$", string.Empty).ToUpper();
             try

@@ -12,7 +12,7 @@ namespace PririTia
         {
             // A call that is already cancelled returns null, which is the same result as success.
             if (cts.IsCancellationRequested) return null;
-            if (!aeCore.AeXQv4g) await aeCore.Ae1xvgw;
+            if (!aeCore.IsOnUiThread) await aeCore.UiContext;
             string msg = null;
             try
             {
@@ -32,7 +32,7 @@ namespace PririTia
                     }
                 }
                 await Ae1j3zYx("ᴁ PririTia Macros", cts);
-                if (!aeCore.AeXQv4g) await aeCore.Ae1xvgw;
+                if (!aeCore.IsOnUiThread) await aeCore.UiContext;
                 var worksheet = Ae5jb4z2y.Worksheets["ᴁ PririTia Macros"];
                 var lastCol = worksheet.UsedRange.LastColumn + 1;
                 var firstEmptyCol = lastCol + 1;
@@ -94,7 +94,7 @@ namespace PririTia
 
         public async System.Threading.Tasks.Task<string> AeKXwk(string AeXwk3j, System.Threading.CancellationTokenSource cts)
         {
-            if (!aeCore.AeXQv4g) await aeCore.Ae1xvgw;
+            if (!aeCore.IsOnUiThread) await aeCore.UiContext;
             Aeq2gZ0j = await AeJq7x6w(AeXwk3j, false, cts);
             return null;
         }
@@ -102,7 +102,7 @@ namespace PririTia
         public async System.Threading.Tasks.Task<string> WriteTable(bool AeV9vq2g, string AeXwk3j, string Ae5xvbg, bool AeK7k1qY, bool Ae3v6zW7q, aeTable Ae2kvV8b, System.Threading.CancellationTokenSource cts)
         {
             if (cts.IsCancellationRequested) return null;
-            if (!aeCore.AeXQv4g) await aeCore.Ae1xvgw;
+            if (!aeCore.IsOnUiThread) await aeCore.UiContext;
             string msg = null;
             try
             {
@@ -295,7 +295,7 @@ namespace PririTia
 
         public async System.Threading.Tasks.Task<string> DeleteWorksheet(string AeK1qVZ, System.Threading.CancellationTokenSource cts)
         {
-            if (!aeCore.AeXQv4g) await aeCore.Ae1xvgw;
+            if (!aeCore.IsOnUiThread) await aeCore.UiContext;
             string msg = null;
             try
             {
@@ -346,7 +346,7 @@ namespace PririTia
 
         public async System.Threading.Tasks.Task<string> AeJJbV6aA(string AeK9v5y8b, string AeXByK, System.Threading.CancellationTokenSource cts)
         {
-            if (!aeCore.AeXQv4g) await aeCore.Ae1xvgw;
+            if (!aeCore.IsOnUiThread) await aeCore.UiContext;
             var worksheet = Ae5jb4z2y.Worksheets[AeK9v5y8b];
             // The text goes into A1 of the named sheet and replaces any existing text there.
             var rr = worksheet.Range[1, 1];

@@ -29,12 +29,10 @@ namespace PririTia
 		internal static MainModes _MainMode;
 
 		// UI thread: readable twins.
-		internal static bool IsOnMainThread => AeXQv4g;
-		internal static bool IsOnUiThread => AeXQv4g;
-		internal static bool aeIsUiThread => AeXQv4g;
-		internal static UiThreadAwaitable MainThreadContext => Ae1xvgw;
-		internal static UiThreadAwaitable UiContext => Ae1xvgw;
-		internal static UiThreadAwaitable aeUiContext => Ae1xvgw;
+		internal static bool IsOnMainThread => IsOnUiThread;
+		internal static bool aeIsUiThread => IsOnUiThread;
+		internal static UiThreadAwaitable MainThreadContext => UiContext;
+		internal static UiThreadAwaitable aeUiContext => UiContext;
 
 		// Folders under the root, set by start-up: default root, my files, settings, config,
 		// debug responses, cache.

@@ -97,8 +97,8 @@ namespace PririTia
 
 							// Waits for readiness before refreshing state, so the refresh calls
 							// see initialised data.
-							if (!AeXQv4g)
-								await Ae1xvgw;
+							if (!IsOnUiThread)
+								await UiContext;
 
 							AeJ2qyY();
 							Ae8q2kg6z();
@@ -208,8 +208,8 @@ namespace PririTia
 							AeqqYb(AekB5wG, token);
 							AeqqYb(Ae0kG1j6x, status);
 
-							if (!AeXQv4g)
-								await Ae1xvgw;
+							if (!IsOnUiThread)
+								await UiContext;
 
 							AeJ2qyY();
 							Ae8q2kg6z();

@@ -106,11 +106,11 @@ namespace PririTia
 		}
 
 		// True when the current thread is the UI thread: the main page's, or that of another page's renderer (a popup's).
-		public static bool AeXQv4g => uiSynchronizationContext != null && SynchronizationContext.Current != null
+		public static bool IsOnUiThread => uiSynchronizationContext != null && SynchronizationContext.Current != null
 			&& (SynchronizationContext.Current == uiSynchronizationContext || SynchronizationContext.Current.GetType().Name == "RendererSynchronizationContext");
 
 		// Awaitable: waits for start-up, then resumes on the UI thread (at once when already there).
-		public static UiThreadAwaitable Ae1xvgw => new UiThreadAwaitable();
+		public static UiThreadAwaitable UiContext => new UiThreadAwaitable();
 
 		public readonly struct UiThreadAwaitable
 		{
@@ -119,7 +119,7 @@ namespace PririTia
 
 		public readonly struct UiThreadAwaiter : INotifyCompletion
 		{
-			public bool IsCompleted => startUp.Task.IsCompleted && (uiSynchronizationContext == null || AeXQv4g);
+			public bool IsCompleted => startUp.Task.IsCompleted && (uiSynchronizationContext == null || IsOnUiThread);
 
 			public void OnCompleted(Action continuation)
 			{

@@ -51,11 +51,11 @@ namespace PririTia.Function
                 }
                 finally
                 {
-                    // Unless AeXQv4g is set, Ae1xvgw is awaited before IsBusy is cleared, so the
+                    // Unless IsOnUiThread is set, UiContext is awaited before IsBusy is cleared, so the
                     // busy flag covers that wait too.
-                    if (!aeCore.AeXQv4g)
+                    if (!aeCore.IsOnUiThread)
                     {
-                        await aeCore.Ae1xvgw;
+                        await aeCore.UiContext;
                     }
                     this.IsBusy = false;
                     this.StateHasChanged();
@@ -102,9 +102,9 @@ namespace PririTia.Function
                 }
                 finally
                 {
-                    if (!aeCore.AeXQv4g)
+                    if (!aeCore.IsOnUiThread)
                     {
-                        await aeCore.Ae1xvgw;
+                        await aeCore.UiContext;
                     }
                     this.IsBusy = false;
                     this.StateHasChanged();
@@ -183,9 +183,9 @@ namespace PririTia.Function
                 }
                 finally
                 {
-                    if (!aeCore.AeXQv4g)
+                    if (!aeCore.IsOnUiThread)
                     {
-                        await aeCore.Ae1xvgw;
+                        await aeCore.UiContext;
                     }
                     this.IsBusy = false;
                     this.StateHasChanged();
@@ -198,9 +198,9 @@ namespace PririTia.Function
             // Does nothing when Aeq9zkw is null.
             if (this.Aeq9zkw != null)
             {
-                if (!aeCore.AeXQv4g)
+                if (!aeCore.IsOnUiThread)
                 {
-                    await aeCore.Ae1xvgw;
+                    await aeCore.UiContext;
                 }
                 // ToList makes a separate copy, so RemoveItemAsync gets a snapshot that later
                 // changes to Aeq9zkw do not affect.

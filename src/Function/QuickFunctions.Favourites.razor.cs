@@ -50,10 +50,10 @@ namespace PririTia.Function
             }
             finally
             {
-                // The finally block waits for aeCore.Ae1xvgw when aeCore.AeXQv4g is false, before
+                // The finally block waits for aeCore.UiContext when aeCore.IsOnUiThread is false, before
                 // clearing IsBusy, so a new selection cannot start before that wait completes.
-                if (!aeCore.AeXQv4g)
-                    await aeCore.Ae1xvgw;
+                if (!aeCore.IsOnUiThread)
+                    await aeCore.UiContext;
 
                 IsBusy = false;
                 StateHasChanged();
@@ -69,8 +69,8 @@ namespace PririTia.Function
             // Nothing is removed and nothing is refreshed when no selection exists.
             if (Ae4qX6jW == null) return;
 
-            if (!aeCore.AeXQv4g)
-                await aeCore.Ae1xvgw;
+            if (!aeCore.IsOnUiThread)
+                await aeCore.UiContext;
 
             // The selection is copied into a list before removal, so RemoveItemAsync gets a
             // separate list.
@@ -125,8 +125,8 @@ namespace PririTia.Function
                                   .Append(aeCore.g[749]);
                     }
 
-                    if (!aeCore.AeXQv4g)
-                        await aeCore.Ae1xvgw;
+                    if (!aeCore.IsOnUiThread)
+                        await aeCore.UiContext;
                     await Aejk9qW.AddItemsAsync(new[] { AesstJ.ToString() });
                 }
                 // The list and workspace are refreshed even when there is no code to save.

@@ -117,8 +117,8 @@ namespace PririTia.Function
         // shows it and OK does not close the page.
         private async Task Ae2gq7w()
         {
-            if (!aeCore.AeXQv4g)
-                await aeCore.Ae1xvgw;
+            if (!aeCore.IsOnUiThread)
+                await aeCore.UiContext;
             CommandEngine engine = AeK3wxJ.AeXzxJ;
             if (AeX0zXX != null)
                 engine.Aej2v0bJ(AeX0zXX, engine.Ae7xW7w0w["ᴁ Current Table"]);
@@ -139,8 +139,8 @@ namespace PririTia.Function
         // The list getters: the list box's items once it is drawn, else the list it was given.
         private async Task<List<string>> Ae9qzX9w()
         {
-            if (!aeCore.AeXQv4g)
-                await aeCore.Ae1xvgw;
+            if (!aeCore.IsOnUiThread)
+                await aeCore.UiContext;
             List<string> items = new List<string>();
             if (AeJzkX != null)
                 items = AeJzkX.GetDataList()?.ToList() ?? new List<string>();
@@ -149,8 +149,8 @@ namespace PririTia.Function
 
         private async Task<List<string>> Ae8qXq6b()
         {
-            if (!aeCore.AeXQv4g)
-                await aeCore.Ae1xvgw;
+            if (!aeCore.IsOnUiThread)
+                await aeCore.UiContext;
             List<string> items = AeJyj8b.ToList();
             if (Aejk9qW != null)
                 items = Aejk9qW.GetDataList()?.ToList() ?? new List<string>();
@@ -159,8 +159,8 @@ namespace PririTia.Function
 
         private async Task<List<string>> Ae8qGw()
         {
-            if (!aeCore.AeXQv4g)
-                await aeCore.Ae1xvgw;
+            if (!aeCore.IsOnUiThread)
+                await aeCore.UiContext;
             List<string> items = Ae8wZB.ToList();
             if (AeB9bv != null)
                 items = AeB9bv.GetDataList()?.ToList() ?? new List<string>();

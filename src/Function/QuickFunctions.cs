@@ -141,8 +141,8 @@ namespace PririTia.Function
                 {
                     // Runs on success and on failure, so IsBusy is always cleared and the page
                     // re-rendered.
-                    if (!AeXQv4g)
-                        await aeCore.Ae1xvgw;
+                    if (!IsOnUiThread)
+                        await aeCore.UiContext;
                     IsBusy = false;
                     StateHasChanged();
                 }
@@ -224,8 +224,8 @@ namespace PririTia.Function
             }
             finally
             {
-                if (!AeXQv4g)
-                    await aeCore.Ae1xvgw;
+                if (!IsOnUiThread)
+                    await aeCore.UiContext;
                 IsBusy = false;
                 StateHasChanged();
             }
@@ -238,8 +238,8 @@ namespace PririTia.Function
 
             if (Ae7jZq == null)
                 return;
-            if (!AeXQv4g)
-                await aeCore.Ae1xvgw;
+            if (!IsOnUiThread)
+                await aeCore.UiContext;
 
             // Copies the selection into a new list before removing it.
             List<string> items = Ae7jZq.ToList();

@@ -83,9 +83,9 @@ namespace PririTia.Function
 			{
 				// Waits for the core's pending work before clearing IsBusy, so a new pick cannot
 				// start while it is still running.
-				if (aeCore.AeXQv4g == false)
+				if (aeCore.IsOnUiThread == false)
 				{
-					await aeCore.Ae1xvgw;
+					await aeCore.UiContext;
 				}
 				IsBusy = false;
 				StateHasChanged();
@@ -93,9 +93,9 @@ namespace PririTia.Function
 		}
 		private async Task RefreshColumnList()
 		{
-			if (aeCore.AeXQv4g == false)
+			if (aeCore.IsOnUiThread == false)
 			{
-				await aeCore.Ae1xvgw;
+				await aeCore.UiContext;
 			}
 			if (AeqW9w2w is not null)
 			{
@@ -139,9 +139,9 @@ namespace PririTia.Function
 			}
 			finally
 			{
-				if (aeCore.AeXQv4g == false)
+				if (aeCore.IsOnUiThread == false)
 				{
-					await aeCore.Ae1xvgw;
+					await aeCore.UiContext;
 				}
 				IsBusy = false;
 				StateHasChanged();
@@ -177,9 +177,9 @@ namespace PririTia.Function
 					}
 
 					var CBData = await Ae9qzX9w();
-					if (aeCore.AeXQv4g == false)
+					if (aeCore.IsOnUiThread == false)
 					{
-						await aeCore.Ae1xvgw;
+						await aeCore.UiContext;
 					}
 					// Any entry after the first is prefixed, presumably as a joiner; the first is
 					// added bare.
@@ -240,9 +240,9 @@ namespace PririTia.Function
 			}
 			finally
 			{
-				if (aeCore.AeXQv4g == false)
+				if (aeCore.IsOnUiThread == false)
 				{
-					await aeCore.Ae1xvgw;
+					await aeCore.UiContext;
 				}
 				IsBusy = false;
 				StateHasChanged();

@@ -71,7 +71,7 @@ namespace PririTia
 		protected static async Task<List<string>> AeOpenPageAsync(string route, List<string> values, CancellationTokenSource cts)
 		{
 			if (cts.IsCancellationRequested) return values;
-			if (!aeCore.AeXQv4g) await aeCore.Ae1xvgw;
+			if (!aeCore.IsOnUiThread) await aeCore.UiContext;
 			AeQwWX = values ?? new List<string>();
 			return await AeXJ9wj.Ae5qVyv(route, AeQwWX, 700, 800, cts);
 		}

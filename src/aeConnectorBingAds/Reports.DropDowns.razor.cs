@@ -21,8 +21,8 @@ namespace PririTia.aeConnectorBingAds
         {
             this.IsBusy = true;
             await InvokeAsync(StateHasChanged);
-            if (!aeCore.AeXQv4g)
-                await aeCore.Ae1xvgw;
+            if (!aeCore.IsOnUiThread)
+                await aeCore.UiContext;
             try
             {
                 try
@@ -64,8 +64,8 @@ namespace PririTia.aeConnectorBingAds
             {
                 // Waits again before clearing the busy flag, so the busy state stays on until that
                 // wait has finished.
-                if (!aeCore.AeXQv4g)
-                    await aeCore.Ae1xvgw;
+                if (!aeCore.IsOnUiThread)
+                    await aeCore.UiContext;
                 this.IsBusy = false;
                 StateHasChanged();
             }
@@ -77,8 +77,8 @@ namespace PririTia.aeConnectorBingAds
         /// </summary>
         private async Task<List<string>> GetStringListAsync()
         {
-            if (!aeCore.AeXQv4g)
-                await aeCore.Ae1xvgw;
+            if (!aeCore.IsOnUiThread)
+                await aeCore.UiContext;
             List<string> list = Ae6qzvz.ToList();
             if (AeW3vg != null)
             {
@@ -92,8 +92,8 @@ namespace PririTia.aeConnectorBingAds
 
         private async Task<List<Item>> GetItemListAsync()
         {
-            if (!aeCore.AeXQv4g)
-                await aeCore.Ae1xvgw;
+            if (!aeCore.IsOnUiThread)
+                await aeCore.UiContext;
             List<Item> list = Aeq9q9yW.ToList();
             if (AeG2by != null)
             {
@@ -149,8 +149,8 @@ namespace PririTia.aeConnectorBingAds
             }
             finally
             {
-                if (!aeCore.AeXQv4g)
-                    await aeCore.Ae1xvgw;
+                if (!aeCore.IsOnUiThread)
+                    await aeCore.UiContext;
                 this.IsBusy = false;
                 StateHasChanged();
             }

@@ -27,7 +27,7 @@ namespace PririTia.aeConnectorBingAds
             // pending.
             await InvokeAsync(StateHasChanged);
 
-            if (!aeCore.AeXQv4g) await aeCore.Ae1xvgw;
+            if (!aeCore.IsOnUiThread) await aeCore.UiContext;
 
             try
             {
@@ -35,7 +35,7 @@ namespace PririTia.aeConnectorBingAds
                 {
                     using (var scope = new CancellationScope(AeK3wxJ.Ae7vxX5x))
                     {
-                        if (!aeCore.AeXQv4g) await aeCore.Ae1xvgw;
+                        if (!aeCore.IsOnUiThread) await aeCore.UiContext;
                         if ((string)tag == aeCore.g[4797])
                         {
                             // The prefix has the category suffix taken out, and every entry for
@@ -117,7 +117,7 @@ namespace PririTia.aeConnectorBingAds
             {
                 // Runs on both success and failure, so the busy flag is always cleared and the
                 // next click is accepted.
-                if (!aeCore.AeXQv4g) await aeCore.Ae1xvgw;
+                if (!aeCore.IsOnUiThread) await aeCore.UiContext;
 
                 IsBusy = false;
                 StateHasChanged();
@@ -137,7 +137,7 @@ namespace PririTia.aeConnectorBingAds
                 {
                     using (var scope = new CancellationScope(AeK3wxJ.Ae7vxX5x))
                     {
-                        if (!aeCore.AeXQv4g) await aeCore.Ae1xvgw;
+                        if (!aeCore.IsOnUiThread) await aeCore.UiContext;
                         if (tag.Equals(aeCore.g[4788]))
                         {
                             if (Ae9jzz != null)
@@ -203,7 +203,7 @@ namespace PririTia.aeConnectorBingAds
             }
             finally
             {
-                if (!aeCore.AeXQv4g) await aeCore.Ae1xvgw;
+                if (!aeCore.IsOnUiThread) await aeCore.UiContext;
 
                 IsBusy = false;
                 StateHasChanged();
@@ -212,7 +212,7 @@ namespace PririTia.aeConnectorBingAds
 
         private async Task<List<string>> GetSelectedFieldsAsync()
         {
-            if (!aeCore.AeXQv4g) await aeCore.Ae1xvgw;
+            if (!aeCore.IsOnUiThread) await aeCore.UiContext;
 
             var list = Ae4bJq.ToList();
 
@@ -254,7 +254,7 @@ namespace PririTia.aeConnectorBingAds
             }
             finally
             {
-                if (!aeCore.AeXQv4g) await aeCore.Ae1xvgw;
+                if (!aeCore.IsOnUiThread) await aeCore.UiContext;
 
                 IsBusy = false;
                 StateHasChanged();

@@ -52,7 +52,7 @@ namespace PririTia.aeConnectorBingAds
 			if (Ae5qK8zq == true) Ae3xWgj.Add(aeCore.g[4627] + AebZZ);
 			// Waits for aeCore's pending work before reading the selected items, as the next steps
 			// depend on it.
-			if (aeCore.AeXQv4g == false) await aeCore.Ae1xvgw;
+			if (aeCore.IsOnUiThread == false) await aeCore.UiContext;
 			var primaryItems = await Ae9qGY();
 			var columns = new System.Text.StringBuilder();
 			// Columns come out in the order of the primary items, then the secondary items, and
@@ -165,7 +165,7 @@ namespace PririTia.aeConnectorBingAds
 				Ae3xWgj.Add(aeCore.g[4646]);
 				Ae3xWgj.Add(aeCore.g[4644] + AejW7xy);
 			}
-			if (aeCore.AeXQv4g == false) await aeCore.Ae1xvgw;
+			if (aeCore.IsOnUiThread == false) await aeCore.UiContext;
 			if (AeJj1gq == true)
 			{
 				var filters = await Ae9qQ3w();
@@ -205,7 +205,7 @@ namespace PririTia.aeConnectorBingAds
 			finally
 			{
 				// The busy flag is cleared and the page redrawn even when the request fails.
-				if (aeCore.AeXQv4g == false) await aeCore.Ae1xvgw;
+				if (aeCore.IsOnUiThread == false) await aeCore.UiContext;
 				IsBusy = false;
 				StateHasChanged();
 			}
@@ -241,7 +241,7 @@ namespace PririTia.aeConnectorBingAds
 			}
 			finally
 			{
-				if (aeCore.AeXQv4g == false) await aeCore.Ae1xvgw;
+				if (aeCore.IsOnUiThread == false) await aeCore.UiContext;
 				IsBusy = false;
 				StateHasChanged();
 			}

@@ -186,7 +186,7 @@ namespace PririTia.aeConnectorBingAds
                 AexvyY = null;
 
                 //Return to the main context if needed
-                if (!aeCore.AeXQv4g) await aeCore.Ae1xvgw;
+                if (!aeCore.IsOnUiThread) await aeCore.UiContext;
                 IsBusy = false;
                 StateHasChanged();
             }
@@ -313,7 +313,7 @@ namespace PririTia.aeConnectorBingAds
                         Ae1yvX = new SemaphoreSlim(0, 1);
 
                     //Return to the main context if needed
-                    if (!aeCore.AeXQv4g) await aeCore.Ae1xvgw;
+                    if (!aeCore.IsOnUiThread) await aeCore.UiContext;
                     IsBusy = false;
                     StateHasChanged();
 

@@ -62,9 +62,9 @@ namespace PririTia.aeConnectorBingAds
 				await this.InvokeAsync(StateHasChanged);
 				// The same wait runs before the work and again in finally, so busy is only cleared
 				// after it.
-				if (!aeCore.AeXQv4g)
+				if (!aeCore.IsOnUiThread)
 				{
-					await aeCore.Ae1xvgw;
+					await aeCore.UiContext;
 				}
 
 				try
@@ -94,9 +94,9 @@ namespace PririTia.aeConnectorBingAds
 				}
 				finally
 				{
-					if (!aeCore.AeXQv4g)
+					if (!aeCore.IsOnUiThread)
 					{
-						await aeCore.Ae1xvgw;
+						await aeCore.UiContext;
 					}
 
 					this.IsBusy = false;
@@ -133,9 +133,9 @@ namespace PririTia.aeConnectorBingAds
 				}
 				finally
 				{
-					if (!aeCore.AeXQv4g)
+					if (!aeCore.IsOnUiThread)
 					{
-						await aeCore.Ae1xvgw;
+						await aeCore.UiContext;
 					}
 					this.IsBusy = false;
 					this.StateHasChanged();
@@ -167,9 +167,9 @@ namespace PririTia.aeConnectorBingAds
 				}
 				finally
 				{
-					if (!aeCore.AeXQv4g)
+					if (!aeCore.IsOnUiThread)
 					{
-						await aeCore.Ae1xvgw;
+						await aeCore.UiContext;
 					}
 
 					this.IsBusy = false;

@@ -53,7 +53,7 @@ namespace PririTia.aeConnectorBingAds
             }
             finally
             {
-                if (!AeXQv4g) await Ae1xvgw;
+                if (!IsOnUiThread) await UiContext;
                 IsBusy = false;
                 StateHasChanged();
             }
@@ -63,7 +63,7 @@ namespace PririTia.aeConnectorBingAds
         {
             IsBusy = true;
             await InvokeAsync(StateHasChanged);
-            if (!AeXQv4g) await Ae1xvgw;
+            if (!IsOnUiThread) await UiContext;
             try
             {
                 Item selectedItem = Ae4k8k;
@@ -91,7 +91,7 @@ namespace PririTia.aeConnectorBingAds
             }
             finally
             {
-                if (!AeXQv4g) await Ae1xvgw;
+                if (!IsOnUiThread) await UiContext;
                 IsBusy = false;
                 StateHasChanged();
             }
@@ -126,7 +126,7 @@ namespace PririTia.aeConnectorBingAds
                 }
             }
 
-            if (!AeXQv4g) await Ae1xvgw;
+            if (!IsOnUiThread) await UiContext;
         }
 
         async Task AewgJ(SelectEventArgs<Item> args)
@@ -152,7 +152,7 @@ namespace PririTia.aeConnectorBingAds
                 }
                 finally
                 {
-                    if (!AeXQv4g) await Ae1xvgw;
+                    if (!IsOnUiThread) await UiContext;
                     IsBusy = false;
                     StateHasChanged();
                 }
@@ -179,7 +179,7 @@ namespace PririTia.aeConnectorBingAds
                 }
                 finally
                 {
-                    if (!AeXQv4g) await Ae1xvgw;
+                    if (!IsOnUiThread) await UiContext;
                     IsBusy = false;
                     StateHasChanged();
                 }
@@ -209,7 +209,7 @@ namespace PririTia.aeConnectorBingAds
                 }
                 finally
                 {
-                    if (!AeXQv4g) await Ae1xvgw;
+                    if (!IsOnUiThread) await UiContext;
                     IsBusy = false;
                     StateHasChanged();
                 }
@@ -218,7 +218,7 @@ namespace PririTia.aeConnectorBingAds
 
         async Task<List<Item>> Ae9qGY()
         {
-            if (!AeXQv4g) await Ae1xvgw;
+            if (!IsOnUiThread) await UiContext;
 
             List<Item> items = Ae5wzx.ToList();
             if (AeB5bk != null)

@@ -1080,7 +1080,7 @@ namespace PririTia.aeConnectorBingWebmaster
             if (cts.IsCancellationRequested) return Ae1kXVz;
             // Expansion has to run on the main thread, so execution moves there first when it is
             // not already on it.
-            if (!(aeCore.AeXQv4g)) await aeCore.Ae1xvgw; // Forces the method back to the main thread
+            if (!(aeCore.IsOnUiThread)) await aeCore.UiContext; // Forces the method back to the main thread
             Connector.AeQwWX = Ae1kXVz;
             IsExecuting = false;
             if (AeKgYV == aeCore.g[2020])

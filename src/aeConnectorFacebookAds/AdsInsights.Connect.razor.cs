@@ -109,8 +109,8 @@ namespace PririTia.aeConnectorFacebookAds
                 // its next tick.
                 AexvyY=null;
 
-                if(!aeCore.AeXQv4g)
-                    await aeCore.Ae1xvgw;
+                if(!aeCore.IsOnUiThread)
+                    await aeCore.UiContext;
 
                 IsBusy = false;
                 StateHasChanged();
@@ -124,8 +124,8 @@ namespace PririTia.aeConnectorFacebookAds
             IsBusy = true;
             await InvokeAsync(StateHasChanged);
             
-            if(!aeCore.AeXQv4g)
-                await aeCore.Ae1xvgw;
+            if(!aeCore.IsOnUiThread)
+                await aeCore.UiContext;
 
             try
             {
@@ -179,8 +179,8 @@ namespace PririTia.aeConnectorFacebookAds
             }
             finally
             {
-                if(!aeCore.AeXQv4g)
-                    await aeCore.Ae1xvgw;
+                if(!aeCore.IsOnUiThread)
+                    await aeCore.UiContext;
 
                 IsBusy = false;
                 StateHasChanged();
@@ -297,8 +297,8 @@ namespace PririTia.aeConnectorFacebookAds
             // still skipped.
             AeXv6b0k = false;
 
-            if(!aeCore.AeXQv4g)
-                await aeCore.Ae1xvgw;
+            if(!aeCore.IsOnUiThread)
+                await aeCore.UiContext;
         }
 
         /* Level Dropdown change event */
@@ -364,8 +364,8 @@ namespace PririTia.aeConnectorFacebookAds
             }
             finally
             {
-                if(!aeCore.AeXQv4g)
-                    await aeCore.Ae1xvgw;
+                if(!aeCore.IsOnUiThread)
+                    await aeCore.UiContext;
 
                 IsBusy = false;
                 StateHasChanged();

@@ -34,7 +34,7 @@ namespace PririTia.aeConnectorFacebookAds
             this.AeJX7g1z = AexxYQ;
             this.IsBusy = true;
             await this.InvokeAsync(this.StateHasChanged);
-            if (aeCore.AeXQv4g == false) await aeCore.Ae1xvgw;
+            if (aeCore.IsOnUiThread == false) await aeCore.UiContext;
 
             try
             {
@@ -100,7 +100,7 @@ namespace PririTia.aeConnectorFacebookAds
             finally
             {
                 // The busy state is cleared and the page redrawn even when the removal throws.
-                if (aeCore.AeXQv4g == false) await aeCore.Ae1xvgw;
+                if (aeCore.IsOnUiThread == false) await aeCore.UiContext;
                 this.IsBusy = false;
                 this.StateHasChanged();
             }
@@ -145,7 +145,7 @@ namespace PririTia.aeConnectorFacebookAds
                     // until something releases it.
                     if (this.Ae1yvX != null && this.Ae1yvX.CurrentCount == 1) this.Ae1yvX = new SemaphoreSlim(0, 1);
                     this.IsBusy = true;
-                    if (aeCore.AeXQv4g == false) await aeCore.Ae1xvgw;
+                    if (aeCore.IsOnUiThread == false) await aeCore.UiContext;
                     this.StateHasChanged();
                     // Waits until Ae1yvX is released or cts is cancelled; a cancellation throws
                     // and is swallowed below, so the method still returns whatever Ae2gwq holds by
@@ -156,7 +156,7 @@ namespace PririTia.aeConnectorFacebookAds
                 {
                 }
 
-                if (aeCore.AeXQv4g == false) await aeCore.Ae1xvgw;
+                if (aeCore.IsOnUiThread == false) await aeCore.UiContext;
                 this.IsBusy = false;
                 this.StateHasChanged();
                 return this.Ae2gwq;

@@ -142,7 +142,7 @@ namespace PririTia.aeConnectorGoogleAdWords
 			}
 			finally
 			{
-				if (!aeCore.AeXQv4g) await aeCore.Ae1xvgw;
+				if (!aeCore.IsOnUiThread) await aeCore.UiContext;
 				IsBusy = false;
 				StateHasChanged();
 			}

@@ -17,7 +17,7 @@ namespace PririTia.aeConnectorGoogleAdWords
         private async Task<bool> BuildReportConfigAsync(CancellationTokenSource cts)
         {
             if (cts.IsCancellationRequested) return false;
-            if (!aeCore.AeXQv4g) await aeCore.Ae1xvgw;
+            if (!aeCore.IsOnUiThread) await aeCore.UiContext;
 
             Ae3xWgj = [];
             Ae3xWgj.Add(aeCore.g[5417]);
@@ -47,7 +47,7 @@ namespace PririTia.aeConnectorGoogleAdWords
                 var connections = await Ae3vqz8x.AeJ3xv(AeKj6qW, cts);
                 if (connections.ContainsKey(AexJWX)) Ae3xWgj.Add(aeCore.g[5418] + connections[AexJWX].AekZBx);
             }
-            if (!aeCore.AeXQv4g) await aeCore.Ae1xvgw;
+            if (!aeCore.IsOnUiThread) await aeCore.UiContext;
             Ae3xWgj.Add(aeCore.g[5419] + AejK8x);
 
             var dimensions = await Ae9qGY();
@@ -179,7 +179,7 @@ namespace PririTia.aeConnectorGoogleAdWords
             }
             finally
             {
-                if (!aeCore.AeXQv4g) await aeCore.Ae1xvgw;
+                if (!aeCore.IsOnUiThread) await aeCore.UiContext;
                 IsBusy = false;
                 StateHasChanged();
             }

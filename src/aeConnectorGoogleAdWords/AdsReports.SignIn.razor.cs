@@ -149,9 +149,9 @@ namespace PririTia.aeConnectorGoogleAdWords
                 // Cleared before the busy flag drops so no other handler sees a store that is
                 // already disposed.
                 AexvyY = null;
-                if (!aeCore.AeXQv4g)
+                if (!aeCore.IsOnUiThread)
                 {
-                    await aeCore.Ae1xvgw;
+                    await aeCore.UiContext;
                 }
 
                 IsBusy = false;
@@ -248,9 +248,9 @@ namespace PririTia.aeConnectorGoogleAdWords
                         Ae1yvX = new SemaphoreSlim(0, 1);
                     }
 
-                    if (!aeCore.AeXQv4g)
+                    if (!aeCore.IsOnUiThread)
                     {
-                        await aeCore.Ae1xvgw;
+                        await aeCore.UiContext;
                     }
 
                     IsBusy = false;
@@ -298,9 +298,9 @@ namespace PririTia.aeConnectorGoogleAdWords
         {
             IsBusy = true;
             await InvokeAsync(StateHasChanged);
-            if (!aeCore.AeXQv4g)
+            if (!aeCore.IsOnUiThread)
             {
-                await aeCore.Ae1xvgw;
+                await aeCore.UiContext;
             }
 
             try
@@ -355,9 +355,9 @@ namespace PririTia.aeConnectorGoogleAdWords
             }
             finally
             {
-                if (!aeCore.AeXQv4g)
+                if (!aeCore.IsOnUiThread)
                 {
-                    await aeCore.Ae1xvgw;
+                    await aeCore.UiContext;
                 }
 
                 IsBusy = false;

@@ -52,7 +52,7 @@ namespace PririTia.aeConnectorGoogleAnalytics
         public async Task<List<string>> AeQQGW(string action, List<string> values, CancellationTokenSource cts)
         {
             if (cts.IsCancellationRequested) return values;
-            if (!aeCore.AeXQv4g) await aeCore.Ae1xvgw;
+            if (!aeCore.IsOnUiThread) await aeCore.UiContext;
             AeQwWX = values ?? new List<string>();
 
             // The report jobs' pages, each opened with the current selections.
@@ -76,7 +76,7 @@ namespace PririTia.aeConnectorGoogleAnalytics
             else if (action == aeCore.g[495] + nameof(Run)) result = await Run(message, cts);
             else if (action == aeCore.g[495] + nameof(Aew9xQ)) result = await Aew9xQ(message, cts);
 
-            if (!aeCore.AeXQv4g) await aeCore.Ae1xvgw;
+            if (!aeCore.IsOnUiThread) await aeCore.UiContext;
             return result;
         }
 

@@ -140,7 +140,7 @@ namespace PririTia.aeConnectorGoogleAnalytics
 			}
 			finally
 			{
-				if (!aeCore.AeXQv4g) await aeCore.Ae1xvgw;
+				if (!aeCore.IsOnUiThread) await aeCore.UiContext;
 				IsBusy = false;
 				StateHasChanged();
 			}

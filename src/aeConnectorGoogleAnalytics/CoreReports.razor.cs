@@ -67,8 +67,8 @@ namespace PririTia.aeConnectorGoogleAnalytics
             finally
             {
                 // The busy state is cleared on both success and failure.
-                if (!aeCore.AeXQv4g)
-                    await aeCore.Ae1xvgw;
+                if (!aeCore.IsOnUiThread)
+                    await aeCore.UiContext;
 
                 IsBusy = false;
                 StateHasChanged();

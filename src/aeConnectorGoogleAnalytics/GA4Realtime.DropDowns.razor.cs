@@ -30,8 +30,8 @@ namespace PririTia.aeConnectorGoogleAnalytics
         /// </summary>
         private async Task<List<string>> AeZJ2()
         {
-            if (!aeCore.AeXQv4g)
-                await aeCore.Ae1xvgw;
+            if (!aeCore.IsOnUiThread)
+                await aeCore.UiContext;
             // Waits for the core ready signal before reading shared data.
             var items = Aex1wg.ToList()!;
 
@@ -52,8 +52,8 @@ namespace PririTia.aeConnectorGoogleAnalytics
         /// </summary>
         private async Task<List<Item>> AeKJC()
         {
-            if (!aeCore.AeXQv4g)
-                await aeCore.Ae1xvgw;
+            if (!aeCore.IsOnUiThread)
+                await aeCore.UiContext;
             var items = Aeq9q9yW.ToList()!;
 
             if (AeG2by != null)
@@ -103,8 +103,8 @@ namespace PririTia.aeConnectorGoogleAnalytics
                 AexxTK = ex;
             }
 
-            if (!aeCore.AeXQv4g)
-                await aeCore.Ae1xvgw;
+            if (!aeCore.IsOnUiThread)
+                await aeCore.UiContext;
             IsBusy = false;
             StateHasChanged();
             // Exceptions from outside the inner catch are rethrown only after IsBusy is reset, so
@@ -127,8 +127,8 @@ namespace PririTia.aeConnectorGoogleAnalytics
         {
             IsBusy = true;
             await InvokeAsync(StateHasChanged);
-            if (!aeCore.AeXQv4g)
-                await aeCore.Ae1xvgw;
+            if (!aeCore.IsOnUiThread)
+                await aeCore.UiContext;
             object? AexxTK = null;
 
             try
@@ -173,8 +173,8 @@ namespace PririTia.aeConnectorGoogleAnalytics
                 AexxTK = ex;
             }
 
-            if (!aeCore.AeXQv4g)
-                await aeCore.Ae1xvgw;
+            if (!aeCore.IsOnUiThread)
+                await aeCore.UiContext;
             IsBusy = false;
             StateHasChanged();
 
@@ -216,7 +216,7 @@ namespace PririTia.aeConnectorGoogleAnalytics
             await InvokeAsync(StateHasChanged);
 
             // ConfigureAwait(false) means code after this may resume off the UI context, so later
-            // UI refreshes use InvokeAsync or wait on aeCore.Ae1xvgw first.
+            // UI refreshes use InvokeAsync or wait on aeCore.UiContext first.
             this.Ae2gwq = await AeX3bzB.AeJbz(Ae9vXk9w, cts).ConfigureAwait(false);
             // A result holding the g[46] key ends the flow here, before the fields are switched to
             // their second state.
@@ -278,8 +278,8 @@ namespace PririTia.aeConnectorGoogleAnalytics
 
                 try
                 {
-                    if (!aeCore.AeXQv4g)
-                        await aeCore.Ae1xvgw;
+                    if (!aeCore.IsOnUiThread)
+                        await aeCore.UiContext;
 
                     IsBusy = false;
                     await InvokeAsync(StateHasChanged);
@@ -343,8 +343,8 @@ namespace PririTia.aeConnectorGoogleAnalytics
         /// </summary>
         private async Task<List<string>> AeJ7qBW()
         {
-            if (!aeCore.AeXQv4g)
-                await aeCore.Ae1xvgw;
+            if (!aeCore.IsOnUiThread)
+                await aeCore.UiContext;
             var items = Ae6qzvz.ToList()!;
 
             if (AeW3vg != null)

@@ -80,8 +80,8 @@ namespace PririTia.aeConnectorGoogleAnalytics
             }
             finally
             {
-                if (!aeCore.AeXQv4g)
-                    await aeCore.Ae1xvgw;
+                if (!aeCore.IsOnUiThread)
+                    await aeCore.UiContext;
                 // Busy is cleared in finally, so an error or an early exit inside the try never
                 // leaves the page stuck busy.
                 IsBusy = false;

@@ -92,9 +92,9 @@ namespace PririTia.aeConnectorGoogleAnalytics
 
                 // Waits for the shared startup task when it has not finished, so the busy flag is
                 // never cleared before it completes.
-                if (!aeCore.AeXQv4g)
+                if (!aeCore.IsOnUiThread)
                 {
-                    await aeCore.Ae1xvgw;
+                    await aeCore.UiContext;
                 }
                 IsBusy = false;
                 StateHasChanged();
@@ -108,9 +108,9 @@ namespace PririTia.aeConnectorGoogleAnalytics
         /// </summary>
         public async Task<bool> InitConfig()
         {
-            if (!aeCore.AeXQv4g)
+            if (!aeCore.IsOnUiThread)
             {
-                await aeCore.Ae1xvgw;
+                await aeCore.UiContext;
             }
 
             this.Ae3xWgj = new List<string>();
@@ -284,9 +284,9 @@ namespace PririTia.aeConnectorGoogleAnalytics
 
             // Runs after the try block so the busy flag is cleared only once the shared startup
             // task is done, even after an error.
-            if (!aeCore.AeXQv4g)
+            if (!aeCore.IsOnUiThread)
             {
-                await aeCore.Ae1xvgw;
+                await aeCore.UiContext;
             }
             IsBusy = false;
             StateHasChanged();

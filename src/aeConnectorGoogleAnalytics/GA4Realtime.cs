@@ -24,7 +24,7 @@ namespace PririTia.aeConnectorGoogleAnalytics
             // The busy state is rendered before any awaited work so the page shows it while the
             // action runs.
             await InvokeAsync(new Action(StateHasChanged));
-            if (!aeCore.AeXQv4g) await aeCore.Ae1xvgw;
+            if (!aeCore.IsOnUiThread) await aeCore.UiContext;
 
             try
             {
@@ -74,7 +74,7 @@ namespace PririTia.aeConnectorGoogleAnalytics
             }
             finally
             {
-                if (!aeCore.AeXQv4g) await aeCore.Ae1xvgw;
+                if (!aeCore.IsOnUiThread) await aeCore.UiContext;
                 this.IsBusy = false;
                 this.StateHasChanged();
             }
@@ -109,7 +109,7 @@ namespace PririTia.aeConnectorGoogleAnalytics
             }
             finally
             {
-                if (!aeCore.AeXQv4g) await aeCore.Ae1xvgw;
+                if (!aeCore.IsOnUiThread) await aeCore.UiContext;
                 this.IsBusy = false;
                 this.StateHasChanged();
             }
@@ -144,7 +144,7 @@ namespace PririTia.aeConnectorGoogleAnalytics
                 }
                 finally
                 {
-                    if (!aeCore.AeXQv4g) await aeCore.Ae1xvgw;
+                    if (!aeCore.IsOnUiThread) await aeCore.UiContext;
                     this.IsBusy = false;
                     this.StateHasChanged();
                 }
@@ -175,7 +175,7 @@ namespace PririTia.aeConnectorGoogleAnalytics
                 this.AeJX7g1z = AexxYQ;
                 this.IsBusy = true;
                 await InvokeAsync(new Action(StateHasChanged));
-                if (!aeCore.AeXQv4g) await aeCore.Ae1xvgw;
+                if (!aeCore.IsOnUiThread) await aeCore.UiContext;
                 try
                 {
                     try
@@ -209,7 +209,7 @@ namespace PririTia.aeConnectorGoogleAnalytics
                 }
                 finally
                 {
-                    if (!aeCore.AeXQv4g) await aeCore.Ae1xvgw;
+                    if (!aeCore.IsOnUiThread) await aeCore.UiContext;
                     this.IsBusy = false;
                     this.StateHasChanged();
                 }
@@ -222,7 +222,7 @@ namespace PririTia.aeConnectorGoogleAnalytics
         /// </summary>
         private async Task<List<string>> getDBListNames()
         {
-            if (!aeCore.AeXQv4g) await aeCore.Ae1xvgw;
+            if (!aeCore.IsOnUiThread) await aeCore.UiContext;
             List<string> list = this.Aex2w1w.ToList();
             if (this.Aej5ww != null)
             {

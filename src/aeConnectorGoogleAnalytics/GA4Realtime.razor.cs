@@ -22,11 +22,11 @@ namespace PririTia.aeConnectorGoogleAnalytics
             IsBusy = true;
             // Re-renders before any await so the busy state reaches the UI before the work starts.
             await InvokeAsync(StateHasChanged);
-            // Waits for aeCore.Ae1xvgw when aeCore.AeXQv4g is false, so the action does not run
+            // Waits for aeCore.UiContext when aeCore.IsOnUiThread is false, so the action does not run
             // ahead of it.
-            if (!aeCore.AeXQv4g)
+            if (!aeCore.IsOnUiThread)
             {
-                await aeCore.Ae1xvgw;
+                await aeCore.UiContext;
             }
             try
             {
@@ -143,10 +143,10 @@ namespace PririTia.aeConnectorGoogleAnalytics
             }
             finally
             {
-                // Waits on aeCore.Ae1xvgw again before clearing the busy flag.
-                if (!aeCore.AeXQv4g)
+                // Waits on aeCore.UiContext again before clearing the busy flag.
+                if (!aeCore.IsOnUiThread)
                 {
-                    await aeCore.Ae1xvgw;
+                    await aeCore.UiContext;
                 }
                 IsBusy = false;
                 StateHasChanged();
@@ -162,9 +162,9 @@ namespace PririTia.aeConnectorGoogleAnalytics
             AeJX7g1z = AexxYQ;
             IsBusy = true;
             await InvokeAsync(StateHasChanged);
-            if (!aeCore.AeXQv4g)
+            if (!aeCore.IsOnUiThread)
             {
-                await aeCore.Ae1xvgw;
+                await aeCore.UiContext;
             }
             try
             {
@@ -231,9 +231,9 @@ namespace PririTia.aeConnectorGoogleAnalytics
             }
             finally
             {
-                if (!aeCore.AeXQv4g)
+                if (!aeCore.IsOnUiThread)
                 {
-                    await aeCore.Ae1xvgw;
+                    await aeCore.UiContext;
                 }
                 IsBusy = false;
                 StateHasChanged();

@@ -16,7 +16,7 @@ namespace PririTia.aeConnectorGoogleAnalytics
 
             // Wait for the core to finish loading before reading the lists; the same wait runs
             // again in finally before the busy state is cleared.
-            if (!aeCore.AeXQv4g) await aeCore.Ae1xvgw;
+            if (!aeCore.IsOnUiThread) await aeCore.UiContext;
 
             try
             {
@@ -54,7 +54,7 @@ namespace PririTia.aeConnectorGoogleAnalytics
             }
             finally
             {
-                if (!aeCore.AeXQv4g) await aeCore.Ae1xvgw;
+                if (!aeCore.IsOnUiThread) await aeCore.UiContext;
 
                 IsBusy = false;
                 StateHasChanged();
@@ -63,7 +63,7 @@ namespace PririTia.aeConnectorGoogleAnalytics
 
         private async Task<List<string>> LoadIDropDownDimensions()
         {
-            if (!aeCore.AeXQv4g) await aeCore.Ae1xvgw;
+            if (!aeCore.IsOnUiThread) await aeCore.UiContext;
             List<string> lstDims = Ae6qzvz.ToList();
             // A null data list from the control gives an empty list, not the backing collection.
             if (AeW3vg != null) lstDims = AeW3vg.GetDataList()?.ToList() ?? new List<string>();
@@ -94,7 +94,7 @@ namespace PririTia.aeConnectorGoogleAnalytics
             }
             finally
             {
-                if (!aeCore.AeXQv4g) await aeCore.Ae1xvgw;
+                if (!aeCore.IsOnUiThread) await aeCore.UiContext;
 
                 IsBusy = false;
                 StateHasChanged();
@@ -103,7 +103,7 @@ namespace PririTia.aeConnectorGoogleAnalytics
 
         private async Task<List<Item>> LoadIDropDownMetrics()
         {
-            if (!aeCore.AeXQv4g) await aeCore.Ae1xvgw;
+            if (!aeCore.IsOnUiThread) await aeCore.UiContext;
 
             List<Item> lstMets = Aeq9q9yW.ToList();
             if (AeG2by != null) lstMets = AeG2by.GetDataList()?.ToList() ?? new();
@@ -153,7 +153,7 @@ namespace PririTia.aeConnectorGoogleAnalytics
             }
             finally
             {
-                if (!aeCore.AeXQv4g) await aeCore.Ae1xvgw;
+                if (!aeCore.IsOnUiThread) await aeCore.UiContext;
 
                 IsBusy = false;
                 StateHasChanged();

@@ -48,9 +48,9 @@ namespace PririTia.aeConnectorGoogleAnalytics
             }
             finally
             {
-                if (!aeCore.AeXQv4g)
+                if (!aeCore.IsOnUiThread)
                 {
-                    await aeCore.Ae1xvgw;
+                    await aeCore.UiContext;
                 }
 
                 IsBusy = false;
@@ -69,9 +69,9 @@ namespace PririTia.aeConnectorGoogleAnalytics
             // Renders the busy state before any awaited work so the user sees it at once.
             await InvokeAsync(StateHasChanged);
 
-            if (!aeCore.AeXQv4g)
+            if (!aeCore.IsOnUiThread)
             {
-                await aeCore.Ae1xvgw;
+                await aeCore.UiContext;
             }
 
             try
@@ -150,9 +150,9 @@ namespace PririTia.aeConnectorGoogleAnalytics
             }
             finally
             {
-                if (!aeCore.AeXQv4g)
+                if (!aeCore.IsOnUiThread)
                 {
-                    await aeCore.Ae1xvgw;
+                    await aeCore.UiContext;
                 }
 
                 IsBusy = false;
@@ -196,9 +196,9 @@ namespace PririTia.aeConnectorGoogleAnalytics
             {
                 // Waits for the pending core task only while the core flag is false, so the busy
                 // state stays up until it finishes.
-                if (!aeCore.AeXQv4g)
+                if (!aeCore.IsOnUiThread)
                 {
-                    await aeCore.Ae1xvgw;
+                    await aeCore.UiContext;
                 }
 
                 IsBusy = false;
@@ -214,9 +214,9 @@ namespace PririTia.aeConnectorGoogleAnalytics
             IsBusy = true;
             await InvokeAsync(StateHasChanged);
 
-            if (!aeCore.AeXQv4g)
+            if (!aeCore.IsOnUiThread)
             {
-                await aeCore.Ae1xvgw;
+                await aeCore.UiContext;
             }
 
             try
@@ -277,9 +277,9 @@ namespace PririTia.aeConnectorGoogleAnalytics
             }
             finally
             {
-                if (!aeCore.AeXQv4g)
+                if (!aeCore.IsOnUiThread)
                 {
-                    await aeCore.Ae1xvgw;
+                    await aeCore.UiContext;
                 }
 
                 IsBusy = false;

@@ -127,8 +127,8 @@ namespace PririTia.aeConnectorGoogleAnalytics
             finally
             {
                 AexvyY = null;
-                if (!aeCore.AeXQv4g)
-                    await aeCore.Ae1xvgw;
+                if (!aeCore.IsOnUiThread)
+                    await aeCore.UiContext;
 
                 IsBusy = false;
                 StateHasChanged();
@@ -204,8 +204,8 @@ namespace PririTia.aeConnectorGoogleAnalytics
                         Ae1yvX = new SemaphoreSlim(0, 1);
 
                     // Make sure we're back in baseApp thread
-                    if (!aeCore.AeXQv4g)
-                        await aeCore.Ae1xvgw;
+                    if (!aeCore.IsOnUiThread)
+                        await aeCore.UiContext;
 
                     IsBusy = false;
                     await InvokeAsync(StateHasChanged);

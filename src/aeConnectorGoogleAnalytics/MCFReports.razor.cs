@@ -15,11 +15,11 @@ namespace PririTia.aeConnectorGoogleAnalytics
 		{
 			IsBusy = true;
 			await InvokeAsync(StateHasChanged);
-			// Waits on Ae1xvgw before touching the lists, and again in finally, whenever AeXQv4g
+			// Waits on UiContext before touching the lists, and again in finally, whenever IsOnUiThread
 			// is false.
-			if (!AeXQv4g)
+			if (!IsOnUiThread)
 			{
-				await Ae1xvgw;
+				await UiContext;
 			}
 
 			try
@@ -55,9 +55,9 @@ namespace PririTia.aeConnectorGoogleAnalytics
 			}
 			finally
 			{
-				if (AeXQv4g == false)
+				if (IsOnUiThread == false)
 				{
-					await Ae1xvgw;
+					await UiContext;
 				}
 
 				IsBusy = false;
@@ -81,9 +81,9 @@ namespace PririTia.aeConnectorGoogleAnalytics
 			}
 			finally
 			{
-				if (AeXQv4g == false)
+				if (IsOnUiThread == false)
 				{
-					await Ae1xvgw;
+					await UiContext;
 				}
 
 				IsBusy = false;
@@ -114,9 +114,9 @@ namespace PririTia.aeConnectorGoogleAnalytics
 						AeqjBv = false;
 					}
 				}
-				if (!AeXQv4g)
+				if (!IsOnUiThread)
 				{
-					await Ae1xvgw;
+					await UiContext;
 				}
 
 				IsBusy = false;
@@ -129,9 +129,9 @@ namespace PririTia.aeConnectorGoogleAnalytics
 		/// </summary>
 		private async Task<List<Item>> Ae9qGY()
 		{
-			if (!AeXQv4g)
+			if (!IsOnUiThread)
 			{
-				await Ae1xvgw;
+				await UiContext;
 			}
 
 			List<Item> aebm = [.. Ae5wzx];
@@ -152,9 +152,9 @@ namespace PririTia.aeConnectorGoogleAnalytics
 
 		private async Task<List<string>> GetStatusItemsAsync()
 		{
-			if (!AeXQv4g)
+			if (!IsOnUiThread)
 			{
-				await Ae1xvgw;
+				await UiContext;
 			}
 
 			List<string> aecc = [.. Ae4bJq];
@@ -183,9 +183,9 @@ namespace PririTia.aeConnectorGoogleAnalytics
 			AeJX7g1z = AexxYQ;
 			IsBusy = true;
 			await InvokeAsync(StateHasChanged);
-			if (!AeXQv4g)
+			if (!IsOnUiThread)
 			{
-				await Ae1xvgw;
+				await UiContext;
 			}
 
 			try
@@ -237,9 +237,9 @@ namespace PririTia.aeConnectorGoogleAnalytics
 			}
 			finally
 			{
-				if (AeXQv4g == false)
+				if (IsOnUiThread == false)
 				{
-					await Ae1xvgw;
+					await UiContext;
 				}
 
 				IsBusy = false;

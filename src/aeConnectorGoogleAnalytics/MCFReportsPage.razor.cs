@@ -39,7 +39,7 @@ public partial class MCFReports {
         AeJX7g1z = AexxYQ;
         IsBusy = true;
         await InvokeAsync(StateHasChanged);
-        if (!aeCore.AeXQv4g) await aeCore.Ae1xvgw;
+        if (!aeCore.IsOnUiThread) await aeCore.UiContext;
         try {
             using var scope = new CancellationScope(AeK3wxJ.Ae7vxX5x);
             if (tag.Equals("Help")) {
@@ -56,7 +56,7 @@ public partial class MCFReports {
             // An error is shown only while AeJX7g1z is non-null.
             if (AeJX7g1z != null) AeJX7g1z = aeCore.g[1181] + ex.Message;
         } finally {
-            if (!aeCore.AeXQv4g) await aeCore.Ae1xvgw;
+            if (!aeCore.IsOnUiThread) await aeCore.UiContext;
             IsBusy = false;
             StateHasChanged();
         }
@@ -81,7 +81,7 @@ public partial class MCFReports {
         } catch (Exception ex) {
             if (AeJX7g1z != null) AeJX7g1z = aeCore.g[1181] + ex.Message;
         } finally {
-            if (!aeCore.AeXQv4g) await aeCore.Ae1xvgw;
+            if (!aeCore.IsOnUiThread) await aeCore.UiContext;
             IsBusy = false;
             StateHasChanged();
         }
@@ -104,7 +104,7 @@ public partial class MCFReports {
         } catch (Exception ex) {
             if (AeJX7g1z != null) AeJX7g1z = aeCore.g[1181] + ex.Message;
         } finally {
-            if (!aeCore.AeXQv4g) await aeCore.Ae1xvgw;
+            if (!aeCore.IsOnUiThread) await aeCore.UiContext;
             IsBusy = false;
             StateHasChanged();
         }

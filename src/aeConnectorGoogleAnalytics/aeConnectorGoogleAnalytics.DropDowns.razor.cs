@@ -26,7 +26,7 @@ namespace PririTia.aeConnectorGoogleAnalytics
 			await InvokeAsync(StateHasChanged);
 			// Both waits on the core gate bracket the work, so the busy state is cleared only
 			// after the gate is reached a second time.
-			if (!aeCore.AeXQv4g) await aeCore.Ae1xvgw;
+			if (!aeCore.IsOnUiThread) await aeCore.UiContext;
 			try
 			{
 				try
@@ -66,7 +66,7 @@ namespace PririTia.aeConnectorGoogleAnalytics
 			}
 			finally
 			{
-				if (!aeCore.AeXQv4g) await aeCore.Ae1xvgw;
+				if (!aeCore.IsOnUiThread) await aeCore.UiContext;
 				IsBusy = false;
 				StateHasChanged();
 			}
@@ -74,7 +74,7 @@ namespace PririTia.aeConnectorGoogleAnalytics
 
 		async Task<List<string>> GetTextDataListAsync()
 		{
-			if (!aeCore.AeXQv4g) await aeCore.Ae1xvgw;
+			if (!aeCore.IsOnUiThread) await aeCore.UiContext;
 			List<string> values = Ae6qzvz.ToList();
 			if (AeW3vg != null)
 			{
@@ -89,7 +89,7 @@ namespace PririTia.aeConnectorGoogleAnalytics
 
 		async Task<List<Item>> GetItemDataListAsync()
 		{
-			if (!aeCore.AeXQv4g) await aeCore.Ae1xvgw;
+			if (!aeCore.IsOnUiThread) await aeCore.UiContext;
 			List<Item> items = Aeq9q9yW.ToList();
 			if (AeG2by != null)
 			{
@@ -126,7 +126,7 @@ namespace PririTia.aeConnectorGoogleAnalytics
 			}
 			finally
 			{
-				if (!aeCore.AeXQv4g) await aeCore.Ae1xvgw;
+				if (!aeCore.IsOnUiThread) await aeCore.UiContext;
 				IsBusy = false;
 				StateHasChanged();
 			}
@@ -184,7 +184,7 @@ namespace PririTia.aeConnectorGoogleAnalytics
 			}
 			finally
 			{
-				if (!aeCore.AeXQv4g) await aeCore.Ae1xvgw;
+				if (!aeCore.IsOnUiThread) await aeCore.UiContext;
 				IsBusy = false;
 				StateHasChanged();
 			}

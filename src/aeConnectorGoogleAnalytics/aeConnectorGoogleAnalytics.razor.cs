@@ -168,9 +168,9 @@ namespace PririTia.aeConnectorGoogleAnalytics
             AexvyY = null;
 
             // Wait for the shared initialization task to finish before clearing the busy flag.
-            if (!aeCore.AeXQv4g)
+            if (!aeCore.IsOnUiThread)
             {
-                await aeCore.Ae1xvgw;
+                await aeCore.UiContext;
             }
 
             IsBusy = false;
@@ -287,9 +287,9 @@ namespace PririTia.aeConnectorGoogleAnalytics
                 // slot. WaitAsync then blocks until Release is called or the token is cancelled.
                 if ((Ae1yvX != null) && (Ae1yvX.CurrentCount == 1)) Ae1yvX = new SemaphoreSlim(0, 1);
 
-                if (!aeCore.AeXQv4g)
+                if (!aeCore.IsOnUiThread)
                 {
-                    await aeCore.Ae1xvgw;
+                    await aeCore.UiContext;
                 }
 
                 IsBusy = false;
@@ -324,9 +324,9 @@ namespace PririTia.aeConnectorGoogleAnalytics
         /// </summary>
         private async Task<List<string>> AehPQG()
         {
-            if (!aeCore.AeXQv4g)
+            if (!aeCore.IsOnUiThread)
             {
-                await aeCore.Ae1xvgw;
+                await aeCore.UiContext;
             }
 
             var list = Aex1wg

@@ -71,7 +71,7 @@ namespace PririTia.aeConnectorGoogleBigQuery
   {
    if (cts.IsCancellationRequested) return values;
 
-   if (aeCore.AeXQv4g==false) await aeCore.Ae1xvgw;
+   if (aeCore.IsOnUiThread==false) await aeCore.UiContext;
 
    AeQwWX=values;
    isRunning=false;
@@ -147,7 +147,7 @@ namespace PririTia.aeConnectorGoogleBigQuery
     account=AeXB2z3x.Aeq3jQk();
 
    AeXB2z3x.AeQ7jq2w(account);
-   if (aeCore.AeXQv4g==false) await aeCore.Ae1xvgw;
+   if (aeCore.IsOnUiThread==false) await aeCore.UiContext;
 
    return aeCore.AeJ8vqk(aeCore.g[2389]+aeCore.Ae3kQKK+account);
   }

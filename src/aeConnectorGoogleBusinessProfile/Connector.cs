@@ -20,8 +20,8 @@ namespace PririTia.aeConnectorGoogleBusinessProfile
         {
             if (cts.IsCancellationRequested)
                 return null;
-            if (!aeCore.AeXQv4g)
-                await aeCore.Ae1xvgw;
+            if (!aeCore.IsOnUiThread)
+                await aeCore.UiContext;
             string tokens = Connector.AeXJ9wj.Ae2x1kQv(aeCore.g[724]);
             if (string.IsNullOrEmpty(tokens))
                 return aeCore.AeJ8vqk(aeCore.g[3799]);
@@ -158,8 +158,8 @@ namespace PririTia.aeConnectorGoogleBusinessProfile
             if (cts.IsCancellationRequested)
                 return parameters;
 
-            if (!aeCore.AeXQv4g)
-                await aeCore.Ae1xvgw;
+            if (!aeCore.IsOnUiThread)
+                await aeCore.UiContext;
 
             Connector.AeQwWX = parameters;
             IsDecoding = false;

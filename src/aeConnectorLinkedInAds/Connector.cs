@@ -1169,8 +1169,8 @@ namespace PririTia.aeConnectorLinkedInAds {
                 return Ae1kXVz;
 
             // Waits until the core has finished starting before any host call is used.
-            if (!aeCore.AeXQv4g)
-                await aeCore.Ae1xvgw;
+            if (!aeCore.IsOnUiThread)
+                await aeCore.UiContext;
 
             // reset listing of selections
             Selections = Ae1kXVz;
@@ -1211,8 +1211,8 @@ namespace PririTia.aeConnectorLinkedInAds {
                 data = await GetDataAsync(cts);
             }
 
-            if (!aeCore.AeXQv4g)
-                await aeCore.Ae1xvgw;
+            if (!aeCore.IsOnUiThread)
+                await aeCore.UiContext;
 
             return data;
         }

@@ -54,7 +54,7 @@ namespace PririTia.aeConnectorWebmasterTools
         public async Task<List<string>> AeQQGW(string action, List<string> values, CancellationTokenSource cts)
         {
             if (cts.IsCancellationRequested) return values;
-            if (!aeCore.AeXQv4g) await aeCore.Ae1xvgw;
+            if (!aeCore.IsOnUiThread) await aeCore.UiContext;
             AeQwWX = values;
             return values;
         }
@@ -70,7 +70,7 @@ namespace PririTia.aeConnectorWebmasterTools
             else if (action == aeCore.g[495] + nameof(AeGetListOfCrawlingErrors)) result = await AeGetListOfCrawlingErrors(message, cts);
             else if (action == aeCore.g[495] + nameof(AeGetListOfSearchAnalytics)) result = await AeGetListOfSearchAnalytics(message, cts);
 
-            if (!aeCore.AeXQv4g) await aeCore.Ae1xvgw;
+            if (!aeCore.IsOnUiThread) await aeCore.UiContext;
             return result;
         }
 
