@@ -451,13 +451,7 @@ using System.Globalization;
                         else
                         {
                             //Retry after keeping only digits, and a decimal point or leading minus sign next to a digit
-                            int length = text.Length;
-                            StringBuilder digits = new StringBuilder(length);
-                            for (int i = 0; i < length; i++)
-                                if (Char.IsDigit(text, i) || (i + 1 < length && Char.IsDigit(text, i + 1) && (text[i] == '.' ? digits.Length > 0 : text[i] == '-' && digits.Length == 0 && (i == 0 || !Char.IsLetterOrDigit(text, i - 1)))))
-                                    digits.Append(text[i]);
-
-                            text = digits.ToString();
+                            text = NumberText(text, '.');
 
                             isParsed = Double.TryParse(text, NumberStyles.Any, CultureInfo.InvariantCulture, out parsed);
                             if (isParsed)
@@ -577,13 +571,7 @@ using System.Globalization;
                         else
                         {
                             //Retry after keeping only digits, and a decimal point or leading minus sign next to a digit
-                            int length = text.Length;
-                            StringBuilder digits = new StringBuilder(length);
-                            for (int i = 0; i < length; i++)
-                                if (Char.IsDigit(text, i) || (i + 1 < length && Char.IsDigit(text, i + 1) && (text[i] == '.' ? digits.Length > 0 : text[i] == '-' && digits.Length == 0 && (i == 0 || !Char.IsLetterOrDigit(text, i - 1)))))
-                                    digits.Append(text[i]);
-
-                            text = digits.ToString();
+                            text = NumberText(text, '.');
 
                             isParsed = Double.TryParse(text, NumberStyles.Any, CultureInfo.InvariantCulture, out parsed);
                             if (isParsed)
@@ -654,13 +642,7 @@ using System.Globalization;
                         else
                         {
                             //Retry after keeping only digits, and a decimal point or leading minus sign next to a digit
-                            int length = text.Length;
-                            StringBuilder digits = new StringBuilder(length);
-                            for (int i = 0; i < length; i++)
-                                if (Char.IsDigit(text, i) || (i + 1 < length && Char.IsDigit(text, i + 1) && (text[i] == '.' ? digits.Length > 0 : text[i] == '-' && digits.Length == 0 && (i == 0 || !Char.IsLetterOrDigit(text, i - 1)))))
-                                    digits.Append(text[i]);
-
-                            text = digits.ToString();
+                            text = NumberText(text, '.');
 
                             isParsed = Double.TryParse(text, NumberStyles.Any, CultureInfo.InvariantCulture, out parsed);
                             if (isParsed)
@@ -1235,6 +1217,18 @@ using System.Globalization;
             return null;
         } //--- End Function: To DateTime
         
+        // The digits of the text, with a decimal separator between digits and a minus sign that starts the
+        // number: "ca. 12.5 kg" gives "12.5", "-3 kg" gives "-3" and "SKU-123" gives "123".
+        internal static string NumberText(string text, char decimalSeparator)
+        {
+            int length = text.Length;
+            StringBuilder digits = new StringBuilder(length);
+            for (int i = 0; i < length; i++)
+                if (Char.IsDigit(text, i) || (i + 1 < length && Char.IsDigit(text, i + 1) && (text[i] == decimalSeparator ? digits.Length > 0 : text[i] == '-' && digits.Length == 0 && (i == 0 || !Char.IsLetterOrDigit(text, i - 1)))))
+                    digits.Append(text[i]);
+            return digits.ToString();
+        }
+
         //Convert Cell Value to Double (aeCore)
         internal static double? ToDouble(object o)
         {

@@ -195,12 +195,7 @@ namespace PririTia
                             // The fallback keeps the digits, a decimal separator between digits and
                             // a leading minus sign, so "-12.5 kg" becomes "-12.5". Text without any
                             // digit stays null.
-                            int length = text.Length;
-                            StringBuilder digits = new StringBuilder(length);
-                            for (int j = 0; j < length; j++)
-                                if (char.IsDigit(text, j) || (j + 1 < length && char.IsDigit(text, j + 1) && (text[j] == System.Globalization.CultureInfo.CurrentCulture.NumberFormat.NumberDecimalSeparator[0] ? digits.Length > 0 : text[j] == '-' && digits.Length == 0 && (j == 0 || !char.IsLetterOrDigit(text, j - 1)))))
-                                    digits.Append(text[j]);
-                            text = digits.ToString();
+                            text = ColumnTable.NumberText(text, System.Globalization.CultureInfo.CurrentCulture.NumberFormat.NumberDecimalSeparator[0]);
                             if (double.TryParse(text, out value))
                                 result[i] = value;
                         }

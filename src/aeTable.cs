@@ -474,10 +474,7 @@ namespace PririTia {
                             // separator between digits and a leading minus sign are kept, so
                             // "12.5 kg" becomes 12.5 and "(5)" becomes 5; a string with no digits
                             // stays null.
-                            int length = s.Length; //keeps only digits, decimal separator and sign
-                            StringBuilder digits = new StringBuilder(length);
-                            for (int pos = 0; pos < length; pos++) if (char.IsDigit(s, pos) || (pos + 1 < length && char.IsDigit(s, pos + 1) && (s[pos] == System.Globalization.CultureInfo.CurrentCulture.NumberFormat.NumberDecimalSeparator[0] ? digits.Length > 0 : s[pos] == '-' && digits.Length == 0 && (pos == 0 || !char.IsLetterOrDigit(s, pos - 1))))) digits.Append(s[pos]);
-                            s = digits.ToString();
+                            s = ColumnTable.NumberText(s, System.Globalization.CultureInfo.CurrentCulture.NumberFormat.NumberDecimalSeparator[0]);
                             parsed = double.TryParse(s, out number);
                             if (parsed) result[row] = number;
                         }
@@ -523,10 +520,7 @@ namespace PririTia {
                         else {
                             // Same fallback as the culture-aware version, with the invariant
                             // decimal point, so "12.5kg" becomes 12.5.
-                            int length = s.Length; //keeps only digits, decimal point and sign
-                            StringBuilder digits = new StringBuilder(length);
-                            for (int pos = 0; pos < length; pos++) if (char.IsDigit(s, pos) || (pos + 1 < length && char.IsDigit(s, pos + 1) && (s[pos] == '.' ? digits.Length > 0 : s[pos] == '-' && digits.Length == 0 && (pos == 0 || !char.IsLetterOrDigit(s, pos - 1))))) digits.Append(s[pos]);
-                            s = digits.ToString();
+                            s = ColumnTable.NumberText(s, '.');
                             parsed = double.TryParse(s, System.Globalization.NumberStyles.Any,
                                 System.Globalization.CultureInfo.InvariantCulture, out number);
                             if (parsed) result[row] = number;
@@ -570,10 +564,7 @@ namespace PririTia {
                         if (parsed) result[row] = number / 1e6;
                         else {
                             // The same fallback runs before scaling.
-                            int length = s.Length; //keeps only digits, decimal separator and sign
-                            StringBuilder digits = new StringBuilder(length);
-                            for (int pos = 0; pos < length; pos++) if (char.IsDigit(s, pos) || (pos + 1 < length && char.IsDigit(s, pos + 1) && (s[pos] == System.Globalization.CultureInfo.CurrentCulture.NumberFormat.NumberDecimalSeparator[0] ? digits.Length > 0 : s[pos] == '-' && digits.Length == 0 && (pos == 0 || !char.IsLetterOrDigit(s, pos - 1))))) digits.Append(s[pos]);
-                            s = digits.ToString();
+                            s = ColumnTable.NumberText(s, System.Globalization.CultureInfo.CurrentCulture.NumberFormat.NumberDecimalSeparator[0]);
                             parsed = double.TryParse(s, out number);
                             if (parsed) result[row] = number / 1e6;
                         }

@@ -1107,12 +1107,7 @@ namespace PririTia.aeConnectorGoogleAnalytics
               // For a value that is not a number, the digits are joined with a decimal point between
               // digits and a leading minus sign: "12.5 kg" becomes 12.5, "1,234 units" becomes
               // 1234 and "v1.2" becomes 1.2. Text with no digits stays null.
-              int l = text.Length;
-              StringBuilder sb = new StringBuilder(l);
-              for (int k = 0; k < l; k++)
-                if (char.IsDigit(text, k) || (k + 1 < l && char.IsDigit(text, k + 1) && (text[k] == '.' ? sb.Length > 0 : text[k] == '-' && sb.Length == 0 && (k == 0 || !char.IsLetterOrDigit(text, k - 1)))))
-                  sb.Append(text[k]);
-              text = sb.ToString();
+              text = ColumnTable.NumberText(text, '.');
               if (double.TryParse(text, NumberStyles.Any, CultureInfo.InvariantCulture, out number))
                 numbers[i] = number;
             }
@@ -1154,12 +1149,7 @@ namespace PririTia.aeConnectorGoogleAnalytics
               numbers[i] = number;
             else
             {
-              int l = text.Length;
-              StringBuilder sb = new StringBuilder(l);
-              for (int k = 0; k < l; k++)
-                if (char.IsDigit(text, k) || (k + 1 < l && char.IsDigit(text, k + 1) && (text[k] == '.' ? sb.Length > 0 : text[k] == '-' && sb.Length == 0 && (k == 0 || !char.IsLetterOrDigit(text, k - 1)))))
-                  sb.Append(text[k]);
-              text = sb.ToString();
+              text = ColumnTable.NumberText(text, '.');
               if (double.TryParse(text, NumberStyles.Any, CultureInfo.InvariantCulture, out number))
                 numbers[i] = number;
             }
@@ -1204,12 +1194,7 @@ namespace PririTia.aeConnectorGoogleAnalytics
               numbers[i] = number / divisor;
             else
             {
-              int l = text.Length;
-              StringBuilder sb = new StringBuilder(l);
-              for (int k = 0; k < l; k++)
-                if (char.IsDigit(text, k) || (k + 1 < l && char.IsDigit(text, k + 1) && (text[k] == '.' ? sb.Length > 0 : text[k] == '-' && sb.Length == 0 && (k == 0 || !char.IsLetterOrDigit(text, k - 1)))))
-                  sb.Append(text[k]);
-              text = sb.ToString();
+              text = ColumnTable.NumberText(text, '.');
               if (double.TryParse(text, NumberStyles.Any, CultureInfo.InvariantCulture, out number))
                 numbers[i] = number / divisor;
             }
