@@ -140,14 +140,7 @@ namespace PririTia
 					if (rowCount < Ae2xw3gb)
 						rowCount = Ae2xw3gb;
 					else if (rowCount > Ae2xw3gb && columnType > 0)
-					{
-						foreach (int k in Aex1xZK.Keys.ToList())
-						{ string[] resizedStrings = Aex1xZK[k]; Array.Resize(ref resizedStrings, rowCount); Aex1xZK[k] = resizedStrings; }
-						foreach (int k in AeJ6bzg.Keys.ToList())
-						{ double?[] resizedNumbers = AeJ6bzg[k]; Array.Resize(ref resizedNumbers, rowCount); AeJ6bzg[k] = resizedNumbers; }
-						foreach (int k in Ae6xj8wV.Keys.ToList())
-						{ DateTime?[] resizedDates = Ae6xj8wV[k]; Array.Resize(ref resizedDates, rowCount); Ae6xj8wV[k] = resizedDates; }
-					}
+						ExtendColumns(rowCount);
 				}
 
 				if (columnType == 1)
@@ -348,14 +341,7 @@ namespace PririTia
 					if (rowCount < Ae2xw3gb)
 						rowCount = Ae2xw3gb;
 					else if (rowCount > Ae2xw3gb && columnType > 0)
-					{
-						foreach (int k in Aex1xZK.Keys.ToList())
-						{ string[] resizedStrings = Aex1xZK[k]; Array.Resize(ref resizedStrings, rowCount); Aex1xZK[k] = resizedStrings; }
-						foreach (int k in AeJ6bzg.Keys.ToList())
-						{ double?[] resizedNumbers = AeJ6bzg[k]; Array.Resize(ref resizedNumbers, rowCount); AeJ6bzg[k] = resizedNumbers; }
-						foreach (int k in Ae6xj8wV.Keys.ToList())
-						{ DateTime?[] resizedDates = Ae6xj8wV[k]; Array.Resize(ref resizedDates, rowCount); Ae6xj8wV[k] = resizedDates; }
-					}
+						ExtendColumns(rowCount);
 				}
 
 				if (columnType == 1)
@@ -1343,6 +1329,17 @@ namespace PririTia
 						result.Add(null);
 				return result.ToArray();
 			}
+		}
+
+		// Extends every column to the given number of rows; the added rows are null.
+		private void ExtendColumns(int size)
+		{
+			foreach (int k in Aex1xZK.Keys.ToList())
+			{ string[] strings = Aex1xZK[k]; Array.Resize(ref strings, size); Aex1xZK[k] = strings; }
+			foreach (int k in AeJ6bzg.Keys.ToList())
+			{ double?[] numbers = AeJ6bzg[k]; Array.Resize(ref numbers, size); AeJ6bzg[k] = numbers; }
+			foreach (int k in Ae6xj8wV.Keys.ToList())
+			{ DateTime?[] dates = Ae6xj8wV[k]; Array.Resize(ref dates, size); Ae6xj8wV[k] = dates; }
 		}
 	}
 }
