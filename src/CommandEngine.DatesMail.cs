@@ -347,11 +347,11 @@ namespace PririTia
                 return null;
             }
 
-            // An empty link stops this branch without appending its rows, so those rows are left
-            // out of orderedRows.
+            // An empty link ends the levels here: the rows are appended as when the levels are
+            // used up (all rows at the first level).
             string link = links[level] ?? string.Empty;
 
-            if (string.IsNullOrEmpty(link)) return null;
+            if (string.IsNullOrEmpty(link)) return AeXw8k4w(links, links.Count, rowIndices ?? Enumerable.Range(0, table.Ae2xw3gb).ToList(), table, ref orderedRows);
 
             if (link.EndsWith(char.ToString(' ') + "♦")) link += " ";
 
@@ -798,6 +798,8 @@ namespace PririTia
             }
         }
 
+        private static readonly System.Threading.SemaphoreSlim AeSelfSignedCallbackGate = new System.Threading.SemaphoreSlim(1, 1);
+
         internal static async System.Threading.Tasks.Task<bool> AeBx4g(string smtpHost, string fromAddress, string subject, string body, string isHtml, string fromName, List<string> toAddresses, bool bccSender, string attachmentPath, string allowSelfSigned, int port, string useCredentials, string userName, string password, System.Threading.CancellationTokenSource cts)//Local SMTP Mail
         {
             using (System.Net.Mail.MailMessage mail = new System.Net.Mail.MailMessage())
@@ -834,6 +836,9 @@ namespace PririTia
 
                     smtp.Port = port;//587
 
+                    // Sends that swap the process-wide callback take turns, so each one puts back
+                    // the callback it found.
+                    if (port > 25 && allowSelfSigned == "true") await AeSelfSignedCallbackGate.WaitAsync(cts.Token);
                     System.Net.Security.RemoteCertificateValidationCallback previousCallback = System.Net.ServicePointManager.ServerCertificateValidationCallback;
                     bool callbackReplaced = false;
 
@@ -865,7 +870,11 @@ namespace PririTia
                     {
                         // Restored in finally so the process-wide callback is put back even when
                         // the send fails or is cancelled.
-                        if (callbackReplaced) System.Net.ServicePointManager.ServerCertificateValidationCallback = previousCallback;
+                        if (callbackReplaced)
+                        {
+                            System.Net.ServicePointManager.ServerCertificateValidationCallback = previousCallback;
+                            AeSelfSignedCallbackGate.Release();
+                        }
                     }
                 }
             }
