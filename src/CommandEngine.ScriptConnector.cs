@@ -216,7 +216,9 @@ namespace PririTia
                 
               }
               
-              else if (outputChoice == aeCore.g[269])
+              // Without a sheet!cell range (outputRange stays null) no output commands are added,
+              // as for a range on an unknown sheet.
+              else if (outputChoice == aeCore.g[269] && outputRange != null)
               {
                 string destSheet = outputRange.Substring(0, outputRange.IndexOf('!'));
                 string destCell = outputRange.Substring(outputRange.IndexOf('!') + 1);
