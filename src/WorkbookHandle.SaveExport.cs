@@ -25,10 +25,11 @@ namespace PririTia
                 // An unknown sheet name makes the following calls throw. The catch below turns
                 // that into a false result.
                 IWorksheet xCheckSheet = Ae5jb4z2y.Worksheets[sheetName];
+                // The extent is read before the clear; the online clear below uses it too.
+                int zLastRow = xCheckSheet.UsedRange.LastRow;
+                int zLastColumn = xCheckSheet.UsedRange.LastColumn;
                 if (keepHeaderRow)
                 {
-                    int zLastRow = xCheckSheet.UsedRange.LastRow;
-                    int zLastColumn = xCheckSheet.UsedRange.LastColumn;
                     // Clearing starts at row 2 so the header row survives. If the used range is
                     // only the header row, LastRow is 1 and the range runs from row 2 back up to
                     // row 1.
@@ -52,12 +53,8 @@ namespace PririTia
                 {
                     if (keepHeaderRow)
                     {
-                        // The used range is read again after the local clear, so the online clear
-                        // is sized from what is left on the local sheet rather than from the
-                        // original extent.
-                        int zUsedLastRow = xCheckSheet.UsedRange.LastRow;
-                        int zUsedLastColumn = xCheckSheet.UsedRange.LastColumn;
-                        string zEndCell = aeCore.AejVkW(zUsedLastColumn) + zUsedLastRow.ToString();
+                        // The online clear is sized from the extent before the local clear.
+                        string zEndCell = aeCore.AejVkW(zLastColumn) + zLastRow.ToString();
                         string zClearRange = sheetName + "!" + aeCore.g[1322] + zEndCell;
                         string zTemp = await GoogleSheetsApi.Ae0yVW(Ae6xV9gg, AevqZK, zClearRange, cts);
                         // Record value could not be obtained
@@ -142,21 +139,25 @@ namespace PririTia
 
             if (AeKVKV == WorkbookKind.GoogleSheets)
             {
+                // The removed sheets are kept aside in a scratch workbook and put back after
+                // saving, so the live workbook keeps them.
+                using Syncfusion.XlsIO.ExcelEngine zKeptEngine = new Syncfusion.XlsIO.ExcelEngine();
+                IWorkbook zKeptSheets = zKeptEngine.Excel.Workbooks.Create(0);
+                List<string> zTempDeletedSheetsFromLocalWorkbook = new List<string>();
                 try
                 {
-                    List<string> zTempDeletedSheetsFromLocalWorkbook = new List<string>();
                     // For safety reasons, if the local workbook contains any sheets starting with 'ᴁ', don't save them to the eventual working spreadsheet
 
                     foreach (string zSheetKey in Ae6jwQk)
                     {
                         // Sheets whose names start with 'ᴁ' are removed from the local workbook
-                        // before saving, so they are never written to the file. The removed names
-                        // are collected in a list, but that list is not read again in this method.
+                        // before saving, so they are never written to the file.
                         if (zSheetKey.StartsWith("ᴁ"))
                         {
                             // Delete for Export - and save the deleted sheet to another list
                             if (Ae5jb4z2y.Worksheets[zSheetKey] != null)
                             {
+                                zKeptSheets.Worksheets.AddCopy(Ae5jb4z2y.Worksheets[zSheetKey]);
                                 Ae5jb4z2y.Worksheets[zSheetKey].Remove();
                                 zTempDeletedSheetsFromLocalWorkbook.Add(zSheetKey);
                             }
@@ -178,6 +179,7 @@ namespace PririTia
                     // check for null.
                     zSaveStatus = aeCore.g[1164] + zE.Message;
                 }
+                foreach (string zSheetKey in zTempDeletedSheetsFromLocalWorkbook) Ae5jb4z2y.Worksheets.AddCopy(zKeptSheets.Worksheets[zSheetKey]);
             }
             else if (AeKVKV == WorkbookKind.ExcelFile)
             {
