@@ -62,7 +62,7 @@ namespace PririTia.aeConnectorGoogleAnalytics
 							// Row 0 holds the column names, so at least one data row is needed.
 							if( rowCount < 2 )
 								invalid = true;
-							else
+							else if( !invalid )
 								retry = 9; // good columns
 						}
 					}

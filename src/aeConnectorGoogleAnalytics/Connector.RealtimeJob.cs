@@ -432,7 +432,7 @@ namespace PririTia.aeConnectorGoogleAnalytics
                                 {
                                     if (streamId == property.AekK6kq)
                                     {
-                                        streamName = property.AekK6kq;
+                                        streamName = property.AeXxyv;
                                         found = true;
                                         break;
                                     }

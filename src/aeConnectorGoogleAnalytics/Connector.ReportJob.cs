@@ -971,9 +971,10 @@ namespace PririTia.aeConnectorGoogleAnalytics
                                 keyColumns.Insert(0, intervalColumns[dateInterval]);
 
                                 DateTime d1 = startDate;
-                                // 7 minus DayOfWeek reaches Sunday, so after the first chunk the
-                                // chunks run Monday to Sunday.
-                                DateTime d2 = d1.AddDays(7 - (int)d1.DayOfWeek).Date;
+                                // 7 minus DayOfWeek, modulo 7, reaches the next Sunday (a Sunday
+                                // start stays one day), so after the first chunk the chunks run
+                                // Monday to Sunday.
+                                DateTime d2 = d1.AddDays((7 - (int)d1.DayOfWeek) % 7).Date;
                                 if (d2 > endDate) d2 = endDate;
                                 while (d1 <= endDate)
                                 {
@@ -1100,7 +1101,7 @@ namespace PririTia.aeConnectorGoogleAnalytics
                             else if (dateInterval == aeCore.g[2887])
                             {
                                 DateTime d1 = compareStart;
-                                DateTime d2 = d1.AddDays(7 - (int)d1.DayOfWeek).Date;
+                                DateTime d2 = d1.AddDays((7 - (int)d1.DayOfWeek) % 7).Date;
                                 if (d2 > compareEnd) d2 = compareEnd;
                                 while (d1 <= compareEnd)
                                 {
@@ -1192,7 +1193,7 @@ namespace PririTia.aeConnectorGoogleAnalytics
                             {
                                 string title = currentData.Ae3kv6kx;
                                 if (!string.IsNullOrEmpty(title)) combined.Ae3kv6kx = title;
-                                string label = compareStart.ToString(aeCore.g[2892]) + aeCore.g[2893] + compareEnd.ToString("yyyy-MM-dd") + aeCore.g[103] + System.Environment.NewLine;
+                                string label = startDate.ToString(aeCore.g[2892]) + aeCore.g[2893] + endDate.ToString("yyyy-MM-dd") + aeCore.g[103] + System.Environment.NewLine;
                                 // Each dataset is merged on the key columns, and its headers are
                                 // prefixed with a date label followed by NewLine. The comparison
                                 // code below splits headers on that NewLine.
@@ -1202,7 +1203,7 @@ namespace PririTia.aeConnectorGoogleAnalytics
                             {
                                 string title = previousData.Ae3kv6kx;
                                 if (!string.IsNullOrEmpty(title)) combined.Ae3kv6kx = title;
-                                string label = startDate.ToString(aeCore.g[2892]) + aeCore.g[2893] + endDate.ToString("yyyy-MM-dd") + aeCore.g[103] + System.Environment.NewLine;
+                                string label = compareStart.ToString(aeCore.g[2892]) + aeCore.g[2893] + compareEnd.ToString("yyyy-MM-dd") + aeCore.g[103] + System.Environment.NewLine;
                                 combined.AeX1zyg(previousData, keyColumns, label);
                             }
                         }

@@ -608,8 +608,11 @@ namespace PririTia.aeConnectorGoogleAnalytics
                                         }
                                     }
                                 }
-                                catch
+                                catch (Exception e)
                                 {
+                                    // A page that cannot be read ends the run with its error, as
+                                    // the outer catch does.
+                                    return aeCore.AeJ8vqk(aeCore.g[3106] + e.Message);
                                 }
                             }
 
