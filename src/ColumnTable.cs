@@ -2142,7 +2142,7 @@ using System.Globalization;
         internal string join(ColumnTable right, System.Collections.Generic.List<string> keys, string prefix)
         {
             //Build the indices 
-            System.Collections.Generic.Dictionary<string, int> leftKeys = new System.Collections.Generic.Dictionary<string, int>(); //Left Unique Join Indexes (Value is index in source table)
+            System.Collections.Generic.Dictionary<string, System.Collections.Generic.List<int>> leftKeys = new System.Collections.Generic.Dictionary<string, System.Collections.Generic.List<int>>(); //Left Join Indexes (Value is the rows in source table)
             System.Collections.Generic.Dictionary<string, int> outputIndex = new System.Collections.Generic.Dictionary<string, int>(); //Right Unique Join Indexes (Value is index in source table)
 
             //Just remove null rows
@@ -2262,7 +2262,7 @@ using System.Globalization;
                 } //End Loop: Populate join index arguments
 
                 //Build the left key lookup
-                leftKeys = new System.Collections.Generic.Dictionary<string, int>();
+                leftKeys = new System.Collections.Generic.Dictionary<string, System.Collections.Generic.List<int>>();
 
                 System.Text.StringBuilder sb;
                 int type;
@@ -2289,8 +2289,9 @@ using System.Globalization;
                             sb.Append("ᴁ" + dateColumns[i][j]);
                         } //End If
                     } //End Loop: Build key
-                    // Add throws when two left rows share a key, so the left keys must be unique.
-                    leftKeys.Add(sb.ToString(), j);
+                    // Left rows that share a key are all listed under it, and each is filled below.
+                    if (!leftKeys.ContainsKey(sb.ToString())) leftKeys.Add(sb.ToString(), new System.Collections.Generic.List<int>());
+                    leftKeys[sb.ToString()].Add(j);
                 } //End Loop: Build the left key lookup
 
                 //Create the lookup for the right columns
@@ -2359,8 +2360,7 @@ using System.Globalization;
                     if (leftKeys.ContainsKey(key))
                     {
                         //Insert to the left-source indices
-                        int row = leftKeys[key];
-                        if (row > -1)
+                        foreach (int row in leftKeys[key])
                         {
                             //Length(Get the list of column indices)
                             int rightTotal = right.columnNames.Count;
@@ -2378,7 +2378,7 @@ using System.Globalization;
                                     else if (right.columnTypes[i] == 3) dateColumns[outputColumn][row] = right.dateColumns[i][j];
                                 } //End If
                             } //End Loop: Resolve numeral indices
-                        } //End If
+                        } //End Loop: Each left row with the key
                     }
                     else
                     {
@@ -2455,7 +2455,7 @@ using System.Globalization;
 
 
                         //Update the lookup index
-                        leftKeys.Add(sb.ToString(), rowCount);
+                        leftKeys.Add(sb.ToString(), new System.Collections.Generic.List<int> { rowCount });
                         // rowCount is raised only after every list has received its new entry, so
                         // the backfill sizes above use the old count.
                         rowCount = rowCount + 1;

@@ -512,7 +512,7 @@ namespace PririTia
                         }
                     }
                 }
-                else if (part.Equals("quarter", StringComparison.OrdinalIgnoreCase)) // Day of each quarter
+                else if (part.Equals("quarter", StringComparison.Ordinal)) // Day of each quarter; "Quarter" gives the quarter number
                 {
                     for (int row = 0; row < Ae2xw3gb; row++)
                     {

@@ -156,7 +156,8 @@ namespace PririTia
 
             int fIndex = 0;
             // Here data is column-major: each inner list is one column. The row count comes from
-            // the first column, so every column is read as having that many cells.
+            // the first column, so every column is read as having that many cells (blank past
+            // the end of a shorter one).
             int lIndex = data.Count - 1;
 
             int fbIndex = 0;
@@ -287,7 +288,7 @@ namespace PririTia
                             var v = new string[count];
                             for (int j = startIndex; j <= lbIndex; j++)
                             {
-                                v[j - startIndex] = data[i][j];
+                                v[j - startIndex] = data[i].ElementAtOrDefault(j);
                             }
                             addColumn(v, name);
                             faIndex++;
@@ -299,7 +300,7 @@ namespace PririTia
                             var v = new double?[count];
                             for (int j = startIndex; j <= lbIndex; j++)
                             {
-                                string sNum = data[i][j];
+                                string sNum = data[i].ElementAtOrDefault(j);
                                 // Cells that fail to parse are stored as null rather than stopping
                                 // the import.
                                 v[j - startIndex] = aeCore.AekqwW(sNum, numberFormat);
@@ -322,7 +323,7 @@ namespace PririTia
 
                             for (int j = startIndex; j <= lbIndex; j++)
                             {
-                                string sDate = data[i][j];
+                                string sDate = data[i].ElementAtOrDefault(j);
                                 v[j - startIndex] = aeCore.AevzY7x(sDate, fmt);
                             }
 
@@ -410,8 +411,8 @@ namespace PririTia
 
                             // Datetime
                             if (aeCore.AevzY7x(val, DateFormat) != null) cType = 3;
-                            // Number
-                            else if (aeCore.AekqwW(val, numberFormat) != null && val[0] != '0') cType = 2;
+                            // Number; a leading zero on a value of 1 or more, such as "0042", marks a code
+                            else if (aeCore.AekqwW(val, numberFormat) is double number && !(val[0] == '0' && number >= 1)) cType = 2;
 
                             if (cType != 0)
                             {

@@ -362,7 +362,8 @@ namespace PririTia
         {
             if (cts.IsCancellationRequested)
                 return null;
-            // The table is cleared before loading, so a failed read leaves it empty.
+            // The table is cleared before loading, so a failed read leaves it empty and returns
+            // its error.
             Clear();
             string err = null;
             string transcript = string.Empty;
@@ -387,7 +388,11 @@ namespace PririTia
                     transcript = sr.ReadToEnd();
                 }
             }
-            catch { }
+            catch (Exception exc)
+            {
+                // A file that cannot be read is reported, as the writer reports its failures.
+                err = aeCore.g[449] + exc.Message;
+            }
             object[,] items = aeCore.SharedJsonDecoder.JsonDecode(transcript, aeDateTimeFormatI);
             if (items != null && items.GetLength(0) > 0)
             {
@@ -465,8 +470,8 @@ namespace PririTia
                 {
                     string s = aeStringsI[i];
                     DateTime value = DateTime.Today;
-                    // Cells matching the first prefix, or neither pattern, stay null.
-                    if (s.StartsWith(aeCore.g[1045]))
+                    // Empty cells, cells matching the first prefix, or neither pattern, stay null.
+                    if (s == null || s.StartsWith(aeCore.g[1045]))
                     {
                     }
                     else if (s.StartsWith(aeCore.g[1046]) && s.EndsWith(aeCore.g[1047]))
@@ -580,11 +585,13 @@ namespace PririTia
                 Aex1xZK.Remove(aeColN);
                 Ae3xzj4x[aeColN] = 3;
             }
-            else
+            else if (Ae3xzj4x[aeColN] != 3)
             {
-                // A column that is not text becomes an all-null date column.
+                // A column that is not text or date becomes an all-null date column; a date
+                // column stays as it is.
                 Nullable<DateTime>[] dates = new Nullable<DateTime>[this.Ae2xw3gb];
                 Ae6xj8wV.Add(aeColN, dates);
+                AeJ6bzg.Remove(aeColN);
                 Ae3xzj4x[aeColN] = 3;
             }
             return true;
@@ -612,7 +619,7 @@ namespace PririTia
             int actualC = 0;
             int startCol = 0;
             // The cell range comes from the first column's length. Columns longer than that are
-            // cut to it.
+            // cut to it; shorter ones read as blank past their end.
             int endCol = aeInData[0].Count - 1;
             int startRow = 0;
             int endRow = aeInData.Count - 1;
@@ -693,7 +700,7 @@ namespace PririTia
                         string[] col = new string[nrows];
                         for (int r = startR; r <= endCol; ++r)
                         {
-                            col[r - startR] = aeInData[c][r];
+                            col[r - startR] = aeInData[c].ElementAtOrDefault(r);
                         }
                         Aex1xZK.Add(actualC, col);
                         if (col.Length > this.Ae2xw3gb)
@@ -704,7 +711,7 @@ namespace PririTia
                         Nullable<double>[] col = new Nullable<double>[nrows];
                         for (int r = startR; r <= endCol; ++r)
                         {
-                            string item = aeInData[c][r];
+                            string item = aeInData[c].ElementAtOrDefault(r);
                             col[r - startR] = castAsDoubleORI(item, numberFormat);
                         }
                         AeJ6bzg.Add(actualC, col);
@@ -719,7 +726,7 @@ namespace PririTia
                             dtt = aeDataTypesI[c].Substring(5);
                         for (int r = startR; r <= endCol; ++r)
                         {
-                            string item = aeInData[c][r];
+                            string item = aeInData[c].ElementAtOrDefault(r);
                             col[r - startR] = castAsDateTimeORI(item, dtt);
                         }
                         Ae6xj8wV.Add(actualC, col);

@@ -197,11 +197,14 @@ namespace PririTia.aeConnectorGoogleAnalytics
                 char[] charArray = json.ToCharArray();
                 int index = 0;
                 // With no data node, the root itself must be an object (one row) or an array (one
-                // row per element). A root scalar sets success to false and yields no rows.
+                // row per element). A root scalar, like malformed or cut-off text, sets success
+                // to false and gives null.
                 if (string.IsNullOrEmpty(dataNode))
                     FlattenValue(charArray, ref index, string.Empty, null);
                 else
                     ParseValue(charArray, ref index, dataNode, null);
+                if (!success)
+                    return null;
                 // Row 0 holds the column names and row i+1 holds record i. A field missing from a
                 // record stays null. When nothing is found, the result is a 1-by-0 array.
                 int rowCount = (rows.Count + 1);
@@ -252,6 +255,8 @@ namespace PririTia.aeConnectorGoogleAnalytics
                     FlattenValue(charArray, ref index, string.Empty, jsonMultiSplitColList);
                 else
                     ParseValue(charArray, ref index, dataNode, jsonMultiSplitColList);
+                if (!success)
+                    return null;
                 int rowCount = (rows.Count + 1);
                 int cols = columnNames.Count;
                 object[,] jsonFlattenData = new object[rowCount, cols];
