@@ -44,6 +44,9 @@ public class ConnectorTests
 		object[,] clicks = new JsonDecoder().JsonDecode(json, "rows", "clicks");
 		Assert.Equal(1, clicks.GetLength(1));
 		Assert.Equal("t2", aeCore.GetJsonValue("nextPageToken", json));
+		// Cut-off text is a failed decode, not a partial table.
+		Assert.Null(new JsonDecoder().JsonDecode(json.Substring(0, 40), "rows"));
+		Assert.Null(new JsonDecoder().JsonDecode(json.Substring(0, 40), "rows", "clicks"));
 	}
 
 	[Fact]

@@ -224,4 +224,50 @@ public class EngineTests
 		Assert.Equal(3, Current(converted).Aej5wg1b(0));
 		Assert.Equal(new DateTime(1899, 12, 31, 12, 0, 0), Current(converted).AeJWGY(0)[0]);
 	}
+
+	[Fact]
+	public async Task SortingKeepsTheRowsTiedAtAnEmptyLevel()
+	{
+		CommandEngine engine = Engine();
+		Current(engine).AeJ6bzg[1][2] = 3.0;
+
+		Assert.Null(await Run(engine, Set(742, "Amount" + aeCore.Ae3kQKK + aeCore.Ae3kQKK + "up"), Set(742, ""), Command(458)));
+		Assert.Equal(new[] { "b", "d", "a", "c", "e" }, Current(engine).Aex1xZK[0]);
+	}
+
+	[Fact]
+	public async Task LoadingAJsonFileThatIsNotThereReportsIt()
+	{
+		CommandEngine engine = Engine();
+		string err = await Run(engine, Set(670, Path.Combine(aeCore.RootFolder, "missing.json")), Set(676, g[778]), Command(472));
+		Assert.StartsWith(g[449], err);
+	}
+
+	// Two overlapping sends to a server that drops each connection after half a second: each puts back the
+	// certificate check it found, so none is left in place afterwards.
+	[Fact]
+	public async Task OverlappingSelfSignedMailSendsLeaveNoCertificateCheckBehind()
+	{
+		using TcpListener server = new TcpListener(IPAddress.Loopback, 0);
+		server.Start();
+		int port = ((IPEndPoint)server.LocalEndpoint).Port;
+		_ = Task.Run(async () =>
+		{
+			for (int i = 0; i < 2; i++)
+			{
+				TcpClient client = await server.AcceptTcpClientAsync();
+				_ = Task.Delay(500).ContinueWith(_ => client.Dispose());
+			}
+		});
+		string attachment = Path.Combine(aeCore.RootFolder, "mail.txt");
+		File.WriteAllText(attachment, "x");
+		Task<bool> Send() => CommandEngine.AeBx4g("127.0.0.1", "a@example.com", "s", "b", "false", "A", new List<string> { "b@example.com" }, false, attachment, "true", port, "", "", "", new CancellationTokenSource());
+
+		Task<bool> first = Send();
+		await Task.Delay(150);
+		Task<bool> second = Send();
+		await Assert.ThrowsAnyAsync<Exception>(() => first);
+		await Assert.ThrowsAnyAsync<Exception>(() => second);
+		Assert.Null(ServicePointManager.ServerCertificateValidationCallback);
+	}
 }

@@ -121,6 +121,52 @@ public class TableTests
 	}
 
 	[Fact]
+	public void JoinFillsEveryLeftRowThatSharesAKey()
+	{
+		ResultTable left = new ResultTable();
+		left.addColumn(new List<string> { "a", "a", "b" }, "Key");
+		ResultTable right = new ResultTable();
+		right.addColumn(new List<string> { "a" }, "Key");
+		right.addColumn(new List<double?> { 10 }, "Price");
+
+		Assert.Null(left.AeX1zyg(right, new List<string> { "Key" }, ""));
+		Assert.Equal(new double?[] { 10, 10, null }, left.Ae3j2wzj[1]);
+	}
+
+	[Fact]
+	public void ImportsReadZerosAsNumbersAndShortColumnsAsBlanks()
+	{
+		aeTable rows = new aeTable();
+		rows.makeTable(new List<List<string>> { new() { "Qty" }, new() { "0" }, new() { "0.5" }, new() { "2" } }, true, "yyyy-MM-dd", new Dictionary<int, string>(), ".", ",");
+		Assert.Equal(2, rows.Aej5wg1b(0));
+
+		List<List<string>> columns = new List<List<string>> { new() { "Name", "a", "b" }, new() { "Qty", "1" } };
+		aeTable made = new aeTable();
+		made.makeTableFromColumns(columns, true, "yyyy-MM-dd", new Dictionary<int, string>(), ".", ",");
+		Assert.Equal(new double?[] { 1, null }, made.AeJ6bzg[1]);
+		aeTable detected = new aeTable();
+		detected._aeDetectDataTypesFromColumns(columns, true, "yyyy-MM-dd", new Dictionary<int, string>(), ".", ",");
+		Assert.Equal(new double?[] { 1, null }, detected.AeJ6bzg[1]);
+	}
+
+	[Fact]
+	public void DateColumnsGiveQuarterNumbersAndKeepEmptyOrDateCells()
+	{
+		aeTable quarters = Table(new object[] { "When" }, new object[] { new DateTime(2024, 5, 15) }, new object[] { new DateTime(2024, 11, 2) });
+		quarters.AeQgXB(0, "Numeric:Quarter");
+		Assert.Equal(new double?[] { 2, 4 }, quarters.AeJ6bzg[0]);
+
+		aeTable dates = Table(new object[] { "When", "Qty" }, new object[] { new DateTime(2024, 1, 2), 5.0 });
+		Assert.True(dates.parseColumnAsDate(0, "yyyy-MM-dd"));
+		Assert.Equal(new DateTime(2024, 1, 2), dates.Ae6xj8wV[0][0]);
+		Assert.True(dates.parseColumnAsDate(1, "yyyy-MM-dd"));
+		Assert.False(dates.AeJ6bzg.ContainsKey(1));
+
+		aeTable text = Table(new object[] { "Note" }, new object[] { "x" }, new object[] { null }, new object[] { "y" });
+		Assert.Equal(new DateTime?[] { null, null, null }, text.castAsDateTime(0));
+	}
+
+	[Fact]
 	public void PivotsWithAggregationAndDateBuckets()
 	{
 		aeTable pivot = Sales().Ae1jv7jJ(new List<int> { 0 }, false, false, 1, 2, Agg.Aevxg2g, null, CommandEngine.TimeInterval.AeVQBK, null, null, false);

@@ -1,3 +1,6 @@
+using System.Net;
+using System.Net.Sockets;
+using System.Text;
 using ClosedXML.Excel;
 using PririTia;
 using Xunit;
@@ -225,5 +228,52 @@ public class WorkbookTests : IDisposable
 		engine.AeJ3j8x6x.Ae6jK6zj.Add("set worksheet=Old");
 		Assert.Null(await engine.context(aeCore.g[226], cts));
 		Assert.Equal("set worksheet=Data", engine.AeJ3j8x6x.Ae6jK6zj[0]);
+	}
+
+	// A Google Sheets mirror against a local stand-in of the service that lists Data and a hidden internal
+	// sheet, answers every tab with the same three rows and records each request.
+	[Fact]
+	public async Task GoogleSheets_SaveKeepsTheInternalSheets_AndClearingBelowTheHeaderClearsTheServiceRows()
+	{
+		int port;
+		using (TcpListener free = new TcpListener(IPAddress.Loopback, 0)) { free.Start(); port = ((IPEndPoint)free.LocalEndpoint).Port; }
+		using HttpListener service = new HttpListener();
+		service.Prefixes.Add("http://127.0.0.1:" + port + "/");
+		service.Start();
+		List<string> requests = new List<string>();
+		_ = Task.Run(async () =>
+		{
+			while (service.IsListening)
+			{
+				HttpListenerContext context;
+				try { context = await service.GetContextAsync(); } catch { break; }
+				lock (requests) requests.Add(context.Request.HttpMethod + " " + context.Request.RawUrl);
+				string body = context.Request.RawUrl == "/book"
+					? "{\"properties\":{\"title\":\"Book\"},\"sheets\":[{\"properties\":{\"title\":\"Data\",\"sheetId\":0}},{\"properties\":{\"title\":\"ᴁ Notes\",\"sheetId\":1,\"hidden\":true}}]}"
+					: context.Request.HttpMethod == "GET" ? "{\"values\":[[\"Name\",\"Amount\"],[\"a\",1],[\"b\",2]]}" : "{}";
+				await context.Response.OutputStream.WriteAsync(Encoding.UTF8.GetBytes(body));
+				context.Response.Close();
+			}
+		});
+		GoogleSheetsApi.Ae7x9z3vW = "http://127.0.0.1:" + port + "/";
+		try
+		{
+			Assert.Null(await aeCore.AekvXk.Aej6q1vg(WorkbookHandle.WorkbookKind.GoogleSheets, "account", "book", cts));
+			WorkbookHandle book = aeCore.AekvXk.Aex9w8w0y.AeJkqJ;
+			await book.AexPvv4("Data", cts);
+			await book.AexPvv4("ᴁ Notes", cts);
+
+			string saved = Path.Combine(folder, "saved.xlsx");
+			Assert.Null(await book.SaveWorkbook(saved, cts));
+			using (XLWorkbook file = new XLWorkbook(saved)) Assert.False(file.Worksheets.Contains("ᴁ Notes"));
+			Assert.Equal("Name", book.Ae5jb4z2y.Worksheets["ᴁ Notes"].Range["A1"].Text);
+
+			Assert.True(await book.Ae0w9k2("Data", true, cts));
+			lock (requests) Assert.Contains(requests, r => r.StartsWith("POST") && r.Contains(aeCore.UrlEncode("Data!" + aeCore.g[1322] + aeCore.AejVkW(2) + "3", true)));
+		}
+		finally
+		{
+			GoogleSheetsApi.Ae7x9z3vW = null;
+		}
 	}
 }
