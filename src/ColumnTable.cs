@@ -2290,8 +2290,9 @@ using System.Globalization;
                         } //End If
                     } //End Loop: Build key
                     // Left rows that share a key are all listed under it, and each is filled below.
-                    if (!leftKeys.ContainsKey(sb.ToString())) leftKeys.Add(sb.ToString(), new System.Collections.Generic.List<int>());
-                    leftKeys[sb.ToString()].Add(j);
+                    string leftKey = sb.ToString();
+                    if (!leftKeys.ContainsKey(leftKey)) leftKeys.Add(leftKey, new System.Collections.Generic.List<int>());
+                    leftKeys[leftKey].Add(j);
                 } //End Loop: Build the left key lookup
 
                 //Create the lookup for the right columns
