@@ -836,10 +836,7 @@ namespace PririTia
 
                     smtp.Port = port;//587
 
-                    // Sends that swap the process-wide callback take turns, so each one puts back
-                    // the callback it found.
-                    if (port > 25 && allowSelfSigned == "true") await AeSelfSignedCallbackGate.WaitAsync(cts.Token);
-                    System.Net.Security.RemoteCertificateValidationCallback previousCallback = System.Net.ServicePointManager.ServerCertificateValidationCallback;
+                    System.Net.Security.RemoteCertificateValidationCallback previousCallback = null;
                     bool callbackReplaced = false;
 
                     // SSL is enabled only for ports above 25; port 25 and below send without it.
@@ -848,7 +845,11 @@ namespace PririTia
                         smtp.EnableSsl = true;
                         if (allowSelfSigned == "true")
                         {
+                            // Sends that swap the process-wide callback take turns, so each one
+                            // puts back the callback it found.
+                            await AeSelfSignedCallbackGate.WaitAsync(cts.Token);
                             callbackReplaced = true;
+                            previousCallback = System.Net.ServicePointManager.ServerCertificateValidationCallback;
                             // Accepts a certificate with no errors, or one whose only chain
                             // problems are untrusted roots. Any other error rejects it. The
                             // callback is process-wide and affects other connections while it is
